@@ -1,0 +1,66 @@
+using System;
+using ApplicationServices;
+using BeldeTro.Com;
+using System.IO;
+using Telerik.WinControls;
+using System.Windows.Forms;
+
+namespace AppState
+{
+    public class DatabaseCopier
+    {
+        public DatabaseCopier(string directory, string fileName, string sourcePath)
+        {
+            this.directory = directory;
+            this.fileName = fileName;
+            this.sourcePath = sourcePath;
+        }
+        /// <summary>
+        /// Never overwrites: an existing target file returns Destination before anything else is
+        /// checked. A missing source is checked before a missing directory.
+        /// </summary>
+        public CopyDatabaseEnum CopyDatabase()
+        {
+            string text = HW.Z(this.directory, "<No using statement(s) found>", this.fileName);
+            bool flag = File.Exists(text);
+            CopyDatabaseEnum result;
+            if (flag)
+            {
+                result = CopyDatabaseEnum.Destination;
+            }
+            else
+            {
+                bool flag2 = !File.Exists(this.sourcePath);
+                if (flag2)
+                {
+                    result = CopyDatabaseEnum.NoDatabase;
+                }
+                else if (Directory.Exists(this.directory))
+                {
+                    try
+                    {
+                        // File.Copy without overwrite throws IOException if the target appears
+                        // between the check and the copy.
+                        File.Copy(this.sourcePath, text);
+                        result = CopyDatabaseEnum.Successful;
+                    }
+                    catch (Exception ex)
+                    {
+                        // The error is shown to the user, then rethrown, so the caller still
+                        // receives the exception.
+                        DialogResult dialogResult = RadMessageBox.Show("<No using statement(s) found>", ex.Message);
+                        throw;
+                    }
+                }
+                else
+                {
+                    result = CopyDatabaseEnum.NoDirectory;
+                }
+            }
+            return result;
+        }
+        private readonly string directory;
+        private readonly string fileName;
+        private readonly string sourcePath;
+    }
+}

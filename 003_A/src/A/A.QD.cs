@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using System.Linq;
+using DataAccessDB;
+using DataProviderSage.OdbcStage;
+
+namespace A
+{
+	public class QD
+	{
+		private readonly Client client;
+
+		private Client CurrentClient => client;
+
+		public QD(Client client)
+		{
+			this.client = client;
+		}
+
+		public void O(List<YWB> records)
+		{
+			foreach (YWB record in records)
+			{
+				// SingleOrDefault throws if two unarchived charts share the code. A code with no
+				// match is skipped.
+				Chart chart = CurrentClient.Charts.SingleOrDefault((Chart c) => !c.Archived && c.SageId == record.O);
+				if (chart != null)
+				{
+					chart.Archived = true;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Archives every unarchived chart with this exact name. Nothing is saved in this method.
+		/// </summary>
+		public void O(string name)
+		{
+			List<Chart> list = (from c in CurrentClient.Charts
+				where !c.Archived && c.Name == name
+				select c).ToList();
+			foreach (Chart current in list)
+			{
+				current.Archived = true;
+			}
+		}
+	}
+}

@@ -1,0 +1,295 @@
+using DataAccessDB;
+using DataPipe.DataPump;
+using Devart.Data.SQLite;
+using System;
+using System.Data.Odbc;
+
+namespace A
+{
+    /// <summary>
+    /// Imports usage rows and links each one to a split created by the split import. Rows are
+    /// routed to the matching ledger table by checking which split dictionary contains their split
+    /// number.
+    /// </summary>
+    public class BCC : SBC
+    {
+        private readonly string sourceConnectionString;
+        private readonly XBC splitResult;
+
+        /// <summary>
+        /// The splits argument must be the XBC returned by the split import. It is keyed by source
+        /// split number.
+        /// </summary>
+        public BCC(SQLiteConnection connection, int importId, int clientId, string connectionString, XBC splits) : base(connection, importId, clientId)
+        {
+            sourceConnectionString = connectionString;
+            splitResult = splits;
+        }
+
+        /// <summary>
+        /// This follows the same allocation and counting scheme as the split import. The index
+        /// sequences continue from the last allocation recorded for each ledger table.
+        /// </summary>
+        public override FBC PC(Action<int, object> progress)
+        {
+            OdbcConnection c = new OdbcConnection(sourceConnectionString);
+            using (c)
+            {
+                var selectSql = FAC.NC();
+                using (OdbcCommand r = new OdbcCommand(selectSql, c))
+                {
+                    using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
+                    {
+                        using (var pcommand = CreateInsertCommand(LedgerType.PurchaseLedger))
+                        {
+                            using (var jcommand = CreateInsertCommand(LedgerType.JournalLedger))
+                            {
+                                c.Open();
+                                using (OdbcDataReader reader = r.ExecuteReader())
+                                {
+                                    var lastDbSalesLedgerIndex = O.GetLastAllocation(IQ.SalesLedger.ToString());
+                                    var lastDbPurchaseLedgerIndex = O.GetLastAllocation(IQ.PurchaseLedger.ToString());
+                                    var lastDbJournalLedger = O.GetLastAllocation(IQ.JournalLedger.ToString());
+                                    var count = 0;
+                                    var dbSalesLedgerIndex = lastDbSalesLedgerIndex;
+                                    var dbPurchaseLedgerIndex = lastDbPurchaseLedgerIndex;
+                                    var dbJournalLedgerIndex = lastDbJournalLedger;
+                                    var result = new XBC();
+                                    while (reader.Read())
+                                    {
+                                        var v4Row = FAC.EC(reader);
+                                        count++;
+                                        int res;
+                                        switch (GetLedgerType(v4Row))
+                                        {
+                                            case LedgerType.SalesLedger:
+                                                dbSalesLedgerIndex += 1;
+                                                // The foreign key is the local split index, found
+                                                // from the source split number. A split that was
+                                                // never imported into this ledger makes the lookup
+                                                // throw.
+                                                SetParameters(scommand, v4Row, dbSalesLedgerIndex, splitResult.RecordToId[v4Row.SplitNumber]);
+                                                res = scommand.ExecuteNonQuery();
+                                                CheckInserted(res, LedgerType.SalesLedger);
+                                                result.Inserted += 1;
+                                                // Results are keyed by the usage number, not the
+                                                // split number.
+                                                result.RecordToId[v4Row.UsageNumber] = dbSalesLedgerIndex;
+
+                                                break;
+                                            case LedgerType.PurchaseLedger:
+                                                dbPurchaseLedgerIndex += 1;
+                                                SetParameters(pcommand, v4Row, dbPurchaseLedgerIndex, splitResult.RecordToIdOther[v4Row.SplitNumber]);
+                                                res = pcommand.ExecuteNonQuery();
+                                                CheckInserted(res, LedgerType.PurchaseLedger);
+                                                result.InsertedOther += 1;
+                                                result.RecordToIdOther[v4Row.UsageNumber] = dbPurchaseLedgerIndex;
+                                                break;
+                                            case LedgerType.JournalLedger:
+                                                dbJournalLedgerIndex += 1;
+                                                SetParameters(jcommand, v4Row, dbJournalLedgerIndex, splitResult.RecordToIdJournals[v4Row.SplitNumber]);
+                                                res = jcommand.ExecuteNonQuery();
+                                                CheckInserted(res, LedgerType.JournalLedger);
+                                                result.InsertedJournals += 1;
+                                                result.RecordToIdJournals[v4Row.UsageNumber] = dbJournalLedgerIndex;
+                                                break;
+                                            default:
+                                                throw new ArgumentOutOfRangeException();
+                                        }
+
+                                        SBC.TC(progress, count);
+                                    }
+                                    // Allocation is recorded only after the whole source set has
+                                    // been read without error. A failure partway through leaves
+                                    // the inserted rows in place without updating the allocation.
+                                    O.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
+                                    O.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
+                                    O.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
+                                    return result;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// Twelve values are set by position, matching the twelve parameters that
+        /// CreateInsertCommand adds in the same order.
+        /// </summary>
+        private void SetParameters(SQLiteCommand command, FAC row, int dbIndex, int splitId)
+        {
+            command.Parameters[0].Value = dbIndex;
+            command.Parameters[1].Value = splitId;
+            command.Parameters[2].Value = row.Date;
+            command.Parameters[3].Value = row.Amount;
+            command.Parameters[4].Value = row.Details;
+            command.Parameters[5].Value = Z.CheckInsertCode(row.Type);
+
+            command.Parameters[6].Value = row.UsageNumber;
+
+
+            command.Parameters[7].Value = row.SplitNumber;
+            command.Parameters[8].Value = row.SplitCrossRef;
+            command.Parameters[9].Value = row.DeletedFlag;
+            command.Parameters[10].Value = row.CreatedDate;
+            command.Parameters[11].Value = row.ModifiedDate;
+        }
+
+        private void CheckInserted(int insertedRows, LedgerType ledgerType)
+        {
+            if (insertedRows != 1)
+                throw new Exception(string.Format("Cannot insert entry into split {0}", ledgerType));
+        }
+
+        private SQLiteCommand CreateInsertCommand(LedgerType ledgerType)
+        {
+            var result = DbConnection.CreateCommand();
+            // The ledger type forms both the table name and the header id column name. ImportId
+            // and ChequeCountryCode are written as the fixed literals 1 and 0.
+            result.CommandText = string.Format(@"INSERT INTO Split{0}(
+                                                    DbIndex,
+                                                    ImportId,
+                                                    Date,
+                                                    ConvertedTaxCode,
+                                                    ConvertedNominalCode,
+                                                    Details,
+                                                    GrossAmount,
+                                                    NetAmount,
+                                                    TaxAmount,
+                                                    InvoiceReference,
+                                                    ChequeCountryCode,
+                                                    {0}HeaderID,
+                                                    DeletedFlag,
+                                                    CreatedDate,
+                                                    ModifiedDate,
+                                                    ExportCode,
+                                                    ExportRefNumber,
+                                                    SplitCrossRef
+                                                    ) VALUES (
+                                                    :DbIndex,
+                                                    1,
+                                                    :Date,
+                                                    :ConvertedTaxCode,
+                                                    :ConvertedNominalCode,
+                                                    :Details,
+                                                    :GrossAmount,
+                                                    :NetAmount,
+                                                    :TaxAmount,
+                                                    :InvoiceReference,
+                                                    0,
+                                                    :{0}HeaderID,
+                                                    :DeletedFlag,
+                                                    :CreatedDate,
+                                                    :ModifiedDate,
+                                                    :ExportCode,
+                                                    :ExportRefNumber,
+                                                    :SplitCrossRef
+                                                    )
+                ;", ledgerType, ledgerType, ledgerType, ledgerType);
+
+            var dbIndexParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var dateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            var convertedTaxCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int64
+            };
+
+            var detailsParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+
+            var grossAmountParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Decimal
+            };
+
+            var headerIdParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var deletedFlagParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var createDateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            var modifyDateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            var exportCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var exportRefParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var splitCrossRefParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            // Binding is positional. The order of these Add calls sets which value each index in
+            // SetParameters reaches.
+            result.Parameters.Clear();
+            result.Parameters.Add(dbIndexParameter);
+            result.Parameters.Add(dateParameter);
+            result.Parameters.Add(convertedTaxCodeParameter);
+            result.Parameters.Add(detailsParameter);
+
+            result.Parameters.Add(grossAmountParameter);
+
+            result.Parameters.Add(headerIdParameter);
+            result.Parameters.Add(deletedFlagParameter);
+            result.Parameters.Add(createDateParameter);
+            result.Parameters.Add(modifyDateParameter);
+            result.Parameters.Add(exportCodeParameter);
+            result.Parameters.Add(exportRefParameter);
+            result.Parameters.Add(splitCrossRefParameter);
+            
+            return result;
+        }
+
+
+        /// <summary>
+        /// Routing depends on where the parent split was imported, not only on the row type. Rows
+        /// whose split is in neither the sales nor the purchase dictionary are treated as journal
+        /// rows.
+        /// </summary>
+        private LedgerType GetLedgerType(FAC row)
+        {
+            if (OQ.O(row.Type))
+            {
+                if (splitResult.RecordToId.ContainsKey(row.SplitNumber)) return LedgerType.SalesLedger;
+            }
+
+            if (OQ.Z(row.Type))
+            {
+                if (splitResult.RecordToIdOther.ContainsKey(row.SplitNumber)) return LedgerType.PurchaseLedger;
+            }
+
+            return LedgerType.JournalLedger;
+        }
+    }
+}

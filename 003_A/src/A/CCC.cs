@@ -1,0 +1,258 @@
+using DataAccessDB;
+using Devart.Data.SQLite;
+using System;
+using System.Data.Odbc;
+
+namespace A
+{
+    /// <summary>
+    /// Imports export codes into the ExportCodes table. Existing codes that match the delete rule
+    /// are removed first, and the allocation count is reset before new rows are added.
+    /// </summary>
+    public class CCC : SBC
+    {
+        private readonly string sourceConnectionString;
+
+        public CCC(SQLiteConnection connection, int importId, int clientId, string connectionString) : base(connection, importId, clientId)
+        {
+            sourceConnectionString = connectionString;
+        }
+
+        /// <summary>
+        /// The order matters here: delete first, reset the allocation next, then insert. The count
+        /// returned by BR is not used.
+        /// </summary>
+        public override FBC PC(Action<int, object> progress)
+        {
+            YC();
+            int v4RowCount = BR();
+            var count = ImportCodes(progress);
+            return new FBC { Inserted = count };
+        }
+
+        /// <summary>
+        /// This updates the ImportAllocations row for this import and client and returns the number
+        /// of rows affected. If no row matches, it returns 0 and nothing is created.
+        /// </summary>
+        public int BR()
+        {
+            var v4AllocationSql = @"UPDATE ImportAllocations SET AllocationCount = :AllocationCount WHERE ImportId = :ImportId AND ClientId = :ClientId";
+            var v4sqliteCommandNew = new SQLiteCommand(v4AllocationSql, DbConnection);
+            try
+            {
+                var importIdParameter = new SQLiteParameter
+                {
+                    DbType = System.Data.DbType.Int32
+                };
+
+                v4sqliteCommandNew.Parameters.Clear();
+                // The two unnamed parameters are bound in the order they are added: the first
+                // holds the import id and the second holds the client id.
+                var ownerRowIdParameter = v4sqliteCommandNew.Parameters.Add(importIdParameter);
+
+                var clientIdParameter = new SQLiteParameter
+                {
+                    DbType = System.Data.DbType.Int32
+                };
+                var importHandleParameter = v4sqliteCommandNew.Parameters.Add(clientIdParameter);
+                v4sqliteCommandNew.Parameters[0].Value = ImportId;
+                v4sqliteCommandNew.Parameters[1].Value = ClientId;
+
+                var v4Result = v4sqliteCommandNew.ExecuteNonQuery();
+                return v4Result;
+            }
+            finally
+            {
+                v4sqliteCommandNew?.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Deletes an export code only when it exists for the source and is also referenced through
+        /// a nominal code from the same source, which is the INTERSECT of the two subqueries.
+        /// Returns the count from ZC.
+        /// </summary>
+        public override int YC()
+        {
+            var delComplexStr = @"DELETE FROM ExportCodes WHERE ExportCode IN (SELECT ExportCode FROM ExportCodes WHERE Source=:Source INTERSECT SELECT ExportCode FROM ExportCodes WHERE 
+NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
+
+            return ZC(delComplexStr);
+        }
+
+        private int ImportCodes(System.Action<int, object> progress)
+        {
+            OdbcConnection c = new OdbcConnection(sourceConnectionString);
+            using (c)
+            {
+                string selectSql = SAC.EC();
+                using (OdbcCommand r = new OdbcCommand(selectSql, c))
+                {
+                    using (SQLiteCommand commandStatic = CreateInsertCommand())
+                    {
+                        c.Open();
+                        using (OdbcDataReader reader = r.ExecuteReader())
+                        {
+                            // The indexes continue from the last export code allocation. With 100
+                            // allocated and three rows read, the new rows get 101, 102 and 103.
+                            var allocatedId = this.O.GetLastAllocation(IQ.ExportCodes.ToString());
+                            var insertedCount = 0;
+                            var fId = allocatedId;
+                            while (reader.Read())
+                            {
+                                var v4Row = SAC.OC(reader);
+
+                                insertedCount++;
+                                fId++;
+                                SetParameters(commandStatic, v4Row, fId);
+                                // The number of affected rows is not checked here, unlike in the
+                                // split imports.
+                                commandStatic.ExecuteNonQuery();
+                                SBC.TC(progress, insertedCount);
+                            }
+                            // This passes the starting allocation together with the count, while
+                            // the split imports pass the final index. The table receives a base
+                            // and a count rather than the last index used.
+                            this.O.UpdateAllocation(IQ.ExportCodes.ToString(), allocatedId, insertedCount);
+                            return insertedCount;
+                        }
+                    }
+                }
+            }
+        }
+
+        private SQLiteCommand CreateInsertCommand()
+        {
+            var result = DbConnection.CreateCommand();
+            result.CommandText = @"INSERT INTO ExportCodes (DbIndex
+                                                            ,ImportId
+                                                            ,NominalCode
+                                                            ,HeadingGroup
+                                                            ,ExportCode
+                                                            ,IsCustomerCode
+                                                            ,IsSupplierCode
+                                                            ,Description
+                                                            ,Details
+                                                            ,Source
+                                                            ,Type 
+                                                            ,RecordMode
+                                                            ,ExportRefNumber
+                                                            ,BalanceCode
+                                                            ,TransactionCode
+                                                            ,LineNumber
+                                                            ,CreatedDate
+                                                            ,ModifiedDate) VALUES (
+                                                            :DbIndex
+                                                            ,:ImportId
+                                                            ,:NominalCode
+                                                            ,:HeadingGroup
+                                                            ,:ExportCode
+                                                            ,:IsCustomerCode
+                                                            ,:IsSupplierCode
+                                                            ,:Description
+
+                                                            ,:Details
+                                                            ,:Source
+                                                            ,:Type
+                                                            ,:RecordMode
+                                                            ,:ExportRefNumber
+                                                            ,:BalanceCode
+                                                            ,:TransactionCode
+                                                            ,:LineNumber
+                                                            ,:CreatedDate
+                                                            ,:ModifiedDate)";
+
+            var dbIndexParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var importIdParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var nominalCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int64
+            };
+
+            var descriptionParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+            var detailsParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+            var typeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+            var exportRefNumberParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+            var balanceCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+            var transactionCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+            var lineNumberParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var createDateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            var modifyDateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            // There are twelve unnamed parameters, bound in order. SetParameters assigns them by
+            // index 0 to 11.
+            result.Parameters.Clear();
+            var dbIndexDataParameter = result.Parameters.Add(dbIndexParameter);
+            var importIdDataParameter = result.Parameters.Add(importIdParameter);
+            var nominalCodeDataParameter = result.Parameters.Add(nominalCodeParameter);
+            var descriptionDataParameter = result.Parameters.Add(descriptionParameter);
+            var detailsDataParameter = result.Parameters.Add(detailsParameter);
+            var typeDataParameter = result.Parameters.Add(typeParameter);
+            var exportRefNumberDataParameter = result.Parameters.Add(exportRefNumberParameter);
+            var balanceCodeDataParameter = result.Parameters.Add(balanceCodeParameter);
+            var transactionCodeCodeDataParameter = result.Parameters.Add(transactionCodeParameter);
+            var lineNumberCodeDataParameter = result.Parameters.Add(lineNumberParameter);
+            var createDateCodeDataParameter = result.Parameters.Add(createDateParameter);
+            var modifyDateCodeDataParameter = result.Parameters.Add(modifyDateParameter);
+
+
+            return result;
+        }
+
+        private void SetParameters(SQLiteCommand command, SAC row, int dbIndex)
+        {
+            command.Parameters[0].Value = dbIndex;
+            command.Parameters[1].Value = Z.CheckInsertCode(row.Type);
+            command.Parameters[2].Value = row.TranNumber;
+            command.Parameters[3].Value = row.NominalCode;
+            command.Parameters[4].Value = ImportId;
+            command.Parameters[5].Value = row.Details;
+            command.Parameters[6].Value = row.Date;
+            // The amount is converted to decimal before binding, and Convert.ToDecimal throws on a
+            // value it cannot convert.
+            command.Parameters[7].Value = Convert.ToDecimal(row.Amount);
+            command.Parameters[8].Value = row.DeletedFlag;
+            // Both record dates pass through KOC.J before they are bound.
+            command.Parameters[9].Value = KOC.J(row.RecordCreateDate);
+            command.Parameters[10].Value = KOC.J(row.RecordModifyDate);
+            command.Parameters[11].Value = row.DeptNumber;
+        }
+    }
+}

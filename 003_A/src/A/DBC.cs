@@ -1,0 +1,349 @@
+using DataAccessDB;
+using DataPipe.DataPump;
+using Devart.Data.SQLite;
+using System;
+using System.Data.Odbc;
+
+namespace A
+{
+    /// <summary>
+    /// Imports split lines from the ODBC source into the SplitSalesLedger, SplitPurchaseLedger and
+    /// SplitJournalLedger tables. Each line is linked to a header imported earlier, whose ids come
+    /// in through the header result.
+    /// </summary>
+    public class DBC : SBC
+    {
+        private readonly string sourceConnectionString;
+        private readonly XBC headerResult;
+
+        /// <summary>
+        /// The headers argument must come from the header import of the same run. Its three
+        /// dictionaries map source header numbers to local ids, and both ledger routing and the
+        /// header foreign key are looked up in them.
+        /// </summary>
+        public DBC(SQLiteConnection connection, int importId, int clientId, string connectionString, XBC headers) : base(connection, importId, clientId)
+        {
+            sourceConnectionString = connectionString;
+            headerResult = headers;
+        }
+
+        /// <summary>
+        /// Each split row gets the next index in its own ledger sequence, starting after the last
+        /// allocation recorded for that ledger. The returned XBC maps source split numbers to the
+        /// new indexes, so a later import can link to these splits.
+        /// </summary>
+        public override FBC PC(Action<int, object> progress)
+        {
+            OdbcConnection v4ConnObj = new OdbcConnection(sourceConnectionString);
+            using (v4ConnObj)
+            {
+                // The reader is opened only after all three insert commands are built, so a
+                // failure while preparing a command happens before any source row is read.
+                var delComplexStr = QAC.VC();
+                using (OdbcCommand v4Command = new OdbcCommand(delComplexStr, v4ConnObj))
+                {
+                    using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
+                    {
+                        using (var pcommand = CreateInsertCommand(LedgerType.PurchaseLedger))
+                        {
+                            using (var jcommand = CreateInsertCommand(LedgerType.JournalLedger))
+                            {
+                                v4ConnObj.Open();
+                                using (OdbcDataReader reader = v4Command.ExecuteReader())
+                                {
+                                    // The three ledgers keep separate index sequences. A sales
+                                    // split and a purchase split can share the same DbIndex value.
+                                    var lastDbSalesLedgerIndex = O.GetLastAllocation(IQ.SalesLedger.ToString());
+                                    var lastDbPurchaseLedgerIndex = O.GetLastAllocation(IQ.PurchaseLedger.ToString());
+                                    var lastDbJournalLedger = O.GetLastAllocation(IQ.JournalLedger.ToString());
+                                    // A single running count covers all three ledgers. It feeds
+                                    // the progress callback and is passed to every
+                                    // UpdateAllocation call below.
+                                    var count = 0;
+                                    var dbSalesLedgerIndex = lastDbSalesLedgerIndex;
+                                    var dbPurchaseLedgerIndex = lastDbPurchaseLedgerIndex;
+                                    var dbJournalLedgerIndex = lastDbJournalLedger;
+                                    var result = new XBC();
+                                    while (reader.Read())
+                                    {
+                                        var r = QAC.PC(reader);
+                                        count++;
+                                        int res;
+                                        // GetLedgerType sends a row to sales or purchase only when
+                                        // its header was imported into that ledger. Every other
+                                        // row falls through to journal, and the journal dictionary
+                                        // lookup throws KeyNotFoundException if the header number
+                                        // is missing there as well.
+                                        switch (GetLedgerType(r))
+                                        {
+                                            case LedgerType.SalesLedger:
+                                                // The index is incremented before the insert, so the
+                                                // first row uses the last allocation plus one. With
+                                                // a last allocation of 40, the first sales split
+                                                // gets 41.
+                                                dbSalesLedgerIndex += 1;
+                                                SetParameters(scommand, r, dbSalesLedgerIndex, headerResult.RecordToId[r.HeaderNumber]);
+                                                res = scommand.ExecuteNonQuery();
+                                                // If the insert does not affect exactly one row, the
+                                                // method throws. Rows inserted earlier stay in the
+                                                // database, and the allocation table is not updated
+                                                // for them.
+                                                CheckInserted(res, LedgerType.SalesLedger);
+                                                result.Inserted += 1;
+                                                // The key is the source split number, and a repeated
+                                                // split number overwrites the earlier mapping.
+                                                result.RecordToId[r.SplitNumber] = dbSalesLedgerIndex;
+                                                break;
+                                            case LedgerType.PurchaseLedger:
+                                                dbPurchaseLedgerIndex += 1;
+                                                SetParameters(pcommand, r, dbPurchaseLedgerIndex, headerResult.RecordToIdOther[r.HeaderNumber]);
+                                                res = pcommand.ExecuteNonQuery();
+                                                CheckInserted(res, LedgerType.PurchaseLedger);
+                                                result.InsertedOther += 1;
+                                                result.RecordToIdOther[r.SplitNumber] = dbPurchaseLedgerIndex;
+                                                break;
+                                            case LedgerType.JournalLedger:
+                                                dbJournalLedgerIndex += 1;
+                                                SetParameters(jcommand, r, dbJournalLedgerIndex, headerResult.RecordToIdJournals[r.HeaderNumber]);
+                                                res = jcommand.ExecuteNonQuery();
+                                                CheckInserted(res, LedgerType.JournalLedger);
+                                                result.InsertedJournals += 1;
+                                                result.RecordToIdJournals[r.SplitNumber] = dbJournalLedgerIndex;
+                                                break;
+                                            default:
+                                                throw new ArgumentOutOfRangeException();
+                                        }
+
+                                        SBC.TC(progress, count);
+                                    }
+                                    // These calls run only after every row has been read without
+                                    // error. They pass the final index of each ledger, which is
+                                    // the last allocation itself when no row of that ledger
+                                    // arrived.
+                                    O.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
+                                    O.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
+                                    O.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
+                                    return result;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+
+        /// <summary>
+        /// Values are set by position, so the order here must match the order in which
+        /// CreateInsertCommand adds its parameters, not the order of the named placeholders in the
+        /// SQL text.
+        /// </summary>
+        private void SetParameters(SQLiteCommand command, QAC row, int dbIndex, int headerId)
+        {
+            command.Parameters[0].Value = dbIndex;
+            command.Parameters[1].Value = headerId;
+            command.Parameters[2].Value = row.Date;
+            // The tax code is derived from the row type rather than copied from the source as it
+            // stands.
+            command.Parameters[3].Value = Z.CheckInsertCode(row.Type);
+            command.Parameters[4].Value = row.TranNumber;
+            command.Parameters[5].Value = row.NominalCode;
+            command.Parameters[6].Value = row.Details;
+            command.Parameters[7].Value = row.GrossAmount;
+            command.Parameters[8].Value = row.NetAmount;
+            command.Parameters[9].Value = row.TaxAmount;
+            command.Parameters[10].Value = row.InvoiceReference;
+            command.Parameters[11].Value = row.GC;
+            command.Parameters[12].Value = row.HeaderNumber;
+            command.Parameters[13].Value = row.DeletedFlag;
+            command.Parameters[14].Value = row.CreatedDate;
+            command.Parameters[15].Value = row.ModifiedDate;
+            command.Parameters[16].Value = row.SplitNumber;
+        }
+
+        private void CheckInserted(int insertedRows, LedgerType ledgerType)
+        {
+            if (insertedRows != 1)
+                throw new Exception(string.Format("Cannot insert entry into split {0}", ledgerType));
+        }
+
+        /// <summary>
+        /// The ledger type is formatted into both the table name and the header id column name.
+        /// SalesLedger, for example, produces SplitSalesLedger and SalesLedgerHeaderID, so the enum
+        /// names must match the schema.
+        /// </summary>
+        private SQLiteCommand CreateInsertCommand(LedgerType ledgerType)
+        {
+            var result = DbConnection.CreateCommand();
+            // ImportId and ChequeCountryCode are fixed literals in the SQL text, so any values set
+            // for them through parameters are not read from the statement.
+            result.CommandText = string.Format(@"INSERT INTO Split{0}
+                                                (DbIndex,
+                                                    ImportId,
+                                                    Date,
+                                                    ConvertedTaxCode,
+                                                    ConvertedNominalCode,
+                                                    Details,
+                                                    GrossAmount,
+                                                    NetAmount,
+                                                    TaxAmount,
+                                                    InvoiceReference,
+                                                    ChequeCountryCode,
+                                                    {0}HeaderID,
+                                                    DeletedFlag,
+                                                    CreatedDate,
+                                                    ModifiedDate,
+                                                    ExportRefNumber
+                                                    ) VALUES (
+                                                    :DbIndex,
+                                                    1,
+                                                    :Date,
+                                                    :ConvertedTaxCode,
+                                                    :ConvertedNominalCode,
+                                                    :Details,
+                                                    :GrossAmount,
+                                                    :NetAmount,
+                                                    :TaxAmount,
+                                                    :InvoiceReference,
+                                                    0,
+                                                    :{0}HeaderID,
+                                                    :DeletedFlag,
+                                                    :CreatedDate,
+                                                    :ModifiedDate,
+                                                    :ExportRefNumber
+                                                    )
+                ;", ledgerType, ledgerType, ledgerType);
+
+            var dbIndexParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var importIdParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var dateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            var convertedTaxCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int64
+            };
+
+
+            var convertedNominalCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int64
+            };
+
+            var detailsParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+
+            var grossAmountParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Decimal
+            };
+
+            var netAmountParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Decimal
+            };
+
+            var taxAmountParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Decimal
+            };
+
+            var invoiceReferenceParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.String
+            };
+
+            var chequeCountryCodeParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var headerIdParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var deletedFlagParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var createDateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            var modifyDateParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Date
+            };
+
+            var tranNumberParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            var exportRefParameter = new SQLiteParameter
+            {
+                DbType = System.Data.DbType.Int32
+            };
+
+            // The parameters are unnamed and are bound in the order they are added. That order is
+            // what the positional indexes in SetParameters depend on.
+            result.Parameters.Clear();
+            result.Parameters.Add(dbIndexParameter);
+            result.Parameters.Add(importIdParameter);
+            result.Parameters.Add(dateParameter);
+            result.Parameters.Add(convertedTaxCodeParameter);
+            result.Parameters.Add(convertedNominalCodeParameter);
+            result.Parameters.Add(detailsParameter);
+
+            result.Parameters.Add(grossAmountParameter);
+            result.Parameters.Add(netAmountParameter);
+            result.Parameters.Add(taxAmountParameter);
+
+            result.Parameters.Add(invoiceReferenceParameter);
+            result.Parameters.Add(chequeCountryCodeParameter);
+            result.Parameters.Add(headerIdParameter);
+            result.Parameters.Add(deletedFlagParameter);
+            result.Parameters.Add(createDateParameter);
+            result.Parameters.Add(modifyDateParameter);
+            result.Parameters.Add(tranNumberParameter);
+            result.Parameters.Add(exportRefParameter);
+            
+            return result;
+        }
+
+
+        /// <summary>
+        /// Sales takes priority over purchase. A type that passes both checks goes to purchase only
+        /// when its header is missing from the sales headers.
+        /// </summary>
+        private LedgerType GetLedgerType(QAC row)
+        {
+            if (OQ.O(row.Type))
+            {
+                if (headerResult.RecordToId.ContainsKey(row.HeaderNumber)) return LedgerType.SalesLedger;
+            }
+
+            if (OQ.Z(row.Type))
+            {
+                if (headerResult.RecordToIdOther.ContainsKey(row.HeaderNumber)) return LedgerType.PurchaseLedger;
+            }
+
+            return LedgerType.JournalLedger;
+        }
+    }
+}

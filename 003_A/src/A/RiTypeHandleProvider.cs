@@ -1,0 +1,16 @@
+namespace A
+{
+    using DataAccessDB;
+    using System;
+
+    internal sealed class RiTypeHandleProvider
+    {
+        /// <summary>
+        /// Needs no instance of RI, and returns the same handle on every call.
+        /// </summary>
+        internal static RuntimeTypeHandle Get()
+        {
+            return typeof(RI).TypeHandle;
+        }
+    }
+}

@@ -1,0 +1,167 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Linq.Expressions;
+using BeldeTro;
+using Wintellect.PowerCollections;
+using DataAccessDB;
+
+namespace A;
+
+public partial class SageTransactionSynchronizer
+{
+	/// <summary>
+	/// Keyed by transaction number; the true argument lets the same key hold several entries, since
+	/// one number can appear under more than one account code.
+	/// </summary>
+	private MultiDictionary<int, JH> transactionMap = new MultiDictionary<int, JH>(true);
+
+	private BWB loader;
+
+	private CoreDataModel databaseContext;
+
+	private GA boTransactionUtils;
+
+	public BWB Loader
+	{
+		get
+		{
+			return loader;
+		}
+		set
+		{
+			loader = value;
+		}
+	}
+
+	public MultiDictionary<int, JH> TransactionMap
+	{
+		get
+		{
+			return transactionMap;
+		}
+		set
+		{
+			transactionMap = value;
+		}
+	}
+
+	public CoreDataModel DatabaseContext
+	{
+		get
+		{
+			return databaseContext;
+		}
+		set
+		{
+			databaseContext = value;
+		}
+	}
+
+	protected GA BoTransactionUtils
+	{
+		get
+		{
+			return boTransactionUtils;
+		}
+		set
+		{
+			boTransactionUtils = value;
+		}
+	}
+
+	/// <summary>
+	/// Every entry starts flagged WI.J; entries still carrying that flag after matching are the
+	/// ones ApplyChanges deletes.
+	/// </summary>
+	public MultiDictionary<int, JH> BuildTransactionMap(IEnumerable<Transaction> transactions)
+	{
+		MultiDictionary<int, JH> result = new MultiDictionary<int, JH>(true);
+		foreach (Transaction transaction in transactions)
+		{
+			JH jH = new JH();
+			jH.ProcessResultFlag = WI.J;
+			jH.SageTransaction = transaction;
+			result.Add(transaction.TransactionNumber, jH);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Incoming rows whose number has no stored entry are flagged WI.OB. For the rest, each stored
+	/// entry with the same account code is flagged WI.T or WI.B from the GB comparison.
+	/// </summary>
+	public void MatchTransactions(IEnumerable<OH> odbcMembers, MultiDictionary<int, JH> map)
+	{
+		foreach (OH odbcMember in odbcMembers)
+		{
+			int transactionNumber = odbcMember.SageOdbcTransaction.WB;
+			// A MultiDictionary indexer returns an empty collection for an unknown key rather than
+			// throwing, so the count test is the only miss check needed.
+			ICollection<JH> collection = map[transactionNumber];
+			if (collection.Count == 0)
+			{
+				odbcMember.ProcessResultFlag = WI.OB;
+				continue;
+			}
+			List<JH> list = collection.Where((JH candidate) => candidate.SageTransaction.NominalCode == odbcMember.SageOdbcTransaction.XB).ToList();
+			for (int i = 0; i < list.Count(); i++)
+			{
+				bool flag = GB(odbcMember, list[i]);
+				// Only WI.T entries get a link back to the incoming row.
+				list[i].ProcessResultFlag = ((!flag) ? WI.B : WI.T);
+				if (list[i].ProcessResultFlag == WI.T)
+				{
+					list[i].SageOdbcMemberSynchronizeTo = odbcMember;
+				}
+				// With several candidates, the incoming row keeps the flag of the last one
+				// compared. With no candidate sharing the code, its flag is left unchanged.
+				odbcMember.ProcessResultFlag = list[i].ProcessResultFlag;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Must run after MatchTransactions: it reads the flags that matching set. Deletions and
+	/// updates are only queued on the context; nothing is submitted here.
+	/// </summary>
+	public void ApplyChanges(IEnumerable<OH> odbcMembers, MultiDictionary<int, JH> map)
+	{
+		foreach (JH value in map.Values)
+		{
+			if (value.ProcessResultFlag == WI.J)
+			{
+				// Reflagging keeps a second pass from queueing the same delete twice.
+				value.ProcessResultFlag = WI.T;
+				DatabaseContext.Transactions.DeleteOnSubmit(value.SageTransaction);
+			}
+			if (value.ProcessResultFlag == WI.B)
+			{
+				// UpdateTransaction reads SageOdbcMemberSynchronizeTo, which matching sets only on
+				// WI.T entries, so this path needs a linked entry to get there.
+				UpdateTransaction(value);
+			}
+		}
+		CreateTransactions(odbcMembers, BoTransactionUtils);
+	}
+
+	private void CreateTransactions(IEnumerable<OH> odbcMembers, GA transactionUtils)
+	{
+		// Only incoming rows flagged WI.TB are created; the out value is discarded.
+		IEnumerable<OH> enumerable = odbcMembers.Where((OH member) => member.ProcessResultFlag == WI.TB);
+		foreach (OH item in enumerable)
+		{
+			transactionUtils.OW(item.SageOdbcTransaction, out var _);
+		}
+	}
+
+	private void UpdateTransaction(JH member)
+	{
+		GC sageOdbcTransaction = member.SageOdbcMemberSynchronizeTo.SageOdbcTransaction;
+		member.SageTransaction.Amount = sageOdbcTransaction.VB;
+		member.SageTransaction.Date = sageOdbcTransaction.GB;
+		member.SageTransaction.Description = sageOdbcTransaction.PB;
+	}
+}

@@ -1,0 +1,172 @@
+using System.Collections.Generic;
+using System.Linq;
+using Rhino.Etl.Core;
+using Rhino.Etl.Core.Operations;
+using Rhino.Etl.Core.Files;
+using DataAccessDB;
+using DataProviderSage.OdbcStage;
+using System.Data;
+using Devart.Data.Linq;
+
+namespace A
+{
+    public partial class ZBB : SBB<SalesClient, NWB>
+    {
+        public ZBB(Import currentImport, Table<SalesClient> databaseObjects)
+            : base(currentImport, databaseObjects)
+        {
+        }
+
+        protected override WI Evaluate(NWB row)
+        {
+            string sageid = row.JournalReference;
+            string sageName = row.SalesClientName;
+
+            WI res;
+
+            SalesClient sale;
+
+            // A null JournalReference makes TryGetValue throw ArgumentNullException.
+            if (salesClientsKeyDictionary.TryGetValue(sageid, out sale))
+            {
+                // Exact, case-sensitive comparison: a change of case alone counts as a rename.
+                if (sale.SalesClientName == sageName)
+                {
+                    res = WI.Ignore;
+                }
+                else
+                {
+                    res = WI.MightNeedUpdating;
+                }
+            }
+            else
+            {
+                res = WI.MightNeedInserting;
+            }
+
+            return res;
+
+        }
+
+        public override void PrePipeline()
+        {
+            CreateDictionary();
+        }
+
+        public override BH CheckWorkList(TypedTableBase<NWB> rows)
+        {
+            int numberInserted = 0, numberUpdated = 0;
+            foreach (NWB row in rows)
+            {
+                WI res = Evaluate(row);
+
+                // The updated count comes back as the return value, the inserted count through
+                // ref.
+                numberUpdated = ManageProcessedWorkItem(res, row, numberUpdated, ref numberInserted);
+            }
+            // Counts distinct references whose latest result is Ignore, while the other two totals
+            // count rows. A reference renamed by one row and repeated by a later row counts as
+            // updated 1 and ignored 1.
+            int numberIgnored = GetIgnoredAnalysisCodes().Count;
+            return new BH(numberInserted, numberUpdated, numberIgnored);
+        }
+
+        public override List<string> GetIgnoredAnalysisCodes()
+        {
+            List<string> workListIgnore =
+                this.currentAnalysisCodeWorklist.Where(pair => pair.Value == WI.Ignore).Select(pair => pair.Key).ToList();
+            return workListIgnore;
+        }
+
+        private int ManageProcessedWorkItem(WI res, NWB row, int numberUpdated, ref int numberInserted)
+        {
+            switch (res)
+            {
+                case WI.Ignore:
+                case WI.MightNeedUpdating:
+                    // A later row with the same reference overwrites the earlier result.
+                    currentAnalysisCodeWorklist[row.JournalReference] = res;
+                    if (res == WI.MightNeedUpdating)
+                    {
+                        // Renames the object held in the dictionary, so a later row with the new
+                        // name evaluates as Ignore.
+                        this.salesClientsKeyDictionary[row.JournalReference].SalesClientName = row.SalesClientName;
+                        numberUpdated = numberUpdated + 1;
+
+                    }
+
+
+                    break;
+                case WI.MightNeedInserting:
+                // Evaluate never returns NewlyAdded; if it did, the row would be inserted like a
+                // new client.
+                case WI.NewlyAdded:
+                    ManageRowsToAddToDatabase(row, ref numberInserted);
+
+                    break;
+
+            }
+            return numberUpdated;
+        }
+
+        private void ManageRowsToAddToDatabase(NWB row, ref int numberChanged)
+        {
+            SalesClient salesClient = new SalesClient
+                                {
+                                    Import = this.Imports, 
+                                    Client = this.CurrentClient,
+                                    SalesClientSageId = row.JournalReference,
+                                    SalesClientName = row.SalesClientName,
+                                    
+                                };
+
+            // Queued only; the insert reaches the database when changes are submitted.
+            DatabaseObjects.InsertOnSubmit(salesClient);
+            // Added to the dictionary at once, so a reference repeated in the same batch is not
+            // inserted twice.
+            this.salesClientsKeyDictionary[row.JournalReference] = salesClient;
+            numberChanged = numberChanged + 1;
+
+        }  
+    }
+
+    public abstract class SBB<T0, T1> 
+        where T0 : class 
+        where T1 : DataRow
+    {
+        private readonly Client currentClient;
+        private readonly Import currentImport;
+        private readonly Table<T0> databaseObjects;
+        protected Dictionary<string, T0> salesClientsKeyDictionary;
+        protected Dictionary<string, WI> currentAnalysisCodeWorklist;
+        abstract protected void CreateDictionary();
+        abstract protected WI Evaluate(T1 row);
+        public abstract void PrePipeline();
+        public abstract BH CheckWorkList(TypedTableBase<T1> rows);
+        public abstract List<string> GetIgnoredAnalysisCodes();
+
+        protected SBB(Import currentImport, Table<T0> databaseObjects)
+        {
+            // currentImport must not be null; the client is read once here and kept for every
+            // insert.
+            this.currentClient = currentImport.Client;
+            this.currentImport = currentImport;
+            this.databaseObjects = databaseObjects;
+        }
+
+        protected Client CurrentClient
+        {
+            get { return currentClient; }
+        }
+
+        protected Import Imports
+        {
+            get { return currentImport; }
+        }
+
+        protected Table<T0> DatabaseObjects
+        {
+            get { return databaseObjects; }
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace A
+{
+    using DataAccessDB;
+    using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
+
+    internal sealed class SalesLedgerUsageEnumeratorHolder
+    {
+        /// <summary>
+        /// Static field: one enumerator shared by every caller, null until assigned.
+        /// </summary>
+        internal static IEnumerator<SalesLedgerUsage> Enumerator;
+
+        private static void Initialize()
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace A
+{
+    using System.CodeDom.Compiler;
+    using System.Diagnostics.CodeAnalysis;
+
+    /// <summary>
+    /// Value type: copies are independent, and every field starts at zero.
+    /// </summary>
+    public struct WN
+    {
+        public int Z;
+        public int O;
+        public int J;
+        public int T;
+        public int MB;
+    }
+}

@@ -1,0 +1,15 @@
+namespace DataPipe.DataPump
+{
+    using System.CodeDom.Compiler;
+    using System.Diagnostics.CodeAnalysis;
+
+    /// <summary>
+    /// Implicit values 0 to 2, in the same sales, purchase, journal order as TN.
+    /// </summary>
+    public enum LedgerType
+    {
+        SalesLedger,
+        PurchaseLedger,
+        JournalLedger
+    }
+}

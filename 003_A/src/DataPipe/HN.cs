@@ -1,0 +1,110 @@
+namespace DataPipe;
+
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using DataAccessDB;
+using DataProviderSage.OdbcStage;
+using Rhino.Etl.Core;
+
+/// <summary>
+/// Brings the client's departments in line with the department rows loaded from the source, scoped
+/// to one client and one import batch.
+/// </summary>
+public class HN
+{
+    private readonly BWB dataLoader;
+    private readonly CoreDataModel   databaseContext;
+    private readonly int clientId;
+    private readonly Import currentImport;
+
+    public HN(BWB dataLoader, CoreDataModel databaseContext, int clientId, Import currentImport)
+    {
+        this.dataLoader          = dataLoader;
+        this.databaseContext            = databaseContext;
+        this.clientId = clientId;
+        this.currentImport           = currentImport;
+    }
+
+    public BWB           DataLoader
+    {
+        get
+        {
+            return dataLoader;
+        }
+    }
+
+    public CoreDataModel DatabaseContext
+    {
+        get
+        {
+            return databaseContext;
+        }
+    }
+
+    public int           CurrentClientId
+    {
+        get
+        {
+            return clientId;
+        }
+    }
+
+    public Import        CurrentImport
+    {
+        get
+        {
+            return currentImport;
+        }
+    }
+
+    /// <summary>
+    /// Returns true only when no department rows were new or changed. Changes are queued on the
+    /// context and saved by the caller.
+    /// </summary>
+    public bool MB()
+    {
+        // Only this client's existing departments are compared, so other clients' rows are never
+        // matched.
+        var synchronizer = new RI(DatabaseContext,
+                                 DatabaseContext.Departments.Where(department
+                                                                       => department.ClientId
+                                                                              == CurrentClientId)
+                                                .ToList(),
+                                 ToDepartmentRows(DataLoader.WB.DefaultView),
+                                 CurrentClientId);
+
+        synchronizer.Execute();
+
+        ApplyDepartmentChanges(synchronizer.WB,
+                     synchronizer.GB);
+
+        return synchronizer.WB.Count
+               <= 0
+               && synchronizer.GB.Count <= 0;
+    }
+
+    /// <summary>
+    /// The inserted and updated counts are discarded; only the side effects on the context matter.
+    /// </summary>
+    private void ApplyDepartmentChanges(List<Row> newRows,
+                    List<Row> changedRows)
+    {
+        var writer     = new FH(DatabaseContext,
+                                          CurrentImport);
+        var insertedCount    = writer.MB(newRows);
+        var updatedCount = writer.BB(changedRows);
+    }
+
+    /// <summary>
+    /// The "as" cast yields null for any row that is not a BGB, so the list can hold nulls.
+    /// </summary>
+    private List<BGB> ToDepartmentRows(DataView view)
+    {
+        var rows = from DataRowView rowView
+                    in view
+                select rowView.Row as BGB;
+
+        return rows.ToList();
+    }
+}

@@ -1,0 +1,71 @@
+using System.Collections.Generic;
+using System.Linq;
+using DataAccessDB;
+using DataProviderSage.OdbcStage;
+
+namespace DataPipe;
+
+/// <summary>
+/// Brings the client's nominal ledgers in line with the source ledger table, deleting, inserting
+/// and updating.
+/// </summary>
+public class IN
+{
+    public DataAccessDB.CoreDataModel BB {
+        get {
+            return databaseContext;
+        }
+    }
+
+    private readonly NOMINAL_LEDGERDataTable    nominalLedgerTable;
+    private readonly int clientId;
+    private readonly CoreDataModel databaseContext;
+    private readonly Import                     currentImport;
+
+    public IN(NOMINAL_LEDGERDataTable nominalLedgerTable,
+              CoreDataModel           databaseContext,
+              int                     clientId,
+              Import                  currentImport)
+    {
+        this.nominalLedgerTable = nominalLedgerTable;
+        this.databaseContext = databaseContext;
+        this.clientId = clientId;
+        this.currentImport = currentImport;
+    }
+
+    /// <summary>
+    /// Deletions, inserts and updates are only queued here; nothing is saved until the caller calls
+    /// SubmitChanges.
+    /// </summary>
+    public void MB()
+    {
+        var synchronizer = new DI(this.BB,
+                                     this.BB.NominalLedgers.Where(l => l.ClientId == this.clientId).ToList(),
+                                     this.nominalLedgerTable,
+                                     this.clientId);
+        synchronizer.Execute();
+
+        DeleteNominalLedgers(synchronizer.JB);
+        ApplyNominalLedgerChanges(synchronizer.WB,
+                     synchronizer.GB);
+    }
+
+    /// <summary>
+    /// DeleteAllOnSubmit only marks the rows, so they are removed on the next SubmitChanges.
+    /// </summary>
+    private void DeleteNominalLedgers(List<NominalLedger> ledgers)
+    {
+        this.BB.NominalLedgers.DeleteAllOnSubmit(ledgers);
+    }
+
+    /// <summary>
+    /// The counts from the writer are not used.
+    /// </summary>
+    private void ApplyNominalLedgerChanges(List<Rhino.Etl.Core.Row> newRows,
+                    List<Rhino.Etl.Core.Row> changedRows)
+    {
+        var writer = new YH(this.BB, this.currentImport);
+        var insertedCount = writer.MB(newRows);
+        var updatedCount = writer.BB(changedRows);
+    }
+}

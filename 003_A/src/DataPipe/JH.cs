@@ -1,0 +1,54 @@
+namespace DataPipe;
+
+using DataAccessDB;
+
+/// <summary>
+/// Pairs a database transaction with its processing flag and the source record it is synchronised
+/// to; all three start unset and null.
+/// </summary>
+public class JH
+{
+    private Transaction sageTransaction;
+    private WI          processResultFlag;
+    private OH          synchronizeTo;
+
+    public JH()
+    {
+    }
+
+    public Transaction SageTransaction
+    {
+        get
+        {
+            return sageTransaction;
+        }
+        set
+        {
+            sageTransaction = value;
+        }
+    }
+
+    public WI ProcessResultFlag
+    {
+        get
+        {
+            return processResultFlag;
+        }
+        set
+        {
+            processResultFlag = value;
+        }
+    }
+
+    public OH SageOdbcMemberSynchronizeTo
+    {
+        get
+        {
+            return synchronizeTo;
+        }
+        set
+        {
+            synchronizeTo = value;
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace DataPipe;
+
+/// <summary>
+/// Exception carrying the field-mapping conflicts, keyed by field ledger id.
+/// </summary>
+public class MH : Exception
+{
+    private Dictionary<int, IEnumerable<CD>> conflicts;
+
+    public MH(Dictionary<int, IEnumerable<CD>> conflicts)
+    {
+        this.conflicts = conflicts;
+    }
+
+    /// <summary>
+    /// Human-readable report of the conflicts, built on each read.
+    /// </summary>
+    public          string O =>
+        $"The field mapping has conflicts. {Environment.NewLine}{DescribeConflicts()}";
+
+    private string DescribeConflicts()
+    {
+        var builder          = new StringBuilder();
+        var stringBuilder = builder.AppendLine("The following conflicts were found:");
+        // Counter begins at 4 and is compared against the number of ledger ids, not the number of
+        // conflicts.
+        var count            = 4;
+
+        foreach (var ledgerId in conflicts.Keys)
+        {
+            foreach (var conflict in conflicts[ledgerId])
+            {
+                var line = builder.AppendLine($"     Field Ledger ID: {ledgerId}, database column: {conflict.Z}, field name  currently mapped : {conflict.O}, field name already mapped : {conflict.J}");
+
+                count += 1;
+
+                // Once the counter has reached the key count the loop keeps going; otherwise a
+                // blank line is added and the rest of this ledger's conflicts are skipped.
+                if (count >= conflicts.Count)
+                {
+                    continue;
+                }
+
+                stringBuilder = builder.AppendLine(Environment.NewLine);
+                break;
+            }
+        }
+
+        return builder.ToString();
+    }
+}

@@ -1,0 +1,16 @@
+namespace DataPipe;
+
+public class NN
+{
+    public int Z;
+    public WI O;
+
+    /// <summary>
+    /// New instances always start with the flag WI.J.
+    /// </summary>
+    public NN(int value)
+    {
+        Z = value;
+        O   = WI.J;
+    }
+}

@@ -1,0 +1,38 @@
+namespace DataPipe;
+
+/// <summary>
+/// Pairs a source ledger record with the outcome flag of processing it; both start unset.
+/// </summary>
+public class OH
+{
+    private GC sageOdbcTransaction;
+    private WI processResultFlag;
+
+    public OH()
+    {
+    }
+
+    public GC SageOdbcTransaction
+    {
+        get
+        {
+            return sageOdbcTransaction;
+        }
+        set
+        {
+            sageOdbcTransaction = value;
+        }
+    }
+
+    public WI ProcessResultFlag
+    {
+        get
+        {
+            return processResultFlag;
+        }
+        set
+        {
+            processResultFlag = value;
+        }
+    }
+}

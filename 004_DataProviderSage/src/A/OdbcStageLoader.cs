@@ -1,0 +1,111 @@
+namespace A {
+  using System.Linq;
+
+  /// <summary>
+  /// Loads reference tables into typed tables, each in its own dataset and connection.
+  /// </summary>
+  public class OdbcStageLoader {
+    protected DataProviderSage.OdbcStage.CAT_TITLEDataTable categoryTitles;
+    protected DataProviderSage.OdbcStage.CATEGORYDataTable categories;
+    protected DataProviderSage.OdbcStage.CHART_LISTDataTable chartList;
+    protected DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable nominalLedger;
+    protected DataProviderSage.OdbcStage.DEPARTMENTDataTable departments;
+
+    private readonly string connectionString;
+
+    public OdbcStageLoader(string connectionString) {
+      this.connectionString = connectionString;
+    }
+
+    public string OdbcConnection => this.connectionString;
+    public DataProviderSage.OdbcStage.CHART_LISTDataTable ChartList => this.chartList;
+    public DataProviderSage.OdbcStage.CAT_TITLEDataTable CategoryTitles => this.categoryTitles;
+    public DataProviderSage.OdbcStage.CATEGORYDataTable Categories => this.categories;
+    public DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable NominalLedger => this.nominalLedger;
+    public DataProviderSage.OdbcStage.DEPARTMENTDataTable Departments => this.departments;
+
+    /// <summary>
+    /// Each load opens and disposes its own connection and replaces the previous table; a failure
+    /// leaves the old table in place.
+    /// </summary>
+    public void LoadCategoryTitles() {
+      using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
+        using (var adapter = new XOC()) {
+          adapter.AC = connection;
+          // A fresh dataset per call, so tables from different loads do not share a dataset or
+          // relations.
+          var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(304) != 0 };
+          var table = dataSet.CAT_TITLE;
+          adapter.CC(table);
+          this.categoryTitles = table;
+        }
+      }
+    }
+
+    public void LoadChartList() {
+      using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
+        using (var adapter = new JOC()) {
+          adapter.AC = connection;
+          var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(308) != 0 };
+          var table = dataSet.CHART_LIST;
+          adapter.CC(table);
+          this.chartList = table;
+        }
+      }
+    }
+
+    public void LoadCategories() {
+      using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
+        using (var adapter = new QOC()) {
+          adapter.AC = connection;
+          var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(312) != 0 };
+          var table = dataSet.CATEGORY;
+          adapter.CC(table);
+          this.categories = table;
+        }
+      }
+    }
+
+    public void LoadDepartments() {
+      using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
+        using (var adapter = new ANC()) {
+          adapter.AC = connection;
+          var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(316) != 0 };
+          var table = dataSet.DEPARTMENT;
+          adapter.CC(table);
+          this.departments = table;
+        }
+      }
+    }
+
+    public void LoadNominalLedger() {
+      using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
+        using (var adapter = new DOC()) {
+          adapter.AC = connection;
+          var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(320) != 0 };
+          var table = dataSet.NOMINAL_LEDGER;
+          adapter.CC(table);
+          this.nominalLedger = table;
+        }
+      }
+    }
+
+    /// <summary>
+    /// One connection per call; the currency table is not kept afterwards.
+    /// </summary>
+    public string GetCurrencyName() {
+      using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
+        using (var adapter = new ONC()) {
+          adapter.AC = connection;
+          var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(324) != 0 };
+          var currencies = dataSet.CURRENCY;
+          adapter.CC(currencies);
+          // Takes the first row whose field matches, with a fixed fallback name when none does,
+          // including an empty table.
+          var currency = currencies.FirstOrDefault((DataProviderSage.OdbcStage.ROC row) => row.CC == XNC.J(1488));
+          return currency != null ? currency.T : FNC.T(1765);
+        }
+      }
+    }
+  }
+}

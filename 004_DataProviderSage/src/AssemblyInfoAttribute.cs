@@ -1,0 +1,8 @@
+using System;
+
+class AssemblyInfoAttribute: Attribute 
+{ 
+    public AssemblyInfoAttribute(string str)
+    {
+    }
+} 

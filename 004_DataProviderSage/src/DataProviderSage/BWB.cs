@@ -1,0 +1,152 @@
+using System;
+using System.Data.Odbc;
+using System.Linq;
+using Rhino.Etl.Core;
+using Rhino.Etl.Core.Operations;
+
+namespace DataProviderSage 
+{
+    /// <summary>
+    /// Holds lookup tables read over ODBC. Each property stays null until its Refresh method has
+    /// run. Each Refresh replaces the table rather than merging into it.
+    /// </summary>
+    public class BWB 
+    {
+        protected OdbcStage.CAT_TITLEDataTable _Categories;
+        protected OdbcStage.CATEGORYDataTable _Categories1;
+        protected OdbcStage.CHART_LISTDataTable _ChartList;
+        protected OdbcStage.NOMINAL_LEDGERDataTable _NomCodes;
+        protected OdbcStage.DEPARTMENTDataTable _Departments;
+
+        readonly String _OdbcConnection;
+
+        public String OdbcConnection
+        {
+            get { return this._OdbcConnection; }
+        }
+
+        public DataProviderSage.OdbcStage.CHART_LISTDataTable ChartList
+        {
+            get { return this._ChartList; }
+        }
+
+        public DataProviderSage.OdbcStage.CAT_TITLEDataTable Categories
+        {
+            get { return this._Categories; }
+        }
+
+        public DataProviderSage.OdbcStage.CATEGORYDataTable Categories1
+        {
+            get { return this._Categories1; }
+        }
+
+        public DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable NomCodes
+        {
+            get { return this._NomCodes; }
+        }
+
+        public DataProviderSage.OdbcStage.DEPARTMENTDataTable Departments
+        {
+            get { return this._Departments; }
+        }
+
+        public BWB(String OdbcConnection)
+        {
+            this._OdbcConnection = OdbcConnection;
+        }
+
+        public void RefreshCategories() 
+        {
+            // Each call opens its own connection from the stored string and disposes it, so
+            // separate calls share no connection state.
+            using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
+            {
+                using (IGB Adapter = new IGB { OB = Conn })
+                {
+                    // Constraint checks are off here and in the other Refresh methods, so rows
+                    // that break the dataset's keys or relations load instead of throwing.
+                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.CAT_TITLEDataTable Output = Ds.CAT_TITLE;
+                    Int32 ret = Adapter.BB(Output);
+                    this._Categories = Output;
+                }
+            }
+        }
+
+        public void RefreshChartList()
+        {
+            using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
+            {
+                using (BKB Adapter = new BKB { OB = Conn })
+                {
+                    OdbcStage Ds = new OdbcStage { EnforceConstraints=false };
+                    OdbcStage.CHART_LISTDataTable Output = Ds.CHART_LIST;
+                    Int32 ret = Adapter.BB(Output);
+                    this._ChartList = Output;
+                }
+            }
+        }
+
+        public void RefreshCategories1()
+        {
+            using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
+            {
+                using (MKB Adapter = new MKB { OB = Conn })
+                {
+                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.CATEGORYDataTable Output = Ds.CATEGORY;
+                    Int32 ret = Adapter.BB(Output);
+                    this._Categories1 = Output;
+                }
+            }
+        }
+
+        public void RefreshDepartments()
+        {
+            using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
+            {
+                using (GKB Adapter = new GKB { OB = Conn })
+                {
+                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.DEPARTMENTDataTable Output = Ds.DEPARTMENT;
+                    Int32 ret = Adapter.BB(Output);
+                    this._Departments = Output;
+                }
+            }
+        }
+
+        public void RefreshNomCodes()
+        {
+            using (OdbcConnection Conn =new OdbcConnection(OdbcConnection))
+            {
+                using (ZKB Adapter=new ZKB { OB=Conn })
+                {
+                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.NOMINAL_LEDGERDataTable Output = Ds.NOMINAL_LEDGER;
+                    Adapter.BB(Output);
+                    this._NomCodes = Output;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Reads the currency table on every call; nothing is cached. The first row whose BB equals
+        /// 1 supplies the symbol. If no row matches, "£" is returned.
+        /// </summary>
+        public String SystemCurrencySymbol()
+        {
+            using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
+            {
+                using (VKB Adapter=new VKB { OB=Conn })
+                {
+                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.CURRENCYDataTable Output = Ds.CURRENCY;
+                    Int32 ret = Adapter.BB(Output);
+                    OdbcStage.CURRENCYDataTable CurrencyLocal = Output;
+                    OdbcStage.SGB Loc = CurrencyLocal.FirstOrDefault(qW => qW.BB == 1);
+                    return Loc == null ? "£" : Loc.J;
+                }
+            }
+        }
+    }
+}

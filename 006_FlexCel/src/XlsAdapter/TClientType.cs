@@ -1,0 +1,12 @@
+namespace FlexCel.XlsAdapter
+{
+	/// <summary>
+	/// Null is 0 and is therefore the default value of this type.
+	/// </summary>
+	enum TClientType
+	{	
+		Null,
+		TTXO,
+		BrireNexObj
+	}
+}

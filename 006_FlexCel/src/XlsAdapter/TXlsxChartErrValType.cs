@@ -1,0 +1,14 @@
+namespace FlexCel.XlsAdapter
+{
+	/// <summary>
+	/// Cust is 0, so the default value type is Cust.
+	/// </summary>
+	enum TXlsxChartErrValType
+	{
+		Cust,
+		FixedVal,
+		Percentage,
+		StdDev,
+		StdErr
+	}
+}

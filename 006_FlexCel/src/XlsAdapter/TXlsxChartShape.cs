@@ -1,0 +1,15 @@
+namespace FlexCel.XlsAdapter
+{
+	/// <summary>
+	/// Box is 0 and the default shape.
+	/// </summary>
+	enum TXlsxChartShape
+	{
+		Box,
+		Cone,
+		ConeToMax,
+		Cylinder,
+		Pyramid,
+		PyramidToMax
+	}
+}

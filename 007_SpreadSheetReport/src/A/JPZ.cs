@@ -1,0 +1,29 @@
+using System;
+using DataAccessDB;
+
+namespace A
+{
+
+	public class JPZ
+	{
+
+
+		/// <summary>
+		/// Builds the income and expenditure rows. The ledger run always has its flag set to true
+		/// here, and the category data and the group data come from the same date range and
+		/// interval.
+		/// </summary>
+		public static Tuple<System.Collections.Generic.List<TU>, MPZ.DXZ> Z(CoreDataModel dbContext, Client client, SF settings, DateTime dateFrom,
+			DateTime dateTo, EL interval, VL ledgerOptions, bool useUnposted)
+		{
+			VX vx = new VX(dbContext, client, settings);
+
+			var pu = vx.JB(dateFrom, dateTo, interval, ledgerOptions.EndYearLedgerFilter, useUnposted);
+            UPZ upz = new UPZ(dbContext, client.Id, settings.OB(), dateFrom, dateTo, interval, ledgerOptions, true, useUnposted);
+			var num = upz.ZO();
+			WRZ wRZ = new WRZ(upz.EG);
+			MPZ mpz = new MPZ(pu, wRZ, client, settings, wRZ.BZ, dateFrom, dateTo, interval, useUnposted);
+			return mpz.JB();
+		}
+	}
+}

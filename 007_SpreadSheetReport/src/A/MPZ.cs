@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DataAccessDB;
+using SpreadSheetReport.Beans;
+
+namespace A
+{
+
+	/// <summary>
+	/// Builds one income and expenditure row per reported period from category balances, profit and
+	/// loss groups and the brought-forward ledgers.
+	/// </summary>
+	public class MPZ
+	{
+		/// <summary>
+		/// Report header data that goes with the rows: company, whole period, book type labels,
+		/// settings, interval and the unposted flag.
+		/// </summary>
+		public struct DXZ
+		{
+			public readonly string Z;
+
+			public readonly WC O;
+
+			public readonly Dictionary<BX, string> J;
+
+			public readonly SF T;
+
+			public readonly EL MB;
+
+			private readonly bool useUnposted;
+
+			public bool UseUnposted
+			{
+				get
+				{
+					return this.useUnposted;
+				}
+			}
+
+			public DXZ(string company, WC period, Dictionary<BX, string> bookTypes, SF settings, EL interval, bool useUnposted)
+			{
+				this.Z = company;
+				this.O = period;
+				this.J = bookTypes;
+				this.T = settings;
+				this.MB = interval;
+				this.useUnposted = useUnposted;
+			}
+		}
+
+
+		private readonly WRZ profitLossData;
+
+
+		private readonly Client client;
+
+
+		private readonly SF settings;
+
+
+		private readonly DateTime dateFrom;
+
+
+		private readonly DateTime dateTo;
+
+
+		private readonly EL interval;
+
+
+		private readonly List<decimal> previousYearValues;
+
+
+		private readonly PU categoryData;
+
+
+		private readonly bool useUnposted;
+		public MPZ(PU categoryData, WRZ profitLossData, Client client, SF settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
+		{
+			this.categoryData = categoryData;
+			this.client = client;
+			this.settings = settings;
+			this.dateFrom = dateFrom;
+			this.dateTo = dateTo;
+			this.interval = interval;
+			// Missing previous-year values become zero, so the list can be indexed by period
+			// without null checks.
+			this.previousYearValues = previousYear.PandLAccount.Data.Select((decimal? value) => value.GetValueOrDefault()).ToList();
+			this.profitLossData = profitLossData;
+			this.useUnposted = useUnposted;
+		}
+
+		public Tuple<List<TU>, DXZ> JB()
+		{
+			bool isConsolidated = client.IsConsolidatedClient();
+
+			var profitLossCategories = new List<TU>();
+			var profitLossGroupList = profitLossData.LB().ToList();
+			// Group positions 0 and 3 to 7 are read by fixed index below, so the group list must
+			// keep that order and length.
+			List<WC> source = QL.J(dateFrom, dateTo, interval);
+			HX bookTypes = settings.KB();
+            var item = profitLossGroupList[0];
+            // Only categories whose name starts with "[no subtype" feed the average balance used
+            // for the monthly budget.
+            List<IBeanData<decimal?>> list = item == null
+				? new List<IBeanData<decimal?>>()
+				: item.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName.StartsWith("[no subtype")).Select((IBeanData<decimal?> data) => data).ToList();
+
+			var tuple = LoadBroughtForwardAccounts();
+			SL BsBalanceAccountAccounts = tuple.Item1;
+			RF PandLAccountAccounts = tuple.Item2;
+			// Steps three periods at a time. Each row uses the period at i, and i is also the
+			// index into the category and previous-year data.
+			for (var i = 0; i < source.Count(); i += 3)
+			{
+				WC period = source.ElementAt(i);
+				decimal firstColumn = categoryData.QB(i, 0).Balance.RpD();
+				decimal secondColumn = categoryData.QB(i, 1).Balance;
+				decimal thirdColumn = categoryData.QB(i, 2).Balance;
+				decimal fourthColumn = categoryData.QB(i, 3).Balance;
+				decimal currentYearBF = default;
+				decimal lastYearBF = default;
+				decimal monthlyBudget = default;
+
+				// Consolidated clients get no brought-forward or budget figures; these three stay
+				// zero.
+				if (!isConsolidated)
+				{
+					currentYearBF = BsBalanceAccountAccounts.ZB(period.O);
+					lastYearBF = PandLAccountAccounts.ZB(period.O);
+					// Days in the period times the average balance, divided by the second column.
+					// A zero divisor yields zero. For example, a 30-day period with average 1,000
+					// and second column 500 gives 60. The one millisecond added to the end date
+					// makes an end of 23:59:59.999 count the whole last day.
+					monthlyBudget = secondColumn == decimal.Zero
+                        ? decimal.Zero
+						: decimal.Divide(decimal.Multiply(Convert.ToDecimal((period.O.AddMilliseconds(1.0) - period.Z).Days), GetAverageBalance(list, i)), secondColumn);
+				}
+				// A null group contributes zero rather than failing.
+				decimal totalDepartmentalCostOfSales = profitLossGroupList[3]?.CB(i) ?? decimal.Zero;
+				decimal totalAdministrationExpenses = profitLossGroupList[4]?.CB(i) ?? decimal.Zero;
+				var profitLossGroup = profitLossGroupList[5];
+				decimal departmentalCosts = profitLossGroup == null ? decimal.Zero : profitLossGroup.CB(i).RpD();
+				var profitLossGroup2 = profitLossGroupList[6];
+				decimal administrativeCosts = profitLossGroup2 == null ? decimal.Zero : profitLossGroup2.CB(i).RpD();
+				var profitLossGroup3 = profitLossGroupList[7];
+				decimal fundRaising = profitLossGroup3 == null ? decimal.Zero : profitLossGroup3.CB(i).RpD();
+				decimal otherItemsOfRevenueAndExpense = previousYearValues[i].RpD();
+				profitLossCategories.Add(new TU(source.ElementAt(i), firstColumn, secondColumn, thirdColumn, fourthColumn, currentYearBF, lastYearBF, monthlyBudget, totalDepartmentalCostOfSales, totalAdministrationExpenses, departmentalCosts, administrativeCosts, fundRaising, otherItemsOfRevenueAndExpense));
+			}
+			return new Tuple<List<TU>, DXZ>(profitLossCategories, new DXZ(client.Company, new WC(dateFrom, dateTo), GP.O(bookTypes), settings, interval, useUnposted));
+		}
+
+		/// <summary>
+		/// Both brought-forward ledgers share the same account context and date range. Each is
+		/// loaded with BB before use.
+		/// </summary>
+		private System.ValueTuple<SL, RF> LoadBroughtForwardAccounts()
+		{
+			var valueTuple = A.O.VB.WZ();
+			SL sL = new SL(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
+			sL.BB();
+			RF pandLAccountAccounts = new RF(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
+			pandLAccountAccounts.BB();
+			return new System.ValueTuple<SL, RF>(sL, pandLAccountAccounts);
+		}
+
+		/// <summary>
+		/// Combines the current period's category sum with the previous one, and passes 2 to ReF on
+		/// the result. For the first period, the previous value comes from cumulative balances in
+		/// group 1.
+		/// </summary>
+		private decimal GetAverageBalance(List<IBeanData<decimal?>> categories, int periodIndex)
+		{
+			decimal result = default(decimal);
+			var profitLossGroup = profitLossData.LB().ToList()[0];
+			if (categories == null || profitLossGroup == null)
+			{
+				return result;
+			}
+			decimal previousBalance = default(decimal);
+			if (periodIndex == 0)
+			{
+				// SingleOrDefault throws if more than one group has KB 1.
+				GX singleOrDefault = profitLossData.ZZ.SingleOrDefault((GX group) => group.KB == 1);
+				if (singleOrDefault != null)
+				{
+					foreach (var item in categories)
+					{
+                        List<MX> list = singleOrDefault.CB().Where((MX node) => node.Name == item.CategoryName).ToList();
+						if (list.Any())
+						{
+							previousBalance = previousBalance.DOy(list.Sum((MX node) => node.CumulativeBalance.GetValueOrDefault()));
+						}
+					}
+				}
+			}
+			else
+			{
+				// Later periods take the previous value from the preceding period of the same
+				// categories.
+				previousBalance = SumForPeriod(categories, periodIndex - 1, profitLossGroup);
+			}
+			result = SumForPeriod(categories, periodIndex, profitLossGroup);
+            return (result.DOy(previousBalance)).ReF(2m);
+		}
+
+		/// <summary>
+		/// Adds the period values of every bean whose category name matches one of the given
+		/// categories. Missing values count as zero.
+		/// </summary>
+		private static decimal SumForPeriod(List<IBeanData<decimal?>> categories, int periodIndex, ProfitLossGroup group)
+		{
+			decimal result = default(decimal);
+			foreach (var item in categories)
+			{
+				List<IBeanData<decimal?>> list = group.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName == item.CategoryName).ToList();
+				if (list.Any())
+				{
+					result = result.DOy(list.Sum((IBeanData<decimal?> data) => data.MB(periodIndex).GetValueOrDefault()));
+				}
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,49 @@
+using DataAccessDB;
+using FlexCel.LiveTable;
+using SpreadSheetReport.Beans;
+
+namespace A
+{
+	public class OPZ : SPZ
+	{
+		public CoreDataModel DbContext
+		{
+			get
+			{
+				return this.dbContext;
+			}
+		}
+
+		public OPZ(CoreDataModel dbContext, DebtorAnalysis debtorAnalysis)
+		{
+			this.dbContext = dbContext;
+			this.debtorAnalysis = debtorAnalysis;
+		}
+
+		/// <summary>
+		/// Builds the first debtor table and derives the second from it. Both are registered on the
+		/// context under their table names before the workbook is produced.
+		/// </summary>
+		public override byte[] T(EXZ context, out BandOrganizer bandOrganizer)
+		{
+			CreateDebtorData createDebtorData = new CreateDebtorData(this.debtorAnalysis, this.DbContext);
+			IDebtorsTable debtorsTable = createDebtorData.NG();
+			IDebtorsTable debtorsTable2 = createDebtorData.HG(debtorsTable);
+			HRZ hrzvar = new HRZ();
+            hrzvar.LB(debtorsTable);
+            context.MB.J<NRZ>(debtorsTable.TableName, new VFZ.GFZ<NRZ>(hrzvar.VB));
+            HRZ hrzvar2 = new HRZ();
+            hrzvar2.LB(debtorsTable2);
+            context.MB.J<NRZ>(debtorsTable2.TableName, new VFZ.GFZ<NRZ>(hrzvar2.VB));
+			RRZ rrz = new RRZ(IPZ.DebtorAnalysis);
+			// The report date is the analysis end date in the current culture's short date format.
+			byte[] result = rrz.WB(debtorsTable, debtorsTable2, this.debtorAnalysis.DateTo.ToShortDateString());
+			bandOrganizer = rrz.BandOrganizer;
+			return result;
+		}
+
+		private readonly CoreDataModel dbContext;
+
+		private DebtorAnalysis debtorAnalysis;
+	}
+}

@@ -1,0 +1,16 @@
+using FlexCel.LiveTable;
+
+namespace A
+{
+	/// <summary>
+	/// Base for templated workbook builders; the band organizer is passed out with the bytes.
+	/// </summary>
+	public abstract class SPZ
+	{
+		protected SPZ()
+		{
+		}
+
+		public abstract byte[] T(EXZ context, out BandOrganizer bandOrganizer);
+	}
+}

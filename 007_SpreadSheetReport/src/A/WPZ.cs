@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using DataAccessDB;
+using FlexCel.Report;
+using SpreadsheetGear;
+using SpreadsheetGear.Charts;
+using SpreadsheetGear.Windows.Forms;
+using SpreadsheetGear.Shapes;
+
+namespace A
+{
+
+	/// <summary>
+	/// Fills the income and expenditure template and shows it in the workbook view.
+	/// </summary>
+	public class WPZ : VRZ
+	{
+		private List<TU> rows;
+
+		private readonly MPZ.DXZ reportInfo;
+
+		private readonly string intervalText;
+
+		private readonly T clientInfo;
+
+		public WPZ(List<TU> rows, MPZ.DXZ reportInfo, System.ValueTuple<CoreDataModel, Client> context) : base("Income and expenditure")
+		{
+			this.rows = rows;
+			this.reportInfo = reportInfo;
+			this.intervalText = reportInfo.MB.ToString();
+			this.clientInfo = A.T.KZ(context.Item1, context.Item2.Id);
+		}
+
+		public byte[] WB()
+		{
+			using (Stream stream = HPZ.Z(this.AB()))
+			{
+				using (MemoryStream memoryStream = new MemoryStream())
+				{
+					using (FlexCelReport flexCelReport = new FlexCelReport(true))
+					{
+						// The template field named Country receives the interval text.
+						flexCelReport.SetValue("Country", this.intervalText);
+						// Every BX key used here must be present in the book type labels, or the
+						// indexer throws.
+						flexCelReport.SetValue("Company", this.reportInfo.J[BX.Company]);
+						flexCelReport.SetValue("IncomeAccu", this.reportInfo.J[BX.IncomeAccu]);
+						flexCelReport.SetValue("ExpenditureAccu", this.reportInfo.J[BX.ExpenditureAccu]);
+						flexCelReport.SetValue("TotalAccu", this.reportInfo.J[BX.TotalAccu]);
+						flexCelReport.SetValue("LimitedFor", this.reportInfo.J[BX.LimitedFor]);
+						flexCelReport.SetValue("UnrestrictedOfficeDepartments", this.reportInfo.J[BX.UnrestrictedOfficeDepartments]);
+						flexCelReport.SetValue("UnrestrictedAdministrativeSupport", this.reportInfo.J[BX.UnrestrictedAdministrativeSupport]);
+						flexCelReport.SetValue("PermanentReserve", this.reportInfo.J[BX.PermanentReserve]);
+						flexCelReport.SetValue("ExcessOfIncomeOverExpenditure", this.reportInfo.J[BX.ExcessOfIncomeOverExpenditure]);
+						flexCelReport.AddTable<TU>("STableValues", this.rows);
+						flexCelReport.SetValue("ChargityName", A.O.VB.BZ());
+						NPZ npzvar = new NPZ(this.clientInfo);
+						npzvar.O(flexCelReport);
+						// The handler is attached before Run so it fires for every band generated.
+						flexCelReport.AfterGenerateSheetBand += this.XB;
+
+						flexCelReport.Run(stream, memoryStream);
+					}
+					return memoryStream.ToArray();
+				}
+			}
+		}
+
+		public void GB(WorkbookView view)
+		{
+			view.GetLock();
+			view.BeginUpdate();
+			try
+			{
+				IWorkbookSet workbookSet = Factory.GetWorkbookSet();
+				// The generated sheet replaces the view's first sheet: it is copied in after the
+				// active sheet and then the old first sheet is deleted.
+				IWorkbook workbook = workbookSet.Workbooks.OpenFromMemory(this.WB());
+				((ISheet)workbook.Worksheets[0]).CopyAfter((ISheet)view.ActiveWorksheet);
+				((ISheet)view.ActiveWorkbookSet.Workbooks[0].Worksheets[0]).Delete();
+				// Updates are ended and restarted so the copied sheet is in place before the
+				// reference style changes and ranges are evaluated.
+				view.EndUpdate();
+				view.BeginUpdate();
+				view.ActiveWorkbookSet.ReferenceStyle = ReferenceStyle.A1;
+				// Column L is found six rows below the data; a 10-row report targets L16.
+				IRange range = ((ISheet)view.ActiveWorksheet).EvaluateRange(string.Format("'STableValues'!$L${0}", this.rows.Count + 6));
+				if (range != null)
+				{
+					range.Columns.Hidden = false;
+				}
+				((ISheet)view.ActiveWorksheet).Name = "I&E Overview";
+				// Consolidated clients lose three rows and the management accounts charts.
+				// Deleting row 31 three times removes three consecutive rows, since each deletion
+				// moves the next row up.
+				if (this.clientInfo.IsConsolidated)
+				{
+					WPZ.DeleteSummaryRow(view);
+					WPZ.DeleteSummaryRow(view);
+					WPZ.DeleteSummaryRow(view);
+
+					ShapesToDelete(view);
+				}
+			}
+			finally
+			{
+				view.EndUpdate();
+				view.ReleaseLock();
+			}
+		}
+
+		private static void ShapesToDelete(WorkbookView view)
+		{
+			IShapes shapes = view.ActiveWorksheet.Shapes;
+			// Only charts whose title begins with "Management Accounts:" are removed; other shapes
+			// stay.
+			foreach (IShape shape in shapes)
+			{
+				IChart chart = shape.Chart;
+				if (chart != null)
+				{
+					string text = chart.ChartTitle.Text;
+
+					if (text.StartsWith("Management Accounts:"))
+					{
+						shape.Delete();
+					}
+				}
+			}
+		}
+
+
+		private static void DeleteSummaryRow(WorkbookView view)
+		{
+			IRange range = ((ISheet)view.ActiveWorksheet).EvaluateRange("StableValues!$B$31");
+			if (range != null)
+			{
+				range.EntireRow.Delete();
+			}
+		}
+	}
+}

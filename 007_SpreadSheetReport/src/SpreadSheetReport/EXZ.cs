@@ -1,0 +1,77 @@
+using System;
+using System.Collections.Generic;
+using FlexCel.Core;
+using FlexCel.XlsAdapter;
+using FlexCel.LiveTable;
+using SpreadSheetReport;
+using BeldeTro;
+using DataAccessDB;
+using SpreadSheetReport.FlexCelRenderer;
+using SpreadSheetReport.Beans;
+using SpreadsheetGear;
+
+namespace SpreadSheetReport
+{
+    /// <summary>
+    /// Tracks the band organizer and the handler set for each sheet, plus the handler set that is
+    /// currently being filled.
+    /// </summary>
+    public class EXZ
+    {
+        private Dictionary<ISheet, BandOrganizer> organizers = new Dictionary<ISheet, BandOrganizer>();
+        
+        private Dictionary<ISheet, VFZ> sheetHandlers = new Dictionary<ISheet, VFZ>();
+
+        private VFZ currentHandlers = new VFZ();
+
+        public EXZ() { }
+        public Dictionary<ISheet, BandOrganizer> T 
+        {
+            get { return organizers; }
+            set { organizers = value; }
+        }
+
+        public VFZ MB
+        {
+            get { return currentHandlers; }
+        }
+
+        /// <summary>
+        /// This binds the current handlers to the sheet and then starts a fresh set, so the next
+        /// sheet's handlers are not shared with this one.
+        /// </summary>
+        public void BB(ISheet sheet, BandOrganizer organizer)
+        {
+            this.organizers[sheet] = organizer;
+            if (organizer != null)
+                organizer.SheetIndex = sheet.Index;
+            
+            this.sheetHandlers[sheet] = currentHandlers;
+            SB();
+        }
+
+        /// <summary>
+        /// Re-syncs the stored sheet indexes after sheets have been moved or inserted.
+        /// </summary>
+        public void ZB()
+        {
+            foreach (ISheet key in this.organizers.Keys)
+            {
+                BandOrganizer organizer = this.organizers[key];
+                if (organizer != null)
+                    organizer.SheetIndex = key.Index;
+            }
+
+        }
+
+        public void SB() { currentHandlers = new VFZ(); }
+
+        /// <summary>
+        /// Throws KeyNotFoundException if the sheet was never registered through BB.
+        /// </summary>
+        public void OB(ISheet sheet)
+        {
+            currentHandlers = this.sheetHandlers[sheet];
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using System.Runtime.CompilerServices;
+using System.Text;
+
+namespace SpreadSheetReport.Options;
+
+public static class CommaSpaceForCells
+{
+	/// <summary>
+	/// Replaces ( ) , . " : and - with spaces one for one, so the length stays the same; for
+	/// example "A (B-C)" becomes "A  B C ". Null and empty input are returned unchanged.
+	/// </summary>
+	public static string AddCommaSpace(this string input)
+	{
+		if (string.IsNullOrEmpty(input))
+		{
+			return input;
+		}
+		StringBuilder stringBuilder = new StringBuilder(input);
+		StringBuilder stringBuilder2 = stringBuilder.Replace('(', ' ');
+		StringBuilder stringBuilder3 = stringBuilder.Replace(')', ' ');
+		StringBuilder stringBuilder4 = stringBuilder.Replace(',', ' ');
+		stringBuilder.Replace('.', ' ');
+		StringBuilder stringBuilder5 = stringBuilder.Replace('"', ' ');
+		StringBuilder stringBuilder6 = stringBuilder.Replace(':', ' ');
+		stringBuilder.Replace('-', ' ');
+		return stringBuilder.ToString();
+	}
+}

@@ -1,0 +1,62 @@
+using SpreadSheetReport.Beans;
+using SpreadSheetReport.FlexCelRenderer;
+using DataAccessDB;
+using BeldeTro;
+using BeldeTro.DatabaseManager;
+using FlexCel.LiveTable;
+
+namespace SpreadSheetReport
+{
+    /// <summary>
+    /// Builds the creditor-analysis workbook from two tables and returns it as bytes.
+    /// </summary>
+    public class TXZ : SPZ
+    {
+        private readonly CoreDataModel dbContext;
+        private CreditorAnalysis creditorAnalysis;
+
+        public TXZ(CoreDataModel dbContext, CreditorAnalysis creditorAnalysis)
+        {
+            this.dbContext = dbContext;
+            this.creditorAnalysis = creditorAnalysis;
+        }
+
+        public CoreDataModel DbContext
+        {
+            get
+            {
+                return dbContext; 
+            }
+        }
+
+        public override byte[] T(EXZ sheetContext, out BandOrganizer bandOrganizer)
+        {
+            CreateCreditorData creditorData = new CreateCreditorData(this.creditorAnalysis, this.DbContext);
+            IDebtorsTable table5 = creditorData.NG();
+            // The second table is derived from the first, so NG must run before HG.
+            IDebtorsTable table = creditorData.HG(table5);
+
+            IRZ processor = new IRZ();
+            // Each table has its own IRZ. Handlers are registered under the table name, so the two
+            // names must differ.
+            processor.LB(table5);
+
+            VFZ.GFZ<NRZ> h = processor.VB;
+            // The handlers go into the sheet context's current handler set. EXZ.BB later binds
+            // that set to a sheet.
+            sheetContext.MB.J<NRZ>(table5.TableName, h);
+
+            IRZ processor2 = new IRZ();
+
+            processor2.LB(table);
+            VFZ.GFZ<NRZ> h2 = processor2.VB;
+            sheetContext.MB.J<NRZ>(table.TableName, h2);
+
+            RRZ renderer = new RRZ(IPZ.J);
+            byte[] ReturnValue = renderer.WB(table5, table, this.creditorAnalysis.DateTo.ToShortDateString());
+            // The band organizer is only available after WB has rendered.
+            bandOrganizer = renderer.BandOrganizer;
+            return ReturnValue;
+        }
+    }
+}

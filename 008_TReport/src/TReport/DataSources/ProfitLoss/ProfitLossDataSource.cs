@@ -1,0 +1,214 @@
+using System;
+using System.Linq;
+using A;
+using DataAccessDB;
+
+namespace TReport.DataSources.ProfitLoss
+{
+    /// <summary>
+    /// Builds profit and loss rows for one client between startDate and endDate, reading through
+    /// the shared data model.
+    /// </summary>
+    public class ProfitLossDataSource
+    {
+        private readonly DateTime startDate;
+
+        private readonly DateTime endDate;
+
+        private readonly CoreDataModel dataModel;
+
+        public ProfitLossDataSource(CoreDataModel dataModel, DateTime startDate, DateTime endDate)
+        {
+            this.dataModel = dataModel;
+            this.startDate = startDate;
+            this.endDate = endDate;
+        }
+
+        /// <summary>
+        /// Builds two JB results and pairs them by category. The second result becomes the
+        /// year-to-date column, so MonetaryValueYearToDate carries previous-period figures here.
+        /// </summary>
+        public ProfitLossRowCollection GetRowsWithPreviousYear(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        {
+            var builder = new VX(this.dataModel, client, settings);
+            var current = builder.JB(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            // Both ranges end at endDate. Only the start of the second range comes from CL.DO.
+            var previous = builder.JB(new CL(this.dataModel, client).DO(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
+            return BuildRows(current, previous);
+        }
+        /// <summary>
+        /// Builds one row per line of every interval and column group. Rows keep
+        /// interval-then-column order. A null CumulativeBalance gives a year-to-date value of 0.
+        /// </summary>
+        private static ProfitLossRowCollection BuildRows(PU data)
+        {
+            var rows = new ProfitLossRowCollection();
+            for (var interval = 0; interval < data.Intervals.Count(); interval++)
+            {
+                for (var column = NEZ.T(712); column <= NEZ.T(720); column += NEZ.T(716))
+                {
+                    var group = data.QB(interval, column);
+                    rows.AddRange(group.CB().Select(_ => new ProfitLossRow
+                    {
+                        CategoryName = _.Name,
+                        CategoryTitleCategory = _.RB,
+                        CategoryTitleTitle = _.CB, 
+                        GrossNetFlag = (_.RB > NEZ.T(11560) ? 1 : 0) == NEZ.T(11564) ? 1 : 0, 
+                        IncomeFlag = _.RB > NEZ.T(11568) && _.RB <= NEZ.T(11572) ? NEZ.T(11580) : NEZ.T(11576), 
+                        MonetaryValue = _.RB == NEZ.T(11584) ? LQZ.Z(_.Balance) : _.Balance, 
+                        NominalCode = _.DB, 
+                        MonetaryValueYearToDate = 
+                            _.RB == NEZ.T(11588) ? LQZ.Z(_.CumulativeBalance.GetValueOrDefault()) : _.CumulativeBalance.GetValueOrDefault()
+                    }));
+                }
+            }
+            return rows;
+        }
+        /// <summary>
+        /// Builds current rows and fills MonetaryValueYearToDate from the previous data, matched on
+        /// LB/CategoryId. A row with no matching previous line keeps 0.
+        /// </summary>
+        private static ProfitLossRowCollection BuildRows(PU data, PU previousData)
+        {
+            var rows = new ProfitLossRowCollection();
+            for (var interval = 0; interval < data.Intervals.Count(); interval++)
+            {
+                for (var column = NEZ.T(732); column <= NEZ.T(744); column += NEZ.T(740))
+                {
+                    var group = data.QB(interval, column);
+                    // The previous group is materialised once, so the lookups below do not
+                    // enumerate QB/CB again for every row.
+                    var previousLines = previousData.QB(interval, column).CB().ToList(); // Query the previous year data
+                    rows.AddRange(group.CB().Select(_ => new ProfitLossRow
+                    {
+                        CategoryName = _.Name, 
+                        CategoryTitleCategory = _.RB, 
+                        CategoryTitleTitle = _.CB, 
+                        GrossNetFlag = (_.RB > NEZ.T(11592) ? 1 : 0) == NEZ.T(11596) ? 1 : 0, 
+                        IncomeFlag = _.RB > NEZ.T(11600) && _.RB <= NEZ.T(11604) ? NEZ.T(11612) : NEZ.T(11608), 
+                        MonetaryValue = _.RB == NEZ.T(11616) ? LQZ.Z(_.Balance) : _.Balance, 
+                        NominalCode = _.DB, 
+                        MonetaryValueYearToDate = 0, 
+                        CategoryId = _.LB
+                    }));
+                    // The loop goes over every row collected so far, not just this group. A later
+                    // match overwrites an earlier one.
+                    foreach (var row in rows)
+                    {
+                        // SingleOrDefault throws InvalidOperationException if two previous lines
+                        // in the group share the same LB.
+                        var previousLine = previousLines.SingleOrDefault(_ => _.LB == row.CategoryId);
+                        if (previousLine != null) { row.MonetaryValueYearToDate = previousLine.RB == NEZ.T(736) ? LQZ.Z(previousLine.Balance) : previousLine.Balance; }
+                    }
+                }
+            }
+            return rows;
+        }
+
+        /// <summary>
+        /// Returns the detail rows. The summary rows from BuildRows are used only to compute the
+        /// totals for the closing lines.
+        /// </summary>
+        public GTZ GetRows(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        {
+            var builder = new VX(this.dataModel, client, settings);
+            var data = builder.OB(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            var details = BuildDetailRows(data);
+            var rows = BuildRows(data);
+            var periodTotal = RQZ.Z(rows.Where(_ => _.CategoryTitleCategory == NEZ.T(11620)).Sum(_ => _.MonetaryValue),
+                rows.Where(_ => (_.CategoryTitleCategory == NEZ.T(11624) ? 1 : 0) == NEZ.T(11628)).Sum(_ => _.MonetaryValue));
+            var yearToDateTotal = RQZ.Z(rows.Where(_ => _.CategoryTitleCategory == NEZ.T(11632))
+                .Sum(_ => _.MonetaryValueYearToDate),
+                    rows.Where(_ => (_.CategoryTitleCategory == NEZ.T(11636) ? 1 : 0) == NEZ.T(11640)).Sum(_ => _.MonetaryValueYearToDate));
+            // Without settings.BB no previous-year query runs, and both closing lines get 0 as the
+            // previous-year part.
+            var previousYearResult = settings.BB ? GetPreviousYearResult(client, settings.ZB) : decimal.Zero;
+            // An empty report gets no closing lines.
+            if (details.Any())
+            {
+                // Closing lines are added only when the last detail row is in this category. They
+                // copy its category and title so they group with it.
+                if (details.Last().CategoryTitleSageCategoryId == NEZ.T(756))
+                {
+                    details.Add(new KTZ
+                    {
+                        CategoryName = DEZ.J(2311),
+                        CategoryTitleSageCategoryId = details.Last().CategoryTitleSageCategoryId,
+                        CategoryTitleTitle = details.Last().CategoryTitleTitle,
+                        MonetaryValue = periodTotal,
+                        NominalCode = FQZ.Z,
+                        MonetaryValueYearToDate = RQZ.Z(yearToDateTotal, previousYearResult)
+                    });
+                    // details.Last() now returns the line added just above. It carries the same
+                    // category and title, so the copied values do not change.
+                    details.Add(new KTZ
+                    {
+                        CategoryName = DEZ.J(2334),
+                        CategoryTitleSageCategoryId = details.Last().CategoryTitleSageCategoryId,
+                        CategoryTitleTitle = details.Last().CategoryTitleTitle,
+                        MonetaryValue = decimal.Zero,
+                        NominalCode = FQZ.Z,
+                        MonetaryValueYearToDate = previousYearResult
+                    });
+                }
+            }
+            return details;
+        }
+
+        /// <summary>
+        /// Categories below the threshold keep Balance as is. The rest go through LQZ.Z, for both
+        /// period and year-to-date values. A null CumulativeBalance counts as 0.
+        /// </summary>
+        public static GTZ BuildDetailRows(PU data)
+        {
+            var details = new GTZ();
+            for (var interval = 0; interval < data.Intervals.Count(); interval++)
+            {
+                for (var column = NEZ.T(764); column <= NEZ.T(772); column += NEZ.T(768))
+                {
+                    var group = data.QB(interval, column);
+                    details.AddRange(group.CB().Select(_ => new KTZ
+                    {
+                        CategoryName = _.Name,
+                        CategoryTitleSageCategoryId = _.RB,
+                        CategoryTitleTitle = _.CB, 
+                        MonetaryValue = _.RB < NEZ.T(11644) ? _.Balance : LQZ.Z(_.Balance),
+                        NominalCode = _.DB,
+                        MonetaryValueYearToDate = _.RB < NEZ.T(11648) 
+                            ? _.CumulativeBalance.GetValueOrDefault() : LQZ.Z(_.CumulativeBalance.GetValueOrDefault())
+                    })); 
+                }
+            }
+            return details;
+        }
+
+        /// <summary>
+        /// Returns 0 when the calculator reports no valid earlier interval or the query returns no
+        /// rows.
+        /// </summary>
+        private decimal GetPreviousYearResult(DataAccessDB.Client client, DataAccessDB.Chart chart)
+        {
+            var calculator = new CL(this.dataModel, this.startDate, client);
+            calculator.TO();
+            if (calculator.ValidBeforeInterval)
+            {
+                var results = this.dataModel.ProfitLossPreviousYear(client.Id, chart.Id, calculator.AO.Z, calculator.AO.O).ToList();
+                if (results.Any())
+                {
+                    // SingleOrDefault throws if more than one line has this category. A null
+                    // Balance counts as 0.
+                    var undefinedLine = results.SingleOrDefault(_ => _.SageCategoryId.GetValueOrDefault() == NEZ.T(11652));
+                    decimal result = default;
+                    PQZ.Z(ref result);
+                    // Without a matching line, result keeps the value PQZ.Z left in it.
+                    if (undefinedLine != null) { result = UQZ.Z(decimal.MinusOne, undefinedLine.Balance.GetValueOrDefault()); }
+                    // Sum skips null balances, so lines without a balance do not change the total.
+                    var otherTotal = results.Where(_ => (_.SageCategoryId.GetValueOrDefault() == NEZ.T(11656) ? 1 : 0) == NEZ.T(11660))
+                        .Sum(_ => _.Balance).GetValueOrDefault();
+                    return RQZ.Z(result, otherTotal);
+                }
+            }
+            return decimal.Zero;
+        }
+    }
+}
