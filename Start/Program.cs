@@ -1,7 +1,15 @@
 // The program's start: the licence gate first, then Run, which readies the database and the shared
 // data model and does the job named by args[0] (the verbs are listed in the README).
 using System;
+using System.Configuration;
+using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using A;
+using ApplicationServices;
+using AppState;
+using DataAccessDB;
+using DbUp.Engine;
 
 namespace Start
 {
@@ -10,13 +18,39 @@ namespace Start
         [STAThread]
         public static int Main(string[] args)
         {
-            // TODO(issue 5): build the licence object and call FO.US(); end when it returns false.
+            FO licenceDialog = new FO(new SS()) { XZ = Application.ProductName, PZ = LO.O };
+            if (!licenceDialog.US())
+            {
+                return 1;
+            }
             return Run(args);
         }
 
         public static int Run(string[] args)
         {
-            // TODO(issue 5): DatabaseCopier, UpgradeDatabase, AppSession.
+            // The stock database (made from Empty.sql by the build, beside the exe) goes where the settings say.
+            CopyDatabaseEnum copied = new DatabaseCopier(ConfigurationManager.AppSettings["DataFolder"],
+                ConfigurationManager.AppSettings["DatabaseFile"],
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Stock.db")).CopyDatabase();
+            if (copied != CopyDatabaseEnum.Copied && copied != CopyDatabaseEnum.AlreadyInPlace)
+            {
+                Console.Error.WriteLine("The database is not in place: " + copied);
+                return 1;
+            }
+            UpgradeDatabase upgrade = new UpgradeDatabase(AppSession.Instance.GetConnectionString());
+            if (upgrade.IsDatabaseUpgradable())
+            {
+                DatabaseUpgradeResult upgraded = upgrade.UpdateDatabase();
+                if (!upgraded.Successful)
+                {
+                    Console.Error.WriteLine("The database upgrade failed: " + upgraded.Error.Message);
+                    return 1;
+                }
+            }
+            // A fresh shared model on the database the settings name.
+            AppSession.Instance.ResetDataModel();
+            CoreDataModel model = AppSession.Instance.DataModel;
+
             string verb = args.Length > 0 ? args[0] : "";
             int? result = null;
             Verbs001(verb, args, ref result);
@@ -38,5 +72,23 @@ namespace Start
         static partial void Verbs006(string verb, string[] args, ref int? result);
         static partial void Verbs007(string verb, string[] args, ref int? result);
         static partial void Verbs008(string verb, string[] args, ref int? result);
+
+        static partial void Verbs001(string verb, string[] args, ref int? result)
+        {
+            switch (verb) { case "client": result = Client(int.Parse(args[1])); break; }
+        }
+
+        /// <summary>client &lt;clientId&gt;: selects the client and prints what AppSession offers for it.</summary>
+        static int Client(int clientId)
+        {
+            AppSession session = AppSession.Instance;
+            session.SelectClientById(clientId);
+            Console.WriteLine("Client " + clientId + ": " + session.Name);
+            Console.WriteLine("Currency: " + session.Currency);
+            Console.WriteLine("Consolidated: " + session.IsConsolidated);
+            Console.WriteLine("Charts: " + string.Join(", ", session.GetCharts().Select(c => c.SageId + " " + c.Name)));
+            Console.WriteLine("Last import period end: " + session.GetLastImportPeriodEnd().ToString("yyyy-MM-dd"));
+            return 0;
+        }
     }
 }

@@ -8,7 +8,7 @@ using Common.Logging;
 using Devart.Data.SQLite;
 using DbUp;
 using DbUp.Engine;
-using DbUp.SQLite.Devart;
+using DbUp.Sqlite.Helpers;
 
 namespace DataAccessDB
 {
@@ -25,7 +25,7 @@ namespace DataAccessDB
         }
 
         /// <summary>
-        /// Returns true only when the PurchaseLedgerUsages table exists. Any error is logged and
+        /// Returns true only when the PurchaseLedgerUsage table exists. Any error is logged and
         /// reported as false.
         /// </summary>
         public Boolean IsDatabaseUpgradable()
@@ -39,7 +39,7 @@ namespace DataAccessDB
                     // check the database schema to see whether it requires upgrade
                     using (SQLiteCommand cmd = connection.CreateCommand())
                     {
-                        cmd.CommandText = @"SELECT count() FROM sqlite_master WHERE type='table' AND name='PurchaseLedgerUsages'";
+                        cmd.CommandText = @"SELECT count() FROM sqlite_master WHERE type='table' AND name='PurchaseLedgerUsage'";
                         // count() always returns exactly one row, so the loop body runs once and
                         // decides the result.
                         SQLiteDataReader reader = cmd.ExecuteReader();
@@ -73,9 +73,9 @@ namespace DataAccessDB
         {
             var upgrader =
                 DeployChanges.To
-                    .SQLiteDatabase(_connection)
+                    .SqliteDatabase(new SharedConnection(new SQLiteConnection(_connection)))
                     .WithScriptsEmbeddedInAssembly(Assembly.GetExecutingAssembly(), x => x.Contains("SQLUpdate"))
-                    .LogToAutodetectedLog()
+                    .LogToTrace()
                     .Build();
 
             return upgrader.PerformUpgrade();

@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using BeldeTro.Com;
+using ApplicationServices;
 using Common.Logging;
 using DataAccessDB;
-using Telerik.WinControls.UI.Export;
 
 namespace AppState
 {
@@ -13,7 +12,7 @@ namespace AppState
     /// Process-wide singleton holding the selected client and the state derived from it. The data
     /// model is static and shared by every caller.
     /// </summary>
-    public sealed class AppSession : DataSourceBase
+    public sealed class AppSession : IEntity
     {
         /// <summary>
         /// Runs once per process, so the starting sequence value and the timeout setting are fixed
@@ -83,7 +82,7 @@ namespace AppState
         }
         public string GetConnectionString()
         {
-            return XV.Z();
+            return DbUtils.GetConnectionString("Connection");
         }
         public SettingsStore Settings
         {
@@ -181,11 +180,11 @@ namespace AppState
         /// </summary>
         public LedgerTotals GetPrimaryBalance()
         {
-            return this.primarySession.SB;
+            return this.primarySession.Result;
         }
         public LedgerTotals GetSecondaryBalance()
         {
-            return this.secondaryBinding.SB;
+            return this.secondaryBinding.Result;
         }
         /// <summary>
         /// Uses the latest import by Id whose transactions were not deleted. When there is none,
@@ -198,11 +197,11 @@ namespace AppState
             DateTime result;
             if (flag)
             {
-                result = RB.MB(import.ImportPeriodEnd);
+                result = import.ImportPeriodEnd.Date;
             }
             else
             {
-                result = RB.MB(DateTime.Now);
+                result = DateTime.Now.Date;
             }
             return result;
         }

@@ -7,7 +7,7 @@ namespace AppState
     /// Read-only snapshot of a client's name, currency and consolidated flag. It is detached from
     /// any model once built.
     /// </summary>
-    public class ClientSummary : DataSourceBase
+    public class ClientSummary : ApplicationServices.IEntity
     {
         public ClientSummary(string name, string currency, bool isConsolidated)
         {

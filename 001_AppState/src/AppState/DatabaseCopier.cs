@@ -1,6 +1,5 @@
 using System;
 using ApplicationServices;
-using BeldeTro.Com;
 using System.IO;
 using Telerik.WinControls;
 using System.Windows.Forms;
@@ -21,19 +20,19 @@ namespace AppState
         /// </summary>
         public CopyDatabaseEnum CopyDatabase()
         {
-            string text = HW.Z(this.directory, "<No using statement(s) found>", this.fileName);
+            string text = string.Concat(this.directory, "<No using statement(s) found>", this.fileName);
             bool flag = File.Exists(text);
             CopyDatabaseEnum result;
             if (flag)
             {
-                result = CopyDatabaseEnum.Destination;
+                result = CopyDatabaseEnum.AlreadyInPlace;
             }
             else
             {
                 bool flag2 = !File.Exists(this.sourcePath);
                 if (flag2)
                 {
-                    result = CopyDatabaseEnum.NoDatabase;
+                    result = CopyDatabaseEnum.StockDatabaseDoesNotExist;
                 }
                 else if (Directory.Exists(this.directory))
                 {
@@ -42,7 +41,7 @@ namespace AppState
                         // File.Copy without overwrite throws IOException if the target appears
                         // between the check and the copy.
                         File.Copy(this.sourcePath, text);
-                        result = CopyDatabaseEnum.Successful;
+                        result = CopyDatabaseEnum.Copied;
                     }
                     catch (Exception ex)
                     {
@@ -54,7 +53,7 @@ namespace AppState
                 }
                 else
                 {
-                    result = CopyDatabaseEnum.NoDirectory;
+                    result = CopyDatabaseEnum.TargetDirectoryNotExists;
                 }
             }
             return result;

@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 
 namespace AppState {
+#if USAGE_LOG // SessionState (usage log posted to a web address) and NamedEvent: out of the build, see the README
    internal class SessionState {
       internal System.Collections.ArrayList Items;
       internal System.Collections.Hashtable Attributes;
@@ -362,6 +363,7 @@ namespace AppState {
          return true;
       }
    }
+#endif
    internal class ElementNode {
       internal String Name;
       internal ArrayList Children;
@@ -564,6 +566,7 @@ namespace AppState {
          this.timeout = value;
       }
    }
+#if USAGE_LOG
    internal class NamedEvent : System.Threading.WaitHandle {
       internal NamedEvent(int initialCount, int maximumCount, string name) {
          IntPtr mutexHandle = NativeMethods.PB(IntPtr.Zero, initialCount, maximumCount, name);
@@ -581,6 +584,7 @@ namespace AppState {
          return rvPrevCount;
       }
    }
+#endif
    public abstract class DataLoader {
       protected DataAccessDB.CoreDataModel Model;
       protected DataAccessDB.Client Connection;

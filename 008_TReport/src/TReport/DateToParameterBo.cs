@@ -9,6 +9,8 @@ namespace TReport
 
         public DateTime DateTo { get; set; }
         public bool UseUnposted { get; set; }
+        /// <summary>The prompt's "Hide Journals" choice: the opposite of UseUnposted.</summary>
+        public bool IsHideJournals { get { return !UseUnposted; } set { UseUnposted = !value; } }
 
         #endregion
 
@@ -18,7 +20,7 @@ namespace TReport
         /// </summary>
         public bool EnquireParameters(bool hideUnposted = false)
         {
-            var w = new ReportParametersForm { DataContext = this, HideJournals = hideUnposted };
+            var w = new Windows { Bo = this, HideJournals = hideUnposted };
             var result = w.ShowDialog();
             return result == DialogResult.OK;
         }

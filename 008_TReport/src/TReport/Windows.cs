@@ -72,7 +72,7 @@ namespace TReport
                 _dtpDate.DateTimePickerElement.TextBoxElement.Provider.ParsingDateTime += DTP_DateTimePicker_ParsingDateTime_1;
             }
 
-            _dtpDate.DataBindings.Add(new Binding("Value", Bo, "EndDate"));
+            _dtpDate.DataBindings.Add(new Binding("Value", Bo, "DateTo"));
             _chkHideJournals.DataBindings.Add(new Binding("Checked", Bo, "IsHideJournals"));
             _chkHideJournals.Visible = !Settings.IsHideJournalsRestricted() && !HideJournals;
         }
