@@ -15,7 +15,78 @@ namespace Start
             switch (verb)
             {
                 case "import": result = RunImport(int.Parse(args[1]), args[2]); break;
+                case "csv-import": result = RunCsvImport(int.Parse(args[1]), args.Skip(2).ToArray()); break;
+                case "compare-charts": result = RunCompareCharts(int.Parse(args[1]), args[2]); break;
             }
+        }
+
+        /// <summary>
+        /// csv-import &lt;clientId&gt; &lt;Type&gt;=&lt;file&gt;...: the CSV import, each file named with its
+        /// CsvImportEntityType (NominalLedger, Chart, TransactionJournal). The validator checks the files;
+        /// when none is refused they become the client's CSV files and RN imports them.
+        /// </summary>
+        static int RunCsvImport(int clientId, string[] inputs)
+        {
+            CoreDataModel model = AppSession.Instance.DataModel;
+            var files = inputs.Select(input => input.Split(new[] { '=' }, 2))
+                              .Select(pair => new A.CsvImportFile(pair[1], (CsvImportEntityType)Enum.Parse(typeof(CsvImportEntityType), pair[0])))
+                              .ToList();
+            new A.CsvImportValidator(model).Validate(files);
+            foreach (A.CsvImportFile file in files)
+            {
+                foreach (A.CsvImportFile.ValidationMessage message in file.GetMessages())
+                {
+                    Console.WriteLine(file.FilePath + " row " + message.Row + ": " + message.Type + " " + message.Detail + " " + message.Value);
+                }
+            }
+            if (files.Any(file => file.HasErrors()))
+            {
+                Console.WriteLine("Refused: " + files.Sum(file => file.ErrorCount()) + " message(s)");
+                return 1;
+            }
+            using (CoreDataModel stored = new CoreDataModel(AppSession.Instance.GetConnectionString()))
+            {
+                stored.ClientCsvImportFiles.DeleteAllOnSubmit(stored.ClientCsvImportFiles.Where(f => f.ClientId == clientId).ToList());
+                foreach (A.CsvImportFile file in files)
+                {
+                    stored.ClientCsvImportFiles.InsertOnSubmit(new ClientCsvImportFile { ClientId = clientId, PathToFile = file.FilePath, ImportEntityType = file.EntityType });
+                }
+                stored.SubmitChanges();
+            }
+            new A.RN(model, clientId).T();
+            Client client = model.Clients.Single(c => c.Id == clientId);
+            Import import = client.Imports.OrderByDescending(i => i.Id).First();
+            Console.WriteLine("Import " + import.Id + ": " + import.Transactions.Count() + " transactions, " + client.NominalLedgers.Count + " nominal codes, charts: "
+                + string.Join(", ", import.Charts.Select(c => c.Name)) + ", period " + import.ImportPeriodStart.ToString("yyyy-MM-dd") + " to " + import.ImportPeriodEnd.ToString("yyyy-MM-dd"));
+            return 0;
+        }
+
+        /// <summary>
+        /// compare-charts &lt;clientId&gt; &lt;ODBC connection string&gt;: the package's charts against the
+        /// client's stored ones (latest import): duplicated category names first, then each chart.
+        /// </summary>
+        static int RunCompareCharts(int clientId, string dataPath)
+        {
+            CoreDataModel model = AppSession.Instance.DataModel;
+            Import import = model.Imports.Where(i => i.ClientId == clientId).OrderByDescending(i => i.Id).First();
+            var loader = new NominalCodeOdbcStageLoader(dataPath);
+            loader.Load();
+            var analyzer = new ChartEqualityAnalyzer(model, import);
+            try
+            {
+                analyzer.AnalyzeThatChartsHaveNotDuplicatedCategoryNames(loader);
+            }
+            catch (DuplicateChartCategoryNamesException duplicates)
+            {
+                Console.WriteLine(duplicates.Message);
+                return 1;
+            }
+            var changed = analyzer.AnalyzeChartAreUnchanged(loader);
+            foreach (var chart in loader.CHARTLIST)
+            {
+                Console.WriteLine("Chart " + chart.SERIAL + " " + chart.NAME + ": " + (changed.Contains(chart) ? "changed" : "unchanged"));
+            }
+            return 0;
         }
 
         /// <summary>
@@ -27,7 +98,7 @@ namespace Start
             CoreDataModel model = AppSession.Instance.DataModel;
             CN import = new CN(clientId, 0, dataPath);
             Import batch = import.MB(model);
-            WN synced = import.BB(model);
+            A.WN synced = import.BB(model);
             import.ZB(model);
             int inserted;
             using (SQLiteConnection connection = new SQLiteConnection(AppSession.Instance.GetConnectionString()))

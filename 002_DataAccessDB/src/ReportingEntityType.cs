@@ -11,5 +11,6 @@ namespace DataAccessDB
         Department = 1,
         Division = 2,
         Company = 4,
+        Project = 8,
     }
 }

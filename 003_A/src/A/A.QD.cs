@@ -16,13 +16,13 @@ namespace A
 			this.client = client;
 		}
 
-		public void O(List<YWB> records)
+		public void O(List<CHARTLISTRow> records)
 		{
-			foreach (YWB record in records)
+			foreach (CHARTLISTRow record in records)
 			{
 				// SingleOrDefault throws if two unarchived charts share the code. A code with no
 				// match is skipped.
-				Chart chart = CurrentClient.Charts.SingleOrDefault((Chart c) => !c.Archived && c.SageId == record.O);
+				Chart chart = CurrentClient.Charts.SingleOrDefault((Chart c) => !c.Archived && c.SageId == record.SERIAL);
 				if (chart != null)
 				{
 					chart.Archived = true;

@@ -1,5 +1,6 @@
 using DataAccessDB;
 using DataPipe.DataPump;
+using DataPipe.RhinoEtl.PrePosIt;
 using Devart.Data.SQLite;
 using System;
 using System.Data.Odbc;
@@ -11,16 +12,16 @@ namespace A
     /// routed to the matching ledger table by checking which split dictionary contains their split
     /// number.
     /// </summary>
-    public class BCC : SBC
+    public class BCC : FXTradeBaseOperation
     {
         private readonly string sourceConnectionString;
-        private readonly XBC splitResult;
+        private readonly InsertReturnWithJournals splitResult;
 
         /// <summary>
-        /// The splits argument must be the XBC returned by the split import. It is keyed by source
+        /// The splits argument must be the InsertReturnWithJournals returned by the split import. It is keyed by source
         /// split number.
         /// </summary>
-        public BCC(SQLiteConnection connection, int importId, int clientId, string connectionString, XBC splits) : base(connection, importId, clientId)
+        public BCC(SQLiteConnection connection, int importId, int clientId, string connectionString, InsertReturnWithJournals splits) : base(connection, importId, clientId)
         {
             sourceConnectionString = connectionString;
             splitResult = splits;
@@ -30,12 +31,12 @@ namespace A
         /// This follows the same allocation and counting scheme as the split import. The index
         /// sequences continue from the last allocation recorded for each ledger table.
         /// </summary>
-        public override FBC PC(Action<int, object> progress)
+        public override InsertReturn Post(Action<int, object> progress)
         {
             OdbcConnection c = new OdbcConnection(sourceConnectionString);
             using (c)
             {
-                var selectSql = FAC.NC();
+                var selectSql = TransactionSplit.GetSelectQuery();
                 using (OdbcCommand r = new OdbcCommand(selectSql, c))
                 {
                     using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
@@ -47,17 +48,17 @@ namespace A
                                 c.Open();
                                 using (OdbcDataReader reader = r.ExecuteReader())
                                 {
-                                    var lastDbSalesLedgerIndex = O.GetLastAllocation(IQ.SalesLedger.ToString());
-                                    var lastDbPurchaseLedgerIndex = O.GetLastAllocation(IQ.PurchaseLedger.ToString());
-                                    var lastDbJournalLedger = O.GetLastAllocation(IQ.JournalLedger.ToString());
+                                    var lastDbSalesLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.SalesLedger.ToString());
+                                    var lastDbPurchaseLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.PurchaseLedger.ToString());
+                                    var lastDbJournalLedger = _keyTableHandler.GetLastAllocation(IQ.JournalLedger.ToString());
                                     var count = 0;
                                     var dbSalesLedgerIndex = lastDbSalesLedgerIndex;
                                     var dbPurchaseLedgerIndex = lastDbPurchaseLedgerIndex;
                                     var dbJournalLedgerIndex = lastDbJournalLedger;
-                                    var result = new XBC();
+                                    var result = new InsertReturnWithJournals();
                                     while (reader.Read())
                                     {
-                                        var v4Row = FAC.EC(reader);
+                                        var v4Row = TransactionSplit.FromReader(reader);
                                         count++;
                                         int res;
                                         switch (GetLedgerType(v4Row))
@@ -97,14 +98,14 @@ namespace A
                                                 throw new ArgumentOutOfRangeException();
                                         }
 
-                                        SBC.TC(progress, count);
+                                        Report(progress, count);
                                     }
                                     // Allocation is recorded only after the whole source set has
                                     // been read without error. A failure partway through leaves
                                     // the inserted rows in place without updating the allocation.
-                                    O.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
-                                    O.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
-                                    O.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
                                     return result;
                                 }
                             }
@@ -119,14 +120,14 @@ namespace A
         /// Twelve values are set by position, matching the twelve parameters that
         /// CreateInsertCommand adds in the same order.
         /// </summary>
-        private void SetParameters(SQLiteCommand command, FAC row, int dbIndex, int splitId)
+        private void SetParameters(SQLiteCommand command, TransactionSplit row, int dbIndex, int splitId)
         {
             command.Parameters[0].Value = dbIndex;
             command.Parameters[1].Value = splitId;
             command.Parameters[2].Value = row.Date;
             command.Parameters[3].Value = row.Amount;
             command.Parameters[4].Value = row.Details;
-            command.Parameters[5].Value = Z.CheckInsertCode(row.Type);
+            command.Parameters[5].Value = _accountTypeDictionary.CheckInsertCode(row.Type);
 
             command.Parameters[6].Value = row.UsageNumber;
 
@@ -147,46 +148,34 @@ namespace A
         private SQLiteCommand CreateInsertCommand(LedgerType ledgerType)
         {
             var result = DbConnection.CreateCommand();
-            // The ledger type forms both the table name and the header id column name. ImportId
-            // and ChequeCountryCode are written as the fixed literals 1 and 0.
-            result.CommandText = string.Format(@"INSERT INTO Split{0}(
-                                                    DbIndex,
-                                                    ImportId,
+            // The ledger type forms the table name and the split id, number and cross reference
+            // column names.
+            result.CommandText = string.Format(@"INSERT INTO {0}Usage(
+                                                    Id,
+                                                    {0}SplitId,
                                                     Date,
-                                                    ConvertedTaxCode,
-                                                    ConvertedNominalCode,
+                                                    Amount,
                                                     Details,
-                                                    GrossAmount,
-                                                    NetAmount,
-                                                    TaxAmount,
-                                                    InvoiceReference,
-                                                    ChequeCountryCode,
-                                                    {0}HeaderID,
-                                                    DeletedFlag,
+                                                    TransactionTypeId,
+                                                    TransactionNumber,
+                                                    {0}SplitNumber,
+                                                    {0}SplitCrossReference,
+                                                    Deleted,
                                                     CreatedDate,
-                                                    ModifiedDate,
-                                                    ExportCode,
-                                                    ExportRefNumber,
-                                                    SplitCrossRef
+                                                    ModifiedDate
                                                     ) VALUES (
-                                                    :DbIndex,
-                                                    1,
+                                                    :Id,
+                                                    :{0}SplitId,
                                                     :Date,
-                                                    :ConvertedTaxCode,
-                                                    :ConvertedNominalCode,
+                                                    :Amount,
                                                     :Details,
-                                                    :GrossAmount,
-                                                    :NetAmount,
-                                                    :TaxAmount,
-                                                    :InvoiceReference,
-                                                    0,
-                                                    :{0}HeaderID,
-                                                    :DeletedFlag,
+                                                    :TransactionTypeId,
+                                                    :TransactionNumber,
+                                                    :{0}SplitNumber,
+                                                    :{0}SplitCrossReference,
+                                                    :Deleted,
                                                     :CreatedDate,
-                                                    :ModifiedDate,
-                                                    :ExportCode,
-                                                    :ExportRefNumber,
-                                                    :SplitCrossRef
+                                                    :ModifiedDate
                                                     )
                 ;", ledgerType, ledgerType, ledgerType, ledgerType);
 
@@ -277,7 +266,7 @@ namespace A
         /// whose split is in neither the sales nor the purchase dictionary are treated as journal
         /// rows.
         /// </summary>
-        private LedgerType GetLedgerType(FAC row)
+        private LedgerType GetLedgerType(TransactionSplit row)
         {
             if (OQ.O(row.Type))
             {

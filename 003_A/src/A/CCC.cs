@@ -1,4 +1,5 @@
 using DataAccessDB;
+using DataPipe.RhinoEtl.PrePosIt;
 using Devart.Data.SQLite;
 using System;
 using System.Data.Odbc;
@@ -6,10 +7,11 @@ using System.Data.Odbc;
 namespace A
 {
     /// <summary>
-    /// Imports export codes into the ExportCodes table. Existing codes that match the delete rule
-    /// are removed first, and the allocation count is reset before new rows are added.
+    /// Imports the package's nominal transactions into the Transactions table of the import.
+    /// Export codes that match the delete rule are removed first, and the allocation count is
+    /// reset before new rows are added.
     /// </summary>
-    public class CCC : SBC
+    public class CCC : FXTradeBaseOperation
     {
         private readonly string sourceConnectionString;
 
@@ -22,12 +24,12 @@ namespace A
         /// The order matters here: delete first, reset the allocation next, then insert. The count
         /// returned by BR is not used.
         /// </summary>
-        public override FBC PC(Action<int, object> progress)
+        public override InsertReturn Post(Action<int, object> progress)
         {
-            YC();
+            GetRowCount();
             int v4RowCount = BR();
             var count = ImportCodes(progress);
-            return new FBC { Inserted = count };
+            return new InsertReturn { Inserted = count };
         }
 
         /// <summary>
@@ -36,7 +38,7 @@ namespace A
         /// </summary>
         public int BR()
         {
-            var v4AllocationSql = @"UPDATE ImportAllocations SET AllocationCount = :AllocationCount WHERE ImportId = :ImportId AND ClientId = :ClientId";
+            var v4AllocationSql = @"UPDATE ImportAllocations SET AllocationCount = 0 WHERE ImportId = :ImportId AND ClientId = :ClientId";
             var v4sqliteCommandNew = new SQLiteCommand(v4AllocationSql, DbConnection);
             try
             {
@@ -70,14 +72,14 @@ namespace A
         /// <summary>
         /// Deletes an export code only when it exists for the source and is also referenced through
         /// a nominal code from the same source, which is the INTERSECT of the two subqueries.
-        /// Returns the count from ZC.
+        /// Returns the count from RunCommand.
         /// </summary>
-        public override int YC()
+        public override int GetRowCount()
         {
             var delComplexStr = @"DELETE FROM ExportCodes WHERE ExportCode IN (SELECT ExportCode FROM ExportCodes WHERE Source=:Source INTERSECT SELECT ExportCode FROM ExportCodes WHERE 
 NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
 
-            return ZC(delComplexStr);
+            return RunCommand(delComplexStr);
         }
 
         private int ImportCodes(System.Action<int, object> progress)
@@ -85,7 +87,7 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
             OdbcConnection c = new OdbcConnection(sourceConnectionString);
             using (c)
             {
-                string selectSql = SAC.EC();
+                string selectSql = NominalTransaction.GetSelectQuery();
                 using (OdbcCommand r = new OdbcCommand(selectSql, c))
                 {
                     using (SQLiteCommand commandStatic = CreateInsertCommand())
@@ -95,12 +97,12 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
                         {
                             // The indexes continue from the last export code allocation. With 100
                             // allocated and three rows read, the new rows get 101, 102 and 103.
-                            var allocatedId = this.O.GetLastAllocation(IQ.ExportCodes.ToString());
+                            var allocatedId = this._keyTableHandler.GetLastAllocation(IQ.ExportCodes.ToString());
                             var insertedCount = 0;
                             var fId = allocatedId;
                             while (reader.Read())
                             {
-                                var v4Row = SAC.OC(reader);
+                                var v4Row = NominalTransaction.FromReader(reader);
 
                                 insertedCount++;
                                 fId++;
@@ -108,12 +110,12 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
                                 // The number of affected rows is not checked here, unlike in the
                                 // split imports.
                                 commandStatic.ExecuteNonQuery();
-                                SBC.TC(progress, insertedCount);
+                                Report(progress, insertedCount);
                             }
                             // This passes the starting allocation together with the count, while
                             // the split imports pass the final index. The table receives a base
                             // and a count rather than the last index used.
-                            this.O.UpdateAllocation(IQ.ExportCodes.ToString(), allocatedId, insertedCount);
+                            this._keyTableHandler.UpdateAllocation(IQ.ExportCodes.ToString(), allocatedId, insertedCount);
                             return insertedCount;
                         }
                     }
@@ -124,43 +126,30 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
         private SQLiteCommand CreateInsertCommand()
         {
             var result = DbConnection.CreateCommand();
-            result.CommandText = @"INSERT INTO ExportCodes (DbIndex
-                                                            ,ImportId
+            result.CommandText = @"INSERT INTO Transactions (Id
+                                                            ,TransactionTypeId
+                                                            ,TransactionNumber
                                                             ,NominalCode
-                                                            ,HeadingGroup
-                                                            ,ExportCode
-                                                            ,IsCustomerCode
-                                                            ,IsSupplierCode
+                                                            ,ImportId
                                                             ,Description
-                                                            ,Details
-                                                            ,Source
-                                                            ,Type 
-                                                            ,RecordMode
-                                                            ,ExportRefNumber
-                                                            ,BalanceCode
-                                                            ,TransactionCode
-                                                            ,LineNumber
+                                                            ,Date
+                                                            ,Amount
+                                                            ,Deleted
                                                             ,CreatedDate
-                                                            ,ModifiedDate) VALUES (
-                                                            :DbIndex
-                                                            ,:ImportId
+                                                            ,ModifiedDate
+                                                            ,DepartmentId) VALUES (
+                                                            :Id
+                                                            ,:TransactionTypeId
+                                                            ,:TransactionNumber
                                                             ,:NominalCode
-                                                            ,:HeadingGroup
-                                                            ,:ExportCode
-                                                            ,:IsCustomerCode
-                                                            ,:IsSupplierCode
+                                                            ,:ImportId
                                                             ,:Description
-
-                                                            ,:Details
-                                                            ,:Source
-                                                            ,:Type
-                                                            ,:RecordMode
-                                                            ,:ExportRefNumber
-                                                            ,:BalanceCode
-                                                            ,:TransactionCode
-                                                            ,:LineNumber
+                                                            ,:Date
+                                                            ,:Amount
+                                                            ,:Deleted
                                                             ,:CreatedDate
-                                                            ,:ModifiedDate)";
+                                                            ,:ModifiedDate
+                                                            ,:DepartmentId)";
 
             var dbIndexParameter = new SQLiteParameter
             {
@@ -236,10 +225,10 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
             return result;
         }
 
-        private void SetParameters(SQLiteCommand command, SAC row, int dbIndex)
+        private void SetParameters(SQLiteCommand command, NominalTransaction row, int dbIndex)
         {
             command.Parameters[0].Value = dbIndex;
-            command.Parameters[1].Value = Z.CheckInsertCode(row.Type);
+            command.Parameters[1].Value = _accountTypeDictionary.CheckInsertCode(row.Type);
             command.Parameters[2].Value = row.TranNumber;
             command.Parameters[3].Value = row.NominalCode;
             command.Parameters[4].Value = ImportId;

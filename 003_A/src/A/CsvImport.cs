@@ -1,6 +1,7 @@
 using CsvReader;
 using CsvReader.Exceptions;
 using DataAccessDB;
+using DataProviderSage;
 using Rhino.Etl.Core;
 using System;
 using System.Collections.Generic;
@@ -28,7 +29,7 @@ namespace A
             array[PZB.T(1368)] = first;
             array[PZB.T(1372)] = XZB.J(2418);
             array[PZB.T(1376)] = second;
-            return TOB.Z(array);
+            return StringConcatenator.Concat(array);
         }
 
         /// <summary>
@@ -146,7 +147,7 @@ namespace A
                             // A title that matches this fixed text gets a fixed category number.
                             // It does not use up a number from the running counter, so the
                             // headings after it keep consecutive numbers.
-                            bool flag = YZB.Z(title, XZB.J(2496));
+                            bool flag = StringComparer.AreEqual(title, XZB.J(2496));
                             if (flag)
                             {
                                 titleCategory = PZB.T(1436);
@@ -242,7 +243,7 @@ namespace A
             {
                 while (csvReader.ReadNextRecord())
                 {
-                    list.Add(YJB.KB(csvReader));
+                    list.Add(YJB.LoadFromCsvReader(csvReader));
                 }
             }
             return list;
@@ -302,15 +303,15 @@ namespace A
             // The checks are tried in this order, and the first exact match wins.
             if (headers.SequenceEqual(valueHeaders))
             {
-                return CsvImportEntityType.Value;
+                return CsvImportEntityType.NominalLedger;
             }
             if (headers.SequenceEqual(balanceHeaders))
             {
-                return CsvImportEntityType.Balance;
+                return CsvImportEntityType.Chart;
             }
             if (headers.SequenceEqual(detailHeaders))
             {
-                return CsvImportEntityType.DetailLevel;
+                return CsvImportEntityType.TransactionJournal;
             }
             // On failure, the actual headers are joined into the error message so the file can be
             // compared by hand.

@@ -1,5 +1,6 @@
 using DataAccessDB;
 using DataPipe.DataPump;
+using DataPipe.RhinoEtl.PrePosIt;
 using Devart.Data.SQLite;
 using System;
 using System.Data.Odbc;
@@ -7,21 +8,21 @@ using System.Data.Odbc;
 namespace A
 {
     /// <summary>
-    /// Imports split lines from the ODBC source into the SplitSalesLedger, SplitPurchaseLedger and
-    /// SplitJournalLedger tables. Each line is linked to a header imported earlier, whose ids come
+    /// Imports split lines from the ODBC source into the SalesLedgerSplit, PurchaseLedgerSplit and
+    /// JournalLedgerSplit tables. Each line is linked to a header imported earlier, whose ids come
     /// in through the header result.
     /// </summary>
-    public class DBC : SBC
+    public class DBC : FXTradeBaseOperation
     {
         private readonly string sourceConnectionString;
-        private readonly XBC headerResult;
+        private readonly InsertReturnWithJournals headerResult;
 
         /// <summary>
         /// The headers argument must come from the header import of the same run. Its three
         /// dictionaries map source header numbers to local ids, and both ledger routing and the
         /// header foreign key are looked up in them.
         /// </summary>
-        public DBC(SQLiteConnection connection, int importId, int clientId, string connectionString, XBC headers) : base(connection, importId, clientId)
+        public DBC(SQLiteConnection connection, int importId, int clientId, string connectionString, InsertReturnWithJournals headers) : base(connection, importId, clientId)
         {
             sourceConnectionString = connectionString;
             headerResult = headers;
@@ -29,17 +30,17 @@ namespace A
 
         /// <summary>
         /// Each split row gets the next index in its own ledger sequence, starting after the last
-        /// allocation recorded for that ledger. The returned XBC maps source split numbers to the
+        /// allocation recorded for that ledger. The returned InsertReturnWithJournals maps source split numbers to the
         /// new indexes, so a later import can link to these splits.
         /// </summary>
-        public override FBC PC(Action<int, object> progress)
+        public override InsertReturn Post(Action<int, object> progress)
         {
             OdbcConnection v4ConnObj = new OdbcConnection(sourceConnectionString);
             using (v4ConnObj)
             {
                 // The reader is opened only after all three insert commands are built, so a
                 // failure while preparing a command happens before any source row is read.
-                var delComplexStr = QAC.VC();
+                var delComplexStr = TransactionDetail.GetSelectQuery();
                 using (OdbcCommand v4Command = new OdbcCommand(delComplexStr, v4ConnObj))
                 {
                     using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
@@ -53,9 +54,9 @@ namespace A
                                 {
                                     // The three ledgers keep separate index sequences. A sales
                                     // split and a purchase split can share the same DbIndex value.
-                                    var lastDbSalesLedgerIndex = O.GetLastAllocation(IQ.SalesLedger.ToString());
-                                    var lastDbPurchaseLedgerIndex = O.GetLastAllocation(IQ.PurchaseLedger.ToString());
-                                    var lastDbJournalLedger = O.GetLastAllocation(IQ.JournalLedger.ToString());
+                                    var lastDbSalesLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.SalesLedger.ToString());
+                                    var lastDbPurchaseLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.PurchaseLedger.ToString());
+                                    var lastDbJournalLedger = _keyTableHandler.GetLastAllocation(IQ.JournalLedger.ToString());
                                     // A single running count covers all three ledgers. It feeds
                                     // the progress callback and is passed to every
                                     // UpdateAllocation call below.
@@ -63,10 +64,10 @@ namespace A
                                     var dbSalesLedgerIndex = lastDbSalesLedgerIndex;
                                     var dbPurchaseLedgerIndex = lastDbPurchaseLedgerIndex;
                                     var dbJournalLedgerIndex = lastDbJournalLedger;
-                                    var result = new XBC();
+                                    var result = new InsertReturnWithJournals();
                                     while (reader.Read())
                                     {
-                                        var r = QAC.PC(reader);
+                                        var r = TransactionDetail.FromReader(reader);
                                         count++;
                                         int res;
                                         // GetLedgerType sends a row to sales or purchase only when
@@ -114,15 +115,15 @@ namespace A
                                                 throw new ArgumentOutOfRangeException();
                                         }
 
-                                        SBC.TC(progress, count);
+                                        Report(progress, count);
                                     }
                                     // These calls run only after every row has been read without
                                     // error. They pass the final index of each ledger, which is
                                     // the last allocation itself when no row of that ledger
                                     // arrived.
-                                    O.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
-                                    O.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
-                                    O.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
                                     return result;
                                 }
                             }
@@ -138,14 +139,14 @@ namespace A
         /// CreateInsertCommand adds its parameters, not the order of the named placeholders in the
         /// SQL text.
         /// </summary>
-        private void SetParameters(SQLiteCommand command, QAC row, int dbIndex, int headerId)
+        private void SetParameters(SQLiteCommand command, TransactionDetail row, int dbIndex, int headerId)
         {
             command.Parameters[0].Value = dbIndex;
             command.Parameters[1].Value = headerId;
             command.Parameters[2].Value = row.Date;
             // The tax code is derived from the row type rather than copied from the source as it
             // stands.
-            command.Parameters[3].Value = Z.CheckInsertCode(row.Type);
+            command.Parameters[3].Value = _accountTypeDictionary.CheckInsertCode(row.Type);
             command.Parameters[4].Value = row.TranNumber;
             command.Parameters[5].Value = row.NominalCode;
             command.Parameters[6].Value = row.Details;
@@ -153,7 +154,7 @@ namespace A
             command.Parameters[8].Value = row.NetAmount;
             command.Parameters[9].Value = row.TaxAmount;
             command.Parameters[10].Value = row.InvoiceReference;
-            command.Parameters[11].Value = row.GC;
+            command.Parameters[11].Value = row.ExchangeFlag;
             command.Parameters[12].Value = row.HeaderNumber;
             command.Parameters[13].Value = row.DeletedFlag;
             command.Parameters[14].Value = row.CreatedDate;
@@ -168,49 +169,49 @@ namespace A
         }
 
         /// <summary>
-        /// The ledger type is formatted into both the table name and the header id column name.
-        /// SalesLedger, for example, produces SplitSalesLedger and SalesLedgerHeaderID, so the enum
-        /// names must match the schema.
+        /// The ledger type is formatted into the table name and the header id and number column
+        /// names. SalesLedger, for example, produces SalesLedgerSplit and SalesLedgerHeaderId, so
+        /// the enum names must match the schema.
         /// </summary>
         private SQLiteCommand CreateInsertCommand(LedgerType ledgerType)
         {
             var result = DbConnection.CreateCommand();
-            // ImportId and ChequeCountryCode are fixed literals in the SQL text, so any values set
-            // for them through parameters are not read from the statement.
-            result.CommandText = string.Format(@"INSERT INTO Split{0}
-                                                (DbIndex,
-                                                    ImportId,
+            result.CommandText = string.Format(@"INSERT INTO {0}Split
+                                                (Id,
+                                                    {0}HeaderId,
                                                     Date,
-                                                    ConvertedTaxCode,
-                                                    ConvertedNominalCode,
+                                                    TransactionTypeId,
+                                                    TransactionNumber,
+                                                    NominalCode,
                                                     Details,
                                                     GrossAmount,
                                                     NetAmount,
                                                     TaxAmount,
                                                     InvoiceReference,
-                                                    ChequeCountryCode,
-                                                    {0}HeaderID,
-                                                    DeletedFlag,
+                                                    PaidFlag,
+                                                    {0}HeaderNumber,
+                                                    Deleted,
                                                     CreatedDate,
                                                     ModifiedDate,
-                                                    ExportRefNumber
+                                                    SplitNumber
                                                     ) VALUES (
-                                                    :DbIndex,
-                                                    1,
+                                                    :Id,
+                                                    :{0}HeaderId,
                                                     :Date,
-                                                    :ConvertedTaxCode,
-                                                    :ConvertedNominalCode,
+                                                    :TransactionTypeId,
+                                                    :TransactionNumber,
+                                                    :NominalCode,
                                                     :Details,
                                                     :GrossAmount,
                                                     :NetAmount,
                                                     :TaxAmount,
                                                     :InvoiceReference,
-                                                    0,
-                                                    :{0}HeaderID,
-                                                    :DeletedFlag,
+                                                    :PaidFlag,
+                                                    :{0}HeaderNumber,
+                                                    :Deleted,
                                                     :CreatedDate,
                                                     :ModifiedDate,
-                                                    :ExportRefNumber
+                                                    :SplitNumber
                                                     )
                 ;", ledgerType, ledgerType, ledgerType);
 
@@ -331,7 +332,7 @@ namespace A
         /// Sales takes priority over purchase. A type that passes both checks goes to purchase only
         /// when its header is missing from the sales headers.
         /// </summary>
-        private LedgerType GetLedgerType(QAC row)
+        private LedgerType GetLedgerType(TransactionDetail row)
         {
             if (OQ.O(row.Type))
             {

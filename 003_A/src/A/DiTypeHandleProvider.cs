@@ -1,4 +1,5 @@
 using DataAccessDB;
+using DataPipe;
 using System;
 using System.Runtime.CompilerServices;
 
@@ -11,7 +12,7 @@ namespace A
         /// </summary>
         internal static RuntimeTypeHandle Get()
         {
-            return typeof(DI).TypeHandle;
+            return typeof(DataImport).TypeHandle;
         }
     }
 }

@@ -1,6 +1,7 @@
 namespace A
 {
     using DataAccessDB;
+    using DataPipe;
     using System;
     using System.Runtime.CompilerServices;
 

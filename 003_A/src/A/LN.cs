@@ -1,4 +1,5 @@
 using DataAccessDB;
+using DataPipe;
 using DataProviderSage.OdbcStage;
 
 namespace A {
@@ -14,8 +15,8 @@ namespace A {
         /// result.
         /// </summary>
         public override BH BB() {
-            _clientImporter.SB();
-            var result = _clientImporter.OB(SourceData);
+            _clientImporter.PrePipeline();
+            var result = _clientImporter.CheckWorkList(SourceData);
 
             return result;
         }

@@ -157,17 +157,17 @@ namespace A
                 command.Parameters[PZB.T(1880)].Value = key;
                 command.Parameters[PZB.T(1884)].Value = parentId;
                 command.Parameters[PZB.T(1888)].Value = (DateTime)row[XZB.J(1820)];
-                command.Parameters[PZB.T(1892)].Value = this.accountTypes.CheckInsertCode(ZOB.Z(row[XZB.J(1844)]));
+                command.Parameters[PZB.T(1892)].Value = this.accountTypes.CheckInsertCode(StringCaster.Cast(row[XZB.J(1844)]));
                 command.Parameters[PZB.T(1896)].Value = (int)row[XZB.J(1784)];
-                command.Parameters[PZB.T(1900)].Value = ZOB.Z(row[XZB.J(1853)]);
-                command.Parameters[PZB.T(1904)].Value = ZOB.Z(row[XZB.J(1829)]);
+                command.Parameters[PZB.T(1900)].Value = StringCaster.Cast(row[XZB.J(1853)]);
+                command.Parameters[PZB.T(1904)].Value = StringCaster.Cast(row[XZB.J(1829)]);
                 command.Parameters[PZB.T(1908)].Value = Convert.ToDecimal(row[XZB.J(2214)]);
                 command.Parameters[PZB.T(1912)].Value = Convert.ToDecimal(row[XZB.J(2285)]);
                 command.Parameters[PZB.T(1916)].Value = Convert.ToDecimal(row[XZB.J(2328)]);
                 // The account code from the file is stored as text here, in addition to the
                 // resolved account type.
-                command.Parameters[PZB.T(1920)].Value = ZOB.Z(row[XZB.J(2000)]);
-                command.Parameters[PZB.T(1924)].Value = (YZB.Z(ZOB.Z(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1928) ? 1 : 0;
+                command.Parameters[PZB.T(1920)].Value = StringCaster.Cast(row[XZB.J(2000)]);
+                command.Parameters[PZB.T(1924)].Value = (StringComparer.AreEqual(StringCaster.Cast(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1928) ? 1 : 0;
                 // The old parent id is stored next to the new parent key.
                 command.Parameters[PZB.T(1932)].Value = (int)row[XZB.J(2071)];
                 command.Parameters[PZB.T(1936)].Value = Convert.ToInt32(row[XZB.J(1878)]);

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CsvReader.Exceptions;
 using DataAccessDB;
+using DataProviderSage;
 using Devart.Data.SQLite;
 using Rhino.Etl.Core;
 using CuttingEdge.Conditions;
@@ -29,7 +30,7 @@ public class CsvImportValidator
         // NL file, so the check below returns before rows is used.
         rows = LoadNominalLedger(files);
         // If the nominal csv didn't get loaded, no point validating anything else.
-        if (files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NL).HasErrors())
+        if (files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NominalLedger).HasErrors())
         {
             return;
         }
@@ -43,7 +44,7 @@ public class CsvImportValidator
             {
                 switch (file.EntityType)
                 {
-                    case CsvImportEntityType.NL:
+                    case CsvImportEntityType.NominalLedger:
                         file.ValidateNominalLedger(rows);
 
                         // No point continuing when there are errors in nominal ledger.
@@ -54,13 +55,13 @@ public class CsvImportValidator
 
                         break;
 
-                    case CsvImportEntityType.TB:
+                    case CsvImportEntityType.Chart:
                         // ToDictionary throws on a repeated nominal code; the catch below turns
                         // that into an UnexpectedFileFormat message on this file instead of
                         // failing the whole run.
                         Dictionary<string, string> nominalLedger = rows
                             .Select(static (Row r) => r)
-                            .ToDictionary(static (Row r) => ZOB.Z(r["nominal_code"]), static (Row r) => ZOB.Z(r["narrative"]));
+                            .ToDictionary(static (Row r) => StringCaster.Cast(r["nominal_code"]), static (Row r) => StringCaster.Cast(r["narrative"]));
                         // The trial balance is test-loaded into a new in-memory SQLite database
                         // with a company and import record of its own, so nothing reaches the main
                         // data model.
@@ -76,7 +77,7 @@ public class CsvImportValidator
                         }
                         else
                         {
-                            Chart chart = JBB.BB(file.FilePath);
+                            Chart chart = CsvImport.ReadChart(file.FilePath);
                             import.Charts.Add(chart);
                             PL chartLoader = new(model, import, nominalLedger);
                             chartLoader.FO(chart);
@@ -90,11 +91,11 @@ public class CsvImportValidator
 
                         break;
 
-                    case CsvImportEntityType.JPD:
+                    case CsvImportEntityType.TransactionJournal:
                         Dictionary<string, string> nominalCodes = rows
                             .Select(static (Row r) => r)
-                            .ToDictionary(static (Row r) => ZOB.Z(r["nominal_code"]), static (Row r) => ZOB.Z(r["narrative"]));
-                        List<YJB> journals = JBB.JB(file.FilePath);
+                            .ToDictionary(static (Row r) => StringCaster.Cast(r["nominal_code"]), static (Row r) => StringCaster.Cast(r["narrative"]));
+                        List<YJB> journals = CsvImport.ReadRecords(file.FilePath);
                         file.ValidateJournals(
                             journals,
                             nominalCodes.Keys.ToHashSet(),
@@ -131,16 +132,16 @@ public class CsvImportValidator
         List<Row> rows = null;
         try
         {
-            rows = JBB.WB(files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NL).FilePath, new JBB.OBB(JBB.GB));
+            rows = CsvImport.ReadRows(files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NominalLedger).FilePath, new CsvImport.RowFactory(CsvImport.CreateRow));
         }
         catch (MalformedCsvException malformedException)
         {
-            CsvImportFile nominalFile = files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NL);
+            CsvImportFile nominalFile = files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NominalLedger);
             nominalFile.AddResult(false, malformedException.Message);
         }
         catch (Exception exception)
         {
-            CsvImportFile nominalFile = files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NL);
+            CsvImportFile nominalFile = files.Single(static (CsvImportFile f) => f.EntityType == CsvImportEntityType.NominalLedger);
             nominalFile.AddResult(false, exception.Message);
         }
 
@@ -256,8 +257,8 @@ public class CsvImportFile(string filePath, CsvImportEntityType entityType)
             rowNumber += 1; // Starts from 2 because of the CSV headers.
 
             // Validate file data.
-            string nominalCode = ZOB.Z(row["nominal_code"]);
-            string narrative = ZOB.Z(row["narrative"]);
+            string nominalCode = StringCaster.Cast(row["nominal_code"]);
+            string narrative = StringCaster.Cast(row["narrative"]);
 
             // Account type column may not be present at all
             // so it has to be checked for null or empty values.
@@ -279,7 +280,7 @@ public class CsvImportFile(string filePath, CsvImportEntityType entityType)
         }
 
         // Find duplicated nominal codes.
-        FindDuplicates(rows, static (Row r) => ZOB.Z(r["nominal_code"]));
+        FindDuplicates(rows, static (Row r) => StringCaster.Cast(r["nominal_code"]));
     }
 
     // Validates file headers.
@@ -287,8 +288,8 @@ public class CsvImportFile(string filePath, CsvImportEntityType entityType)
     {
         try
         {
-            string[] headers = JBB.T(FilePath);
-            CsvImportEntityType detectedType = JBB.KB(headers);
+            string[] headers = CsvImport.GetHeaders(FilePath);
+            CsvImportEntityType detectedType = CsvImport.GetImportEntityType(headers);
             if (detectedType != EntityType)
             {
                 // Header messages always go to row 1 and record the expected entity type as the
@@ -330,7 +331,7 @@ public class CsvImportFile(string filePath, CsvImportEntityType entityType)
         // that refer to its location.
         foreach (string duplicate in duplicates)
         {
-            List<(string NominalCode, int Row)> matches = codes.FindAll(v => YZB.Z(v.NominalCode, duplicate));
+            List<(string NominalCode, int Row)> matches = codes.FindAll(v => StringComparer.AreEqual(v.NominalCode, duplicate));
             foreach ((string NominalCode, int Row) match in matches)
             {
                 messages.Add(new(match.Row, "nominal_code", MessageType.DuplicateNominalCode, match.NominalCode));

@@ -12,6 +12,7 @@ namespace A
     using Common.Logging;
     using ApplicationServices;
     using BeldeTro;
+    using DataPipe.RhinoEtl.PrePosIt;
     using System.Security.Cryptography;
 
     /// <summary>
@@ -32,19 +33,19 @@ namespace A
             this._reference = reference;
         }
 
-        public (XBC salesClients, XBC purchaseClients, FBC import) BC(Action<int, object> progress)
+        public (InsertReturnWithJournals salesClients, InsertReturnWithJournals purchaseClients, InsertReturn import) BC(Action<int, object> progress)
         {
             try
             {
                 JBC salesStep = new JBC(this._connection, this._firstId, _secondId, _reference);
-                XBC salesClients = salesStep.PC(progress) as XBC;
-                // The purchase step is given the sales result, so sales must load first. If PC
-                // does not return an XBC, the "as" cast yields null, which is passed on.
+                InsertReturnWithJournals salesClients = salesStep.Post(progress) as InsertReturnWithJournals;
+                // The purchase step is given the sales result, so sales must load first. If Post
+                // does not return an InsertReturnWithJournals, the "as" cast yields null, which is passed on.
                 DBC purchaseStep = new DBC(this._connection, this._firstId, _secondId, _reference, salesClients);
-                XBC purchaseClients = purchaseStep.PC(progress) as XBC;
+                InsertReturnWithJournals purchaseClients = purchaseStep.Post(progress) as InsertReturnWithJournals;
                 // The import step depends on the purchase result.
                 BCC importStep = new BCC(this._connection, this._firstId, _secondId, _reference, purchaseClients);
-                FBC import = importStep.PC(progress);
+                InsertReturn import = importStep.Post(progress);
 
                 return (salesClients, purchaseClients, import);
             }

@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using Common.Logging;
 using DataAccessDB;
+using DataPipe;
+using DataPipe.RhinoEtl.PrePosIt;
 using DataProviderSage.OdbcStage;
 using Devart.Data.Linq;
 using Devart.Data.SQLite;
@@ -52,9 +54,9 @@ namespace A {
             var importFiles = client.CsvImportFiles.Select(file => file).OrderBy(file => file.ImportEntityType)
                      .ToList();
             int importId = import.Id;
-            var nominalRows = JBB.WB(importFiles.Single(file => file.ImportEntityType ==
+            var nominalRows = CsvImport.ReadRows(importFiles.Single(file => file.ImportEntityType ==
                                                         CsvImportEntityType.NominalLedger).PathToFile,
-                           JBB.GB);
+                           CsvImport.CreateRow);
             DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable nominalTable = YGB.Z(nominalRows);
             IN nominalImporter = new IN(nominalTable, _dataModel, client.Id, import);
             nominalImporter.MB();
@@ -68,7 +70,7 @@ namespace A {
             foreach (ClientCsvImportFile chartFile in importFiles
                                                       .Where(file => file.ImportEntityType ==
                                                                      CsvImportEntityType.Chart)) {
-                Chart chart = JBB.BB(chartFile.PathToFile);
+                Chart chart = CsvImport.ReadChart(chartFile.PathToFile);
                 var chartValidator = new SN(_dataModel, import);
                 var isValid = chartValidator.T(chart, nominalCodes);
                 // A chart that fails validation is skipped without stopping the rest of the
@@ -84,9 +86,9 @@ namespace A {
             }
             _dataModel.SubmitChanges();
             ClientCsvImportFile purchaseFile = importFiles.Single(file => file.ImportEntityType ==
-                                                                          CsvImportEntityType.PurchaseLedger);
-            var purchaseRows = JBB.JB(purchaseFile.PathToFile);
-            string connectionString = XV.BB();
+                                                                          CsvImportEntityType.TransactionJournal);
+            var purchaseRows = CsvImport.ReadRecords(purchaseFile.PathToFile);
+            string connectionString = AppState.AppSession.Instance.GetConnectionString();
             // Purchase data goes through a separate SQLite connection and transaction. A rollback
             // here does not undo the nominal and chart data already submitted above.
             using (var connection = new SQLiteConnection(connectionString)) {
@@ -95,7 +97,7 @@ namespace A {
                 using (SQLiteTransaction transaction = connection.BeginTransaction()) {
                     try {
                         var purchaseImporter = new CBB(connection, importId, client.Id, purchaseRows);
-                        PBB result = purchaseImporter.LB(LSB.Z);
+                        InsertReturn result = purchaseImporter.Post(LSB.Z);
                         transaction.Commit();
                     } catch (Exception ex) {
                         transaction.Rollback();

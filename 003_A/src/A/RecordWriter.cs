@@ -160,15 +160,15 @@ namespace A
         private void WriteRow(SQLiteCommand command, Row row, int key)
         {
             int targetId;
-            if (this.keyLookup.TryGetValue(ZOB.Z(row[XZB.J(2000)]), out targetId))
+            if (this.keyLookup.TryGetValue(StringCaster.Cast(row[XZB.J(2000)]), out targetId))
             {
                 command.Parameters[PZB.T(1708)].Value = key;
-                command.Parameters[PZB.T(1712)].Value = this.accountTypes.CheckInsertCode(ZOB.Z(row[XZB.J(1844)]));
+                command.Parameters[PZB.T(1712)].Value = this.accountTypes.CheckInsertCode(StringCaster.Cast(row[XZB.J(1844)]));
                 command.Parameters[PZB.T(1716)].Value = targetId;
                 // Hard casts: a row value of the wrong type, or null for the non-nullable casts,
                 // throws InvalidCastException or NullReferenceException.
                 command.Parameters[PZB.T(1720)].Value = (DateTime)row[XZB.J(1820)];
-                command.Parameters[PZB.T(1724)].Value = ZOB.Z(row[XZB.J(1829)]);
+                command.Parameters[PZB.T(1724)].Value = StringCaster.Cast(row[XZB.J(1829)]);
                 // A missing optional date is stored as SQL NULL, not as a default DateTime.
                 DateTime? dateTime = (DateTime?)row[XZB.J(2197)];
                 if (dateTime != null)
@@ -180,10 +180,10 @@ namespace A
                     command.Parameters[PZB.T(1732)].Value = DBNull.Value;
                 }
                 command.Parameters[PZB.T(1736)].Value = Convert.ToDecimal(row[XZB.J(2214)]);
-                command.Parameters[PZB.T(1740)].Value = ZOB.Z(row[XZB.J(2239)]);
+                command.Parameters[PZB.T(1740)].Value = StringCaster.Cast(row[XZB.J(2239)]);
                 command.Parameters[PZB.T(1744)].Value = (int)row[XZB.J(2254)];
                 command.Parameters[PZB.T(1748)].Value = Convert.ToDecimal(row[XZB.J(2285)]);
-                command.Parameters[PZB.T(1752)].Value = (YZB.Z(ZOB.Z(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1756) ? 1 : 0;
+                command.Parameters[PZB.T(1752)].Value = (StringComparer.AreEqual(StringCaster.Cast(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1756) ? 1 : 0;
                 command.Parameters[PZB.T(1760)].Value = Convert.ToDecimal(row[XZB.J(2328)]);
                 command.Parameters[PZB.T(1764)].Value = (int)row[XZB.J(1784)];
                 // Every written row is tagged with the context id given to the constructor, never

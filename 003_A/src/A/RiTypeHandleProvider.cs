@@ -1,6 +1,7 @@
 namespace A
 {
     using DataAccessDB;
+    using DataPipe;
     using System;
 
     internal sealed class RiTypeHandleProvider
@@ -10,7 +11,7 @@ namespace A
         /// </summary>
         internal static RuntimeTypeHandle Get()
         {
-            return typeof(RI).TypeHandle;
+            return typeof(RenameDepartmentProcess).TypeHandle;
         }
     }
 }

@@ -7,6 +7,7 @@ using DataAccessDB;
 using DataProviderSage.OdbcStage;
 using System.Data;
 using Devart.Data.Linq;
+using DataPipe;
 
 namespace A
 {
@@ -51,6 +52,17 @@ namespace A
         public override void PrePipeline()
         {
             CreateDictionary();
+        }
+
+        /// <summary>
+        /// The client's stored sales clients, keyed by their package reference, and an empty work
+        /// list.
+        /// </summary>
+        protected override void CreateDictionary()
+        {
+            int clientId = CurrentClient.Id;
+            salesClientsKeyDictionary = DatabaseObjects.Where(c => c.ClientId == clientId).ToDictionary(c => c.SalesClientSageId);
+            currentAnalysisCodeWorklist = new Dictionary<string, WI>();
         }
 
         public override BH CheckWorkList(TypedTableBase<NWB> rows)

@@ -4,13 +4,17 @@ namespace A
     using System.Diagnostics.CodeAnalysis;
 
     /// <summary>
-    /// Implicit values 0 to 3 in declaration order; reordering members changes them.
+    /// Implicit values 0 to 7 in declaration order; reordering members changes them.
     /// </summary>
     public enum WI
     {
         Z,
         O,
         J,
-        T
+        T,
+        Ignore,
+        MightNeedUpdating,
+        MightNeedInserting,
+        NewlyAdded
     }
 }

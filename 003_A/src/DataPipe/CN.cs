@@ -1,8 +1,10 @@
 using System;
 using System.Linq;
+using A;
 using Common.Logging;
 using CuttingEdge.Conditions;
 using DataAccessDB;
+using DataProviderSage;
 using DataProviderSage.OdbcStage;
 using Devart.Data.SQLite;
 
@@ -67,17 +69,18 @@ public class CN
     /// </summary>
     public WN BB(CoreDataModel dataContext)
     {
-        // The tables must be loaded before anything reads dataLoader.JB or dataLoader.WB below.
+        // The tables must be loaded before anything reads dataLoader.NomCodes or
+        // dataLoader.Departments below.
         LoadSageTables();
 
         // Requires that MB has already created or found a batch; 0 means no batch yet.
         Condition.Requires(importId).IsGreaterThan(0);
 
         var currentImport = dataContext.Imports.Single(import => import.Id == importId);
-        var firstSource    = new JWB(dataPath);
-        firstSource.T();
+        var firstSource    = new SageUkSalesLedgerManager(dataPath);
+        firstSource.Fetch();
 
-        var firstImporter = new LN(dataContext, currentImport, firstSource.J);
+        var firstImporter = new LN(dataContext, currentImport, firstSource.SalesLedger);
         var firstResult   = firstImporter.BB();
 
         var result = new WN
@@ -85,26 +88,26 @@ public class CN
             O = firstResult.Inserted
         };
 
-        firstSource.BB();
+        firstSource.Release();
 
-        var secondSource = new SWB(dataPath);
-        secondSource.T();
+        var secondSource = new SageUkPurchaseLedgerManager(dataPath);
+        secondSource.Fetch();
 
-        var secondImporter = new FN(dataContext, currentImport, secondSource.J);
+        var secondImporter = new FN(dataContext, currentImport, secondSource.PurchaseLedger);
         var secondResult    = secondImporter.BB();
 
         result.J = secondResult.Inserted;
 
-        secondSource.BB();
+        secondSource.Release();
 
-        var nominalMappings        = XH.O(dataLoader.JB);
+        var nominalMappings        = NominalLedgerMapper.ToNameMap(dataLoader.NomCodes);
 
         var mappingProcessor = new PN(dataLoader, dataContext, currentImport, nominalMappings);
         var mappingResult  = mappingProcessor.JB();
 
         result.T = mappingResult.J;
 
-        var nominalLedgerSync = new IN(dataLoader.JB, dataContext, clientId, currentImport);
+        var nominalLedgerSync = new IN(dataLoader.NomCodes, dataContext, clientId, currentImport);
         nominalLedgerSync.MB();
 
         var departmentSync = new HN(dataLoader, dataContext, clientId, currentImport);
@@ -122,7 +125,7 @@ public class CN
     public void ZB(CoreDataModel dataContext)
     {
         var currentClient        = dataContext.Clients.Single(client => client.Id == clientId);
-        var currencyCode = dataLoader.UB();
+        var currencyCode = dataLoader.SystemCurrencySymbol();
 
         if (!Equals(currentClient.BaseCurrencyCode, currencyCode))
         {
@@ -153,8 +156,8 @@ public class CN
 
             using (var transaction = connection.BeginTransaction())
             {
-                var clientImporter        = new TBB(connection, importId, clientId, dataPath);
-                var clientResult = clientImporter.LB(progress);
+                var clientImporter        = new CCC(connection, importId, clientId, dataPath);
+                var clientResult = clientImporter.Post(progress);
 
                 if (progress != null!)
                 {
@@ -163,8 +166,8 @@ public class CN
 
                 inserted = clientResult.Inserted;
 
-                var transactionImporter = new EBB(connection, importId, clientId, dataPath);
-                transactionImporter.MB(progress);
+                var transactionImporter = new RCC(connection, importId, clientId, dataPath);
+                transactionImporter.BC(progress);
 
                 if (progress != null!)
                 {
@@ -207,11 +210,11 @@ public class CN
 
     private void LoadSageTables()
     {
-        dataLoader.VB();
-        dataLoader.GB();
-        dataLoader.KB();
-        dataLoader.PB();
-        dataLoader.XB();
+        dataLoader.RefreshCategories();
+        dataLoader.RefreshChartList();
+        dataLoader.RefreshCategories1();
+        dataLoader.RefreshDepartments();
+        dataLoader.RefreshNomCodes();
     }
 
     private bool IsCurrentImport(Import import)

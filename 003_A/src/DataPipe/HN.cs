@@ -3,6 +3,8 @@ namespace DataPipe;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using A;
+using DataProviderSage;
 using DataAccessDB;
 using DataProviderSage.OdbcStage;
 using Rhino.Etl.Core;
@@ -66,22 +68,22 @@ public class HN
     {
         // Only this client's existing departments are compared, so other clients' rows are never
         // matched.
-        var synchronizer = new RI(DatabaseContext,
+        var synchronizer = new RenameDepartmentProcess(DatabaseContext,
                                  DatabaseContext.Departments.Where(department
                                                                        => department.ClientId
                                                                               == CurrentClientId)
                                                 .ToList(),
-                                 ToDepartmentRows(DataLoader.WB.DefaultView),
+                                 ToDepartmentRows(DataLoader.Departments.DefaultView),
                                  CurrentClientId);
 
         synchronizer.Execute();
 
-        ApplyDepartmentChanges(synchronizer.WB,
-                     synchronizer.GB);
+        ApplyDepartmentChanges(synchronizer.NotProccessed,
+                     synchronizer.RowsToSave);
 
-        return synchronizer.WB.Count
+        return synchronizer.NotProccessed.Count
                <= 0
-               && synchronizer.GB.Count <= 0;
+               && synchronizer.RowsToSave.Count <= 0;
     }
 
     /// <summary>
@@ -90,10 +92,10 @@ public class HN
     private void ApplyDepartmentChanges(List<Row> newRows,
                     List<Row> changedRows)
     {
-        var writer     = new FH(DatabaseContext,
+        var writer     = new DepartmentLoader(DatabaseContext,
                                           CurrentImport);
-        var insertedCount    = writer.MB(newRows);
-        var updatedCount = writer.BB(changedRows);
+        var insertedCount    = writer.Insert(newRows);
+        var updatedCount = writer.Update(changedRows);
     }
 
     /// <summary>

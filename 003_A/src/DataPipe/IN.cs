@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using A;
 using DataAccessDB;
 using DataProviderSage.OdbcStage;
 
@@ -39,15 +40,15 @@ public class IN
     /// </summary>
     public void MB()
     {
-        var synchronizer = new DI(this.BB,
+        var synchronizer = new DataImport(this.BB,
                                      this.BB.NominalLedgers.Where(l => l.ClientId == this.clientId).ToList(),
                                      this.nominalLedgerTable,
                                      this.clientId);
         synchronizer.Execute();
 
-        DeleteNominalLedgers(synchronizer.JB);
-        ApplyNominalLedgerChanges(synchronizer.WB,
-                     synchronizer.GB);
+        DeleteNominalLedgers(synchronizer.NewLedgers);
+        ApplyNominalLedgerChanges(synchronizer.Result,
+                     synchronizer.Result1);
     }
 
     /// <summary>
@@ -64,8 +65,8 @@ public class IN
     private void ApplyNominalLedgerChanges(List<Rhino.Etl.Core.Row> newRows,
                     List<Rhino.Etl.Core.Row> changedRows)
     {
-        var writer = new YH(this.BB, this.currentImport);
-        var insertedCount = writer.MB(newRows);
-        var updatedCount = writer.BB(changedRows);
+        var writer = new NominalLedgerLoader(this.BB, this.currentImport);
+        var insertedCount = writer.Insert(newRows);
+        var updatedCount = writer.Update(changedRows);
     }
 }

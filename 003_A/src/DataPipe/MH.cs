@@ -4,6 +4,8 @@ using System.Text;
 
 namespace DataPipe;
 
+using A;
+
 /// <summary>
 /// Exception carrying the field-mapping conflicts, keyed by field ledger id.
 /// </summary>

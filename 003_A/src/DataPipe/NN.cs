@@ -1,5 +1,7 @@
 namespace DataPipe;
 
+using A;
+
 public class NN
 {
     public int Z;

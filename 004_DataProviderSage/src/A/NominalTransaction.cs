@@ -42,6 +42,13 @@ namespace A {
     public short DeptNumber => this.deptNumber;
 
     /// <summary>
+    /// Column order here must match the ordinals read in FromReader.
+    /// </summary>
+    public static string GetSelectQuery() {
+      return "SELECT TRAN_NUMBER,TYPE,NOMINAL_CODE,DATE,DETAILS,AMOUNT,DELETED_FLAG,RECORD_CREATE_DATE,RECORD_MODIFY_DATE,DEPT_NUMBER FROM SAO_NOMINAL_TRANSACTION";
+    }
+
+    /// <summary>
     /// Ordinals 0 to 9 follow the column order of the select that feeds this reader; GetString and
     /// GetInt16 throw on NULL.
     /// </summary>

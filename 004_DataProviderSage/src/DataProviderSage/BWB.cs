@@ -65,7 +65,7 @@ namespace DataProviderSage
                 {
                     // Constraint checks are off here and in the other Refresh methods, so rows
                     // that break the dataset's keys or relations load instead of throwing.
-                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CAT_TITLEDataTable Output = Ds.CAT_TITLE;
                     Int32 ret = Adapter.BB(Output);
                     this._Categories = Output;
@@ -79,7 +79,7 @@ namespace DataProviderSage
             {
                 using (BKB Adapter = new BKB { OB = Conn })
                 {
-                    OdbcStage Ds = new OdbcStage { EnforceConstraints=false };
+                    OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CHART_LISTDataTable Output = Ds.CHART_LIST;
                     Int32 ret = Adapter.BB(Output);
                     this._ChartList = Output;
@@ -93,7 +93,7 @@ namespace DataProviderSage
             {
                 using (MKB Adapter = new MKB { OB = Conn })
                 {
-                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CATEGORYDataTable Output = Ds.CATEGORY;
                     Int32 ret = Adapter.BB(Output);
                     this._Categories1 = Output;
@@ -107,7 +107,7 @@ namespace DataProviderSage
             {
                 using (GKB Adapter = new GKB { OB = Conn })
                 {
-                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.DEPARTMENTDataTable Output = Ds.DEPARTMENT;
                     Int32 ret = Adapter.BB(Output);
                     this._Departments = Output;
@@ -121,7 +121,7 @@ namespace DataProviderSage
             {
                 using (ZKB Adapter=new ZKB { OB=Conn })
                 {
-                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.NOMINAL_LEDGERDataTable Output = Ds.NOMINAL_LEDGER;
                     Adapter.BB(Output);
                     this._NomCodes = Output;
@@ -139,7 +139,7 @@ namespace DataProviderSage
             {
                 using (VKB Adapter=new VKB { OB=Conn })
                 {
-                    OdbcStage Ds = new OdbcStage { EnforceConstraints = false };
+                    OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CURRENCYDataTable Output = Ds.CURRENCY;
                     Int32 ret = Adapter.BB(Output);
                     OdbcStage.CURRENCYDataTable CurrencyLocal = Output;

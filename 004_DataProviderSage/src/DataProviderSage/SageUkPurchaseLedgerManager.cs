@@ -8,7 +8,7 @@ namespace DataProviderSage
     /// </summary>
     public class SageUkPurchaseLedgerManager
     {
-        private STAGINGDataSet.PURCHASE_LEDGERDataTable _purchaseTable;
+        private PURCHASE_LEDGERDataTable _purchaseTable;
         private readonly string _connectionString;
 
         public SageUkPurchaseLedgerManager(string connectionString)
@@ -16,7 +16,7 @@ namespace DataProviderSage
             _connectionString = connectionString;
         }
 
-        public STAGINGDataSet.PURCHASE_LEDGERDataTable PurchaseLedger
+        public PURCHASE_LEDGERDataTable PurchaseLedger
         {
             get { return _purchaseTable; }
         }

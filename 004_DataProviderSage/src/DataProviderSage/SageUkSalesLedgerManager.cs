@@ -9,14 +9,14 @@ namespace DataProviderSage
     public class SageUkSalesLedgerManager
     {
         private string _connectionString;
-        private STAGINGDataSet.SALES_LEDGERDataTable _salesTable;
+        private SALES_LEDGERDataTable _salesTable;
 
         public SageUkSalesLedgerManager(string connectionString)
         {
             _connectionString = connectionString;
         }
 
-        public STAGINGDataSet.SALES_LEDGERDataTable SalesLedger
+        public SALES_LEDGERDataTable SalesLedger
         {
             get { return _salesTable; }
         }

@@ -33,10 +33,10 @@ namespace DataPipe.RhinoEtl.PrePosIt
 		public abstract InsertReturn Post(Action<int, Object> progressReport);
 
 		/// <summary>
-		/// base class abstract method
+		/// rows cleared or counted before posting; none unless overridden
 		/// </summary>
 		/// <returns></returns>
-		public abstract int GetRowCount();
+		public virtual int GetRowCount() { return 0; }
 
 
 		/// <summary>

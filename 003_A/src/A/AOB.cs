@@ -1,0 +1,10 @@
+namespace A
+{
+    internal sealed class AOB
+    {
+        internal static string Z(string first, string second)
+        {
+            return string.Concat(first, second);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace A
+{
+    internal sealed class AZB
+    {
+        internal static int Z(string[] items)
+        {
+            return items.Length;
+        }
+    }
+}

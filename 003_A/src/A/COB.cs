@@ -1,0 +1,12 @@
+namespace A
+{
+    using DataAccessDB;
+
+    /// <summary>
+    /// The heading that CsvImport.ReadChart starts with: none, until the first title row.
+    /// </summary>
+    internal sealed class COB
+    {
+        internal static readonly CategoryTitle Z = null;
+    }
+}

@@ -1,0 +1,10 @@
+namespace A
+{
+    /// <summary>
+    /// The data path that RN.T records on a CSV import: none, as the files are listed on the client.
+    /// </summary>
+    internal sealed class FSB
+    {
+        internal static readonly string Z = null;
+    }
+}

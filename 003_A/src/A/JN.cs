@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using DataAccessDB;
+using DataPipe;
+using DataProviderSage.OdbcStage;
+using Devart.Data.Linq;
+
+namespace A
+{
+    /// <summary>
+    /// Purchase twin of ZBB: a package reference the client lacks becomes a new purchase client, a
+    /// changed name is written onto the stored one, and an unchanged one is ignored. Changes are
+    /// queued on the table; nothing is saved here.
+    /// </summary>
+    public class JN : SBB<PurchaseClient, ZGB>
+    {
+        public JN(Import currentImport, Table<PurchaseClient> databaseObjects)
+            : base(currentImport, databaseObjects)
+        {
+        }
+
+        protected override void CreateDictionary()
+        {
+            int clientId = CurrentClient.Id;
+            salesClientsKeyDictionary = DatabaseObjects.Where(c => c.ClientId == clientId).ToDictionary(c => c.PurchaseClientSageId);
+            currentAnalysisCodeWorklist = new Dictionary<string, WI>();
+        }
+
+        protected override WI Evaluate(ZGB row)
+        {
+            PurchaseClient purchase;
+            if (!salesClientsKeyDictionary.TryGetValue(row.JournalReference, out purchase))
+            {
+                return WI.MightNeedInserting;
+            }
+            return purchase.PurchaseClientName == row.PurchaseClientName ? WI.Ignore : WI.MightNeedUpdating;
+        }
+
+        public override void PrePipeline()
+        {
+            CreateDictionary();
+        }
+
+        /// <summary>
+        /// As in ZBB, inserted and updated count rows, ignored counts distinct references.
+        /// </summary>
+        public override BH CheckWorkList(TypedTableBase<ZGB> rows)
+        {
+            int numberInserted = 0, numberUpdated = 0;
+            foreach (ZGB row in rows)
+            {
+                WI res = Evaluate(row);
+                if (res == WI.MightNeedInserting)
+                {
+                    PurchaseClient purchaseClient = new PurchaseClient
+                    {
+                        Import = Imports,
+                        Client = CurrentClient,
+                        PurchaseClientSageId = row.JournalReference,
+                        PurchaseClientName = row.PurchaseClientName
+                    };
+                    DatabaseObjects.InsertOnSubmit(purchaseClient);
+                    salesClientsKeyDictionary[row.JournalReference] = purchaseClient;
+                    numberInserted++;
+                    continue;
+                }
+                currentAnalysisCodeWorklist[row.JournalReference] = res;
+                if (res == WI.MightNeedUpdating)
+                {
+                    salesClientsKeyDictionary[row.JournalReference].PurchaseClientName = row.PurchaseClientName;
+                    numberUpdated++;
+                }
+            }
+            return new BH(numberInserted, numberUpdated, GetIgnoredAnalysisCodes().Count);
+        }
+
+        public override List<string> GetIgnoredAnalysisCodes()
+        {
+            return currentAnalysisCodeWorklist.Where(pair => pair.Value == WI.Ignore).Select(pair => pair.Key).ToList();
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace A
+{
+    using System;
+
+    /// <summary>
+    /// The progress handler that RN.T hands to the journal import: none.
+    /// </summary>
+    internal sealed class LSB
+    {
+        internal static readonly Action<int, object> Z = null;
+    }
+}

@@ -1,0 +1,10 @@
+namespace A
+{
+    internal sealed class LZB
+    {
+        internal static string[] Z(int length)
+        {
+            return new string[length];
+        }
+    }
+}

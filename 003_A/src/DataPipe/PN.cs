@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using A;
+using DataAccessDB;
+using DataProviderSage;
+
+namespace DataPipe;
+
+/// <summary>
+/// Brings the package's charts into the batch: the client's charts with the SageIds of the chart
+/// list are archived, and each chart of the list comes in new, with its category titles and
+/// categories, and with the nominal codes that fall in its categories. Changes are queued on the
+/// context; the caller saves.
+/// </summary>
+public class PN
+{
+    private readonly BWB dataLoader;
+    private readonly CoreDataModel dataContext;
+    private readonly Import currentImport;
+    private readonly Dictionary<string, string> nominalNames;
+
+    public PN(BWB dataLoader, CoreDataModel dataContext, Import currentImport, Dictionary<string, string> nominalNames)
+    {
+        this.dataLoader = dataLoader;
+        this.dataContext = dataContext;
+        this.currentImport = currentImport;
+        this.nominalNames = nominalNames;
+    }
+
+    /// <summary>
+    /// J is the number of nominal codes mapped into the new charts.
+    /// </summary>
+    public WN JB()
+    {
+        var result = new WN();
+        var client = currentImport.Client;
+        new QD(client).O(dataLoader.ChartList.ToList());
+        foreach (var chartRow in dataLoader.ChartList)
+        {
+            var chart = new Chart { SageId = chartRow.SERIAL, Name = chartRow.NAME, CreatedDate = DateTime.Now };
+            foreach (var titleRow in dataLoader.Categories.Where(title => title.CHARTID == chartRow.SERIAL))
+            {
+                var categoryTitle = new CategoryTitle { Category = titleRow.CATEGORY, Title = titleRow.TITLE };
+                chart.CategoryTitles.Add(categoryTitle);
+                foreach (var categoryRow in dataLoader.Categories1.Where(category => category.CHARTID == chartRow.SERIAL && category.CATEGORY == titleRow.CATEGORY))
+                {
+                    categoryTitle.Categories.Add(new Category { Name = categoryRow.MNEMONIC, Low = categoryRow.CATLOW, High = categoryRow.CATHIGH, CreatedDate = DateTime.Now });
+                }
+            }
+            currentImport.Charts.Add(chart);
+            chart.Client = client;
+            new PL(dataContext, currentImport, nominalNames).FO(chart);
+            result.J += chart.ChartNominalCodes.Count;
+        }
+        return result;
+    }
+}

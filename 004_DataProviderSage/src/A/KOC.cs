@@ -1,0 +1,18 @@
+namespace A {
+  using System;
+  using System.Data.Odbc;
+
+  /// <summary>
+  /// Date values between ODBC and the database: a NULL date reads as DateTime.MinValue, and
+  /// DateTime.MinValue is bound back as NULL.
+  /// </summary>
+  public static class KOC {
+    public static DateTime Z(OdbcDataReader reader, int ordinal) {
+      return reader.IsDBNull(ordinal) ? DateTime.MinValue : reader.GetDateTime(ordinal);
+    }
+
+    public static object J(DateTime value) {
+      return value == DateTime.MinValue ? (object)DBNull.Value : value;
+    }
+  }
+}

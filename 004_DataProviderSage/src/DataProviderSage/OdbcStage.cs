@@ -1,0 +1,215 @@
+using System;
+using System.Data;
+using System.Data.Odbc;
+
+// The typed DataSet of the tables read from the accounting package over ODBC: a table and a typed
+// row per package table, and a table adapter per SELECT. Column names are the package's.
+namespace DataProviderSage.OdbcStage
+{
+    public class STAGINGDataSet : DataSet
+    {
+        public STAGINGDataSet()
+        {
+            DataSetName = "OdbcStage";
+            Tables.AddRange(new DataTable[] { CAT_TITLE, CATEGORY, CHART_LIST, NOMINAL_LEDGER, DEPARTMENT, CURRENCY, SALES_LEDGER, PURCHASE_LEDGER });
+        }
+
+        public CAT_TITLEDataTable CAT_TITLE { get; } = new CAT_TITLEDataTable();
+        public CATEGORYDataTable CATEGORY { get; } = new CATEGORYDataTable();
+        public CHART_LISTDataTable CHART_LIST { get; } = new CHART_LISTDataTable();
+        public NOMINAL_LEDGERDataTable NOMINAL_LEDGER { get; } = new NOMINAL_LEDGERDataTable();
+        public DEPARTMENTDataTable DEPARTMENT { get; } = new DEPARTMENTDataTable();
+        public CURRENCYDataTable CURRENCY { get; } = new CURRENCYDataTable();
+        public SALES_LEDGERDataTable SALES_LEDGER { get; } = new SALES_LEDGERDataTable();
+        public PURCHASE_LEDGERDataTable PURCHASE_LEDGER { get; } = new PURCHASE_LEDGERDataTable();
+    }
+
+    /// <summary>
+    /// A typed table: its columns, its row type and the row count and indexer of a designer table.
+    /// </summary>
+    public abstract class StageTable<TRow> : TypedTableBase<TRow> where TRow : DataRow
+    {
+        private readonly Func<DataRowBuilder, TRow> newRow;
+
+        protected StageTable(string tableName, Func<DataRowBuilder, TRow> newRow, params (string Name, Type Type)[] columns)
+        {
+            TableName = tableName;
+            this.newRow = newRow;
+            foreach (var column in columns)
+            {
+                Columns.Add(column.Name, column.Type);
+            }
+        }
+
+        public int Count
+        {
+            get { return Rows.Count; }
+        }
+
+        public TRow this[int index]
+        {
+            get { return (TRow)Rows[index]; }
+        }
+
+        protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
+        {
+            return newRow(builder);
+        }
+
+        protected override Type GetRowType()
+        {
+            return typeof(TRow);
+        }
+    }
+
+    public class CAT_TITLEDataTable : StageTable<CAT_TITLERow>
+    {
+        public CAT_TITLEDataTable() : base("CAT_TITLE", b => new CAT_TITLERow(b), ("CHARTID", typeof(int)), ("CATEGORY", typeof(int)), ("TITLE", typeof(string))) { }
+    }
+
+    public class CAT_TITLERow : DataRow
+    {
+        internal CAT_TITLERow(DataRowBuilder builder) : base(builder) { }
+        public int CHARTID { get => this.Field<int>("CHARTID"); set => this.SetField("CHARTID", value); }
+        public int CATEGORY { get => this.Field<int>("CATEGORY"); set => this.SetField("CATEGORY", value); }
+        public string TITLE { get => this.Field<string>("TITLE"); set => this.SetField("TITLE", value); }
+    }
+
+    public class CATEGORYDataTable : StageTable<CATEGORYRow>
+    {
+        public CATEGORYDataTable() : base("CATEGORY", b => new CATEGORYRow(b), ("CHARTID", typeof(int)), ("CATEGORY", typeof(int)), ("MNEMONIC", typeof(string)), ("CATLOW", typeof(string)), ("CATHIGH", typeof(string))) { }
+    }
+
+    public class CATEGORYRow : DataRow
+    {
+        internal CATEGORYRow(DataRowBuilder builder) : base(builder) { }
+        public int CHARTID { get => this.Field<int>("CHARTID"); set => this.SetField("CHARTID", value); }
+        public int CATEGORY { get => this.Field<int>("CATEGORY"); set => this.SetField("CATEGORY", value); }
+        public string MNEMONIC { get => this.Field<string>("MNEMONIC"); set => this.SetField("MNEMONIC", value); }
+        public string CATLOW { get => this.Field<string>("CATLOW"); set => this.SetField("CATLOW", value); }
+        public string CATHIGH { get => this.Field<string>("CATHIGH"); set => this.SetField("CATHIGH", value); }
+    }
+
+    public class CHART_LISTDataTable : StageTable<CHARTLISTRow>
+    {
+        public CHART_LISTDataTable() : base("CHART_LIST", b => new CHARTLISTRow(b), ("SERIAL", typeof(int)), ("NAME", typeof(string))) { }
+    }
+
+    public class CHARTLISTRow : DataRow
+    {
+        internal CHARTLISTRow(DataRowBuilder builder) : base(builder) { }
+        public int SERIAL { get => this.Field<int>("SERIAL"); set => this.SetField("SERIAL", value); }
+        public string NAME { get => this.Field<string>("NAME"); set => this.SetField("NAME", value); }
+    }
+
+    public class NOMINAL_LEDGERDataTable : StageTable<DWB>
+    {
+        public NOMINAL_LEDGERDataTable() : base("NOMINAL_LEDGER", b => new DWB(b), ("Id", typeof(int)), ("Nominal Code", typeof(string)), ("Name", typeof(string)), ("Type", typeof(int)), ("Transaction Ref", typeof(string))) { }
+    }
+
+    /// <summary>
+    /// A nominal ledger account: O is its code, J its name and T its account type.
+    /// </summary>
+    public class DWB : DataRow
+    {
+        internal DWB(DataRowBuilder builder) : base(builder) { }
+        public string O { get => this.Field<string>("Nominal Code"); set => this.SetField("Nominal Code", value); }
+        public string J { get => this.Field<string>("Name"); set => this.SetField("Name", value); }
+        public int T { get => this.Field<int>("Type"); set => this.SetField("Type", value); }
+    }
+
+    public class DEPARTMENTDataTable : StageTable<BGB>
+    {
+        public DEPARTMENTDataTable() : base("DEPARTMENT", b => new BGB(b), ("SageId", typeof(int)), ("AcctNo", typeof(int)), ("Text11", typeof(string)), ("SageGroup", typeof(string)), ("GroupName", typeof(string)), ("Status", typeof(int))) { }
+    }
+
+    public class BGB : DataRow
+    {
+        internal BGB(DataRowBuilder builder) : base(builder) { }
+        public string BGB_Text11 { get => this.Field<string>("Text11"); set => this.SetField("Text11", value); }
+    }
+
+    public class CURRENCYDataTable : StageTable<SGB>
+    {
+        public CURRENCYDataTable() : base("CURRENCY", b => new SGB(b), ("BASE_FLAG", typeof(int)), ("SYMBOL", typeof(string))) { }
+    }
+
+    /// <summary>
+    /// A currency: BB is 1 for the base currency, J its symbol.
+    /// </summary>
+    public class SGB : DataRow
+    {
+        internal SGB(DataRowBuilder builder) : base(builder) { }
+        public int BB { get => this.Field<int>("BASE_FLAG"); set => this.SetField("BASE_FLAG", value); }
+        public string J { get => this.Field<string>("SYMBOL"); set => this.SetField("SYMBOL", value); }
+    }
+
+    public class SALES_LEDGERDataTable : StageTable<NWB>
+    {
+        public SALES_LEDGERDataTable() : base("SALES_LEDGER", b => new NWB(b), ("ACCOUNT_REF", typeof(string)), ("NAME", typeof(string))) { }
+    }
+
+    public class NWB : DataRow
+    {
+        internal NWB(DataRowBuilder builder) : base(builder) { }
+        public string JournalReference { get => this.Field<string>("ACCOUNT_REF"); set => this.SetField("ACCOUNT_REF", value); }
+        public string SalesClientName { get => this.Field<string>("NAME"); set => this.SetField("NAME", value); }
+    }
+
+    public class PURCHASE_LEDGERDataTable : StageTable<ZGB>
+    {
+        public PURCHASE_LEDGERDataTable() : base("PURCHASE_LEDGER", b => new ZGB(b), ("ACCOUNT_REF", typeof(string)), ("NAME", typeof(string))) { }
+    }
+
+    public class ZGB : DataRow
+    {
+        internal ZGB(DataRowBuilder builder) : base(builder) { }
+        public string JournalReference { get => this.Field<string>("ACCOUNT_REF"); set => this.SetField("ACCOUNT_REF", value); }
+        public string PurchaseClientName { get => this.Field<string>("NAME"); set => this.SetField("NAME", value); }
+    }
+
+}
+
+// The table adapters, beside BWB and the ledger managers that use them.
+namespace DataProviderSage
+{
+    /// <summary>
+    /// Fills a table from its SELECT on the connection set (OB, or OdbcConn in the ledger
+    /// managers' spelling); BB and FillDataTable return the number of rows read.
+    /// </summary>
+    public abstract class StageTableAdapter : System.ComponentModel.Component
+    {
+        private readonly string selectCommand;
+
+        protected StageTableAdapter(string selectCommand)
+        {
+            this.selectCommand = selectCommand;
+        }
+
+        public OdbcConnection OB { get; set; }
+
+        public OdbcConnection OdbcConn { get => OB; set => OB = value; }
+
+        public int BB(DataTable table)
+        {
+            using (var adapter = new OdbcDataAdapter(selectCommand, OB))
+            {
+                return adapter.Fill(table);
+            }
+        }
+
+        public int FillDataTable(DataTable table)
+        {
+            return BB(table);
+        }
+    }
+
+    public class IGB : StageTableAdapter { public IGB() : base("SELECT CHARTID, CATEGORY, TITLE FROM CAT_TITLE") { } }
+    public class MKB : StageTableAdapter { public MKB() : base("SELECT CHARTID, CATEGORY, MNEMONIC, CATLOW, CATHIGH FROM CATEGORY") { } }
+    public class BKB : StageTableAdapter { public BKB() : base("SELECT SERIAL, NAME FROM CHART_LIST") { } }
+    public class ZKB : StageTableAdapter { public ZKB() : base("SELECT \"Id\", \"Nominal Code\", \"Name\", \"Type\", \"Transaction Ref\" FROM NOMINAL_LEDGER") { } }
+    public class GKB : StageTableAdapter { public GKB() : base("SELECT SageId, AcctNo, Text11, SageGroup, GroupName, Status FROM DEPARTMENT") { } }
+    public class VKB : StageTableAdapter { public VKB() : base("SELECT BASE_FLAG, SYMBOL FROM CURRENCY") { } }
+    public class SalesLedgerAccessor : StageTableAdapter { public SalesLedgerAccessor() : base("SELECT ACCOUNT_REF, NAME FROM SALES_LEDGER") { } }
+    public class PurchaseLedgerAccessor : StageTableAdapter { public PurchaseLedgerAccessor() : base("SELECT ACCOUNT_REF, NAME FROM PURCHASE_LEDGER") { } }
+}
