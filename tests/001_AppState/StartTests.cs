@@ -31,17 +31,12 @@ namespace Tests.AppStateTests
                 clientId = client.Id;
             }
 
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            int result;
-            try { result = Start.Program.Run(new[] { "client", clientId.ToString() }); }
-            finally { Console.SetOut(console); }
+            (int result, string output) = TestDatabase.Run("client", clientId.ToString());
 
             Assert.Equal(0, result);
-            Assert.Contains("Client " + clientId + ": Acme Ltd", output.ToString());
-            Assert.Contains("Currency: GBP", output.ToString());
-            Assert.Contains("Last import period end: 2020-09-30", output.ToString());
+            Assert.Contains("Client " + clientId + ": Acme Ltd", output);
+            Assert.Contains("Currency: GBP", output);
+            Assert.Contains("Last import period end: 2020-09-30", output);
         }
 
         [Fact]

@@ -53,8 +53,6 @@ namespace Tests.CsvImportTests
             Assert.Contains("chart 1: category 1 'Products' x2", output);
         }
 
-        static string ThisFile([CallerFilePath] string path = "") => path;
-
         static Row NominalRow(string code, string narrative)
         {
             var row = new Row();
@@ -86,20 +84,7 @@ namespace Tests.CsvImportTests
         /// <summary>Runs compare-charts on a package database made from stubs/accounting-odbc/schema.sql with these rows.</summary>
         static (int, string) CompareCharts(int clientId, params string[] rows)
         {
-            string root = Path.Combine(Path.GetDirectoryName(ThisFile()), "..", "..");
-            string file = Path.Combine(Path.GetTempPath(), "package-" + Guid.NewGuid().ToString("N") + ".db");
-            SQLiteConnection.CreateFile(file);
-            using (var connection = new SQLiteConnection("DataSource=" + file))
-            {
-                connection.Open();
-                string schema = File.ReadAllText(Path.Combine(root, "stubs", "accounting-odbc", "schema.sql"));
-                new SQLiteScript { ScriptText = schema + ";\n" + string.Join(";\n", rows) + ";", Connection = connection }.Execute();
-            }
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try { return (Start.Program.Run(new[] { "compare-charts", clientId.ToString(), "Driver=SQLite3;Database=" + file }), output.ToString()); }
-            finally { Console.SetOut(console); }
+            return TestDatabase.Run("compare-charts", clientId.ToString(), TestDatabase.Package(rows));
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Tests.ImportTests
         public void ImportBringsInThePackagesClientsCodesDepartmentsAndTransactions()
         {
             int clientId = Client();
-            string package = Package(
+            string package = TestDatabase.Package(
                 "INSERT INTO SALES_LEDGER VALUES ('C001', 'Customer One')",
                 "INSERT INTO PURCHASE_LEDGER VALUES ('S001', 'Supplier One')",
                 "INSERT INTO NOMINAL_LEDGER VALUES (1, '1200', 'Bank', 0, 'A'), (2, '4000', 'Sales', 1, 'A'), (3, '5000', 'Purchases', 1, 'A')",
@@ -63,7 +63,7 @@ namespace Tests.ImportTests
         public void ImportForAClientTheDatabaseLacksEndsInTheErrorOfItsLookup()
         {
             int clientId = Client();
-            Assert.Throws<InvalidOperationException>(() => Import(clientId + 1, Package()));
+            Assert.Throws<InvalidOperationException>(() => Import(clientId + 1, TestDatabase.Package()));
         }
 
         /// <summary>The program's database made anew from Empty.sql, with one client in its current financial year.</summary>
@@ -79,30 +79,9 @@ namespace Tests.ImportTests
             }
         }
 
-        /// <summary>A package database made from stubs/accounting-odbc/schema.sql with these rows.</summary>
-        static string Package(params string[] rows)
-        {
-            string root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Source()), "..", ".."));
-            string file = Path.Combine(Path.GetTempPath(), "package-" + Guid.NewGuid().ToString("N") + ".db");
-            SQLiteConnection.CreateFile(file);
-            using (var connection = new SQLiteConnection("DataSource=" + file))
-            {
-                connection.Open();
-                string schema = File.ReadAllText(Path.Combine(root, "stubs", "accounting-odbc", "schema.sql"));
-                new SQLiteScript { ScriptText = schema + ";\n" + string.Join(";\n", rows) + ";", Connection = connection }.Execute();
-            }
-            return file;
-        }
-
-        static string Source([CallerFilePath] string path = "") => path;
-
         static (int, string) Import(int clientId, string package)
         {
-            var output = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(output);
-            try { return (Start.Program.Run(new[] { "import", clientId.ToString(), "Driver=SQLite3;Database=" + package }), output.ToString()); }
-            finally { Console.SetOut(console); }
+            return TestDatabase.Run("import", clientId.ToString(), package);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Tests.DataProviderSageTests
         [Fact]
         public void RefreshFillsTheStageFromThePackagesTables()
         {
-            var loader = new BWB(Package(
+            var loader = new BWB(TestDatabase.Package(
                 "INSERT INTO CAT_TITLE VALUES (1, 2, 'Sales')",
                 "INSERT INTO CATEGORY VALUES (1, 2, 'Turnover', '4000', '4999')",
                 "INSERT INTO CHART_LIST VALUES (1, 'Main'), (2, 'Second')",
@@ -41,13 +41,13 @@ namespace Tests.DataProviderSageTests
         [Fact]
         public void WithoutABaseCurrencyTheSymbolIsPound()
         {
-            Assert.Equal("£", new BWB(Package("INSERT INTO CURRENCY VALUES (0, 'USD')")).SystemCurrencySymbol());
+            Assert.Equal("£", new BWB(TestDatabase.Package("INSERT INTO CURRENCY VALUES (0, 'USD')")).SystemCurrencySymbol());
         }
 
         [Fact]
         public void LedgerManagersFetchTheSalesAndPurchaseLedgers()
         {
-            string package = Package("INSERT INTO SALES_LEDGER VALUES ('C1', 'Customer')", "INSERT INTO PURCHASE_LEDGER VALUES ('S1', 'Supplier')");
+            string package = TestDatabase.Package("INSERT INTO SALES_LEDGER VALUES ('C1', 'Customer')", "INSERT INTO PURCHASE_LEDGER VALUES ('S1', 'Supplier')");
             var sales = new SageUkSalesLedgerManager(package);
             var purchases = new SageUkPurchaseLedgerManager(package);
 
@@ -71,23 +71,5 @@ namespace Tests.DataProviderSageTests
                 Assert.Contains("line 3", error.Message);
             }
         }
-
-        /// <summary>A package database made from the stand-in's schema, holding the given rows; returns its connection string.</summary>
-        static string Package(params string[] rows)
-        {
-            string schema = Path.Combine(Path.GetDirectoryName(Source()), "..", "..", "stubs", "accounting-odbc", "schema.sql");
-            string connectionString = "Driver=SQLite3;Database=" + Path.Combine(Path.GetTempPath(), "package-" + Guid.NewGuid().ToString("N") + ".db");
-            using (var connection = new OdbcConnection(connectionString))
-            {
-                connection.Open();
-                foreach (string statement in File.ReadAllText(schema).Split(';').Concat(rows).Where(text => text.Trim().Length > 0))
-                {
-                    new OdbcCommand(statement, connection).ExecuteNonQuery();
-                }
-            }
-            return connectionString;
-        }
-
-        static string Source([CallerFilePath] string path = "") => path;
     }
 }
