@@ -1371,29 +1371,6 @@ namespace FlexCel.Core
 	}
 	#endregion
 
-	#region TXlsSheetVisible
-	/// <summary>
-	/// Wich type of visible status a sheet will have.<see cref="XlsFile"/>
-	/// </summary>
-	public enum TXlsSheetVisible
-	{
-		/// <summary>
-		/// A hidden sheet.
-		/// </summary>
-		Hidden,
-		
-		/// <summary>
-		/// A very hidden sheet. They can only be set visible or not visible using VBA or FlexCel.
-		/// </summary>
-		VeryHidden,
-		
-		/// <summary>
-		/// A visible sheet.
-		/// </summary>
-		Visible,
-	};
-	#endregion
-
 	#region TZip64ExtraField
 	/// <summary>
 	/// 64-bit sizes and offset read from or written to a ZIP64 extra field, used when a 32-bit

@@ -119,7 +119,7 @@ namespace FlexCel.LiveTable
             int i = 0;
             foreach (TRectPos p in positions)
             {
-                if (p == TRectPos.Equal) return this[i];
+                if (p == TRectPos.Same) return this[i];
                 i++;
             }
             return null;

@@ -28,9 +28,9 @@ namespace A
     }
     public class BalanceSheetReportValues
     {
-        private readonly KB balanceSheet;
+        private readonly ApplicationServices.IEntity balanceSheet;
 
-        public BalanceSheetReportValues(KB balanceSheet)
+        public BalanceSheetReportValues(ApplicationServices.IEntity balanceSheet)
         {
             this.balanceSheet = balanceSheet;
         }

@@ -128,27 +128,27 @@ namespace A
             // The overlap ordinate is checked before it is used as a month offset for the actuals
             // period and the budget start date.
             Condition.Requires<int>(BudgetForecastBlo.OverlapFromMonthOrdinate)
-                        .IsGreaterThan(XLZ.T(476));
+                        .IsGreaterThan(ResourceNumbers.GetInt32(476));
             ComputedData computedData;
 
             // The budget type picks which QV method computes actuals; only the first branch passes
             // the budget itself.
-            if ((int)BudgetForecastBlo.Budget.BudgetType == XLZ.T(480))
+            if ((int)BudgetForecastBlo.Budget.BudgetType == ResourceNumbers.GetInt32(480))
             {
                 // The actuals period starts at the financial year's starting month and runs
                 // forward OverlapFromMonthOrdinate months, with a millisecond adjustment applied
                 // to that end point.
-                computedData = QV.Z(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, XLZ.T(484)),
-                     new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, XLZ.T(488))
-                     .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(XLZ.ZB(492)), 
+                computedData = QV.Z(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(484)),
+                     new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(488))
+                     .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(ResourceNumbers.GetDouble(492)), 
                     BudgetForecastBlo.Budget, BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
             }
             else
             {
-                computedData = QV.O(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, XLZ.T(500)),
-                   new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, XLZ.T(504))
-                   .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(XLZ.ZB(508)),
-                    (EL)XLZ.T(516), BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
+                computedData = QV.O(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(500)),
+                   new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(504))
+                   .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(ResourceNumbers.GetDouble(508)),
+                    (EL)ResourceNumbers.GetInt32(516), BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
             }
 
             // The computed data is saved on its own here so that its database Id is set before the
@@ -180,7 +180,7 @@ namespace A
                 OrdinateFromBudget = BudgetForecastBlo.OverlapFromMonthOrdinate,
                 DateFromBudget = current_budget_financial_year.DateFrom.AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate),
                 Created = System.DateTime.Now,
-                ComputedDataId = computedData == null ? XLZ.T(520) : computedData.Id,
+                ComputedDataId = computedData == null ? ResourceNumbers.GetInt32(520) : computedData.Id,
             };            
 
             DbContext.BudgetForecastDocuments.InsertOnSubmit(document);
@@ -204,13 +204,13 @@ namespace A
         {            
             List<BudgetDepartment> budget_departments = BudgetForecastBlo.Budget.BudgetDepartments.Where(x => x.Included).ToList();            
             // Intervals are kept or dropped by comparing the flag "Ordinate below the overlap
-            // ordinate" with an XLZ value, then sorted by Ordinate. If none are kept, the First
+            // ordinate" with an ResourceNumbers value, then sorted by Ordinate. If none are kept, the First
             // and Last calls in the series builders throw.
-            List<BudgetInterval> overlap_budget_financial_year_intervals = BudgetForecastBlo.Budget.BudgetFinancialYears.Single(x => x.FinancialYear == BudgetForecastBlo.FinancialYear).BudgetIntervals.Where(h => (h.Ordinate < BudgetForecastBlo.OverlapFromMonthOrdinate ? 1 : 0) == XLZ.T(556)).OrderBy(x => x.Ordinate).ToList();
+            List<BudgetInterval> overlap_budget_financial_year_intervals = BudgetForecastBlo.Budget.BudgetFinancialYears.Single(x => x.FinancialYear == BudgetForecastBlo.FinancialYear).BudgetIntervals.Where(h => (h.Ordinate < BudgetForecastBlo.OverlapFromMonthOrdinate ? 1 : 0) == ResourceNumbers.GetInt32(556)).OrderBy(x => x.Ordinate).ToList();
          
             // For this budget type, department series come first, then division series, then the
             // company series, with ordinates numbered in that order.
-            if((int)BudgetForecastBlo.Budget.BudgetType == XLZ.T(524))
+            if((int)BudgetForecastBlo.Budget.BudgetType == ResourceNumbers.GetInt32(524))
             {               
                 CreateBudgetForecastDataSeriesForDepartment(budgetForecastDocument, budget_departments, overlap_budget_financial_year_intervals, DbContext, CurrentBudgetFinancialYear());
                 
@@ -228,7 +228,7 @@ namespace A
             }
             else
             {
-                CreateForecastDataSeriesForCompany(budgetForecastDocument, overlap_budget_financial_year_intervals, DbContext, XLZ.T(528));
+                CreateForecastDataSeriesForCompany(budgetForecastDocument, overlap_budget_financial_year_intervals, DbContext, ResourceNumbers.GetInt32(528));
             }            
         }
 
@@ -247,9 +247,9 @@ namespace A
                 DateFrom = overlap_budget_financial_year_intervals.First().DateFrom,
                 DateTo = overlap_budget_financial_year_intervals.Last().DateTo,
                 DataSeriesOrdinate = ordinate,
-                ReportingEntity = (ReportingEntityType)XLZ.T(532),
+                ReportingEntity = (ReportingEntityType)ResourceNumbers.GetInt32(532),
                 EntityId = companyEntityId,
-                EntityName = VLZ.J(930),
+                EntityName = ResourceStrings.GetString(930),
             };
 
             budgetForecastDocument.BudgetForecastDataSeries.Add(dataSeries);
@@ -260,12 +260,12 @@ namespace A
         }
         
         /// <summary>
-        /// Creates one series per included department. The ordinate begins at an XLZ value and
-        /// steps by another XLZ value for each department.
+        /// Creates one series per included department. The ordinate begins at an ResourceNumbers value and
+        /// steps by another ResourceNumbers value for each department.
         /// </summary>
         private static void CreateBudgetForecastDataSeriesForDepartment(BudgetForecastDocument budgetForecastDocument, IEnumerable<BudgetDepartment> budget_departments, List<BudgetInterval> overlap_budget_financial_year_intervals, CoreDataModel DbContext, BudgetFinancialYear budgetFinancialYear)
         {                
-            int ordinate = XLZ.T(544);
+            int ordinate = ResourceNumbers.GetInt32(544);
             foreach (BudgetDepartment budgetDepartment in budget_departments)
             {
                 BudgetForecastDataSeries dataSeries = new BudgetForecastDataSeries
@@ -275,12 +275,12 @@ namespace A
                     DateFrom = overlap_budget_financial_year_intervals.First().DateFrom,
                     DateTo = overlap_budget_financial_year_intervals.Last().DateTo,
                     DataSeriesOrdinate = ordinate,
-                    ReportingEntity = (ReportingEntityType)XLZ.T(548),
+                    ReportingEntity = (ReportingEntityType)ResourceNumbers.GetInt32(548),
                     EntityId = budgetDepartment.Department.SageId,
                     EntityName = budgetDepartment.Department.Name,
                 };
                 budgetForecastDocument.BudgetForecastDataSeries.Add(dataSeries);
-                ordinate = ordinate + XLZ.T(552);
+                ordinate = ordinate + ResourceNumbers.GetInt32(552);
                 List<BudgetSumResultSetForBudgetDepartmentId> current_financial_year_budgeted_information_for_one_month = DbContext.BudgetSummarizationForDepartment(budgetDepartment.Id, budgetFinancialYear.Id).ToList();
                 AddBudgetForecastDataIntervals(overlap_budget_financial_year_intervals, dataSeries, current_financial_year_budgeted_information_for_one_month);
             }   
@@ -302,12 +302,12 @@ namespace A
                     DateFrom = overlap_budget_financial_year_intervals.First().DateFrom,
                     DateTo = overlap_budget_financial_year_intervals.Last().DateTo,
                     DataSeriesOrdinate = ordinate,
-                    ReportingEntity = (ReportingEntityType)XLZ.T(536),
+                    ReportingEntity = (ReportingEntityType)ResourceNumbers.GetInt32(536),
                     EntityId = budgetDivision.Id,
                     EntityName = budgetDivision.Name,
                 };
                 budgetForecastDocument.BudgetForecastDataSeries.Add(dataSeries);
-                ordinate = ordinate + XLZ.T(540);
+                ordinate = ordinate + ResourceNumbers.GetInt32(540);
                 List<BudgetSumResultSetForBudgetDepartmentId> current_financial_year_budgeted_information_for_one_month = DbContext.BudgetSummarizationForDivision(budgetDivision.Id, budgetFinancialYear.Id).ToList();
                 AddBudgetForecastDataIntervals(overlap_budget_financial_year_intervals, dataSeries, current_financial_year_budgeted_information_for_one_month);
             }

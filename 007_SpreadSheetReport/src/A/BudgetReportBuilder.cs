@@ -3,6 +3,9 @@ using System.Text;
 using SpreadsheetGear;
 using SpreadsheetGear.Windows.Forms;
 using DataAccessDB;
+using SpreadSheetReport.Options;
+using SpreadSheetReport.Sheets;
+using SpreadSheetReport;
 
 namespace A
 {
@@ -34,11 +37,11 @@ namespace A
 		/// Builds sheets into WorkbookView, which must be set beforehand; both trackers receive one
 		/// entry per appended sheet, in sheet order.
 		/// </summary>
-		public byte[] Build(out EXZ bandTracker, out XFZ filterTracker)
+		public byte[] Build(out EXZ bandTracker, out ReportSheetRegistry filterTracker)
 		{
 			bandTracker		= new EXZ();
-			filterTracker	= new XFZ();
-			OXZ oxz			= new OXZ(DbContext, this.document);
+			filterTracker	= new ReportSheetRegistry();
+			BudgetAnalysisReportBuilder oxz			= new BudgetAnalysisReportBuilder(DbContext, this.document);
 
 			//	1) Departmental summary (if divisions are enabled).
 			//	2) Divisional summaries (one for each division - if (entity type == division) && (divisions enabled).
@@ -50,7 +53,7 @@ namespace A
 			// gets the total sheet alone.
 			if ((int)this.document.Budget.BudgetType == ResourceNumbers.GetInt32(380))
 			{
-				var slices = oxz.J();
+				var slices = oxz.BuildBranch();
 
 				//	Append department reports.
 				foreach (int slice in slices.Keys.OrderBy(i => i))
@@ -63,14 +66,14 @@ namespace A
 					// active, so the tracker entries attach to the sheet just added.
 					bandTracker.BB(WorkbookView.ActiveSheet, uuz.BandOrganizer);
 
-					PFZ pfz			= new PFZ((ReportingEntityType)ResourceNumbers.GetInt32(388), slice);
-					filterTracker.MB(WorkbookView.ActiveSheet, pfz);
+					SheetReportingInfo pfz			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(388), slice);
+					filterTracker.AddSheet(WorkbookView.ActiveSheet, pfz);
 				}
 
 				//	Append division summaries.
 				if (enableDivisions)
 				{
-					var divisionSlices	= oxz.T();
+					var divisionSlices	= oxz.BuildArea();
 					foreach (string key in divisionSlices.Keys.OrderBy(i => i))
 					{
 						UUZ uuz			= new UUZ(DbContext, this.document.ClientId);
@@ -79,8 +82,8 @@ namespace A
 
 						bandTracker.BB(WorkbookView.ActiveSheet, uuz.BandOrganizer);
 
-						PFZ pfz			= new PFZ((ReportingEntityType)ResourceNumbers.GetInt32(396), divisionSlices[key].DepartmentIds , divisionSlices[key].EntityName);
-						filterTracker.MB(WorkbookView.ActiveSheet, pfz);
+						SheetReportingInfo pfz			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(396), divisionSlices[key].DepartmentIds , divisionSlices[key].EntityName);
+						filterTracker.AddSheet(WorkbookView.ActiveSheet, pfz);
 					}
 				}
 			}
@@ -88,7 +91,7 @@ namespace A
 			//	Append "total" sheet.
 			UUZ uuzTotal		= null;
 			byte[] bytesTotal	= null;
-			KXZ sliceTotal		= oxz.MB();
+			KXZ sliceTotal		= oxz.BuildDepartment();
 		
 			// With no total slice the method returns before the total sheet is added, though
 			// earlier sheets stay in the workbook.
@@ -102,8 +105,8 @@ namespace A
 
 			bandTracker.BB(WorkbookView.ActiveSheet, uuzTotal.BandOrganizer);
 
-			PFZ pfzTotal		= new PFZ((ReportingEntityType)ResourceNumbers.GetInt32(404));
-			filterTracker.MB(WorkbookView.ActiveSheet, pfzTotal);
+			SheetReportingInfo pfzTotal		= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(404));
+			filterTracker.AddSheet(WorkbookView.ActiveSheet, pfzTotal);
 
 			return null;
 		}
@@ -138,21 +141,21 @@ namespace A
 				{
 					case 0:
 					{
-						view.ActiveSheet.Tab.Color	= BRZ.Z;
-						view.ActiveSheet.Name		= ZRZ.Z(LB.T(string.Format(ResourceStrings.GetString(958), entityId, entityName), ResourceNumbers.GetInt32(424)));
+						view.ActiveSheet.Tab.Color	= SheetTabColors.Primary;
+						view.ActiveSheet.Name		= LB.T(string.Format(ResourceStrings.GetString(958), entityId, entityName), ResourceNumbers.GetInt32(424)).AddCommaSpace();
 						break;								
 					}
 												   
 					case 1:
 					{
-						view.ActiveSheet.Tab.Color	= BRZ.O;
-						view.ActiveSheet.Name		= ZRZ.Z(LB.T(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(428)));
+						view.ActiveSheet.Tab.Color	= SheetTabColors.Secondary;
+						view.ActiveSheet.Name		= LB.T(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(428)).AddCommaSpace();
 						break;
 					}
 												  
 					case 3:
 					{
-						view.ActiveSheet.Tab.Color	= BRZ.J;
+						view.ActiveSheet.Tab.Color	= SheetTabColors.Neutral;
 						view.ActiveSheet.Name		= ResourceStrings.GetString(930);
 						break;
 					}

@@ -1,5 +1,6 @@
 using System;
 using DataAccessDB;
+using SpreadSheetReport.Sheets;
 
 namespace A
 {
@@ -21,7 +22,7 @@ namespace A
 			var pu = vx.JB(dateFrom, dateTo, interval, ledgerOptions.EndYearLedgerFilter, useUnposted);
             UPZ upz = new UPZ(dbContext, client.Id, settings.OB(), dateFrom, dateTo, interval, ledgerOptions, true, useUnposted);
 			var num = upz.ZO();
-			WRZ wRZ = new WRZ(upz.EG);
+			ProfitLossSheetData wRZ = new ProfitLossSheetData(upz.EG);
 			MPZ mpz = new MPZ(pu, wRZ, client, settings, wRZ.BZ, dateFrom, dateTo, interval, useUnposted);
 			return mpz.JB();
 		}

@@ -41,29 +41,29 @@ namespace A
         }
 
         /// <summary>
-        /// Each line goes into a group only if its CategoryTitleCategory equals that group's XLZ
+        /// Each line goes into a group only if its CategoryTitleCategory equals that group's ResourceNumbers
         /// value. A line that matches none of the four values is dropped.
         /// </summary>
         public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName,  Dictionary<int, string> tableNameMapping, WC interval, WC intervalToDate, ReportingEntityType reportingEntityType)
         {
             this.budgetLinesSales = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3428)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3428)
                 select x).ToList<ProfitLossBudgetLine>();
 
             this.budgetLinesPurchase = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3432)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3432)
                 select x).ToList<ProfitLossBudgetLine>();
 
             this.budgetLinesOtherItems = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3436)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3436)
                 select x).ToList<ProfitLossBudgetLine>();
 
             this.budgetLinesOverheads = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3440)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3440)
                 select x).ToList<ProfitLossBudgetLine>();
             
             this.entityId = entityId;
@@ -81,28 +81,28 @@ namespace A
                
         /// <summary>
         /// Same as the constructor above, except it also keeps the department ids. It compares
-        /// categories against its own set of XLZ values.
+        /// categories against its own set of ResourceNumbers values.
         /// </summary>
         public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName, Dictionary<int, string> tableNameMapping, WC interval, WC intervalToDate, ReportingEntityType reportingEntityType, int[] departmentIds)
         {
             this.budgetLinesSales = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3444)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3444)
                 select x).ToList<ProfitLossBudgetLine>();
 
             this.budgetLinesPurchase = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3448)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3448)
                 select x).ToList<ProfitLossBudgetLine>();
 
             this.budgetLinesOtherItems = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3452)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3452)
                 select x).ToList<ProfitLossBudgetLine>();
 
             this.budgetLinesOverheads = (
                 from x in profitLossBudgetLines
-                where x.CategoryTitleCategory == XLZ.T(3456)
+                where x.CategoryTitleCategory == ResourceNumbers.GetInt32(3456)
                 select x).ToList<ProfitLossBudgetLine>();
             
             this.entityId = entityId;
@@ -250,13 +250,13 @@ namespace A
         private void addTableNames(Dictionary<int, string> tableNameMapping)
         {
             string value;
-            SalesTableName = tableNameMapping.TryGetValue(XLZ.T(560), out value) ? value : BeanPhysicalTableName.Z(XLZ.T(564));
+            SalesTableName = tableNameMapping.TryGetValue(ResourceNumbers.GetInt32(560), out value) ? value : BeanPhysicalTableName.Z(ResourceNumbers.GetInt32(564));
             string value2;
-            PurchasesTableName = tableNameMapping.TryGetValue(XLZ.T(568), out value2) ? value2 : BeanPhysicalTableName.Z(XLZ.T(572));
+            PurchasesTableName = tableNameMapping.TryGetValue(ResourceNumbers.GetInt32(568), out value2) ? value2 : BeanPhysicalTableName.Z(ResourceNumbers.GetInt32(572));
             string value3;
-            DirectExpensesTableName = (tableNameMapping.TryGetValue(XLZ.T(576), out value3) ? value3 : BeanPhysicalTableName.Z(XLZ.T(580)));
+            DirectExpensesTableName = (tableNameMapping.TryGetValue(ResourceNumbers.GetInt32(576), out value3) ? value3 : BeanPhysicalTableName.Z(ResourceNumbers.GetInt32(580)));
             string value4;
-            OverheadsTableName = (tableNameMapping.TryGetValue(XLZ.T(584), out value4) ? value4 : BeanPhysicalTableName.Z(XLZ.T(588)));
+            OverheadsTableName = (tableNameMapping.TryGetValue(ResourceNumbers.GetInt32(584), out value4) ? value4 : BeanPhysicalTableName.Z(ResourceNumbers.GetInt32(588)));
         }
     }
 }

@@ -8,6 +8,8 @@ using SpreadSheetReport.Beans;
 using SpreadSheetReport.FinancialStatements;
 using SpreadsheetGear;
 using SpreadsheetGear.Windows.Forms;
+using SpreadSheetReport.Sheets;
+using SpreadSheetReport;
 
 namespace A;
 
@@ -48,64 +50,64 @@ public partial class LRZ {
             // leaving the newly copied sheet active. Each name must be set right after its own
             // merge, before the next merge changes the active sheet.
             this.MergeWorkbook(statementData, view);
-            view.ActiveSheet.Name = VLZ.J(4840);
+            view.ActiveSheet.Name = ResourceStrings.GetString(4840);
             this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
 
             byte[] periodData = this.CreatePeriodReport(out bandOrganizer);
             this.MergeWorkbook(periodData, view);
-            view.ActiveSheet.Name = VLZ.J(4851);
+            view.ActiveSheet.Name = ResourceStrings.GetString(4851);
             this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
 
             // ProfitLoss Report
             byte[] profitLossData = this.CreateProfitLossReport(out bandOrganizer);
             this.MergeWorkbook(profitLossData, view);
-            view.ActiveSheet.Name = VLZ.J(4878);
-            ORZ.O(view);
+            view.ActiveSheet.Name = ResourceStrings.GetString(4878);
+            WorkbookSheetCopier.AutoFitColumns(view);
             this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
 
             // ProfitLoss Report - Previous period
-            if (document.ComputedData.ComputedDataSeries.Count > XLZ.T(2368)) {
+            if (document.ComputedData.ComputedDataSeries.Count > ResourceNumbers.GetInt32(2368)) {
                 byte[] previousProfitLossData = this.CreatePreviousProfitLossReport(out bandOrganizer);
                 this.MergeWorkbook(previousProfitLossData, view);
-                view.ActiveSheet.Name = VLZ.J(4891);
-                ORZ.O(view);
+                view.ActiveSheet.Name = ResourceStrings.GetString(4891);
+                WorkbookSheetCopier.AutoFitColumns(view);
                 this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
             }
 
             // DrillDown Sheet
             byte[] drillDownData = this.CreateDrillDownReport(out bandOrganizer);
             this.MergeWorkbook(drillDownData, view);
-            view.ActiveSheet.Name = VLZ.J(4906);
+            view.ActiveSheet.Name = ResourceStrings.GetString(4906);
             // Captured now because every later merge moves ActiveSheet. It is made active again
             // once all sheets are built.
             ISheet drillDownSheet = view.ActiveSheet;
-            ORZ.O(view);
+            WorkbookSheetCopier.AutoFitColumns(view);
             this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
 
             // Average Report
             byte[] averageData = this.CreateAverageReport(out bandOrganizer);
             this.MergeWorkbook(averageData, view);
-            view.ActiveSheet.Name = VLZ.J(4913);
-            ORZ.O(view);
+            view.ActiveSheet.Name = ResourceStrings.GetString(4913);
+            WorkbookSheetCopier.AutoFitColumns(view);
             this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
 
             // Debitors Sheet            
             byte[] debtorsData = this.CreateDebtorsReport(out bandOrganizer);
             this.MergeWorkbook(debtorsData, view);
-            view.ActiveSheet.Name = VLZ.J(1398);
+            view.ActiveSheet.Name = ResourceStrings.GetString(1398);
             this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
 
             // Creditors Sheet            
             byte[] creditorsData = this.CreateCreditorsReport(out bandOrganizer);
             this.MergeWorkbook(creditorsData, view);
-            view.ActiveSheet.Name = VLZ.J(4204);
+            view.ActiveSheet.Name = ResourceStrings.GetString(4204);
             this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
 
             VUZ.Z(view);
 
             // Runs only after every sheet has been copied in, since each merge places its sheet
             // after whichever worksheet is active at that moment.
-            view.ActiveWorkbookSet.Workbooks[XLZ.T(2372)].Worksheets[XLZ.T(2376)].Delete();
+            view.ActiveWorkbookSet.Workbooks[ResourceNumbers.GetInt32(2372)].Worksheets[ResourceNumbers.GetInt32(2376)].Delete();
             view.ActiveSheet = drillDownSheet;
             this.sheetBands.ZB();
         } finally {
@@ -136,7 +138,7 @@ public partial class LRZ {
         PPZ plReport = new PPZ(this.document.ComputedData);
         plReport.CB();
 
-        VRZ report = new VRZ(VLZ.J(4940));
+        VRZ report = new VRZ(ResourceStrings.GetString(4940));
         byte[] data = report.WB(plReport.LB(), plReport.AB, OCZ.Z);
 
         // LB() is called a second time here, so the drill data comes from a separate evaluation,
@@ -162,8 +164,8 @@ public partial class LRZ {
             pLGroupDrillData.Intervals = intervals;
             pLGroupDrillData.IntervalsPreviousYear = previousIntervals;
 
-            this.sheetBands.MB.J<DRZ>(profitLossGroup.PhysicalTableName, pLGroupDrillData.VB);
-            this.sheetBands.MB.J(profitLossGroup.PhysicalTableName, pLGroupDrillData.XB);
+            this.sheetBands.MB.Register<DRZ>(profitLossGroup.PhysicalTableName, pLGroupDrillData.VB);
+            this.sheetBands.MB.Register(profitLossGroup.PhysicalTableName, pLGroupDrillData.XB);
         }
     }
 
@@ -171,7 +173,7 @@ public partial class LRZ {
         TRZ plReport = new TRZ(this.document.ComputedData);
         plReport.CB();
 
-        VRZ report = new VRZ(VLZ.J(5001));
+        VRZ report = new VRZ(ResourceStrings.GetString(5001));
         byte[] data = report.WB(plReport.LB(), plReport.AB, OCZ.Z);
         // The previous-period sheet registers average drill data, not summary drill data.
         this.RegisterAverageDrillData(plReport.LB());
@@ -183,7 +185,7 @@ public partial class LRZ {
     private byte[] CreateDrillDownReport(out BandOrganizer bandOrganizer) {
         PRZ drillReport = new PRZ(this.DbContext, this.document.ComputedData.Id);
 
-        VRZ report = new VRZ(VLZ.J(5054));
+        VRZ report = new VRZ(ResourceStrings.GetString(5054));
         byte[] data = report.WB(drillReport.LB(), drillReport.AB, OCZ.Z);
         this.RegisterIntervalDrillData(drillReport.LB(), drillReport.MZ);
 
@@ -194,11 +196,11 @@ public partial class LRZ {
     private void RegisterIntervalDrillData(IEnumerable<ProfitLossGroup> groups, List<WC> intervals) {
         IEnumerable<ProfitLossGroup> profitLossGroups = groups.Where(VB);
         foreach (ProfitLossGroup profitLossGroup in profitLossGroups) {
-            WFZ drillData = profitLossGroup.JB();
+            CategoryCalculationService drillData = profitLossGroup.JB();
             drillData.Intervals = intervals;
 
-            this.sheetBands.MB.J<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
-            this.sheetBands.MB.J(profitLossGroup.PhysicalTableName, drillData.XB);
+            this.sheetBands.MB.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
+            this.sheetBands.MB.Register(profitLossGroup.PhysicalTableName, drillData.XB);
         }
     }
 
@@ -226,8 +228,8 @@ public partial class LRZ {
             drillData.Intervals = intervals;
             drillData.IntervalsPreviousYear = previousIntervals;
 
-            this.sheetBands.MB.J<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
-            this.sheetBands.MB.J(profitLossGroup.PhysicalTableName, drillData.XB);
+            this.sheetBands.MB.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
+            this.sheetBands.MB.Register(profitLossGroup.PhysicalTableName, drillData.XB);
         }
     }
 
@@ -237,19 +239,19 @@ public partial class LRZ {
     /// </summary>
     private (List<WC> Interval, List<WC> PreviousIntervals) GetIntervals() {
         List<WC> intervals = this.document.ComputedData.ComputedDataSeries.Single(s =>
-                s.DataSeriesOrdinate == XLZ.T(3616))
+                s.DataSeriesOrdinate == ResourceNumbers.GetInt32(3616))
             .ComputedDataIntervals
-            .Where(i => i.PreIntervalFlag == XLZ.T(3620))
+            .Where(i => i.PreIntervalFlag == ResourceNumbers.GetInt32(3620))
             .Select(i => new WC(i.DateFrom, i.DateTo, i.PreIntervalFlag))
             .OrderBy(w => w.BB)
             .ToList();
 
         ComputedDataSeries series = this.document.ComputedData.ComputedDataSeries.SingleOrDefault(s =>
-            s.DataSeriesOrdinate == XLZ.T(3624));
+            s.DataSeriesOrdinate == ResourceNumbers.GetInt32(3624));
 
         // With no previous-year series, UCZ.Z is returned in place of an empty query result.
         List<WC> previousIntervals = series is null ? UCZ.Z : series.ComputedDataIntervals
-            .Where(i => i.PreIntervalFlag == XLZ.T(3628))
+            .Where(i => i.PreIntervalFlag == ResourceNumbers.GetInt32(3628))
             .Select(i => new WC(i.DateFrom, i.DateTo, i.PreIntervalFlag))
             .OrderBy(w => w.BB)
             .ToList();
@@ -258,12 +260,12 @@ public partial class LRZ {
     }
 
     private byte[] CreateAverageReport(out BandOrganizer bandOrganizer) {
-        WRZ averageReport = new WRZ(this.document.ComputedData);
+        ProfitLossSheetData averageReport = new ProfitLossSheetData(this.document.ComputedData);
 
-        // The flag passed here comes from XLZ.T(2380) compared with zero. The sheet title is set
+        // The flag passed here comes from ResourceNumbers.GetInt32(2380) compared with zero. The sheet title is set
         // through the LB initializer.
-        VRZ report = new VRZ(XLZ.T(2380) != 0) {
-            LB = VLZ.J(5101)
+        VRZ report = new VRZ(ResourceNumbers.GetInt32(2380) != 0) {
+            LB = ResourceStrings.GetString(5101)
         };
         byte[] data = report.WB(averageReport.LB(), averageReport.AB, OCZ.Z);
 
@@ -296,8 +298,8 @@ public partial class LRZ {
 
         view.ActiveWorkbookSet.GetLock();
         try {
-            workbook.Worksheets[XLZ.T(2384)].CopyAfter(view.ActiveWorksheet);
-            view.ActiveSheet.Tab.Color = BRZ.Z;
+            workbook.Worksheets[ResourceNumbers.GetInt32(2384)].CopyAfter(view.ActiveWorksheet);
+            view.ActiveSheet.Tab.Color = SheetTabColors.Primary;
         } finally {
             // The temporary workbook is closed even when the copy throws.
             workbook.Close();

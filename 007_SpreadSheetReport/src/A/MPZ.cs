@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DataAccessDB;
 using SpreadSheetReport.Beans;
+using SpreadSheetReport.Sheets;
 
 namespace A
 {
@@ -51,7 +52,7 @@ namespace A
 		}
 
 
-		private readonly WRZ profitLossData;
+		private readonly ProfitLossSheetData profitLossData;
 
 
 		private readonly Client client;
@@ -76,7 +77,7 @@ namespace A
 
 
 		private readonly bool useUnposted;
-		public MPZ(PU categoryData, WRZ profitLossData, Client client, SF settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
+		public MPZ(PU categoryData, ProfitLossSheetData profitLossData, Client client, SF settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
 		{
 			this.categoryData = categoryData;
 			this.client = client;
@@ -159,7 +160,7 @@ namespace A
 		/// </summary>
 		private System.ValueTuple<SL, RF> LoadBroughtForwardAccounts()
 		{
-			var valueTuple = A.O.VB.WZ();
+			var valueTuple = AppState.AppSession.Instance.LoadClientAndModel();
 			SL sL = new SL(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
 			sL.BB();
 			RF pandLAccountAccounts = new RF(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);

@@ -1,6 +1,7 @@
 using DataAccessDB;
 using FlexCel.LiveTable;
 using SpreadSheetReport.Beans;
+using SpreadSheetReport;
 
 namespace A
 {
@@ -27,14 +28,14 @@ namespace A
 		public override byte[] T(EXZ context, out BandOrganizer bandOrganizer)
 		{
 			CreateDebtorData createDebtorData = new CreateDebtorData(this.debtorAnalysis, this.DbContext);
-			IDebtorsTable debtorsTable = createDebtorData.NG();
-			IDebtorsTable debtorsTable2 = createDebtorData.HG(debtorsTable);
-			HRZ hrzvar = new HRZ();
-            hrzvar.LB(debtorsTable);
-            context.MB.J<NRZ>(debtorsTable.TableName, new VFZ.GFZ<NRZ>(hrzvar.VB));
-            HRZ hrzvar2 = new HRZ();
-            hrzvar2.LB(debtorsTable2);
-            context.MB.J<NRZ>(debtorsTable2.TableName, new VFZ.GFZ<NRZ>(hrzvar2.VB));
+			IDebtorsTable debtorsTable = createDebtorData.CreateDataBean();
+			IDebtorsTable debtorsTable2 = createDebtorData.MandateTopTenAndOthers(debtorsTable);
+			DebtorsCalculationService hrzvar = new DebtorsCalculationService();
+            hrzvar.LoadDebtors(debtorsTable);
+            context.MB.Register<NRZ>(debtorsTable.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar.VB));
+            DebtorsCalculationService hrzvar2 = new DebtorsCalculationService();
+            hrzvar2.LoadDebtors(debtorsTable2);
+            context.MB.Register<NRZ>(debtorsTable2.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar2.VB));
 			RRZ rrz = new RRZ(IPZ.DebtorAnalysis);
 			// The report date is the analysis end date in the current culture's short date format.
 			byte[] result = rrz.WB(debtorsTable, debtorsTable2, this.debtorAnalysis.DateTo.ToShortDateString());

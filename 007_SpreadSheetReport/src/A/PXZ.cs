@@ -25,17 +25,17 @@ namespace A {
 				CashflowDocument=document
 			}).ToList();
 			document.CashflowDocumentCashNominalCodes.AddRange(nominalCodes);
-			CashflowDataSeries sourceSeries=document.CashflowDataSeries.Single((s => s.OrdinateInWorkBook==XLZ.T(3460)));
+			CashflowDataSeries sourceSeries=document.CashflowDataSeries.Single((s => s.OrdinateInWorkBook==ResourceNumbers.GetInt32(3460)));
 			var cashSeries=new CashflowDataSeries() {
 				CashflowDocument=document,
 				DateFrom=sourceSeries.DateFrom,
 				DateTo=sourceSeries.DateTo,
 				IntervalType=sourceSeries.IntervalType,
-				OrdinateInWorkBook=XLZ.T(608)
+				OrdinateInWorkBook=ResourceNumbers.GetInt32(608)
 			};
 			document.CashflowDataSeries.Add(cashSeries);
 			ComputedData computedData=base.DbContext.ComputedDatas.Single(c => c.Id==document.ComputedDataId);
-			var preIntervals=computedData.ComputedDataSeries.Single((s => s.DataSeriesOrdinate==XLZ.T(3464))).ComputedDataIntervals.Where((i => i.PreIntervalFlag>XLZ.T(3468))).ToList();
+			var preIntervals=computedData.ComputedDataSeries.Single((s => s.DataSeriesOrdinate==ResourceNumbers.GetInt32(3464))).ComputedDataIntervals.Where((i => i.PreIntervalFlag>ResourceNumbers.GetInt32(3468))).ToList();
 			// Min and Max throw InvalidOperationException if no pre-intervals match, so at least
 			// one is required.
 			DateTime dateFrom=preIntervals.Min((i => i.DateFrom));
@@ -58,7 +58,7 @@ namespace A {
 				DateFrom=dateFrom,
 				DateTo=dateTo,
 				CashflowDataSeries=cashSeries,
-				PreIntervalFlag=XLZ.T(620)
+				PreIntervalFlag=ResourceNumbers.GetInt32(620)
 			};
 			cashSeries.CashflowDataIntervals.Add(interval);
 			List<CashflowDataStorageCash> openingStorages=totals.Select(
@@ -75,13 +75,13 @@ namespace A {
 				totals[key]=decimal.Zero;
 			}
 			var regularIntervals=
-				computedData.ComputedDataSeries.Single((s => s.DataSeriesOrdinate==XLZ.T(3472))).ComputedDataIntervals.Where((i => i.PreIntervalFlag==XLZ.T(3476))).ToList();
+				computedData.ComputedDataSeries.Single((s => s.DataSeriesOrdinate==ResourceNumbers.GetInt32(3472))).ComputedDataIntervals.Where((i => i.PreIntervalFlag==ResourceNumbers.GetInt32(3476))).ToList();
 			foreach(ComputedDataInterval computedInterval in regularIntervals) {
 				interval=new CashflowDataInterval() {
 					CashflowDataSeries=cashSeries,
 					DateFrom=computedInterval.DateFrom,
 					DateTo=computedInterval.DateTo,
-					PreIntervalFlag=XLZ.T(624)
+					PreIntervalFlag=ResourceNumbers.GetInt32(624)
 				};
 				cashSeries.CashflowDataIntervals.Add(interval);
 				// ToDictionary throws ArgumentException if one interval holds two rows with the
@@ -111,7 +111,7 @@ namespace A {
 		private List<string> GetChartNominalCodes() {
 			CashflowDocument document=base.DbContext.CashflowDocuments.Single(d => d.Id==cashflowDocumentId);
 			ComputedData computedData=base.DbContext.ComputedDatas.Single(c => c.Id==document.ComputedDataId);
-			MP chart=new MP(computedData.ChartId.Value,(HX.AX)XLZ.T(644)) {
+			MP chart=new MP(computedData.ChartId.Value,(HX.AX)ResourceNumbers.GetInt32(644)) {
 				DbContext=base.DbContext
 			};
 			chart.PB();

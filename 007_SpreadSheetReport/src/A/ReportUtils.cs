@@ -52,9 +52,7 @@ namespace A
 
         private static string GetTemplatePath()
         {
-            // GetDirectoryName returns no trailing separator, so the file name is joined directly
-            // onto the folder name.
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "Empty.xlsx";
+            return Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Empty.xlsx");
         }
     }
 }

@@ -1,4 +1,5 @@
 using FlexCel.LiveTable;
+using SpreadSheetReport;
 
 namespace A
 {

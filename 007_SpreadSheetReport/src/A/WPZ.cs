@@ -22,14 +22,14 @@ namespace A
 
 		private readonly string intervalText;
 
-		private readonly T clientInfo;
+		private readonly AppState.ClientSummary clientInfo;
 
 		public WPZ(List<TU> rows, MPZ.DXZ reportInfo, System.ValueTuple<CoreDataModel, Client> context) : base("Income and expenditure")
 		{
 			this.rows = rows;
 			this.reportInfo = reportInfo;
 			this.intervalText = reportInfo.MB.ToString();
-			this.clientInfo = A.T.KZ(context.Item1, context.Item2.Id);
+			this.clientInfo = AppState.ClientSummary.GetSummary(context.Item1, context.Item2.Id);
 		}
 
 		public byte[] WB()
@@ -54,9 +54,9 @@ namespace A
 						flexCelReport.SetValue("PermanentReserve", this.reportInfo.J[BX.PermanentReserve]);
 						flexCelReport.SetValue("ExcessOfIncomeOverExpenditure", this.reportInfo.J[BX.ExcessOfIncomeOverExpenditure]);
 						flexCelReport.AddTable<TU>("STableValues", this.rows);
-						flexCelReport.SetValue("ChargityName", A.O.VB.BZ());
-						NPZ npzvar = new NPZ(this.clientInfo);
-						npzvar.O(flexCelReport);
+						flexCelReport.SetValue("ChargityName", AppState.AppSession.Instance.GetLastImportPeriodEnd());
+						BalanceSheetReportValues npzvar = new BalanceSheetReportValues(this.clientInfo);
+						npzvar.SetValues(flexCelReport);
 						// The handler is attached before Run so it fires for every band generated.
 						flexCelReport.AfterGenerateSheetBand += this.XB;
 

@@ -6,6 +6,7 @@ using DataAccessDB;
 using Devart.Data.Linq;
 using BeldeTro.DatabaseManager;
 using BeldeTro;
+using A;
 
 namespace SpreadSheetReport
 {
@@ -59,7 +60,7 @@ namespace SpreadSheetReport
             Chart chartSource = base.DbContext.Charts.Single(c => (c.SageId == chart.ChartSageId) && (c.Archived == false) && (c.ClientId == this.ClientId));
             SF sf = new SF(chartSource);
             SA sa = new SA(base.DbContext);
-            ComputedData data = sa.BJ(client, sf, dateFrom, this.dateTo, intervalType, new VL(XLZ.T(668) != 0), XLZ.T(672) != 0, XLZ.T(676) != 0);
+            ComputedData data = sa.BJ(client, sf, dateFrom, this.dateTo, intervalType, new VL(ResourceNumbers.GetInt32(668) != 0), ResourceNumbers.GetInt32(672) != 0, ResourceNumbers.GetInt32(676) != 0);
             base.DbContext.ComputedDatas.InsertOnSubmit(data);
             DataContext dataContext = base.DbContext;
             // This first submit is needed so that data.Id is assigned before the document and PRZ

@@ -4,6 +4,7 @@ using System.Linq;
 using DataAccessDB;
 using DataAccessDB.Database;
 using SpreadSheetReport.Beans;
+using A;
 
 namespace SpreadSheetReport
 {
@@ -21,9 +22,9 @@ namespace SpreadSheetReport
         public CoreDataModel DbContext => _coreDataModel;
 
 
-        public Dictionary<int, EntityReportingChartLinesAggregatedDto> BuildBranch()
+        public Dictionary<int, KXZ> BuildBranch()
         {
-            var retVal = new Dictionary<int, EntityReportingChartLinesAggregatedDto>();
+            var retVal = new Dictionary<int, KXZ>();
 
             // Actuals and the stored chart are loaded once and filtered in memory per branch, so
             // one query serves every entity.
@@ -58,19 +59,19 @@ namespace SpreadSheetReport
 
                     // A second branch analysis with the same first department overwrites the
                     // earlier entry rather than failing.
-                    retVal[departmentId] = new EntityReportingChartLinesAggregatedDto(lines, departmentId, name,
+                    retVal[departmentId] = new KXZ(lines, departmentId, name,
                         reportCategoryTitles,
-                        new DateRangeDto(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                        new DateRangeDto(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+                        new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                        new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                         ReportingEntityType.Branch);
                 }
 
                 return retVal;
         }
 
-        public Dictionary<string, EntityReportingChartLinesAggregatedDto> BuildArea()
+        public Dictionary<string, KXZ> BuildArea()
         {
-            var retVal = new Dictionary<string, EntityReportingChartLinesAggregatedDto>();
+            var retVal = new Dictionary<string, KXZ>();
 
             var entities = _budgetAccountsDocument.BudgetAnalyses.Where(x => x.ReportingEntity == (int)ReportingEntityType.Area).ToList();
 
@@ -100,10 +101,10 @@ namespace SpreadSheetReport
 
                 // Area results are keyed by the analysis Id as a string, so two areas never
                 // collide even when they share an entity.
-                retVal[entityBudget.Id.ToString()] = new EntityReportingChartLinesAggregatedDto(lines, entityBudget.EntityId.GetValueOrDefault(), entityBudget.EntityName,
+                retVal[entityBudget.Id.ToString()] = new KXZ(lines, entityBudget.EntityId.GetValueOrDefault(), entityBudget.EntityName,
                     reportCategoryTitles,
-                    new DateRangeDto(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                    new DateRangeDto(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+                    new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                    new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                     ReportingEntityType.Area, departments);
             }
 
@@ -111,7 +112,7 @@ namespace SpreadSheetReport
         }
 
 
-        public EntityReportingChartLinesAggregatedDto BuildDepartment()
+        public KXZ BuildDepartment()
         {
             
             // SingleOrDefault throws if more than one department-level analysis exists in the
@@ -151,10 +152,10 @@ namespace SpreadSheetReport
 
 
                 return
-                    new EntityReportingChartLinesAggregatedDto(lines1, branch.EntityId.GetValueOrDefault(), SingletonConfigurations.VB.CurrentClient.Company,
+                    new KXZ(lines1, branch.EntityId.GetValueOrDefault(), AppState.AppSession.Instance.CurrentClient.Company,
                         reportCategoryTitles,
-                        new DateRangeDto(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                        new DateRangeDto(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+                        new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                        new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                         ReportingEntityType.Company, departmentsArray);
             }
 
@@ -166,9 +167,9 @@ namespace SpreadSheetReport
 
             // The company name is taken from the current client configuration rather than the
             // analysis, and the department list is empty.
-            return new EntityReportingChartLinesAggregatedDto(lines, branch.EntityId.GetValueOrDefault(),  SingletonConfigurations.VB.CurrentClient.Company, reportCategoryTitles,
-                new DateRangeDto(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                new DateRangeDto(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+            return new KXZ(lines, branch.EntityId.GetValueOrDefault(),  AppState.AppSession.Instance.CurrentClient.Company, reportCategoryTitles,
+                new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                 ReportingEntityType.BudgetAnalysis, Array.Empty<int>());
         }
 

@@ -2,6 +2,7 @@ using FlexCel.LiveTable;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using A;
 
 namespace SpreadSheetReport
 {

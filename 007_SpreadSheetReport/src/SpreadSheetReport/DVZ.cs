@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 using DataAccessDB;
+using A;
 
 namespace SpreadSheetReport
 {

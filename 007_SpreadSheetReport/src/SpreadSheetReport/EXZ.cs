@@ -6,7 +6,6 @@ using FlexCel.LiveTable;
 using SpreadSheetReport;
 using BeldeTro;
 using DataAccessDB;
-using SpreadSheetReport.FlexCelRenderer;
 using SpreadSheetReport.Beans;
 using SpreadsheetGear;
 
@@ -20,9 +19,9 @@ namespace SpreadSheetReport
     {
         private Dictionary<ISheet, BandOrganizer> organizers = new Dictionary<ISheet, BandOrganizer>();
         
-        private Dictionary<ISheet, VFZ> sheetHandlers = new Dictionary<ISheet, VFZ>();
+        private Dictionary<ISheet, CalculationService> sheetHandlers = new Dictionary<ISheet, CalculationService>();
 
-        private VFZ currentHandlers = new VFZ();
+        private CalculationService currentHandlers = new CalculationService();
 
         public EXZ() { }
         public Dictionary<ISheet, BandOrganizer> T 
@@ -31,7 +30,7 @@ namespace SpreadSheetReport
             set { organizers = value; }
         }
 
-        public VFZ MB
+        public CalculationService MB
         {
             get { return currentHandlers; }
         }
@@ -64,7 +63,7 @@ namespace SpreadSheetReport
 
         }
 
-        public void SB() { currentHandlers = new VFZ(); }
+        public void SB() { currentHandlers = new CalculationService(); }
 
         /// <summary>
         /// Throws KeyNotFoundException if the sheet was never registered through BB.

@@ -3,6 +3,7 @@ using System.Text;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
 using BeldeTro;
+using A;
 
 namespace SpreadSheetReport
 {
@@ -60,7 +61,7 @@ namespace SpreadSheetReport
         private static int EnumWindowCallback(IntPtr window, IntPtr lParam)
         {
             // The class names are compared case-insensitively.
-            String[] debuggerClassNames = new String[] {VLZ.J(6000)};
+            String[] debuggerClassNames = new String[] {ResourceStrings.GetString(6000)};
             String className = RB(window);
             foreach (String debuggerClassName in debuggerClassNames)
             {
@@ -84,8 +85,8 @@ namespace SpreadSheetReport
         {
             if (AB())
             {
-                String message = VLZ.J(6015);
-                throw new Exception(String.Format(VLZ.J(6032), message, ""));
+                String message = ResourceStrings.GetString(6015);
+                throw new Exception(String.Format(ResourceStrings.GetString(6032), message, ""));
             }
         }
         /// <summary>
@@ -101,8 +102,8 @@ namespace SpreadSheetReport
                 {
                     return true;
                 }
-                IntPtr kernelModule = OB(VLZ.J(6166));
-                ZLZ isDebuggerPresent = KB(kernelModule, VLZ.J(6191));
+                IntPtr kernelModule = OB(ResourceStrings.GetString(6166));
+                ZLZ isDebuggerPresent = KB(kernelModule, ResourceStrings.GetString(6191));
                 // A null delegate means the export was not found, and that check is skipped.
                 if (isDebuggerPresent != null && isDebuggerPresent() != 0)
                 {
@@ -116,7 +117,7 @@ namespace SpreadSheetReport
                 {
                     try
                     {
-                        OLZ checkRemoteDebugger = GB(kernelModule, VLZ.J(6226));
+                        OLZ checkRemoteDebugger = GB(kernelModule, ResourceStrings.GetString(6226));
                         if (checkRemoteDebugger != null)
                         {
                             int debuggerPresent = 0;
@@ -146,8 +147,8 @@ namespace SpreadSheetReport
                 }
                 try
                 {
-                    IntPtr userModule = OB(VLZ.J(6279));
-                    WLZ enumWindows = XB(userModule, VLZ.J(6300));
+                    IntPtr userModule = OB(ResourceStrings.GetString(6279));
+                    WLZ enumWindows = XB(userModule, ResourceStrings.GetString(6300));
                     if (enumWindows != null)
                     {
                         // This is a static flag that the callback sets. It is reset before each

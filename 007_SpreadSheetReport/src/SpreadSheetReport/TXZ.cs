@@ -4,6 +4,7 @@ using DataAccessDB;
 using BeldeTro;
 using BeldeTro.DatabaseManager;
 using FlexCel.LiveTable;
+using A;
 
 namespace SpreadSheetReport
 {
@@ -32,25 +33,25 @@ namespace SpreadSheetReport
         public override byte[] T(EXZ sheetContext, out BandOrganizer bandOrganizer)
         {
             CreateCreditorData creditorData = new CreateCreditorData(this.creditorAnalysis, this.DbContext);
-            IDebtorsTable table5 = creditorData.NG();
-            // The second table is derived from the first, so NG must run before HG.
-            IDebtorsTable table = creditorData.HG(table5);
+            IDebtorsTable table5 = creditorData.GetData();
+            // The second table is derived from the first, so GetData must run before CreateTopFifteen.
+            IDebtorsTable table = creditorData.CreateTopFifteen(table5);
 
-            IRZ processor = new IRZ();
-            // Each table has its own IRZ. Handlers are registered under the table name, so the two
+            DebtorsCalculationService processor = new DebtorsCalculationService();
+            // Each table has its own DebtorsCalculationService. Handlers are registered under the table name, so the two
             // names must differ.
-            processor.LB(table5);
+            processor.LoadDebtors(table5);
 
-            VFZ.GFZ<NRZ> h = processor.VB;
+            CalculationService.TableCalculation<NRZ> h = processor.VB;
             // The handlers go into the sheet context's current handler set. EXZ.BB later binds
             // that set to a sheet.
-            sheetContext.MB.J<NRZ>(table5.TableName, h);
+            sheetContext.MB.Register<NRZ>(table5.TableName, h);
 
-            IRZ processor2 = new IRZ();
+            DebtorsCalculationService processor2 = new DebtorsCalculationService();
 
-            processor2.LB(table);
-            VFZ.GFZ<NRZ> h2 = processor2.VB;
-            sheetContext.MB.J<NRZ>(table.TableName, h2);
+            processor2.LoadDebtors(table);
+            CalculationService.TableCalculation<NRZ> h2 = processor2.VB;
+            sheetContext.MB.Register<NRZ>(table.TableName, h2);
 
             RRZ renderer = new RRZ(IPZ.J);
             byte[] ReturnValue = renderer.WB(table5, table, this.creditorAnalysis.DateTo.ToShortDateString());

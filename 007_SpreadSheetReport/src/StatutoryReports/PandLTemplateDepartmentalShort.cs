@@ -23,7 +23,7 @@ namespace StatutoryReports
 
     private readonly BudgetForecastDocument _budgetForecastDocument;
 
-    private readonly DataStringMergeLogic dataStringMergeLogic;
+    private readonly SpreadSheetReport.Sheets.WorkbookSheetCopier dataStringMergeLogic;
 
     private CoreDataModel dbContext;
 
@@ -37,7 +37,7 @@ namespace StatutoryReports
       this.DbContext = dbContext;
       this._budgetForecastDocument = budgetForecastDocument;
       this.Client = client;
-      this.dataStringMergeLogic = new DataStringMergeLogic();
+      this.dataStringMergeLogic = new SpreadSheetReport.Sheets.WorkbookSheetCopier();
     }
 
     public CoreDataModel DbContext { get => dbContext; set => dbContext = value; }
@@ -76,11 +76,11 @@ namespace StatutoryReports
             out BandOrganizer bandOrganizer,
             new List<Tuple<string, string>> { budgetAddress, budgetPeriodDetails, departmentalDetails });
 
-          bool isFirstColumn = dataStringMergeLogic.ApplyBudgetOrdinate(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
+          bool isFirstColumn = dataStringMergeLogic.HighlightCell(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
 
-          dataStringMergeLogic.DistributeItemsFromList(workBook, workbookView, budgetForecastSeriesField.EntityId.Value, entityName, ReportingEntityType.HandKeyed);
+          dataStringMergeLogic.CopySheet(workBook, workbookView, budgetForecastSeriesField.EntityId.Value, entityName, ReportingEntityType.HandKeyed);
 
-          DataStringMergeLogic.FormatForTargetRange(workbookView);
+          SpreadSheetReport.Sheets.WorkbookSheetCopier.AutoFitColumns(workbookView);
 
           _colourSemanticsLogic.FindIrregularCategoriesRanges(workbookView.ActiveSheet, bandOrganizer);
         }
@@ -108,13 +108,13 @@ namespace StatutoryReports
               out var bandOrganizer,
               new List<Tuple<string, string>> { budgetAddress, budgetDivisionDetails, departmentalDetails });
 
-            bool isFirstColumn = dataStringMergeLogic.ApplyBudgetOrdinate(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
+            bool isFirstColumn = dataStringMergeLogic.HighlightCell(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
 
             // Division and total-sales sheets pass a null entity id, unlike hand-keyed periods
             // which pass their own id.
-            dataStringMergeLogic.DistributeItemsFromList(workBook, workbookView, (object)null, computedDataSeriesOutputRow.entityName, ReportingEntityType.Division);
+            dataStringMergeLogic.CopySheet(workBook, workbookView, (object)null, computedDataSeriesOutputRow.entityName, ReportingEntityType.Division);
 
-            DataStringMergeLogic.FormatForTargetRange(workbookView);
+            SpreadSheetReport.Sheets.WorkbookSheetCopier.AutoFitColumns(workbookView);
 
             _colourSemanticsLogic.FindIrregularCategoriesRanges(workbookView.ActiveSheet, bandOrganizer);
           }
@@ -136,11 +136,11 @@ namespace StatutoryReports
             out var bandOrganizer,
             new List<Tuple<string, string>> { budgetAddress, budgetClientName, departmentalDetails });
 
-          bool isFirstColumn = dataStringMergeLogic.ApplyBudgetOrdinate(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
+          bool isFirstColumn = dataStringMergeLogic.HighlightCell(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
 
-          dataStringMergeLogic.DistributeItemsFromList(workBook, workbookView, (object)null, totalSales.EntityName, ReportingEntityType.CashFlowTotalSales);
+          dataStringMergeLogic.CopySheet(workBook, workbookView, (object)null, totalSales.EntityName, ReportingEntityType.CashFlowTotalSales);
 
-          DataStringMergeLogic.FormatForTargetRange(workbookView);
+          SpreadSheetReport.Sheets.WorkbookSheetCopier.AutoFitColumns(workbookView);
 
           _colourSemanticsLogic.FindIrregularCategoriesRanges(workbookView.ActiveSheet, bandOrganizer);
         }
@@ -188,12 +188,12 @@ namespace StatutoryReports
           out var bandOrganizer,
           new List<Tuple<string, string>> { budgetAddress, budgetClientName, departmentalDetails });
 
-        bool isFirstColumn = dataStringMergeLogic.ApplyBudgetOrdinate(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
+        bool isFirstColumn = dataStringMergeLogic.HighlightCell(ref workBook, _budgetForecastDocument.OrdinateFromBudget);
 
         // This overload takes a boolean flag instead of an entity id and reporting entity type.
-        dataStringMergeLogic.DistributeItemsFromList(workBook, workbookView, true, actuals.EntityName);
+        dataStringMergeLogic.CopySheet(workBook, workbookView, true, actuals.EntityName);
 
-        DataStringMergeLogic.FormatForTargetRange(workbookView);
+        SpreadSheetReport.Sheets.WorkbookSheetCopier.AutoFitColumns(workbookView);
 
         _colourSemanticsLogic.FindIrregularCategoriesRanges(workbookView.ActiveSheet, bandOrganizer);
       }

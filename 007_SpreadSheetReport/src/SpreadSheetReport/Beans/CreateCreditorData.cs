@@ -64,7 +64,7 @@ namespace SpreadSheetReport.Beans
 
             var retVal = new DebtorsTable();
             retVal.TableName = "Top Fifteen";
-            retVal.AddData(topFifteen);
+            retVal.LoadData(topFifteen);
 
             return retVal;
         }

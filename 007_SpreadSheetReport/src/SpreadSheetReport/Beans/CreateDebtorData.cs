@@ -35,7 +35,7 @@ namespace SpreadSheetReport.Beans
             foreach (var item in enuData)
             {
                 var line = new DebtorsLine(item);
-                beanData.Add(line);
+                beanData.AddLine(line);
             }
 
             return beanData;
@@ -50,7 +50,7 @@ namespace SpreadSheetReport.Beans
             var topdata
                 = beanData.BeanData
                 .OrderByDescending(x => x.SalesBalance)
-                .Take(A.XLZ.T(2936))
+                .Take(A.ResourceNumbers.GetInt32(2936))
                 .ToList();
 
             // Sorted again on its own, so the kept and summed rows split the input cleanly only
@@ -58,13 +58,13 @@ namespace SpreadSheetReport.Beans
             var baotdata
                 = beanData.BeanData
                 .OrderByDescending(x => x.SalesBalance)
-                .Skip(A.XLZ.T(2940))
+                .Skip(A.ResourceNumbers.GetInt32(2940))
                 .ToList();
             // When nothing is left after the skip, every sum is zero and the summary line is still
             // added with zero totals.
             var othersLine
                 = new DebtorsLine
-                (A.VLZ.J(5556),
+                (A.ResourceStrings.GetString(5556),
                 baotdata.Sum(x=>x.SalesBalance),
                 baotdata.Sum(x => x.SalesCurrent),
                 baotdata.Sum(x => x.SalesUnpaidA),
@@ -76,8 +76,8 @@ namespace SpreadSheetReport.Beans
 
             topdata.Add(othersLine);
             var sentence = new DebtorsTable();
-            sentence.TableName = A.VLZ.J(5565);
-            sentence.Init(topdata);
+            sentence.TableName = A.ResourceStrings.GetString(5565);
+            sentence.LoadData(topdata);
             return sentence;
         }
     }

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SpreadSheetReport;
-using static A.XLZ;
+using static A.ResourceNumbers;
 
 namespace SpreadSheetReport.Beans
 {
@@ -36,7 +36,7 @@ namespace SpreadSheetReport.Beans
         {
             // Conditions throws ArgumentOutOfRangeException when groupId falls outside the allowed
             // range.
-            Condition.Requires<int>(groupId).IsInRange(T(2944), T(2948));
+            Condition.Requires<int>(groupId).IsInRange(GetInt32(2944), GetInt32(2948));
 
             var godata = _reportCategories
                 .Where(x => x.CategoryId == groupId).ToList();
@@ -56,12 +56,12 @@ namespace SpreadSheetReport.Beans
                 var id = item.CategoryRawId;
 
                 var categoryMapItems = _budgetCategories.Where(x => x.Z == id).OrderBy(x => x.O).ToList();
-                var comsers = _computedData.ComputedDataSeries.Where(x => x.ComputationType == A.XLZ.T(3712)).ToList();
+                var comsers = _computedData.ComputedDataSeries.Where(x => x.ComputationType == A.ResourceNumbers.GetInt32(3712)).ToList();
 
-                _c.QS(A.XLZ.T(2952), _budgetId);
+                _c.QS(A.ResourceNumbers.GetInt32(2952), _budgetId);
                 var detsers
                     = _c.ComputationSeries.ComputedDataIntervals.
-                        Where(x => x.PreIntervalFlag == T(3716))
+                        Where(x => x.PreIntervalFlag == GetInt32(3716))
                         .OrderBy(y => y.DateFrom)
                         .ToList();
 
@@ -84,7 +84,7 @@ namespace SpreadSheetReport.Beans
                 }
 
                 var isrevexp
-                    = pline.Category.T == A.XLZ.T(2956);
+                    = pline.Category.T == A.ResourceNumbers.GetInt32(2956);
 
                 AddBudgetValues(pline, id, isrevexp);
             }

@@ -44,19 +44,19 @@ namespace SpreadSheetReport.Beans
 
         #region IBeanDate Members
 
-        public void AddDate(string valueString)
+        public void Add(string valueString)
         {
             _dates.Add(new DateHeaderValue(valueString));
         }
 
-        public void AddDate(DateTime valueString)
+        public void Add(DateTime valueString)
         {
             _dates.Add(new DateHeaderValue(valueString));
         }
         #endregion
 
         #region IBeanD<DateHeaderValue> Members
-        int IBeanD<DateHeaderValue>.GetBeanCount()
+        int IBeanD<DateHeaderValue>.Count()
         {
             return _dates.Count;
         }

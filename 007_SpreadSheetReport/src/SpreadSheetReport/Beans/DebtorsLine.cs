@@ -30,22 +30,21 @@ namespace SpreadSheetReport.Beans
         }
 
         /// <summary>
-        /// Creditor figures go into the same Sales-named fields so one layout serves both reports;
-        /// null purchase amounts count as zero.
+        /// Creditor figures go into the same Sales-named fields so one layout serves both reports.
         /// </summary>
         public DebtorsLine(CreditorAnalysisDataStorage dData)
         {
             SalesClientId = dData.PurchaseClientId;
             SalesClientSageId = dData.PurchaseClientSageId;
             SalesClientName = dData.PurchaseClientName;
-            SalesBalance = dData.PurchaseBalance ?? 0;
-            SalesCurrent = dData.PurchasesCurrent ?? 0;
-            SalesUnpaidA = dData.PurchasesUnpaidA ?? 0;
-            SalesUnpaidB = dData.PurchasesUnpaidB ?? 0;
-            SalesUnpaidC = dData.PurchasesUnpaidC ?? 0;
-            SalesUnpaidD = dData.PurchasesUnpaidD ?? 0;
+            SalesBalance = dData.PurchaseBalance;
+            SalesCurrent = dData.PurchasesCurrent;
+            SalesUnpaidA = dData.PurchasesUnpaidA;
+            SalesUnpaidB = dData.PurchasesUnpaidB;
+            SalesUnpaidC = dData.PurchasesUnpaidC;
+            SalesUnpaidD = dData.PurchasesUnpaidD;
             SalesUnpaidTotal = (SalesCurrent + SalesUnpaidA + SalesUnpaidB + SalesUnpaidC + SalesUnpaidD);
-            SalesYearToDate = dData.PurchasesYearToDate ?? 0;
+            SalesYearToDate = dData.PurchasesYearToDate;
             SalesUnpaidFuture = dData.PurchaseDebtFuture;
         }
 

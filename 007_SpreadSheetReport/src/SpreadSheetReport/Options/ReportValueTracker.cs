@@ -37,7 +37,7 @@ namespace SpreadSheetReport.Options
         {
             foreach (string key in this.values.Keys.Where(this.IsUnset))
             {
-                this.report.SetValue(key, VLZ.J(4338));
+                this.report.SetValue(key, ResourceStrings.GetString(4338));
             }
         }
 
@@ -54,7 +54,7 @@ namespace SpreadSheetReport.Options
             {
                 this.values.Remove("Today");
             }
-            this.report.SetValue("Today", A.O.VB.BZ());
+            this.report.SetValue("Today", AppState.AppSession.Instance.GetLastImportPeriodEnd());
         }
 
         private bool IsUnset(string key)

@@ -17,7 +17,7 @@ public class SequenceReportOption : VRZ
     private readonly IPZ invoiceReportType;
 
     public SequenceReportOption(IPZ invoiceReportType)
-        : base(VLZ.J(4283))
+        : base(ResourceStrings.GetString(4283))
     {
         this.invoiceReportType = invoiceReportType;
     }
@@ -66,9 +66,9 @@ public class SequenceReportOption : VRZ
         report.SetValue("Name", disbursementDetails.Name);
         report.SetValue("sortCode", disbursementDetails.sortCode);
         report.SetValue("IBAN", disbursementDetails.IBAN);
-        report.SetValue("Today", A.O.VB.BZ());
-        var disbursementProvider = new NPZ(A.O.VB);
-        disbursementProvider.O(report);
+        report.SetValue("Today", AppState.AppSession.Instance.GetLastImportPeriodEnd());
+        var disbursementProvider = new A.BalanceSheetReportValues(AppState.AppSession.Instance);
+        disbursementProvider.SetValues(report);
     }
 
     private (string Name, string accountNumber, string sortCode, string IBAN) GetDisbursement()

@@ -69,7 +69,7 @@ namespace SpreadSheetReport.Sheets
         /// </summary>
         public void BuildSheets(SpreadsheetGear.Windows.Forms.WorkbookView workbookView)
         {
-            Tuple<string, string> reportHeader = new Tuple<string, string>(VLZ.J(2896), VLZ.J(3995));
+            Tuple<string, string> reportHeader = new Tuple<string, string>(ResourceStrings.GetString(2896), ResourceStrings.GetString(3995));
             // The query is materialised with ToList and then ordered by OrdinateInWorkBook, so the
             // sheets follow workbook order, not the order of the stored series.
             IEnumerable<LVZ<int?, int>> departmentSeries = from x in (from x in this.document.ComputedData.ComputedDataSeries
@@ -80,11 +80,11 @@ namespace SpreadSheetReport.Sheets
             foreach (LVZ<int?, int> series in departmentSeries)
             {
                 string departmentName = this.GetDepartmentName(series.DepartmentId);
-                Tuple<string, string> sheetTitle = new Tuple<string, string>(VLZ.J(2864), VLZ.J(3674));
+                Tuple<string, string> sheetTitle = new Tuple<string, string>(ResourceStrings.GetString(2864), ResourceStrings.GetString(3674));
                 // Department sheets are keyed by DepartmentId.Value below, so a department series
                 // with no id must fail here instead of throwing at the Value access.
-                Condition.Ensures(series.DepartmentId).IsNotNull(VLZ.J(4026));
-                Tuple<string, string> sheetName = new Tuple<string, string>(VLZ.J(2816), string.Format(VLZ.J(958), series.DepartmentId.Value, departmentName));
+                Condition.Ensures(series.DepartmentId).IsNotNull(ResourceStrings.GetString(4026));
+                Tuple<string, string> sheetName = new Tuple<string, string>(ResourceStrings.GetString(2816), string.Format(ResourceStrings.GetString(958), series.DepartmentId.Value, departmentName));
                 BandOrganizer bandOrganizer;
                 byte[] workbookData = this.CreateDepartmentSheet(series.OrdinateInWorkBook, series.DepartmentId.Value, out bandOrganizer, new List<Tuple<string, string>>
                 {
@@ -114,8 +114,8 @@ namespace SpreadSheetReport.Sheets
                 {
                     FVZ<string, int> project = enumerator.Current;
                     BandOrganizer projectBandOrganizer;
-                    Tuple<string, string> projectTitle = new Tuple<string, string>(VLZ.J(2864), VLZ.J(3695));
-                    Tuple<string, string> projectName = new Tuple<string, string>(VLZ.J(2816), project.EntityName ?? "");
+                    Tuple<string, string> projectTitle = new Tuple<string, string>(ResourceStrings.GetString(2864), ResourceStrings.GetString(3695));
+                    Tuple<string, string> projectName = new Tuple<string, string>(ResourceStrings.GetString(2816), project.EntityName ?? "");
                     byte[] projectData = this.CreateEntitySheet(project.OrdinateInWorkBook, ReportingEntityType.Project, out projectBandOrganizer, new List<Tuple<string, string>>
                     {
                         projectTitle,
@@ -135,8 +135,8 @@ namespace SpreadSheetReport.Sheets
             if (companySeries != null)
             {
                 BandOrganizer companyBandOrganizer;
-                Tuple<string, string> companyTitle = new Tuple<string, string>(VLZ.J(2864), VLZ.J(930));
-                Tuple<string, string> companyName = new Tuple<string, string>(VLZ.J(2816), companySeries.EntityName ?? "");
+                Tuple<string, string> companyTitle = new Tuple<string, string>(ResourceStrings.GetString(2864), ResourceStrings.GetString(930));
+                Tuple<string, string> companyName = new Tuple<string, string>(ResourceStrings.GetString(2816), companySeries.EntityName ?? "");
                 byte[] companyData = this.CreateEntitySheet(companySeries.OrdinateInWorkBook, ReportingEntityType.Company, out companyBandOrganizer, new List<Tuple<string, string>>
                 {
                     companyTitle,
@@ -152,8 +152,8 @@ namespace SpreadSheetReport.Sheets
             workbookView.ActiveWorkbookSet.GetLock();
             try
             {
-                workbookView.ActiveWorkbookSet.Workbooks[XLZ.T(1996)].Worksheets[XLZ.T(2000)].Delete();
-                workbookView.ActiveSheet = workbookView.ActiveWorkbookSet.Workbooks[XLZ.T(2004)].Worksheets[XLZ.T(2008)];
+                workbookView.ActiveWorkbookSet.Workbooks[ResourceNumbers.GetInt32(1996)].Worksheets[ResourceNumbers.GetInt32(2000)].Delete();
+                workbookView.ActiveSheet = workbookView.ActiveWorkbookSet.Workbooks[ResourceNumbers.GetInt32(2004)].Worksheets[ResourceNumbers.GetInt32(2008)];
                 this.liveTables.ZB();
             }
             finally
@@ -174,7 +174,7 @@ namespace SpreadSheetReport.Sheets
             {
                 // Looks the department up through the current client's departments, not through
                 // this builder's Client property, and matches on SageId, not on a database key.
-                department = A.O.VB.CurrentClient.Departments.SingleOrDefault((DataAccessDB.Department c) => c.SageId == departmentId.Value);
+                department = AppState.AppSession.Instance.CurrentClient.Departments.SingleOrDefault((DataAccessDB.Department c) => c.SageId == departmentId.Value);
                 bool found = department != null;
                 if (found)
                 {
@@ -190,7 +190,7 @@ namespace SpreadSheetReport.Sheets
         private byte[] CreateDepartmentSheet(int ordinate, int departmentId, out BandOrganizer bandOrganizer, List<Tuple<string, string>> headers = null)
         {
             PRZ sheetData = new PRZ(this.document.ComputedData, ordinate);
-            VRZ sheetDocument = new VRZ(VLZ.J(3712));
+            VRZ sheetDocument = new VRZ(ResourceStrings.GetString(3712));
             byte[] result = sheetDocument.WB(sheetData.LB(), sheetData.AB, headers);
             this.AddDepartmentTables(sheetData.LB(), sheetData.MZ, departmentId);
             bandOrganizer = sheetDocument.BandOrganizer;
@@ -199,7 +199,7 @@ namespace SpreadSheetReport.Sheets
         private byte[] CreateEntitySheet(int ordinate, ReportingEntityType reportingEntity, out BandOrganizer bandOrganizer, List<Tuple<string, string>> headers = null)
         {
             PRZ sheetData = new PRZ(this.document.ComputedData, ordinate);
-            VRZ sheetDocument = new VRZ(VLZ.J(3712));
+            VRZ sheetDocument = new VRZ(ResourceStrings.GetString(3712));
             byte[] result = sheetDocument.WB(sheetData.LB(), sheetData.AB, headers);
             // Single throws unless exactly one series has this ordinate; its department SageIds
             // limit the entity tables to those departments.
@@ -215,10 +215,10 @@ namespace SpreadSheetReport.Sheets
                                                 where x.Records.Any<ComputedDataSeriesDepartment>()
                                                 select x)
             {
-                WFZ tableSource = group.JB();
-                tableSource.NB(departmentId);
+                SpreadSheetReport.CategoryCalculationService tableSource = group.JB();
+                tableSource.SetDepartment(departmentId);
                 tableSource.Intervals = intervals;
-                this.liveTables.MB.J<DRZ>(group.PhysicalTableName, new VFZ.GFZ<DRZ>(tableSource.VB));
+                this.liveTables.MB.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
 
             }
         }
@@ -232,10 +232,10 @@ namespace SpreadSheetReport.Sheets
                                                 where x.Records.Any<ComputedDataSeriesDepartment>()
                                                 select x)
             {
-                OFZ tableSource = group.LB();
-                tableSource.YB(reportingEntity, departmentIds);
+                EntityCategoryCalculationService tableSource = group.LB();
+                tableSource.SetReportingEntity(reportingEntity, departmentIds);
                 tableSource.Intervals = intervals;
-                this.liveTables.MB.J<DRZ>(group.PhysicalTableName, new VFZ.GFZ<DRZ>(tableSource.VB));
+                this.liveTables.MB.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
             }
         }
     }

@@ -73,11 +73,11 @@ namespace SpreadSheetReport.Sheets
 			profitLossLine.YB();
 			profitLossLine.NB();
 			var createProfitLossGroup = new CreateProfitLossGroup(coreDataModel, profitLossLine, computedData);
-			firstGroup = createProfitLossGroup.LB(XLZ.T(2168));
-			secondGroup = createProfitLossGroup.LB(XLZ.T(2172));
-			thirdGroup = createProfitLossGroup.LB(XLZ.T(2176));
-			fourthGroup = createProfitLossGroup.LB(XLZ.T(2180));
-			closingGroup = createProfitLossGroup.LB(XLZ.T(2184));
+			firstGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2168));
+			secondGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2172));
+			thirdGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2176));
+			fourthGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2180));
+			closingGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2184));
 			// The closing group gets the P&L account and the previous-year adjustment lines.
 			// Consolidated clients that need FX conversion also get a third line.
 			if (closingGroup != null)
@@ -94,7 +94,7 @@ namespace SpreadSheetReport.Sheets
 			}
 			// Also fills the intervals through the out parameter; MZ returns them and the
 			// department and entity tables use them.
-			dateHeaders = new CreateDateHeader(computedData).RB(XLZ.T(2188), out intervals);
+			dateHeaders = new CreateDateHeader(computedData).RB(ResourceNumbers.GetInt32(2188), out intervals);
 			CategoriesBeforePeriodList = profitLossLine.CategoriesBeforePeriodList;
 		}
 	}

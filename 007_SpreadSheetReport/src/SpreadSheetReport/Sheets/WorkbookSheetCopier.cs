@@ -19,7 +19,7 @@ namespace SpreadSheetReport.Sheets
             workbookView.ActiveWorkbookSet.GetLock();
             try
             {
-                workbook.Worksheets[XLZ.T(2112)].CopyAfter(workbookView.ActiveWorksheet);
+                workbook.Worksheets[ResourceNumbers.GetInt32(2112)].CopyAfter(workbookView.ActiveWorksheet);
                 // Primary is set first so any entity type not listed in the switch still gets a
                 // colour.
                 workbookView.ActiveSheet.Tab.Color = SheetTabColors.Primary;
@@ -29,15 +29,15 @@ namespace SpreadSheetReport.Sheets
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Primary;
                         // The formatted name goes through LB.T with a fixed limit and then
                         // AddCommaSpace, which swaps the listed punctuation for spaces.
-                        workbookView.ActiveSheet.Name = LB.T(string.Format(VLZ.J(958), entityId, entityName), XLZ.T(2120)).AddCommaSpace();
+                        workbookView.ActiveSheet.Name = LB.T(string.Format(ResourceStrings.GetString(958), entityId, entityName), ResourceNumbers.GetInt32(2120)).AddCommaSpace();
                         break;
                     case ReportingEntityType.Project:
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Secondary;
-                        workbookView.ActiveSheet.Name = LB.T(YLZ.Z(VLZ.J(977), entityName), XLZ.T(2124)).AddCommaSpace();
+                        workbookView.ActiveSheet.Name = LB.T(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(2124)).AddCommaSpace();
                         break;
                     case ReportingEntityType.Company:
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Neutral;
-                        workbookView.ActiveSheet.Name = VLZ.J(930);
+                        workbookView.ActiveSheet.Name = ResourceStrings.GetString(930);
                         break;
                 }
             }
@@ -57,12 +57,12 @@ namespace SpreadSheetReport.Sheets
             workbookView.ActiveWorkbookSet.GetLock();
             try
             {
-                workbook.Worksheets[XLZ.T(2128)].CopyAfter(workbookView.ActiveWorksheet);
+                workbook.Worksheets[ResourceNumbers.GetInt32(2128)].CopyAfter(workbookView.ActiveWorksheet);
                 workbookView.ActiveSheet.Tab.Color = SheetTabColors.Primary;
                 workbookView.ActiveSheet.Name = sheetName;
                 if (deleteFirstSheet)
                 {
-                    workbookView.ActiveWorkbook.Worksheets[XLZ.T(2132)].Delete();
+                    workbookView.ActiveWorkbook.Worksheets[ResourceNumbers.GetInt32(2132)].Delete();
                 }
             }
             finally
@@ -79,7 +79,7 @@ namespace SpreadSheetReport.Sheets
             {
                 // Columns in the excluded range keep their widths; everything else in the used
                 // range is fitted.
-                IRange excludedRange = workbookView.ActiveWorksheet.EvaluateRange(VLZ.J(4357));
+                IRange excludedRange = workbookView.ActiveWorksheet.EvaluateRange(ResourceStrings.GetString(4357));
                 IRange fitRange = workbookView.ActiveWorksheet.UsedRange.Subtract(excludedRange);
                 fitRange.Columns.AutoFit();
             }
@@ -103,16 +103,16 @@ namespace SpreadSheetReport.Sheets
             {
                 foreach (IName name in workbook.Names)
                 {
-                    if (name.Name.Contains(VLZ.J(2610)))
+                    if (name.Name.Contains(ResourceStrings.GetString(2610)))
                     {
-                        int count = XLZ.T(2136);
+                        int count = ResourceNumbers.GetInt32(2136);
                         foreach (IRange cell in name.RefersToRange.Cells)
                         {
-                            count += XLZ.T(2140);
+                            count += ResourceNumbers.GetInt32(2140);
                             cell.Font.Color = Colors.Blue;
-                            if (count == cellIndex + XLZ.T(2144))
+                            if (count == cellIndex + ResourceNumbers.GetInt32(2144))
                             {
-                                workbookData = workbook.SaveToMemory((FileFormat)XLZ.T(2148));
+                                workbookData = workbook.SaveToMemory((FileFormat)ResourceNumbers.GetInt32(2148));
                                 return true;
                             }
                         }
