@@ -4,7 +4,7 @@ namespace A
 {
     // Stand-ins for the readers of the strings and numbers that the program keeps in embedded
     // resources. The resources are not in the repository: these decode nothing and return a
-    // neutral value (an empty string, no resource); see the README.
+    // neutral value (an empty string; a zero-filled table, so that every number PZB reads is 0); see the README.
     internal static class XZB
     {
         internal static string J(int offset) => "";
@@ -17,6 +17,6 @@ namespace A
 
     internal static class VZB
     {
-        internal static byte[] JB(long key, Stream stream) => null;
+        internal static byte[] JB(long key, Stream stream) => new byte[1 << 16];
     }
 }
