@@ -17,11 +17,7 @@ namespace DataAccessDB
         /// </summary>
         public static int FileCounter = 1;
 
-        /// <summary>
-        /// Record is the database that 003's trial-balance check records rows into: the tables of
-        /// Empty.sql.
-        /// </summary>
-        public enum DatabaseType { Empty, LanraVia, LastRelease, Record };
+        public enum DatabaseType { Empty, LanraVia, LastRelease };
 
         /// <summary>
         /// Creates the file and runs the script named after databaseType, e.g. Empty.sql. The
@@ -47,16 +43,13 @@ namespace DataAccessDB
             return con;
         }
 
-        /// <summary>
-        /// createSchema takes the schema from the copy embedded in this assembly, as fromResource does.
-        /// </summary>
-        public SQLiteConnection CreateDatabaseInMemory(DatabaseType databaseType, bool fromResource = false, bool createSchema = false)
+        public SQLiteConnection CreateDatabaseInMemory(DatabaseType databaseType, bool fromResource = false)
         {
             // The counter is bumped first, so each call gets a distinct name such as memodb2 or
             // memodb3. An in-memory database lasts only while a connection to it is open.
             FileCounter++;
             String connectionParameters = $"DataSource=file:memodb{FileCounter}?mode=memory";
-            SQLiteConnection con = ExecuteDDLOnDatabase(databaseType == DatabaseType.Record ? DatabaseType.Empty : databaseType, connectionParameters, fromResource || createSchema);
+            SQLiteConnection con = ExecuteDDLOnDatabase(databaseType, connectionParameters, fromResource);
             return con;
         }
 

@@ -25,7 +25,7 @@ namespace Tests.DataAccessDBTests
                 .Where(t => t.Table != null).ToList();
             Assert.Equal(79, mapped.Count);
             using (var onFile = utils.CreateDatabase(NewFile(), SqliteTestUtils.DatabaseType.Empty))
-            using (var inMemory = utils.CreateDatabaseInMemory(SqliteTestUtils.DatabaseType.Record, createSchema: true))
+            using (var inMemory = utils.CreateDatabaseInMemory(SqliteTestUtils.DatabaseType.Empty, fromResource: true))
                 foreach (var connection in new[] { onFile, inMemory })
                     foreach (var entity in mapped)
                     {

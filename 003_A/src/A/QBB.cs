@@ -66,7 +66,7 @@ public class CsvImportValidator
                         // with a company and import record of its own, so nothing reaches the main
                         // data model.
                         SqliteTestUtils utils = new();
-                        SQLiteConnection connection = utils.CreateDatabaseInMemory(SqliteTestUtils.DatabaseType.Record, createSchema: true);
+                        SQLiteConnection connection = utils.CreateDatabaseInMemory(SqliteTestUtils.DatabaseType.Empty, fromResource: true);
                         CoreDataModel model = new(connection);
                         Client client = utils.AddCompanyRecord(model, "company A");
                         Import import = utils.AddImportRecord(client, model);
