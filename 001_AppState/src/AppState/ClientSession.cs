@@ -25,17 +25,12 @@ namespace AppState
     }
 
     /// <summary>
-    /// The current client's secondary loader (AppSession.GetSecondaryBalance).
+    /// The current client's secondary loader (AppSession.GetSecondaryBalance): it loads the same totals.
     /// </summary>
-    public class ClientBinding : DataLoader
+    public class ClientBinding : ClientSession
     {
         public ClientBinding(CoreDataModel model, Client client) : base(model, client)
         {
-        }
-        public override void Load()
-        {
-            this.Data = new LedgerTotals();
-            this.Loaded = true;
         }
     }
 }
