@@ -65,6 +65,8 @@ namespace Tests.FlexCelTests
                 sheet.Cell(1, 2).Value = 1234.5;
                 book.SaveAs(workbook);
             }
+            // Run finds the program's database in place only where the test has made it, whatever ran before.
+            TestDatabase.Fresh().Dispose();
 
             Assert.Equal(0, Start.Program.Run(new[] { "pdf", workbook }));
 
