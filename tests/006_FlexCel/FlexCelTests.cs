@@ -65,7 +65,7 @@ namespace Tests.FlexCelTests
                 sheet.Cell(1, 2).Value = 1234.5;
                 book.SaveAs(workbook);
             }
-            // Run finds the program's database in place only where the test has made it, whatever ran before.
+            // Run needs the program's database in place: the test makes it instead of counting on a test that ran before.
             TestDatabase.Fresh().Dispose();
 
             Assert.Equal(0, Start.Program.Run(new[] { "pdf", workbook }));
