@@ -115,6 +115,8 @@ namespace AppState
         {
             Instance.ResetDataModel();
             this.CurrentClient = this.DataModel.Clients.OrderBy((Client c) => c.Id).ElementAt(index);
+            this.primarySession = new ClientSession(this.DataModel, this.CurrentClient);
+            this.secondaryBinding = new ClientBinding(this.DataModel, this.CurrentClient);
         }
         /// <summary>
         /// Archived charts are excluded and Id order is kept. GetChartSageId indexes into this same
@@ -176,7 +178,7 @@ namespace AppState
             this.secondaryBinding = new ClientBinding(this.DataModel, this.CurrentClient);
         }
         /// <summary>
-        /// Needs SelectClientById or ReloadCurrentClient to have built the sessions first.
+        /// Needs SelectClientAt, SelectClientById or ReloadCurrentClient to have built the sessions first.
         /// </summary>
         public LedgerTotals GetPrimaryBalance()
         {
