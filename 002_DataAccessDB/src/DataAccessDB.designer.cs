@@ -746,6 +746,17 @@ namespace DataAccessDB
 			{
 				return this._ModifiedDate;
 			}
+			set
+			{
+				if ((this._ModifiedDate != value))
+				{
+					this.OnModifiedDateChanging(value);
+					this.SendPropertyChanging("ModifiedDate");
+					this._ModifiedDate = value;
+					this.SendPropertyChanged("ModifiedDate");
+					this.OnModifiedDateChanged();
+				}
+			}
 		}
 		
 		[global::Devart.Data.Linq.Mapping.AssociationAttribute(Name="Client_Department", Storage="_Client", ThisKey="ClientId", OtherKey="Id", IsForeignKey=true, DeleteOnNull=true)]
@@ -826,6 +837,8 @@ namespace DataAccessDB
 		partial void OnDeletedChanged();
 		partial void OnCreatedDateChanging(System.Nullable<System.DateTime> value);
 		partial void OnCreatedDateChanged();
+		partial void OnModifiedDateChanging(System.Nullable<System.DateTime> value);
+		partial void OnModifiedDateChanged();
 		partial void OnClientChanging(Client value);
 		partial void OnClientChanged();
 	}
