@@ -195,7 +195,7 @@ namespace A
             {
                 if (Convert.ToInt32(systemRow["Deleted"]) == Convert.ToInt32(sageRow["Deleted"]))
                 {
-                    return ((Convert.ToDecimal(systemRow["Amount"]) == Convert.ToDecimal(sageRow["Amount"])));
+                    return ((Convert.ToDecimal(systemRow["Amount"]) != Convert.ToDecimal(sageRow["Amount"])));
                 }
                 else
                 {
