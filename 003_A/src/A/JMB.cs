@@ -210,11 +210,11 @@ namespace A
                     return false;
                 }
                 // Decimal Equals compares value, not scale, so 10.0m and 10.00m are equal.
-                if (Convert.ToDecimal((Z["NetTotal"])).Equals(Convert.ToDecimal((O["NetTotal"]))))
+                if (!Convert.ToDecimal((Z["NetTotal"])).Equals(Convert.ToDecimal((O["NetTotal"]))))
                 {
                     return false;
                 }
-                if (Convert.ToDecimal((Z["Total"])).Equals(Convert.ToDecimal((O["Total"]))))
+                if (!Convert.ToDecimal((Z["Total"])).Equals(Convert.ToDecimal((O["Total"]))))
                 {
                     return false;
                 }
