@@ -110,9 +110,9 @@ public partial class SageTransactionSynchronizer
 			for (int i = 0; i < list.Count(); i++)
 			{
 				bool flag = GB(odbcMember, list[i]);
-				// Only WI.T entries get a link back to the incoming row.
+				// WI.T and WI.B entries get a link back to the incoming row.
 				list[i].ProcessResultFlag = ((!flag) ? WI.B : WI.T);
-				if (list[i].ProcessResultFlag == WI.T)
+				if (list[i].ProcessResultFlag == WI.T || list[i].ProcessResultFlag == WI.B)
 				{
 					list[i].SageOdbcMemberSynchronizeTo = odbcMember;
 				}
@@ -139,8 +139,8 @@ public partial class SageTransactionSynchronizer
 			}
 			if (value.ProcessResultFlag == WI.B)
 			{
-				// UpdateTransaction reads SageOdbcMemberSynchronizeTo, which matching sets only on
-				// WI.T entries, so this path needs a linked entry to get there.
+				// UpdateTransaction reads SageOdbcMemberSynchronizeTo, which matching sets on
+				// WI.T and WI.B entries.
 				UpdateTransaction(value);
 			}
 		}
