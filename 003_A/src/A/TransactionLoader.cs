@@ -74,9 +74,8 @@ public class TransactionLoader : EntityLoader
 		transaction.Date = (DateTime)row[XZB.J(1687)];
 		transaction.Description = Convert.ToString(row[XZB.J(1696)]);
 		transaction.Deleted = (int)row[XZB.J(1719)];
-		// Amount is set again here with a direct cast, which throws unless the value is boxed as
-		// decimal.
-		transaction.Amount = (decimal)row[XZB.J(1639)];
+		// Amount is set again here, converted the same way as above.
+		transaction.Amount = Convert.ToDecimal(row[XZB.J(1639)]);
 		transaction.ModifiedDate = (DateTime?)row[XZB.J(1734)];
 		transaction.DepartmentId = (int)row[XZB.J(1759)];
 	}
