@@ -369,10 +369,10 @@ namespace DataPipe.DataPump
         {
             var command = DbConnection.CreateCommand();
 
-            // Thirteen columns are listed, but only twelve parameters are created below, so the
+            // Thirteen columns are listed and thirteen parameters are created below, so the
             // positional parameter list must be kept in step with this column list.
-            command.CommandText = @"INSERT INTO TRANSACTION_DATA(ID, IMPORT_ID, CLIENT_ID, 
-Type, LOAD_TRANSACTION_NUMBER, LOAD_NOMINAL_CODE, Details, Ledger_Code, Amount, Date, Created, Modified, Deleted) 
+            command.CommandText = @"INSERT INTO TRANSACTION_DATA(ID, Type, LOAD_TRANSACTION_NUMBER, 
+LOAD_NOMINAL_CODE, IMPORT_ID, Details, Date, Amount, Deleted, Created, Modified, Ledger_Code, CLIENT_ID) 
 VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 
         @p6, @p7, @p8, @p9, @p10, @p11, @p12)";
 
@@ -388,6 +388,7 @@ VALUES (@p0, @p1, @p2, @p3, @p4, @p5,
             var P10 = new SQLiteParameter { DbType = DbType.DateTime };
             var P11 = new SQLiteParameter { DbType = DbType.DateTime };
             var P12 = new SQLiteParameter { DbType = DbType.Int32 };
+            var P13 = new SQLiteParameter { DbType = DbType.Int32 };
 
             command.Parameters.Clear();
             command.Parameters.Add(U);
@@ -402,6 +403,7 @@ VALUES (@p0, @p1, @p2, @p3, @p4, @p5,
             command.Parameters.Add(P10);
             command.Parameters.Add(P11);
             var addedP12 = command.Parameters.Add(P12);
+            command.Parameters.Add(P13);
 
             return command;
         }
@@ -423,6 +425,7 @@ VALUES (@p0, @p1, @p2, @p3, @p4, @p5,
             command.Parameters[9].Value = DateValues.ToDbValue(record.RecordCreateDate);
             command.Parameters[10].Value = DateValues.ToDbValue(record.RecordModifyDate);
             command.Parameters[11].Value = record.DeptNumber;
+            command.Parameters[12].Value = ClientId;
         }
     }
 
