@@ -81,6 +81,7 @@ namespace A {
         EscapeSql(this.Details),
         this.Amount,
         this.DeletedFlag,
+        this.DeptNumber,
         this.RecordCreateDate,
         this.RecordModifyDate
       });
