@@ -177,12 +177,12 @@ namespace DataProviderSage
         /// <summary>
         /// Keeps headers whose CONSOLIDATED value, converted to a date, is on or before the given
         /// date. The invariant culture makes "d" render as MM/dd/yyyy, so 5 March 2024 gives "&lt;=
-        /// 03/05/2024" whatever the machine's locale.
+        /// #03/05/2024#" whatever the machine's locale.
         /// </summary>
         private string BetweenDates(DateTime date)
         {
             return string.Format(CultureInfo.InvariantCulture.DateTimeFormat,
-                "convert(DATETIME, [CONSOLIDATED]) <= {0: d}",
+                "convert(DATETIME, [CONSOLIDATED]) <= #{0:d}#",
                 date);
         }
 
