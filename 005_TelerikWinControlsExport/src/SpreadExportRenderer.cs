@@ -100,6 +100,7 @@ namespace Telerik.WinControls.Export
                 using (MemoryStream input = new MemoryStream())
                 {
                     stream.CopyTo(input);
+                    input.Seek(0, SeekOrigin.Begin);
                     this.workbook = this.formatProvider.Import(input);
                     // History is turned off so that bulk edits during export are not recorded as
                     // undo steps.
