@@ -247,7 +247,7 @@ namespace FlexCel.AddinFunctions
         #region Implementation
 
         /// <summary>
-        /// Digit tables indexed by GetShift(radix) - 1: binary, octal, then hex with both letter
+        /// Digit tables indexed by GetShift(radix) / 2: binary, octal, then hex with both letter
         /// cases.
         /// </summary>
         private static readonly Dictionary<char, int>[] CharsInBase = InitCharsInBase();
@@ -363,7 +363,7 @@ namespace FlexCel.AddinFunctions
 
 			for (int i = num.Length - 1; i >= 0; i--)
 			{
-				if (!CharsInBase[bshift].TryGetValue(num[i], out int v))
+				if (!CharsInBase[bshift / 2].TryGetValue(num[i], out int v))
 					return false;
 
 				// Digits are read right to left, each moving up by the bits per digit, e.g. octal
