@@ -51,7 +51,7 @@ namespace FlexCel.AddinFunctions
         private object DoConversion(double value, string FromUnit, string ToUnit)
         {
             // The source prefix multiplies the value and the target prefix divides it. For
-            // example, 5 with a source of "km" becomes 5 * 0.01 = 0.05, and the unit becomes "m".
+            // example, 5 with a source of "km" becomes 5 * 1000 = 5000, and the unit becomes "m".
             FromUnit = GetRealUnit(FromUnit, ref value, true);
             ToUnit = GetRealUnit(ToUnit, ref value, false);
 
@@ -62,70 +62,70 @@ namespace FlexCel.AddinFunctions
             if (ToMass(FromUnit, out toRatio))
             {
                 if (!ToMass(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
             //Distance
             if (ToDistance(FromUnit, out toRatio))
             {
                 if (!ToDistance(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
             //Time
             if (ToTime(FromUnit, out toRatio))
             {
                 if (!ToTime(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
             //Pressure
             if (ToPressure(FromUnit, out toRatio))
             {
                 if (!ToPressure(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
             //Force
             if (ToForce(FromUnit, out toRatio))
             {
                 if (!ToForce(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
             //Energy
             if (ToEnergy(FromUnit, out toRatio))
             {
                 if (!ToEnergy(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
             //Power
             if (ToPower(FromUnit, out toRatio))
             {
                 if (!ToPower(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
             //Magnetism
             if (ToMagnetism(FromUnit, out toRatio))
             {
                 if (!ToMagnetism(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
             
             //Temperature
             if (ToTemperature(FromUnit, out toRatio, out double toSum))
             {
                 if (!ToTemperature(ToUnit, out fromRatio, out double fromSum)) return TFlxFormulaErrorValue.ErrNA;
-                return (value + toSum) * toRatio / fromRatio - fromSum;
+                return (value - toSum) / toRatio * fromRatio + fromSum;
             }
 
             //Volume
             if (ToVolume(FromUnit, out toRatio))
             {
                 if (!ToVolume(ToUnit, out fromRatio)) return TFlxFormulaErrorValue.ErrNA;
-                return value * toRatio / fromRatio;
+                return value / toRatio * fromRatio;
             }
 
 
@@ -231,11 +231,11 @@ namespace FlexCel.AddinFunctions
             switch (s)
             {
                 case "Pa":
+                case "p":
                     val = 1.0;
                     return true;
                 // Several names share one ratio, so any of them converts to another with a factor
                 // of exactly 1.
-                case "p":
                 case "atm":
                 case "at":
                     val = 0.00000986923266716013;
@@ -258,6 +258,8 @@ namespace FlexCel.AddinFunctions
             switch (s)
             {
                 case "N":
+                    val = 1.0;
+                    return true;
                 case "dyn":
                 case "dy":
                     val = 100000.0;
@@ -288,10 +290,10 @@ namespace FlexCel.AddinFunctions
                     val = 0.238846180703;
                     return true;
                 case "eV":
-                    val = 6242000000000.640;
+                    val = 6.24200000000064E+18;
                     return true;
                 case "ev":
-                    val = 6242000000000.640;
+                    val = 6.24200000000064E+18;
                     return true;
                 case "HPh":
                     val = 0.000000372506020;
@@ -377,7 +379,7 @@ namespace FlexCel.AddinFunctions
                 case "Rank":
                 case "rank":
                     val = 9.0 / 5.0;
-                    sum = 459.67;
+                    sum = 491.67;
                     return true;
                 case "Reau":
                 case "reau":
@@ -580,37 +582,37 @@ namespace FlexCel.AddinFunctions
             switch (p)
             {
                 case 'E':
-                    return 10E-18;
+                    return 1E18;
                 case 'P':
-                    return 10E-15;
+                    return 1E15;
                 case 'T':
-                    return 10E-12;
+                    return 1E12;
                 case 'G':
-                    return 10E-9;
+                    return 1E9;
                 case 'M':
-                    return 10E-6;
+                    return 1E6;
                 case 'k':
-                    return 10E-3;
+                    return 1E3;
                 case 'h':
-                    return 10E-2;
+                    return 1E2;
                 case 'e':
-                    return 10E-1;
+                    return 1E1;
                 case 'd':
-                    return 10E1;
+                    return 1E-1;
                 case 'c':
-                    return 10E2;
+                    return 1E-2;
                 case 'm':
-                    return 10E3;
+                    return 1E-3;
                 case 'u':
-                    return 10E6;
+                    return 1E-6;
                 case 'n':
-                    return 10E9;
+                    return 1E-9;
                 case 'p':
-                    return 10E12;
+                    return 1E-12;
                 case 'f':
-                    return 10E15;
+                    return 1E-15;
                 case 'a':
-                    return 10E18;
+                    return 1E-18;
                 default:
                     return 0;
             }
