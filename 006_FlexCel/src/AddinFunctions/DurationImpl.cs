@@ -14,9 +14,9 @@ namespace FlexCel.AddinFunctions
 			if (!TUserDefinedFunction.CheckParameters(parameters, 5, out TFlxFormulaErrorValue error))
 				return error;
 
-			// The basis is required here, so six arguments are needed even though CheckParameters
-			// accepts five.
-			if (parameters.Length < 6) return TFlxFormulaErrorValue.ErrNA;
+			// The basis is optional, so five arguments are enough and the default basis is used
+			// when it is missing.
+			if (parameters.Length < 5) return TFlxFormulaErrorValue.ErrNA;
 
 			if (!TUserDefinedFunction.TryGetDate(arguments.Xls, parameters[0], true, out DateTime settlement, out error))
 				return error;
