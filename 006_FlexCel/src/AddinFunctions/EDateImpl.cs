@@ -122,7 +122,7 @@ namespace FlexCel.AddinFunctions
 		internal static bool AtFebEnd(UncheckedDate EndDate)
 		{
 			return EndDate.Month == 2 && 
-				(EndDate.Day == 28 || (EndDate.Day == 29 && DateTime.IsLeapYear(EndDate.Year)));
+				(EndDate.Day == 29 || (EndDate.Day == 28 && !DateTime.IsLeapYear(EndDate.Year)));
 		}
 
 		internal static double DiffDate(DateTime EndDate, DateTime StartDate, TDayCountBasis Basis)
