@@ -72,6 +72,8 @@ namespace FlexCel.AddinFunctions
 				case 21:
 					cr = CalendarWeekRule.FirstFourDayWeek;
 					fday = DayOfWeek.Monday;
+					if (Date0.Month == 12 && Date0.DayOfWeek >= DayOfWeek.Monday && Date0.DayOfWeek <= DayOfWeek.Wednesday
+						&& Date0.Day + (DayOfWeek.Thursday - Date0.DayOfWeek) > 31) return 1;
 					break;
 				default:
 					return TFlxFormulaErrorValue.ErrNum;
