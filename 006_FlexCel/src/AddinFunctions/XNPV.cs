@@ -76,13 +76,13 @@ namespace FlexCel.AddinFunctions
             
             while (Base < Values.Length && Values[Base] == 0) Base++;
               
-            // Leading zero cash flows are skipped so the first nonzero flow sets the base date; if
-            // all are zero the loop does not run and the result is 0.
+            // Leading zero cash flows are skipped as they add nothing; the first date is the base
+            // date. If all are zero the loop does not run and the result is 0.
             for (int i = Base; i < Dates.Length; i++)
             {
                 // Times are whole days on a 365-day year: a flow 730 days after the base is
                 // divided by (1 + Rate)^2.
-                double TimeDiff = Math.Truncate(Dates[i]) - Math.Truncate(Dates[Base]);
+                double TimeDiff = Math.Truncate(Dates[i]) - Math.Truncate(Dates[0]);
                 // A date earlier than the base date gives #NUM!.
                 if (TimeDiff < 0) return TFlxFormulaErrorValue.ErrNum;
                 Result += Values[i] / Math.Pow(1 + Rate, TimeDiff / 365.0);
