@@ -16,10 +16,6 @@ namespace FlexCel.AddinFunctions
 			if (!TUserDefinedFunction.CheckParameters(parameters, 2, out TFlxFormulaErrorValue error))
 				return error;
 
-			// CheckParameters only ensures a minimum of two arguments; this requires the basis
-			// argument as a third.
-			if (parameters.Length < 3) return TFlxFormulaErrorValue.ErrNA;
-
 			if (!TUserDefinedFunction.TryGetDate(arguments.Xls, parameters[0], true, out DateTime Date1, out error))
 				return error;
 			if (!TUserDefinedFunction.TryGetDate(arguments.Xls, parameters[1], true, out DateTime Date2, out error))
