@@ -676,7 +676,9 @@ namespace FlexCel.Core
 					return TFlxFormulaErrorValue.ErrInvalidFormula;
 			}
 
-			// A null argument counts as 0 here, so it makes the whole product 0.
+			// A null argument is left out of the product.
+			if (val1 == null) return val2 == null ? null : (object)v2;
+			if (val2 == null) return v1;
 			return v1 * v2;
 		}
 		
