@@ -106,7 +106,7 @@ namespace FlexCel.Core
 			//Calc Coordinates of the arrow's points
 
 			int NPoints = 3;
-			if (Style == TArrowStyle.OpenTriangle || Style == TArrowStyle.ClosedTriangle) NPoints = 5;
+			if (Style == TArrowStyle.OpenTriangle || Style == TArrowStyle.SquareArrow) NPoints = 4;
 
 			TPointF[] Points = new TPointF[NPoints];
 			if (Style == TArrowStyle.SquareArrow) 
