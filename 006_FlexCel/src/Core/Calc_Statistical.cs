@@ -320,7 +320,8 @@ namespace FlexCel.Core
 				if (x[i] <= 0.0) return TFlxFormulaErrorValue.ErrNum;
 			}
 
-			return (Math.Log(x[2]) - Math.Log(x[0])) / Math.Log(1 + x[1]);
+			// Arguments are reversed: x[0] is fv, x[1] is pv and x[2] is the rate.
+			return (Math.Log(x[0]) - Math.Log(x[1])) / Math.Log(1 + x[2]);
 
 		}
 	}
