@@ -17,7 +17,7 @@ namespace FlexCel.Core
 			// shrinks by one so the pair is not split.
 			int index = start + len - 1;
 			if (s == null || index < 0 || index >= s.Length) return;
-			if (PreviousIsSurrogatePair(s, index, start)) len --; 
+			if (IsSurrogatePair(s, index)) len --; 
 		}
 
 		/// <summary>
@@ -68,7 +68,7 @@ namespace FlexCel.Core
 			// The search for whitespace scans back from the limit. With MaxStringLen = 1000, the
 			// loop covers i from 999 down to 5 (Math.Min(5, 500) = 5). Breaking after the space
 			// keeps it on the first piece.
-			for (int i = MaxStringLen - 1; i >= Math.Min(5, MaxStringLen - 500); i--)
+			for (int i = MaxStringLen - 1; i >= Math.Max(0, Math.Min(5, MaxStringLen - 500)); i--)
 			{
 				if (Char.IsWhiteSpace(s[Start + i])) return i + 1;
 			}
@@ -165,24 +165,23 @@ namespace FlexCel.Core
 		}
 		
 		/// <summary>
-		/// Indexed by byte - 0x80, for bytes 0x80 to 0x9E. Undefined slots give a space, and bytes
+		/// Indexed by byte - 0x80, for bytes 0x80 to 0x9F. Undefined slots give a space, and bytes
 		/// past the table are returned unchanged.
 		/// </summary>
 		private static readonly int[] W1252ToUni = {
 					0x20AC,       0x20, 0x201A, 0x0192, 0x201E, 0x2026, 0x2020, 0x2021,
-                        0x02C6, 0x2030, 0x0160, 0x2039,   0x0152,   0x20,   0x20, 0x2018,
-                        0x2019, 0x201C, 0x201D, 0x2022, 0x2013, 0x2014, 0x02DC, 0x2122,
-                        0x0161, 0x203A, 0x0153,   0x20,   0x20,   0x20, 0x0178};
+                        0x02C6, 0x2030, 0x0160, 0x2039,   0x0152,   0x20, 0x017D,   0x20,
+                          0x20, 0x2018, 0x2019, 0x201C, 0x201D, 0x2022, 0x2013, 0x2014,
+                        0x02DC, 0x2122, 0x0161, 0x203A, 0x0153,   0x20, 0x017E, 0x0178};
 
 		/// <summary>
-		/// Same as W1252ToUni up to 0x9C, but with 32 entries, so 0x9F is covered. It differs from
-		/// W1252ToUni at 0x9D to 0x9F.
+		/// Same entries as W1252ToUni.
 		/// </summary>
 		private static readonly int[] W1252ToUniPDF = {
 					0x20AC,       0x20, 0x201A, 0x0192, 0x201E, 0x2026, 0x2020, 0x2021,
-                        0x02C6, 0x2030, 0x0160, 0x2039,   0x0152,   0x20,   0x20, 0x2018,
-                        0x2019, 0x201C, 0x201D, 0x2022, 0x2013, 0x2014, 0x02DC, 0x2122,
-                        0x0161, 0x203A, 0x0153,   0x20,   0x20, 0x0178,   0x20,   0x20};
+                        0x02C6, 0x2030, 0x0160, 0x2039,   0x0152,   0x20, 0x017D,   0x20,
+                          0x20, 0x2018, 0x2019, 0x201C, 0x201D, 0x2022, 0x2013, 0x2014,
+                        0x02DC, 0x2122, 0x0161, 0x203A, 0x0153,   0x20, 0x017E, 0x0178};
 
 		/// <summary>
 		/// Returns the win1252 characters of a character.
