@@ -435,9 +435,9 @@ namespace FlexCel.Core
 			double Fg = TScRGBColor.RGBtoSRGB(aFG / 255f);
 			double Fb = TScRGBColor.RGBtoSRGB(aFB / 255f);
 
-			X = Fr * 0.412453f + Fg * 0.212671f + Fb * 0.019334f;
-			Y = Fr * 0.357580f + Fg * 0.715160f + Fb * 0.119193f;
-			Z = Fr * 0.180423f + Fg * 0.072169f + Fb * 0.950227f;
+			X = Fr * 0.412453f + Fg * 0.357580f + Fb * 0.180423f;
+			Y = Fr * 0.212671f + Fg * 0.715160f + Fb * 0.072169f;
+			Z = Fr * 0.019334f + Fg * 0.119193f + Fb * 0.950227f;
 		}
 
 		private static double flab(double xyz)
@@ -533,7 +533,7 @@ namespace FlexCel.Core
 			// Below L = 16 the lightness weight is the fixed 0.511 instead of the rational
 			// expression.
 			double S1 = L0 < 16 ? 0.511f : (0.040975f * L0 / (1 + 0.01765f * L0));
-			double S2 = 0.638f * aC1 / (1 + 0.0131f * aC1) + 0.638f;
+			double S2 = 0.0638f * aC1 / (1 + 0.0131f * aC1) + 0.638f;
 			double S3 = S2 * (F * F1 + 1 - F);
 
 			// l and c divide the lightness and chroma terms. A zero for either makes that term
