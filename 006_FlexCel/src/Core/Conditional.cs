@@ -122,18 +122,21 @@ namespace FlexCel.Core
 			if (o.Count != Count) return A.BPB.T(286996) != 0;
 			for (int i = A.BPB.T(287004); i < o.Count; i++)
 			{
-				// The static object.Equals used here compares references unless the item overrides
-				// Equals, so lists that only hold clones compare as different.
-				if (!Equals(FList[i], o.FList[i])) return A.BPB.T(287008) != 0;
+				// The items are compared field by field, so lists that only hold clones compare as equal.
+				if (FList[i].GreaterThanOrEqual != o.FList[i].GreaterThanOrEqual || FList[i].VoType != o.FList[i].VoType || FList[i].Value != o.FList[i].Value) return A.BPB.T(287008) != 0;
 			}
 			return A.BPB.T(287020) != 0;
 		}
 
 		public override int GetHashCode()
 		{
-			// The hash comes from the List instance and not from its contents, so two equal lists
-			// can hash differently.
-			return FList.GetHashCode();
+			// The hash comes from the contents of the list, so two equal lists hash the same.
+			int Result = 0;
+			unchecked
+			{
+				foreach (TConditionalFormatValueObject v in FList) Result = Result * 31 + v.GetHashCode();
+			}
+			return Result;
 		}
 
 
@@ -249,7 +252,12 @@ namespace FlexCel.Core
 
 		public override int GetHashCode()
 		{
-			return FList.GetHashCode();
+			int Result = 0;
+			unchecked
+			{
+				foreach (TExcelColor c in FList) Result = Result * 31 + c.GetHashCode();
+			}
+			return Result;
 		}
 
 		/// <summary>
