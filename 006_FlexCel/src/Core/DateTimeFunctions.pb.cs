@@ -84,7 +84,7 @@ namespace FlexCel.Core
 
             // Overflowing seconds and minutes carry into the higher fields, and the hour wraps
             // modulo 24. For example, 0 hours, 0 minutes and 3661 seconds gives 01:01:01.
-            DateTime result = new DateTime(1900, 1, 1, (int)((hour + (int)(minute / 60) + (int)(second / 3600)) % 24), (int)((minute + (int)(second / 60)) % 60), (int)(second % 60));
+            DateTime result = new DateTime(1900, 1, 1, (int)((hour + (minute + second / 60) / 60) % 24), (int)((minute + (int)(second / 60)) % 60), (int)(second % 60));
             double r = FlxDateTime.ToOADate(result);
             // Only the fractional day is kept, so the 1900-01-01 anchor never appears in the
             // result.
@@ -397,21 +397,21 @@ namespace FlexCel.Core
                     return checked(d2.Year - d1.Year + delta);
                 case "ym":
                     return CalcMonths(d1, d2) % 12;
-                case "md":
+                case "yd":
                     // The end month and day are moved to the first occurrence on or after the
                     // start date. The result is the number of days from the start date to that
                     // point.
                     int year1 = d1.Month > d2.Month || (d1.Month == d2.Month && d1.Day > d2.Day) ? d1.Year + 1 : d1.Year;
-                    // This constructor throws when moving February 29 into a non-leap year.
-                    d2 = new DateTime(year1, d2.Month, d2.Day);
+                    // February 29 moved into a non-leap year rolls over to March 1.
+                    d2 = new DateTime(year1, d2.Month, 1).AddDays(d2.Day - 1);
                     return (d2-d1).Days;
-                case "yd": //this seems to ignore "year" so ignore it too.
+                case "md": //this seems to ignore "year" so ignore it too.
                     // If the end day is earlier than the start day, the next month is used,
                     // wrapping December to January.
                     int m1 = d1.Day > d2.Day ? checked(d1.Month + 1) : d1.Month;
                     if (m1 > 12) m1 = 1;
                     int year2 = d1.Month > m1 ? d1.Year + 1 : d1.Year;
-                    d2 = new DateTime(year2, m1, d2.Day);
+                    d2 = new DateTime(year2, m1, 1).AddDays(d2.Day - 1);
                     return (d2-d1).Days;
                 default:
                     return TFlxFormulaErrorValue.ErrNum;
