@@ -1252,17 +1252,22 @@ namespace FlexCel.Core
                 // it again to match the format actually saved.
                 TXlsImgType imgType = TXlsImgType.Emf;
 
-                // Only WMF images keep their format. Every other raw format, bitmaps included, is
-                // saved as EMF, so the type passed on always matches the bytes written.
-                if (img.RawFormat == TUIImgFormat.Wmf)
+                // Only WMF and EMF images keep their format. Every other raw format, bitmaps
+                // included, is saved as PNG, so the type passed on always matches the bytes written.
+                if (img.RawFormat == TXlsImgType.Wmf)
                 {
                     img.Save(ms, TXlsImgType.Wmf);
                     imgType = TXlsImgType.Wmf;
                 }
-                else
+                else if (img.RawFormat == TXlsImgType.Emf)
                 {
                     img.Save(ms, TXlsImgType.Emf);
                     imgType = TXlsImgType.Emf;
+                }
+                else
+                {
+                    img.Save(ms, TXlsImgType.Png);
+                    imgType = TXlsImgType.Png;
                 }         
 
                 // Called inside the using block, because ms is disposed once the block ends.
