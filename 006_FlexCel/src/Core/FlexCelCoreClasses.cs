@@ -153,7 +153,7 @@ namespace FlexCel.Core
 					// After NextTag lands on the closing tag of a non-empty Relationship, step
 					// past it so the loop sees the next Relationship or the closing Relationships
 					// tag.
-					if (xlReader.IsEmptyElement || xlReader.NodeType == XmlNodeType.EndElement) Result = xlReader.Read();
+					if (xlReader.NodeType == XmlNodeType.EndElement) Result = xlReader.Read();
 				
 				}
 
