@@ -662,11 +662,11 @@ namespace FlexCel.Core
 			TFlxFormulaErrorValue Err = ParseExternSheet(wi.Xls, out SupBook, out SheetIndexBase1, out SheetIndexBase1End);
 			if (Err != TFlxFormulaErrorValue.ErrNA) return Err;
 
-			// The offset is skipped when the reference points back to the current single sheet, or
-			// when it points into another workbook. For an absolute row, RowAbs is passed and the
-			// base ignores the flag.
-			int r = GetRow(Row, RowAbs, !RowAbs && wi.SheetIndexBase1 == SheetIndexBase1 && SheetIndexBase1 == SheetIndexBase1End || SupBook != null,  wi);
-			int c = GetCol(Col, ColAbs, !ColAbs && wi.SheetIndexBase1 == SheetIndexBase1 && SheetIndexBase1 == SheetIndexBase1End || SupBook != null, wi);
+			// The offset is skipped unless the reference points back to the current single sheet,
+			// and always when it points into another workbook. An absolute row or column also
+			// skips the offset.
+			int r = GetRow(Row, RowAbs, RowAbs || wi.SheetIndexBase1 != SheetIndexBase1 || SheetIndexBase1 != SheetIndexBase1End || SupBook != null,  wi);
+			int c = GetCol(Col, ColAbs, ColAbs || wi.SheetIndexBase1 != SheetIndexBase1 || SheetIndexBase1 != SheetIndexBase1End || SupBook != null, wi);
 
 			TWorkbookInfo wi1 = wi;
 			// The context is cloned before SetXls, so that switching to the supporting file does
@@ -696,8 +696,8 @@ namespace FlexCel.Core
 			TFlxFormulaErrorValue Err = ParseExternSheet(wi.Xls, out SupBook, out SheetIndexBase1, out SheetIndexBase1End);
 			if (Err != TFlxFormulaErrorValue.ErrNA) return Err;
 
-			int r = GetRow(Row, RowAbs, !RowAbs && wi.SheetIndexBase1 == SheetIndexBase1 && SheetIndexBase1 == SheetIndexBase1End || SupBook != null,  wi);
-			int c = GetCol(Col, ColAbs, !ColAbs && wi.SheetIndexBase1 == SheetIndexBase1 && SheetIndexBase1 == SheetIndexBase1End || SupBook != null, wi);
+			int r = GetRow(Row, RowAbs, RowAbs || wi.SheetIndexBase1 != SheetIndexBase1 || SheetIndexBase1 != SheetIndexBase1End || SupBook != null,  wi);
+			int c = GetCol(Col, ColAbs, ColAbs || wi.SheetIndexBase1 != SheetIndexBase1 || SheetIndexBase1 != SheetIndexBase1End || SupBook != null, wi);
 
 			TWorkbookInfo wi1 = wi;
 			if (SupBook != null)  wi1 = wi.ShallowClone();
