@@ -137,7 +137,7 @@ namespace FlexCel.Core
 			long millis = (long)(value * MillisPerDay + offset);
 			if (millis < 0)
 			{
-				millis -= millis % MillisPerDay * MillisPerDay;
+				millis -= millis % MillisPerDay * 2;
 
 			}
 
@@ -182,7 +182,7 @@ namespace FlexCel.Core
                 long frac = millis % MillisPerDay;
                 if (frac != 0)
                 {
-                    millis -= (MillisPerDay + frac) * MillisPerDay;
+                    millis -= (MillisPerDay + frac) * 2;
                 }
             }
 
