@@ -264,9 +264,9 @@ namespace FlexCel.Core
                     ValuesProcessed++;
                     if (HasError)
                     {
-                        // An error in a cell ends only the current row's column loop. The next row
-                        // is still processed.
-                        break;
+                        // An error in a cell skips only that cell. The scan goes on, so no later
+                        // cell is left for ProcessFinal to count as empty.
+                        continue;
                     }
                     // When the calculation is aborted, the partial ResultValue is left as it is.
                     if (CalcState.Aborted) return;
