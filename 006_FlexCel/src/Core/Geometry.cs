@@ -151,6 +151,7 @@ namespace FlexCel.Core
             int i = 0;
             // A leading x or y is stepped over before the leading digits are scanned.
             if (name.Length > 0 && (name[0] == 'x' || name[0] == 'y')) i++;
+            int Start = i;
 
             for (; i < name.Length; i++)
             {
@@ -177,7 +178,7 @@ namespace FlexCel.Core
 
 
             // Convert.ToInt32 throws OverflowException when a digit run is too long for an int.
-            if (i > 0) Mult = Convert.ToInt32(name.Substring(0, i), CultureInfo.InvariantCulture);
+            if (i > Start) Mult = Convert.ToInt32(name.Substring(Start, i - Start), CultureInfo.InvariantCulture);
             if (j < name.Length - 1) Divv = Convert.ToInt32(name.Substring(j + 1), CultureInfo.InvariantCulture);
  
             BaseName = name.Substring(i, j - i + 1);
