@@ -52,11 +52,11 @@ namespace FlexCel.Core
         /// <param name="aShapeName">The name of the shape.</param>
         public TObjectProperties(TClientAnchor aAnchor, string aShapeName) : base(aAnchor, null, aShapeName)
         {
-            // This overload leaves FTextProperties null, while the other public constructors
-            // create an empty one.
+            // Like the other public constructors, this overload creates an empty FTextProperties.
             XlsxId = 0;
             FDefaultsToLockedAspectRatio = false;
             LockAspectRatio = true;
+            FTextProperties = new TObjectTextProperties();
             FGroupedShapes = new List<TObjectProperties>();
             FAutoSize = false;
             this.FShapeFill = null;
