@@ -37,7 +37,7 @@ namespace FlexCel.Core
 			// The first two bytes hold a little-endian length, and the image area starts two bytes
 			// before that value. For example, 0x20 0x00 gives an offset of 30.
 			int ofs = System.BitConverter.ToUInt16(data, 0) - 2;
-			int start = 0;
+			int start = -1;
 			// At most 20 leading bytes are scanned. The first position that GetImageType does not
 			// report as Bmp is taken as the start of the image.
 			int l = Math.Min(20, data.Length - ofs);
@@ -50,9 +50,8 @@ namespace FlexCel.Core
 				}
 				
 			}
-			// If nothing is recognised, or the image is already at ofs, the data is returned as it
-			// came.
-			if (start < 1) return data;
+			// If nothing is recognised, the data is returned as it came.
+			if (start < 0) return data;
 
 			// The result is the tail of data. With a length of 200, ofs 30 and start 4, it holds
 			// 166 bytes copied from offset 34.
@@ -69,9 +68,9 @@ namespace FlexCel.Core
 		/// <returns></returns>
 		public static TXlsImgType GetImageType(byte[] data, int position)
 		{	
-			// The PNG signature is looked for two bytes after position, not at position itself.
+			// The PNG signature is looked for at position.
 			byte[] PngHeader = new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
-			if (CompareHeader(data, PngHeader, position + 2)) return TXlsImgType.Png;
+			if (CompareHeader(data, PngHeader, position)) return TXlsImgType.Png;
 
 			byte[] JPegHeader = new byte[] { 0xff, 0xd8 };
 			if (CompareHeader(data, JPegHeader, position)) return TXlsImgType.Jpeg;
@@ -142,7 +141,7 @@ namespace FlexCel.Core
 			if (data[ofs] == 0x07 && data[ofs +1] == 0x00) ofs += 4;
 
 			int ImgBitsPerPixel = CalcBitsPerPixel(data, ofs);
-			return ImgBitsPerPixel > 32;
+			return ImgBitsPerPixel == 32;
 		}
 
 		private static int CalcBitsPerPixel(byte[] data, int Ofs)
@@ -184,10 +183,10 @@ namespace FlexCel.Core
 
 			int ImgBitsPerPixel = CalcBitsPerPixel(Data, DataStart);
 
-			int NumColors = 1;
+			int NumColors = 0;
 			// With a 40-byte header at 4 bits per pixel there are 16 colours of 4 bytes each, so
 			// the pixel data starts at 14 + 40 + 64 = 118.
-			if (ImgBitsPerPixel < 8) NumColors = 1 << (ImgBitsPerPixel & 0x7);
+			if (ImgBitsPerPixel <= 8) NumColors = 1 << ImgBitsPerPixel;
 
 			int ColorTableType = CalcBitOfs(Data, DataStart);
 
@@ -257,7 +256,7 @@ namespace FlexCel.Core
                 pos +=1;
                 if (data[pos] == 0xe1)
                 {
-                    if (!CompareHeader(data, ExifHeader, pos + 1))
+                    if (!CompareHeader(data, ExifHeader, pos + 3))
                     {
                         pos = AdvanceToNextMarker(data, pos);
                         continue;
