@@ -81,8 +81,8 @@ namespace FlexCel.Core
             object v1 = FTokenList.EvaluateTokenRef(wi, CalcState, CalcStack);
             TAddress[] addr1 = v1 as TAddress[];
 
-            // A range that spans different workbooks or sheets is not counted as a reference.
-            if (addr1 != null && (addr1[0].Xls != addr1[1].Xls || addr1[0].Sheet != addr1[1].Sheet)) return false;
+            // A range that spans different workbooks is not counted as a reference.
+            if (addr1 != null && addr1[0].Xls != addr1[1].Xls) return false;
 
             return v1 is TAddress || addr1 != null;                        
         }
