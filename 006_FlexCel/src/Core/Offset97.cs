@@ -177,9 +177,9 @@ namespace FlexCel.Core
 						col = 1;
 					}
 				}
-				if (row < 1)
+				if (row < 0)
 				{
-					row = 1;
+					row = 0;
 				}
 
 				if (row > last.Row - first.Row + 1) return TFlxFormulaErrorValue.ErrRef;
