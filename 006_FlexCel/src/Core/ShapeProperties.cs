@@ -844,7 +844,7 @@ namespace FlexCel.Core
             switch (shapeType)
             {
                 case TShapeType.StraightConnector1:
-                    return TEscherConnectorType.BentConnector2;
+                    return TEscherConnectorType.Straight;
 
                 case TShapeType.BentConnector2:
                 case TShapeType.BentConnector3:
