@@ -69,6 +69,7 @@ namespace FlexCel.Core
 				for(int i = 0; i < cp.Char.Length;i++)
 				{
 					//This can go beyound sb.Length in some cases
+					if (cp.Pos + i >= sb.Length) break;
 					sb[cp.Pos + i] = cp.Char[i];
 				}
 			}
@@ -199,7 +200,7 @@ namespace FlexCel.Core
 			{
 				if (Separators[i].Pos < pos) return; //The rest of the positions will be smaller, so there is no need to go on.
 
-				if (Separators[i].Pos == pos)
+				if (Separators[i].Pos < pos + len)
 				{
 					if (Separators.Length ==1) Separators = null;
 					else
@@ -209,7 +210,7 @@ namespace FlexCel.Core
 						for (int j = i + 1; j < Separators.Length; j++) NewSep[j - 1] = Separators[j];
 						Separators = NewSep;
 					}
-					return;
+					continue;
 				}
 				Separators[i].Pos -= len;  
 			}
