@@ -132,7 +132,7 @@ namespace FlexCel.Core
 			object[,] vRangeArray = null;
 
 			TFlxFormulaErrorValue resultIfError = TBaseParsedToken.GetRangeOrArray(FTokenList, wi, CalcState, CalcStack, out SearchRange1, out SearchRange2, out vRangeArray,TFlxFormulaErrorValue.ErrNA, true, true, true);
-			if (resultIfError == TFlxFormulaErrorValue.ErrNA) return resultIfError;
+			if (resultIfError != TFlxFormulaErrorValue.ErrNA) return resultIfError;
 			// The search range must lie on a single sheet of a single workbook; 3D ranges give
 			// #REF!.
 			if (SearchRange1 != null && (SearchRange1.Xls != SearchRange2.Xls || SearchRange1.Sheet != SearchRange2.Sheet)) return TFlxFormulaErrorValue.ErrRef;
