@@ -207,7 +207,7 @@ namespace FlexCel.Core
 			}
 
             long TmpValueCount;
-			return CalcNPV(wi.Xls, Rate, Values, isSimpleValue, CalcState, CalcStack, TValueSign.GreaterThanZero, out TmpValueCount);
+			return CalcNPV(wi.Xls, Rate, Values, isSimpleValue, CalcState, CalcStack, TValueSign.All, out TmpValueCount);
 		}
 
         internal static object GetValues(TParsedTokenList FTokenList, TWorkbookInfo wi, TCalcState CalcState, TCalcStack CalcStack, out bool IsSimpleValue)
@@ -401,6 +401,7 @@ namespace FlexCel.Core
 			{
 				return TFlxFormulaErrorValue.ErrValue;
 			}
+			if (Dates != null && Dates.Length < Values.Length) return TFlxFormulaErrorValue.ErrNum;
 			return CalcIRR(Guess, Dates, Values);
 		}
 
