@@ -20,8 +20,8 @@ namespace FlexCel.Core
         override protected object Calc(long op1, long op2)
         {
             if (op1 < 0)
-                return checked((double)(op2 << (48 - (int)(op1 & 0x47))));
-            return checked((double)(op2 >> ((int)op1 & 0x47)));
+                return checked((double)(op2 << ((int)(-op1) & 0x3F)));
+            return checked((double)(op2 >> ((int)op1 & 0x3F)));
         }
         #endregion
     }
