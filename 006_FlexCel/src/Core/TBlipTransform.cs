@@ -126,9 +126,20 @@ namespace FlexCel.Core
             return 0;
         }
         
+        public override bool Equals(object obj)
+        {
+            if (!base.Equals(obj)) return false;
+            TUnknownBlipTransform u2 = obj as TUnknownBlipTransform;
+            if (u2 == null) return false;
+
+            return
+                TransformName == u2.TransformName &&
+                TransformDef == u2.TransformDef;
+        }
+
         /// <summary>
-        /// A null name or definition hashes as 0. Equals comes only from the base class and checks
-        /// only the type, so two unknown transforms with different text can be equal.
+        /// A null name or definition hashes as 0. Equals compares the type, the name and the
+        /// definition, the same fields used for the hash.
         /// </summary>
         public override int GetHashCode()
         {
