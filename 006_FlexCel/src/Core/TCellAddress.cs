@@ -294,7 +294,7 @@ namespace FlexCel.Core
         public string CellRefR1C1(int cellRow, int cellCol)
         {
             StringBuilder ret = GetSheetRef();
-            return ret.ToString() + GetR1C1Ref(Row, Col, cellRow, cellCol, RowAbsolute, ColAbsolute);
+            return ret.ToString() + GetR1C1Ref(Row, Col, cellRow - 1, cellCol - 1, RowAbsolute, ColAbsolute);
         }
 
 
@@ -473,11 +473,11 @@ namespace FlexCel.Core
                 }
                 NextCharPc(ref ParsePos, Fw, MaxFormulaLen);
                 bool neg = false;
-                if (PeekChar(ParsePos, Fw, ref c) && c == TFormulaMessages.TokenChar(TFormulaToken.FmAbsolute))
+                if (PeekChar(ParsePos, Fw, ref c) && c == TFormulaMessages.TokenChar(TFormulaToken.fmRelOpen))
                 {
                     LocalRowColAbs = true;
                     NextCharPc(ref ParsePos, Fw, MaxFormulaLen);
-                    if (PeekChar(ParsePos, Fw, ref c) && c == TFormulaMessages.TokenChar(TFormulaToken.FmAbsolute))
+                    if (PeekChar(ParsePos, Fw, ref c) && c == '-')
                     {
                         neg = true;
                         NextCharPc(ref ParsePos, Fw, MaxFormulaLen);
@@ -496,7 +496,7 @@ namespace FlexCel.Core
                 }
                 if (LocalRowColAbs)
                 {
-                    if (c != TFormulaMessages.TokenChar(TFormulaToken.FmAbsolute)) return false;
+                    if (c != TFormulaMessages.TokenChar(TFormulaToken.fmRelClose)) return false;
                     NextChar(ref ParsePos, Fw, MaxFormulaLen);
                 }
                 if (LocalRowColAbs)
@@ -542,8 +542,8 @@ namespace FlexCel.Core
             // When ForceAbs is false, the caller's RowAbs and ColAbs values are left unchanged.
             if (ForceAbs)
             {
-                RowAbs = localRowAbs;
-                ColAbs = localColAbs;
+                RowAbs = !localRowAbs;
+                ColAbs = !localColAbs;
             }
 
             IsFullRowRange = !readCol;
@@ -560,7 +560,7 @@ namespace FlexCel.Core
             IsFullRowRange = false; IsFullColRange = false;
             int p = 0;
             // The origin is converted to zero-based here, because ReadRowOrCol adds 1 back.
-            bool ret = ReadR1C1Ref(v, ref p, false, cellRow - 1, cellCol - 1, ref FRowAbsolute, ref FColAbsolute, out FRow, out FCol, ref IsFullRowRange, ref IsFullColRange, FlxConsts.Max_FormulaLen);
+            bool ret = ReadR1C1Ref(v, ref p, true, cellRow - 1, cellCol - 1, ref FRowAbsolute, ref FColAbsolute, out FRow, out FCol, ref IsFullRowRange, ref IsFullColRange, FlxConsts.Max_FormulaLen);
             if (!ret) return false;
 
             string remaining = p < v.Length ? v.Substring(p) : string.Empty;
