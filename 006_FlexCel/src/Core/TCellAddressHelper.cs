@@ -142,8 +142,8 @@ namespace FlexCel.Core
             if (range.Length > 2 || range.Length < 1) return false;
 
             // Whole-row or whole-column forms such as 1:3 or A:C are tried first, but only in A1
-            // style with no range separator.
-            if (RefStyle == TReferenceStyle.A1 && range.Length == 1) //for R1C1 we need to resolve first then check for full rows.
+            // style with a range separator.
+            if (RefStyle == TReferenceStyle.A1 && range.Length == 2) //for R1C1 we need to resolve first then check for full rows.
             {
                 if (TryA1FullReferences(range, out row1, out row2, out col1, out col2)) return true;
             }
@@ -155,7 +155,7 @@ namespace FlexCel.Core
             row1 = Cell.Row;
             col1 = Cell.Col;
 
-            bool IsFullColRange2 = false, IsFullRowRange2 = false;
+            bool IsFullColRange2 = IsFullColRange, IsFullRowRange2 = IsFullRowRange;
             if (range.Length == 2)
             {
                 if (!Cell.TrySetCellRef(range[1], RefStyle, CellRow, CellCol, true, out IsFullColRange2, out IsFullRowRange2, out _)) return false;
