@@ -78,11 +78,11 @@ namespace FlexCel.Core
 					{
 						switch (r2.HAlignment)
 						{
-							case THFlxAlignment.none: return SContinuousPrefix;
+							case THFlxAlignment.fill: return SContinuousPrefix;
+							case THFlxAlignment.none:
 							case THFlxAlignment.left:
 							case THFlxAlignment.justified:
 							case THFlxAlignment.distribute:
-							case THFlxAlignment.fill:
 								return SLeftPrefix;
 							case THFlxAlignment.right: return SRightPrefix;
 							case THFlxAlignment.center:
