@@ -196,6 +196,23 @@ namespace FlexCel.Core
             // own fields first and call this last.
             return 0;
         }
+
+        /// <summary>
+        /// <see cref="Object.Equals"/>
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            // The base holds no data, so any fill mode matches here. Derived classes check their own fields.
+            return obj is TBlipFillMode;
+        }
+
+        /// <summary>
+        /// <see cref="Object.GetHashCode"/>
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return 0;
+        }
     }
 
     /// <summary>
