@@ -70,10 +70,10 @@ namespace FlexCel.Core
         /// </summary>
         public double Height
 		{
-			// Height and Width are plain differences of the stored offsets. With Top 0.2 and
+			// Height and Width are one minus both insets of that direction. With Top 0.2 and
 			// Bottom 0.5 Height is 0.3, and it can be negative because the constructor checks
 			// nothing.
-			get { return FBottom - FTop; }
+			get { return 1 - FTop - FBottom; }
 		}
 
 		/// <summary>
@@ -81,7 +81,7 @@ namespace FlexCel.Core
 		/// </summary>
 		public double Width
 		{
-			get { return FRight - FLeft; }
+			get { return 1 - FLeft - FRight; }
 		}
 
 		/// <summary>
