@@ -198,8 +198,8 @@ namespace FlexCel.Core
 				// copyAll stays true only when the run lies fully inside the range, so it is added
 				// as it is and keeps its field name and id. A clipped run becomes a plain text run
 				// with the same formatting but no field data.
-				if (first < start) first = start; else copyAll = false;
-				if (last > end) last = end; else copyAll = false;
+				if (first <= start) first = start; else copyAll = false;
+				if (last >= end) last = end; else copyAll = false;
 
 				if (copyAll) ls.Add(rx);
 				else ls.Add(new TDrawingTextRun(rx.Text.Substring(first - start, last - first), rx.TextProperties));
