@@ -103,9 +103,9 @@ namespace FlexCel.Core
 		{
 			SectionMatches = false;
 			int TargetedSection = GetTargetedSection(BaseCulture, V, out SuppressNegativeSign);
-			// SectionExists is indexed before the range check below, so TargetedSection must be
-			// under 4.
-			IsGeneral = SectionExists[TargetedSection];
+			// SectionExists is indexed before the range check below; indices past its end are
+			// not general.
+			IsGeneral = TargetedSection < SectionExists.Length && SectionExists[TargetedSection];
 
 			if (TargetedSection >= SectionCount) 
 			{
