@@ -333,7 +333,7 @@ namespace FlexCel.Core
 				int sheet = string.IsNullOrEmpty(token.Sheet) ? -1 : xls.GetSheetIndex(token.Sheet);
 				int name = xls.FindNamedRange(token.Name, sheet);
 				if (name < FlxConsts.UndefinedFunction) FlxMessages.ThrowException(FlxErr.ErrBadNameIndex, token.Name);
-				Tk.Add(new TNameToken(TFormulaConvertTextToInternal.GetRealPtg(Ptg.Name, TFmReturnType.Ref), name));
+				Tk.Add(new TNameToken(TFormulaConvertTextToInternal.GetRealPtg(Ptg.Name, TFmReturnType.Ref), name + 1));
 			}
 			else
 			{
