@@ -139,7 +139,7 @@ namespace FlexCel.Core
 	        int c = valArray.GetLength(1);
 	
 	        object result = null;
-	        int bestR = 0;
+	        int bestR = -1;
 	
 	        for (int r = 0; r < c; r++)
 	        {
@@ -152,9 +152,8 @@ namespace FlexCel.Core
 		        result = CalcNearest(MatchMode, result, ValToTest, val, ref bestR, rr);
 	        }
 
-	        // bestR 0 also marks "no candidate", so a nearest match at array column 0 is never
-	        // returned here.
-	        if (bestR != 0 && (MatchMode == TLookupMatchMode.NextIfNotFound || MatchMode == TLookupMatchMode.PreviousIfNotFound))
+	        // bestR -1 marks "no candidate".
+	        if (bestR >= 0 && (MatchMode == TLookupMatchMode.NextIfNotFound || MatchMode == TLookupMatchMode.PreviousIfNotFound))
 	        {
 		        return CellValueInArray(bestR);
 	        }
@@ -318,7 +317,7 @@ namespace FlexCel.Core
                 {
                     object ret = LookupBinary(valArray, (c + 1), high, SearchPattern, ReverseOrder, IsHLookup, MatchMode, NotFoundValue, out Found, Dates1904, CellValueInArray);
                     if (Found) return ret;
-                    return LookupBinary(valArray, low, c - 1, SearchPattern, ReverseOrder, IsHLookup, MatchMode, NotFoundValue, out Found, Dates1904, CellValueInArray);
+                    return LookupBinary(valArray, low, c, SearchPattern, ReverseOrder, IsHLookup, MatchMode, NotFoundValue, out Found, Dates1904, CellValueInArray);
                 }
 
                 int ct = t;
