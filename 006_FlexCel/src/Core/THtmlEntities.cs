@@ -521,12 +521,11 @@ namespace FlexCel.Core
 								PrevWasNonBreakingSpace = true;
 							}
 							sb.Append(' ');
-							// At the end of a run, a "·" marker is written and the flag is reset.
-							// No closing tag is written here. If the run reaches the end of the
-							// string, the flag stays set and nothing more is appended.
-							if (i < originalString.Length - 1 && originalString[i+1] != ' ')
+							// At the end of a run, or before the last character, the span is
+							// closed and the flag is reset.
+							if (i >= originalString.Length - 2 || originalString[i+1] != ' ')
 							{
-								sb.Append("·");
+								sb.Append("</SPAN>");
 								PrevWasNonBreakingSpace = false;
 							}
 							
