@@ -152,16 +152,16 @@ namespace FlexCel.Core
 				if (hasUnderline) line += "underline";
 				if (line.Length > 0) Result.Append(FormatStr("text-decoration:{0};", line));
 				// For single or double underline without strikeout, the standard decoration is
-				// reset after the underline and replaced by an underline style property.
+				// kept and given a line style that matches the underline kind.
 				if ((nextFont.Underline == TFlxUnderline.Single || nextFont.Underline == TFlxUnderline.Double) && !hasStrikeThrough)
 				{
-					Result.Append("text-decoration: none;");
-					Result.Append("text-underline-style:solid;");
+					Result.Append(FormatStr("text-decoration-style:{0};", nextFont.Underline == TFlxUnderline.Double ? "double" : "solid"));
+					Result.Append(FormatStr("text-underline-style:{0};", nextFont.Underline == TFlxUnderline.Double ? "double" : "solid"));
 				}
 			}
 			// Sizes are compared after scaling, so a change of scale alone also emits a font-size;
-			// Size20 is in twentieths, so 220 at scale 1 gives 11px.
-			if (originalFont.Size20 * origFontScale != nextFont.Size20 * nextFontScale) Result.Append(FormatStr("font-size:{0}px;", nextFont.Size20 / 20.0 * nextFontScale));
+			// Size20 is in twentieths, so 220 at scale 1 gives 11pt.
+			if (originalFont.Size20 * origFontScale != nextFont.Size20 * nextFontScale) Result.Append(FormatStr("font-size:{0}pt;", nextFont.Size20 / 20.0 * nextFontScale));
 			if (originalFont.Name != nextFont.Name) 
 			{
 				HtmlFontEventArgs FontArgs = new HtmlFontEventArgs(xls, nextFont, nextFont.Name);
