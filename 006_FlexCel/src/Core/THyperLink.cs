@@ -94,20 +94,20 @@ namespace FlexCel.Core
         public THyperLink(string aUrl, string aDescription, string aTargetFrame, string aHint)
             : this(THyperLinkType.Url, "", aDescription, aTargetFrame, "", aHint)
         {
-            // The URL is split at the first colon, not the last: "ab:cd:ef" gives Text "ab" and
-            // TextMark "cd:ef". A null URL throws here.
-            int lastPos = aUrl.IndexOf(':');
+            // The URL is split at the first '#', not the last: "ab#cd#ef" gives Text "ab" and
+            // TextMark "cd#ef". A null URL throws here.
+            int lastPos = aUrl.IndexOf('#');
 
             if (lastPos < 0)
             {
-                // With no colon, the whole string is the target. TextMark keeps the empty string
+                // With no '#', the whole string is the target. TextMark keeps the empty string
                 // passed to the chained constructor.
                 Text = aUrl;
             }
             else
             {
                 Text = aUrl.Substring(0, lastPos);
-                // A trailing colon leaves TextMark empty, and a leading colon leaves Text empty.
+                // A trailing '#' leaves TextMark empty, and a leading '#' leaves Text empty.
                 TextMark =  aUrl.Substring(lastPos+1);
             }
         }
