@@ -19,12 +19,12 @@ namespace FlexCel.Core
 			if (FArgCount > 1)
 			{
 				object c = FTokenList.EvaluateToken(wi, CalcState, CalcStack);
-				if (c is TFlxFormulaErrorValue) return c;
 				Caption = c;
 			}
 
 			object Location = FTokenList.EvaluateToken(wi, CalcState, CalcStack);
 			if (Location is TFlxFormulaErrorValue) return Location;
+			if (Caption is TFlxFormulaErrorValue) return Caption;
 			// With only one argument, the location itself is the value shown.
 			if (FArgCount <= 1) return Location;
 
