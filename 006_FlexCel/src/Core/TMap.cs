@@ -674,7 +674,7 @@ namespace FlexCel.Core
                     return TFlxFormulaErrorValue.ErrNA;
                 }
             }
-            return TFlxFormulaErrorValue.ErrValue;
+            return TFlxFormulaErrorValue.ErrNull;
         }
 
         /// <summary>
