@@ -107,9 +107,8 @@ namespace FlexCel.Core
             object RetArguments = GetArguments(FTokenList, wi, CalcState, CalcStack, true, out Rate, out Per, out Pmt, out Pv, out Fv, out pType);
             if (RetArguments != null) return RetArguments;
 
-            // Only a positive rate reaches CalcNPer from here, so its Rate == 0 branch is used
-            // only by other callers.
-            if (Rate <= 0) return TFlxFormulaErrorValue.ErrNum;
+            // A rate of -1 or less leaves no logarithm of (1 + Rate), so it gives #NUM!.
+            if (Rate <= -1) return TFlxFormulaErrorValue.ErrNum;
 
             return CalcNPer(Rate, Pmt, Pv, Fv, pType);
         }
@@ -134,9 +133,9 @@ namespace FlexCel.Core
             double TopLog = -Fv + PrePostK; //must be +Val
             double BottomLog = Pv + PrePostK;
 
-            // Both logarithm arguments are negated when either one is negative. This covers the
+            // Both logarithm arguments are negated when both are negative. This covers the
             // usual case where Pmt has the opposite sign to Pv.
-            if (TopLog < 0 || BottomLog < 0)
+            if (TopLog < 0 && BottomLog < 0)
             {
                 TopLog = -TopLog;
                 BottomLog = -BottomLog;
@@ -704,9 +703,9 @@ namespace FlexCel.Core
 		internal virtual bool CompareNotEqual(object v1)
 		{
 			int ResultValue = 0;
-            // This is true only for a comparable cell that differs. A cell of another type never
+            // This is true for a comparable cell that differs. A cell of another type also
             // counts as not equal here.
-            return Compare(v1, ref ResultValue) && ResultValue != 0;
+            return !Compare(v1, ref ResultValue) || ResultValue != 0;
         }
 
         internal bool MeetsCriteria(object v1)
