@@ -20,7 +20,7 @@ namespace FlexCel.Core
 		{
 			// Checking before the checked cast keeps it from overflowing and caps the matrix at
 			// 255 by 255. A fractional size truncates toward zero, so 2.7 gives a 2 by 2 matrix.
-			if (x > 255) return TFlxFormulaErrorValue.Value;
+			if (x > 255 || x < 1) return TFlxFormulaErrorValue.Value;
 			int ix = checked((int)x);
 			// The size must also fit within MaxRows.
 			if (ix > MaxRows) return TFlxFormulaErrorValue.Value;
