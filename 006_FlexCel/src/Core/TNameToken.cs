@@ -322,7 +322,7 @@ namespace FlexCel.Core
 
 			if (NewState.TableColCell.IsEmpty())
 			{
-				VRow = wi.Row + 1;
+				VRow = wi.Row + WhatIfWorkOfs.Row;
 				NewState.TableColValue = null;
 			}
 			else
