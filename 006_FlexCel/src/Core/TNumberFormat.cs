@@ -72,7 +72,7 @@ namespace FlexCel.Core
             int idx = l.IndexOf(NumberFormat.CurrencySymbol, StringComparison.Ordinal);
             if (idx < 0) return;
 
-            if (idx < (aValue.Length - NumberFormat.CurrencySymbol.Length))
+            if (idx < (l.Length - NumberFormat.CurrencySymbol.Length))
             {
                 bool canDecide = false;
                 for (int i = 0; i < idx; i++)
@@ -83,12 +83,12 @@ namespace FlexCel.Core
                 if (canDecide)
                 {
                     HasCurrency = true;
-                    sValue = aValue.Remove(idx, NumberFormat.CurrencySymbol.Length).Trim();
+                    sValue = l.Remove(idx, NumberFormat.CurrencySymbol.Length).Trim();
                     return;
                 }
             }
 
-            if ((idx > (aValue.Length - NumberFormat.CurrencySymbol.Length - 1)) ||
+            if ((idx > (l.Length - NumberFormat.CurrencySymbol.Length - 1)) ||
                 (NumberFormat.CurrencyPositivePattern == 0) ||
                 (NumberFormat.CurrencyPositivePattern == 1))
             {
@@ -101,7 +101,7 @@ namespace FlexCel.Core
                 if (canDecide)
                 {
                     HasCurrency = true;
-                    sValue = aValue.Remove(idx, NumberFormat.CurrencySymbol.Length).Trim();
+                    sValue = l.Remove(idx, NumberFormat.CurrencySymbol.Length).Trim();
                 }
             }
         }
