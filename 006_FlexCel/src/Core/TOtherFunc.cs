@@ -19,8 +19,9 @@ namespace FlexCel.Core
 		#region Public Methods
 		protected override object Calc(double[] x, bool Dates1904)
 		{
-			// Uses the .NET remainder, which takes the sign of the dividend.
-			return x[0] % x[1];
+			// x[0] is the divisor and x[1] the dividend; the result takes the sign of the divisor.
+			if (x[0] == 0) return TFlxFormulaErrorValue.ErrDiv0;
+			return x[1] - x[0] * Math.Floor(x[1] / x[0]);
 		}
 		#endregion
 		
@@ -147,7 +148,7 @@ namespace FlexCel.Core
 		protected override object Calc(double[] x, bool Dates1904)
 		{
 			double v;
-			double signif = 0d;
+			double signif = 1d;
 			if (x.Length > 1)
 			{
 				v = x[0];
@@ -180,7 +181,7 @@ namespace FlexCel.Core
 		protected override object Calc(double[] x, bool Dates1904)
 		{
 			double v;
-			double signif = 0d;
+			double signif = 1d;
       bool AwayFromZero = false;
 			if (x.Length > 2)
 			{
@@ -269,7 +270,7 @@ namespace FlexCel.Core
 		protected override object Calc(double[] x, bool Dates1904)
 		{
 			double v;
-			double signif = 0d;
+			double signif = 1d;
 			if (x.Length > 1)
 			{
 				v = x[0];
@@ -301,7 +302,7 @@ namespace FlexCel.Core
 		protected override object Calc(double[] x, bool Dates1904)
 		{
 			double v;
-			double signif = 0d;
+			double signif = 1d;
 			bool AwayFromZero = false;
 			if (x.Length > 2)
 			{
@@ -360,13 +361,13 @@ namespace FlexCel.Core
 				{
 					if (dr == d) return v;
 					d *= 10;
-					power /= 10;
+					power *= 10;
 					dr = DoRound(d);
 				}
 				
-				// power is 10^-places here, undoing the scaling, e.g. 1.25 with 1 place rounds
-				// 12.5 then times 0.1.
-				return dr * power;
+				// power is 10^places here, undoing the scaling, e.g. 1.25 with 1 place rounds
+				// 12.5 then divides by 10.
+				return dr / power;
 			}
 			else
 			{
