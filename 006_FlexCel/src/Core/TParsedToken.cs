@@ -345,11 +345,12 @@ namespace FlexCel.Core
             {
                 int SizeX = 1;
                 int SizeY = 1;
-                // Arguments are set up in pairs (0,1), (2,3) and so on, and SetupArray grows SizeX
-                // and SizeY. With an odd argument count the last argument is not paired here.
-                for (int i = 0; i < FArgCount - 1; i += 2)
+                // Each argument is set up with the next one, wrapping to the first, in two passes,
+                // and SetupArray grows SizeX and SizeY.
+                for (int pass = 0; pass < 2 && FArgCount > 1; pass++)
+                for (int i = 0; i < FArgCount; i++)
                 {
-                    SetupArray(ref arr[i], ref arr[i + 1], Val[i], Val[i + 1], ref SizeX, ref SizeY);
+                    SetupArray(ref arr[i], ref arr[(i + 1) % FArgCount], Val[i], Val[(i + 1) % FArgCount], ref SizeX, ref SizeY);
                 }
                 object[,] rarr = new object[SizeX, SizeY];
                 for (int i = 0; i < rarr.GetLength(0); i++)
@@ -564,13 +565,14 @@ namespace FlexCel.Core
         }
 
         /// <summary>
-        /// A length of 1 broadcasts, so the old size is kept. Otherwise the smaller size wins, and
-        /// a stored size of 0 takes the new one. For example, (3,1) gives 3, (3,2) gives 2, (0,4)
-        /// gives 4 and (2,5) gives 2.
+        /// A length of 1 broadcasts, so the other size is kept. Otherwise the smaller size wins, and
+        /// a stored size of 0 takes the new one. For example, (3,1) gives 3, (1,3) gives 3, (3,2)
+        /// gives 2, (0,4) gives 4 and (2,5) gives 2.
         /// </summary>
         private int Resize(int ra0, int na0)
         {
             if (na0 == 1) return ra0;
+            if (ra0 == 1) return na0;
             bool smaller = na0 < ra0;
             if (smaller || ra0==0) return na0;
 			return ra0;
@@ -597,9 +599,9 @@ namespace FlexCel.Core
 					}
 
 					TFlxFormulaErrorValue err = CalculateOneValue(v, wi, f, ref ResultValue, ref FirstArray[i, j]);
-                    // Only #VALUE is written into the cell. Any other error from CalculateOneValue
-                    // leaves the running value unchanged.
-                    if (err == TFlxFormulaErrorValue.ErrValue) ResultArray[i, j] = err;
+                    // Any error from CalculateOneValue is written into the cell; ErrNA means no
+                    // error unless the element itself is #N/A.
+                    if (err != TFlxFormulaErrorValue.ErrNA || v is TFlxFormulaErrorValue) ResultArray[i, j] = err;
                     else ResultArray[i, j] = ResultValue;
                 }
         }
@@ -840,8 +842,8 @@ namespace FlexCel.Core
 
         internal override object Evaluate(TParsedTokenList FTokenList, TWorkbookInfo wi, TBaseAggregate f, TCalcState CalcState, TCalcStack CalcStack)
         {
-            // Errors are skipped (IgnoreErrs true) and values are multiplied (Multiply true).
-            object res = EvaluateAvg2(FTokenList, wi, TGeoMeanAggregate.Instance, CalcState, CalcStack, true, true);
+            // Errors are returned (IgnoreErrs false) and values are multiplied (Multiply true).
+            object res = EvaluateAvg2(FTokenList, wi, TGeoMeanAggregate.Instance, CalcState, CalcStack, false, true);
             if (res is TFlxFormulaErrorValue) return res;
             TAverageValue tav = res as TAverageValue;
             if (tav == null) return TFlxFormulaErrorValue.ErrValue;
