@@ -25,11 +25,11 @@ namespace FlexCel.Core
             Cells = null;
 
             int aArgumentCount = ArgumentCount;
-            // Counts of 3 or fewer are rejected, as is any count where the count minus 3 is odd.
+            // Counts below 3 are rejected, as is any count where the count minus 3 is odd.
             // For example, 5 passes and 4 or 6 give #VALUE!.
-            if (aArgumentCount <= 3 || (aArgumentCount - 3) % 2 != 0) return TFlxFormulaErrorValue.ErrValue;
+            if (aArgumentCount < 3 || (aArgumentCount - 3) % 2 != 0) return TFlxFormulaErrorValue.ErrValue;
 
-            int KeyCount = aArgumentCount < 4 ? 1 : (aArgumentCount - 3) / 2;
+            int KeyCount = aArgumentCount < 4 ? 1 : (aArgumentCount - 1) / 2;
 
             SortOrder = new TSortOrder[KeyCount];
             Cells = new TCellArray[KeyCount];
@@ -46,7 +46,7 @@ namespace FlexCel.Core
                 // count of 5 gives slot 1 and a count of 3 gives slot 0.
                 int orderpos = aArgumentCount > 3 ? (aArgumentCount - 3) / 2 : 0;
 
-                if (aArgumentCount > KeyCount * 2 - 1)
+                if (aArgumentCount > 2)
                 {
                     object oOrder = FTokenList.EvaluateToken(wi, CalcState, CalcStack);
                     if (oOrder is TFlxFormulaErrorValue) return oOrder;
