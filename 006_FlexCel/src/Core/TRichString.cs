@@ -445,12 +445,14 @@ namespace FlexCel.Core
 			// The binary search uses FirstChar only, so the runs must be sorted by FirstChar in
 			// ascending order.
 			int i = Array.BinarySearch(FRTFRuns, new TRTFRun(charIndex, 0), TRTFRun.RTFFirstCharComparerMethod);
-			// The index returned is a run index, not that run's FontIndex.
-			if (i >= 0) return i;
+			// The index returned is the FontIndex of the run covering charIndex.
+			if (i >= 0) return FRTFRuns[i].FontIndex;
 			// On a miss, ~i is the insertion point, and the run before it is the one covering
 			// charIndex. For example, with runs starting at 0 and 5, charIndex 3 gives ~i = 1,
-			// which returns 0. A charIndex before the first run gives -1.
-			return ~i - 1;
+			// which uses run 0. A charIndex before the first run gives 0.
+			int k = ~i - 1;
+			if (k < 0) return 0;
+			return FRTFRuns[k].FontIndex;
 		}
 
 		/// <summary>
@@ -627,6 +629,7 @@ namespace FlexCel.Core
         public TRichString Replace(string oldValue, string newValue, bool CaseInsensitive)
 		{
             if (Value == null) return new TRichString();
+            if (oldValue.Length == 0) return (TRichString)Clone();
 			// An ordinal comparison is used whether or not case is ignored, so the result does not
 			// depend on the current culture.
 			StringComparison c = StringComparison.Ordinal;
@@ -1047,11 +1050,11 @@ namespace FlexCel.Core
 						FontState.Info.Push((TFlxFont)CellFont.Clone());
 						// big and small are handled as a font tag with a relative size of one
 						// step.
-						DoFont(aWorkbook, FontState, CellFont, "font size=\"+1\"", "font", MsFormat);
+						DoFont(aWorkbook, FontState, CellFont, "font font-size=\"+1\"", "font", false);
 						break;
 					case "small":
 						FontState.Info.Push((TFlxFont)CellFont.Clone());
-						DoFont(aWorkbook, FontState, CellFont, "font size=\"-1\"", "font", MsFormat);
+						DoFont(aWorkbook, FontState, CellFont, "font font-size=\"-1\"", "font", false);
 						break;
 					case "/font":
 					case "/big":
