@@ -23,9 +23,9 @@ namespace FlexCel.Core
 			{
 				int nc = 1;
 				int nr = wi.RowCount;
-				// Array formula across several rows at column 0 yields a scalar instead of an
+				// A single-cell formula yields a scalar instead of an
 				// array.
-				if (nr > 1 && nc == 1 && wi.Col == 0) return (double)(wi.Row + 1 + wi.RowOfs);
+				if (nr == 1 && nc == 1) return (double)(wi.Row + 1 + wi.RowOfs);
 
 				object[,] ret = new object[nr,nc];
 				for (int r = 0; r < nr; r++)
@@ -89,7 +89,7 @@ namespace FlexCel.Core
 			{
 				int nr = 1;
 				int nc = wi.ColCount;
-				if (nc > 1 && nr == 1 && wi.Row == 0) return (double)(wi.Col + 1 + wi.ColOfs);
+				if (nc == 1 && nr == 1) return (double)(wi.Col + 1 + wi.ColOfs);
 
 				object[,] ret = new object[nr,nc];
 				for (int r = 0; r < nr; r++)
