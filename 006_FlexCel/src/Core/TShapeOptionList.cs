@@ -553,9 +553,9 @@ namespace FlexCel.Core
             // an out-of-range PositionInSet wraps instead of shifting past the word.
             if ((longValue & (0x1 << ((0x10 + PositionInSet) & 31))) == 0) return Default; //If this bit is not set, the value is not used.
 
-            // Reads the flag at bit 16 + PositionInSet through an unsigned mask. With
-            // PositionInSet 0 the mask is 0x10000; with 3 it is 0x80000.
-            return ((((UInt64)longValue) & (((UInt64)0x10000L) << (PositionInSet & 31))) > 0);
+            // Reads the flag at bit PositionInSet through an unsigned mask. With
+            // PositionInSet 0 the mask is 0x1; with 3 it is 0x8.
+            return ((((UInt64)longValue) & (((UInt64)0x1L) << (PositionInSet & 31))) > 0);
         }
 
         /// <summary>
@@ -968,8 +968,9 @@ namespace FlexCel.Core
         /// <returns></returns>
         public object Clone()
         {
-            // The hyperlink is not assigned here, so the clone's hyperlink stays null.
+            // The hyperlink reference is shared with the clone.
             TShapeOptionList Res = new TShapeOptionList();
+            Res.DrawingHLink = DrawingHLink;
             foreach (TShapeOption k in FList.Keys)
             {
                 // Each value is cloned, so editing the copy's values does not affect this list.
