@@ -295,7 +295,7 @@ namespace FlexCel.Core
                     case TaggedColArg: // [C1],[C2]
                         if (oldprev == 0)
                             FlxMessages.ThrowException(FlxErr.ErrBadFormulaSyntax, ',', FullParsePos(start), GetTextWithArgs(args));
-                        AnalyzeRef(args, TableXls, TableSheet, tabDef, ref result, HasFirstColumn, HasFirstColumn == false, cname);
+                        AnalyzeRef(args, TableXls, TableSheet, tabDef, ref result, HasFirstColumn == false, HasFirstColumn, cname);
                         break;
                 }
 
@@ -458,7 +458,7 @@ namespace FlexCel.Core
                     string name1 = GetName(FArgs.FirstColId, TableDef, TableXls, TableSheet);
                     if (string.IsNullOrEmpty(name1))
                     {
-                        Err = TFlxFormulaErrorValue.ErrNA;
+                        Err = TFlxFormulaErrorValue.ErrName;
                         return TFormulaMessages.ErrString(TFlxFormulaErrorValue.ErrName);
                     }
                     AppendArg(WritingXlsx, Args, name1, true, ref lastAppend, ref FirstArg, false);
@@ -467,7 +467,7 @@ namespace FlexCel.Core
                         string name2 = GetName(FArgs.LastColId, TableDef, TableXls, TableSheet);
                         if (string.IsNullOrEmpty(name2))
                         {
-                            Err = TFlxFormulaErrorValue.ErrNA;
+                            Err = TFlxFormulaErrorValue.ErrName;
                             return TFormulaMessages.ErrString(TFlxFormulaErrorValue.ErrName);
                         }
 
