@@ -136,9 +136,9 @@ namespace FlexCel.Core
 
 		protected override Object Calc(string s, bool Dates1904)
 		{
-			// Exactly one character is required, so an empty or longer string gives #VALUE!.
-			if (s == null || s.Length != 1) return TFlxFormulaErrorValue.Value;
-			return EncodingHelper.GetEncoding(1252).GetBytes(s)[0];
+			// An empty string gives #VALUE!; otherwise the code of the first character is returned.
+			if (s == null || s.Length < 1) return TFlxFormulaErrorValue.Value;
+			return EncodingHelper.GetEncoding(1252).GetBytes(s.Substring(0, 1))[0];
 		}
 	}
 	#endregion
@@ -152,9 +152,9 @@ namespace FlexCel.Core
 
 		protected override Object Calc(string s, bool Dates1904)
 		{
-			// Only one UTF-16 unit passes, so a character stored as a surrogate pair gives
-			// #VALUE!.
-			if (s == null || s.Length != 1) return TFlxFormulaErrorValue.Value;
+			// An empty string gives #VALUE!; otherwise the code point of the first character,
+			// including one stored as a surrogate pair, is returned.
+			if (s == null || s.Length < 1) return TFlxFormulaErrorValue.Value;
 			return char.ConvertToUtf32(s, 0);
 		}
 	}
