@@ -621,9 +621,9 @@ namespace FlexCel.Core
         /// <inheritdoc />
 		public override int GetHashCode()
 		{
-			// This calls GetHashCode on Typeface and Panose directly, so it needs both to be
-			// non-null; the one-argument constructor sets Panose to an empty string.
-			return HashCoder.GetHash(Typeface.GetHashCode(), Panose.GetHashCode(), Pitch.GetHashCode(), CharSet.GetHashCode());
+			// This calls GetHashCode on Typeface directly, so it needs it to be non-null;
+			// a null Panose hashes as 0.
+			return HashCoder.GetHash(Typeface.GetHashCode(), Panose == null ? 0 : Panose.GetHashCode(), Pitch.GetHashCode(), CharSet.GetHashCode());
 		}
         /// <inheritdoc />
 		public override bool Equals(object obj)
