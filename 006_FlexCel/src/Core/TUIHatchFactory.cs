@@ -41,8 +41,12 @@ namespace FlexCel.Core
 										   new TUIHatchCommand(TUIHatchAction.Line, 0, 0, 0, 8),});;
 				case TUIHatchStyle.DiagonalCross: return  new TUIHatchDef(8, 
 					new TUIHatchCommand[] {
+										   new TUIHatchCommand(TUIHatchAction.Line, 0, -4, 7, 3, 6),
+										   new TUIHatchCommand(TUIHatchAction.Line, 0, 1, 7, 5, 6),
+										   new TUIHatchCommand(TUIHatchAction.Line, 0, 5, 7, 11, 6),
 										   new TUIHatchCommand(TUIHatchAction.Line, 0, 3, 7, -4, 6),
-										   new TUIHatchCommand(TUIHatchAction.Line, 0, 7, 7, 0, 6),});;
+										   new TUIHatchCommand(TUIHatchAction.Line, 0, 7, 7, 0, 6),
+										   new TUIHatchCommand(TUIHatchAction.Line, 0, 11, 7, 4, 6),});;
 				// All the percentage styles share a tile size of 47, while the simple line styles
 				// use 8. Changing any one tile size changes how often that recipe repeats,
 				// independently of the others.
