@@ -53,9 +53,8 @@ namespace FlexCel.Core
         /// </summary>
         protected static double[] CalculateTransformElements(TUIRectangle Rect, double Rotation, bool Scale)
         {
-            // A zero width would divide by zero below, so a two-element array is returned instead
-            // of six.
-            if (Rect.Width == 0) return new double[]{1, 1};
+            // A zero width would divide by zero below, so the identity matrix is returned instead.
+            if (Rect.Width == 0) return new double[]{1, 0, 0, 1, 0, 0};
 
             // With Scale set, the y axis is stretched by height over width, so the angle follows
             // the shape of the rectangle. For example, a 100x50 rectangle gives 0.5.
