@@ -264,9 +264,9 @@ namespace FlexCel.Core
 					//There is a problem with this cell, search to one side or another
 					object ret = LookupBinary(valArray, mid + 1, high, SearchPattern, ReverseOrder, IsVLookup, MatchMode, NotFoundValue, out Found, CellValueInArray);
 					if (Found) return ret;
-					// mid - 1 is used as an exclusive bound here, so row mid - 1 is never looked
+					// mid is used as an exclusive bound here, so every row below mid is looked
 					// at on this side.
-					return LookupBinary(valArray, low, mid - 1, SearchPattern, ReverseOrder, IsVLookup, MatchMode, NotFoundValue, out Found, CellValueInArray);
+					return LookupBinary(valArray, low, mid, SearchPattern, ReverseOrder, IsVLookup, MatchMode, NotFoundValue, out Found, CellValueInArray);
 				}
 
 				int ccr = cr;
