@@ -125,6 +125,7 @@ namespace FlexCel.Core
                     int pattlen = patt.Length;
                     bool res = QStartsWith(s, sSposstart, patt, Comparison, ref pattlen, TildeEscapesAll);
                     if (res && idx < 0) idx = GetStartPos(sSpos, HasStar);
+                    sSpos = sSposstart + pattlen;
                     return res;
                 }
             }
@@ -145,7 +146,7 @@ namespace FlexCel.Core
                 {
                     int i; int pattlen = patt.Length;
                     i = QIndexOf(s, patt, sSposstart, Comparison, ref pattlen, TildeEscapesAll);
-                    sSpos = i + patt.Length;
+                    sSpos = i + pattlen;
                     if (i >= 0 && idx < 0) idx = GetStartPos(i, HasStar);
                     return i >= 0;
                 }
@@ -205,7 +206,7 @@ namespace FlexCel.Core
                 {
                     if (string.Compare(s, sPos + i, patt, i, b - i, comparison) != 0) return false;
                     b = b + 1;
-                    if (b >= patt.Length) return false;
+                    if (b >= patt.Length) return sPos + b <= s.Length;
                     if (b + sPos >= s.Length) return false;
 
                 }
@@ -240,7 +241,9 @@ namespace FlexCel.Core
                     {
                         patt = patt.Remove(b - 1, 1);
                         pattlen = pattlen - 1;
-                        b = b - 1;
+                        b = b - 2;
+                        i = i - 1;
+                        if (b < 0) break;
                     }
                     else break;
                 }
