@@ -574,10 +574,10 @@ namespace FlexCel.Core
 					double rndOut;
 					if (randInt) 
 					{
-						// Integer mode scales by (up - bottom + 1) and truncates, so both limits
-						// can come out. Example: bottom 3, up 5 gives 3 + [0,1)*3, truncated to 3,
+						// Integer mode scales by (up - bottom + 1) and rounds down, so both limits
+						// can come out. Example: bottom 3, up 5 gives 3 + [0,1)*3, rounded down to 3,
 						// 4 or 5.
-						rndOut = Math.Truncate(rndBottom + rnd.NextDouble() * (rndUp - rndBottom + 1));
+						rndOut = Math.Floor(rndBottom + rnd.NextDouble() * (rndUp - rndBottom + 1));
 					}
 					else
 					{
