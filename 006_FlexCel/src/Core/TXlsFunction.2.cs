@@ -227,7 +227,7 @@ namespace FlexCel.Core
 			Add(funcsByName, new TCellFunctionData("NORMINV", rm.GetString("NORMINV"), 3, 3, false, TFmReturnType.flexNumber, "Statistic"));
 			Add(funcsByName, new TCellFunctionData("NORM.INV", rm.GetString("NORM.INV"), 3, 3, false, TFmReturnType.flexNumber, "Statistic"));//New 2010
 			Add(funcsByName, new TCellFunctionData("NORMSDIST", rm.GetString("NORMSDIST"), 1, 1, false, TFmReturnType.flexNumber, "Statistic"));
-			Add(funcsByName, new TCellFunctionData("NORM.S.DIST", rm.GetString("NORM.S.DIST"), 1, 1, false, TFmReturnType.flexNumber, "Statistic"));//New 2010
+			Add(funcsByName, new TCellFunctionData("NORM.S.DIST", rm.GetString("NORM.S.DIST"), 2, 2, false, TFmReturnType.flexNumber, "Statistic"));//New 2010
 			Add(funcsByName, new TCellFunctionData("NORMSINV", rm.GetString("NORMSINV"), 1, 1, false, TFmReturnType.flexNumber, "Statistic"));
 			Add(funcsByName, new TCellFunctionData("NORM.S.INV", rm.GetString("NORM.S.INV"), 1, 1, false, TFmReturnType.flexNumber, "Statistic"));//New 2010
 			Add(funcsByName, new TCellFunctionData("LOGINV", rm.GetString("LOGINV"), 3, 3, false, TFmReturnType.flexNumber, "Statistic"));
@@ -517,9 +517,9 @@ namespace FlexCel.Core
 			// The LAMBDA helper functions are filed under "Logical". REDUCE returns the general
 			// value type, while the others use the reference type.
 			Add(funcsByName, new TCellFunctionData("LAMBDA", rm.GetString("LAMBDA"), 1, 255, false, TFmReturnType.flexReference, "Logical"));
-			// BYROW and BYCOL take exactly 3 arguments, and MAKEARRAY also takes exactly 3.
-			Add(funcsByName, new TCellFunctionData("BYROW", rm.GetString("BYROW"), 3, 3, false, TFmReturnType.flexReference, "Logical"));
-			Add(funcsByName, new TCellFunctionData("BYCOL", rm.GetString("BYCOL"), 3, 3, false, TFmReturnType.flexReference, "Logical"));
+			// BYROW and BYCOL take exactly 2 arguments, and MAKEARRAY takes exactly 3.
+			Add(funcsByName, new TCellFunctionData("BYROW", rm.GetString("BYROW"), 2, 2, false, TFmReturnType.flexReference, "Logical"));
+			Add(funcsByName, new TCellFunctionData("BYCOL", rm.GetString("BYCOL"), 2, 2, false, TFmReturnType.flexReference, "Logical"));
 			Add(funcsByName, new TCellFunctionData("MAP", rm.GetString("MAP"), 2, 255, false, TFmReturnType.flexReference, "Logical"));
 			Add(funcsByName, new TCellFunctionData("MAKEARRAY", rm.GetString("MAKEARRAY"), 3, 3, false, TFmReturnType.flexReference, "Logical"));
 			// SCAN and REDUCE take 2 or 3 arguments.
