@@ -573,9 +573,9 @@ namespace FlexCel.Core
         public TXlsCellRange[] GetRanges(ExcelFile Workbook, int targetSheet)
         {
             TParsedTokenList tokens = GetFormulaData(Workbook, 0);
-            // Fewer than two tokens counts as "not a simple range", and null is returned, not an
+            // An empty token list counts as "not a simple range", and null is returned, not an
             // empty array.
-            if (tokens == null || tokens.Count < 2) return null;
+            if (tokens == null || tokens.Count < 1) return null;
             // Tokens are read from the last one backwards, so the result lists ranges in reverse
             // formula order.
             tokens.ResetPositionToLast();
