@@ -679,14 +679,22 @@ namespace FlexCel.Core
             if (aStream.Position + cdl.FileCommentLength > cde) return null;
             aStream.Seek(cdl.FileCommentLength, SeekOrigin.Current); //We don't need to store file comments.
 
+            // The values in the Zip64 block are read in order, and each one belongs to the next
+            // saturated 32 bit field.
+            long[] z64Values = { ef.UncompressedSize, ef.CompressedSize, ef.RelativeOffsetOfLocalHeader };
+            int z64Index = 0;
+            long uncompressed64 = cdc.UncompressedSize == 0xFFFFFFFF ? z64Values[z64Index++] : 0;
+            long compressed64 = cdc.CompressedSize == 0xFFFFFFFF ? z64Values[z64Index++] : 0;
+            long offset64 = cdl.RelativeOffsetOfLocalHeader == 0xFFFFFFFF ? z64Values[z64Index++] : 0;
+
             return new TZipFileInfo(
                 FileName,
-                GetZip64(cdc.VersionNeededToExtract, cdl.RelativeOffsetOfLocalHeader, ef.RelativeOffsetOfLocalHeader),
+                GetZip64(cdc.VersionNeededToExtract, cdl.RelativeOffsetOfLocalHeader, offset64),
                 (TCompressionMode)cdc.CompressionMethod,
                 GetDateTime(cdc.LastModFileDate, cdc.LastModFileTime),
                 cdc.CRC,
-                GetZip64(cdc.VersionNeededToExtract, cdc.CompressedSize, ef.CompressedSize),
-                GetZip64(cdc.VersionNeededToExtract, cdc.UncompressedSize, ef.UncompressedSize)
+                GetZip64(cdc.VersionNeededToExtract, cdc.CompressedSize, compressed64),
+                GetZip64(cdc.VersionNeededToExtract, cdc.UncompressedSize, uncompressed64)
                 );
         }    
 
