@@ -11,7 +11,7 @@ namespace FlexCel.Core
 
 		protected override object Calc(double x, bool Dates1904)
 		{
-			if (x == 0) return TFlxFormulaErrorValue.ErrValue;
+			if (x <= 0 || x >= 0x110000) return TFlxFormulaErrorValue.ErrValue;
 			if (x >= TUnicodeChars.FirstValidHighSurrogate && x <= TUnicodeChars.LastValidLowSurrogate) return TFlxFormulaErrorValue.ErrNA; //Surrogate value.
 
 			if (IsPrivate(x)) return TFlxFormulaErrorValue.ErrNA;
