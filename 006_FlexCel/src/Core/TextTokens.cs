@@ -28,7 +28,7 @@ namespace FlexCel.Core
 			int StartNum = (int)Values[1];
 			int NumChars = (int)Values[2];
 			string NewText = (string)Values[3];
-			if (StartNum < 1) return TFlxFormulaErrorValue.ErrValue;
+			if (StartNum < 1 || NumChars < 0) return TFlxFormulaErrorValue.ErrValue;
 			// A start past the end keeps the whole text as the head, so the new text is appended.
 			// REPLACE("abcdef",3,2,"X") gives "ab"+"X"+"ef".
 			string Head = StartNum - 1 < OldText.Length ? OldText.Substring(0, StartNum - 1) : OldText;
@@ -84,6 +84,7 @@ namespace FlexCel.Core
 			if (oString is TFlxFormulaErrorValue) return oString;
 			string InString = FlxConvert.ToString(oString);
 
+			if (OldText.Length == 0) return InString;
 			// With no instance number, every match is replaced.
 			if (FArgCount <= 4) return InString.Replace(OldText, NewText);
 
@@ -224,7 +225,7 @@ namespace FlexCel.Core
 			// arguments.
 			var OrigPos = FTokenList.SavePosition();
 			
-			if (IsConcat)
+			if (!IsConcat)
 			{
 				if (ArgsPos.Length < 2) return TFlxFormulaErrorValue.ErrValue;
 				// This jumps to the second argument, the ignore-empty flag. Evaluating it leaves
@@ -292,9 +293,9 @@ namespace FlexCel.Core
 			bool IgnoreEmpty, int[] ArgPos, int LastPos)
 		{
 			TTextJoinAggregate agg = new TTextJoinAggregate(Seps, IgnoreEmpty);
-			// Index 0 is the first argument. Counting starts at 1 to skip it when IsConcat is
-			// false.
-			int i = IsConcat? 0 : 1;
+			// Index 0 is the first argument. Counting starts at 2 to skip the separators and the
+			// flag when IsConcat is false.
+			int i = IsConcat? 0 : 2;
 			StringBuilder sb = new StringBuilder();
 			string sep = string.Empty;
 			int Position = 0;
@@ -485,9 +486,9 @@ namespace FlexCel.Core
 			double v;
 			if (!GetDouble(oNum, out v, wi.Dates1904)) return TFlxFormulaErrorValue.ErrValue;
 			int Dec2 = Dec;
-			// The .NET format precision is kept within ±15. Extra requested decimals are added as
+			// The .NET format precision is kept within 0 to 15. Extra requested decimals are added as
 			// trailing zeros, so FIXED(1.5,17) is formatted with 15 decimals and then gets "00".
-			if (Dec2 < -15) Dec2 = -15;
+			if (Dec2 < 0) Dec2 = 0;
 			if (Dec2 > 15) Dec2 = 15;
 			// Rounding uses the requested Dec, not the clamped one, so negative decimals round to
 			// tens, hundreds and so on.
@@ -531,7 +532,7 @@ namespace FlexCel.Core
 			double v;
 			if (!GetDouble(oNum, out v, wi.Dates1904)) return TFlxFormulaErrorValue.ErrValue;
 			int Dec2 = Dec;
-			if(Dec2 < -15) Dec2 = -15;
+			if(Dec2 < 0) Dec2 = 0;
 			if (Dec2 > 15) Dec2 = 15;
 			v = UpRound(v, Dec);
 			// CurrentCulture may be read-only, so a clone is changed instead.
@@ -694,8 +695,8 @@ namespace FlexCel.Core
 			TUIColor c = TUIColor.Empty;
 			// General format is used with 15 significant digits.
 			string s = TFlxNumberFormat.FormatValue(v2, "General", ref c, wi.Xls, new TGeneralDigits(15, 9), true, false).ToString();
-			// In format 1, text values are returned bare, and other values are wrapped in quotes.
-			if (FormatType == 0 || IsString(v2)) return s;
+			// In format 1, text values are wrapped in quotes, and other values are returned bare.
+			if (FormatType == 0 || !IsString(v2)) return s;
 			return Escape(s);
 		}
 
