@@ -893,7 +893,7 @@ namespace FlexCel.Core
 			}
 			set
 			{
-				if (value > 255)
+				if (value < 1 || value > 255)
 					FlxMessages.ThrowException(
 						FlxErr.ErrInvalidWhitespaceCount, 
 						"WhitespaceCount",
