@@ -767,8 +767,8 @@ namespace FlexCel.Core
 		private static TUIGraphics FromImageOnly([Keep] TUIImage Img)
 		{
             // The cast fails unless Img is the GDI+ implementation. The new Graphics is passed
-            // with the same false flag as in the public wrappers.
-            return new FlexCel.Draw.TGdipUIGraphics(System.Drawing.Graphics.FromImage(((FlexCel.Draw.TGdipUIImage)Img).Handle), false);
+            // with the true flag, so the wrapper owns and disposes it.
+            return new FlexCel.Draw.TGdipUIGraphics(System.Drawing.Graphics.FromImage(((FlexCel.Draw.TGdipUIImage)Img).Handle), true);
         }
 	}
 }

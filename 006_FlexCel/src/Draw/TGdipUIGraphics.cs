@@ -73,5 +73,17 @@ namespace FlexCel.Draw
 		{
 			FGraphics.PageUnit = OriginalPageUnits;
 		}
+
+		/// <summary>
+		/// Disposes the wrapped Graphics only when this wrapper owns it.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				if (FGraphics != null && NeedsDispose) FGraphics.Dispose();
+			}
+			base.Dispose(disposing);
+		}
 	}
 }
