@@ -37,8 +37,8 @@ namespace FlexCel.Core
             if (FOwnsStream && FZipStream != null)
             {
                 FZipStream.Close();
-                FZipStream = null;
             }
+            FZipStream = null;
         }
 
         /// <summary>
@@ -303,7 +303,7 @@ namespace FlexCel.Core
                 if (Need64)
                 {
                     //Store real sizes on zip64 field.
-                    FZipStream.Seek(28 + System.Text.Encoding.UTF8.GetBytes(aFileInfo.FileName).Length + 4, SeekOrigin.Begin);
+                    FZipStream.Seek(aFileInfo.StreamStart + 28 + System.Text.Encoding.UTF8.GetBytes(aFileInfo.FileName).Length + 4, SeekOrigin.Begin);
 
                     byte[] Buff64 = new byte[8];
                     BitOps.SetInt64(Buff64, 0, UnCompressedSize);
@@ -314,7 +314,7 @@ namespace FlexCel.Core
                 else
                 {
                     //Remove zip64 field
-                    FZipStream.Seek(26 + System.Text.Encoding.UTF8.GetBytes(aFileInfo.FileName).Length, SeekOrigin.Begin);
+                    FZipStream.Seek(aFileInfo.StreamStart + 26 + System.Text.Encoding.UTF8.GetBytes(aFileInfo.FileName).Length, SeekOrigin.Begin);
 
                     byte[] FixedBuf = new byte[6];
                     BitOps.SetWord(FixedBuf, 0, 0);
@@ -399,7 +399,7 @@ namespace FlexCel.Core
             long StartCD = FZipStream.Position;
             for (int i = 0; i < FFileList.Count; i++)
             {
-                WriteHeader(FFileList.ItemsByIndex(i), true);
+                WriteHeader(FFileList.ItemsByIndex(i), false);
             }
 
             long SizeCD = FZipStream.Position - StartCD;
