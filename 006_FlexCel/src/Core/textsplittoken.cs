@@ -69,9 +69,9 @@ namespace FlexCel.Core
             {
                 if (comma)
                 {
-                    return ", ";
+                    return "; ";
                 }
-                return "; ";
+                return ", ";
             }
             else if (col == 0)
             {
@@ -194,7 +194,7 @@ namespace FlexCel.Core
 						curinstance ++;
 						if (curinstance == 0 - instance)
 						{
-							return StringPart(source, i, nextstringlength);
+							return StringPart(source, i - nextstringlength + 1, nextstringlength);
 						}
 
 						// Mirror of the forward skip: move left over the match, leaving the loop's
@@ -316,13 +316,13 @@ namespace FlexCel.Core
 			bool casesensitive = (matchmode == 0);
 
 			object truepad = Values[5];
-			// With fewer than 7 arguments, unfilled cells get #N/A whatever slot 5 holds.
-			object pad = (ArgumentCount < 7 ? TFlxFormulaErrorValue.ErrNA : truepad);
+			// With fewer than 6 arguments, unfilled cells get #N/A whatever slot 5 holds.
+			object pad = (ArgumentCount < 6 ? TFlxFormulaErrorValue.ErrNA : truepad);
 
 			// Column delimiters are tried before row delimiters at each position, so text matching
 			// both splits as a column.
 			TTrie coltrie = new TTrie(coldelim, casesensitive, false);
-			TTrie rowtrie  = new TTrie(rowdelim, casesensitive, true);
+			TTrie rowtrie  = new TTrie(rowdelim, casesensitive, false);
 			
 			int curRow = 0;
 			int curCol = 0;
