@@ -52,7 +52,7 @@ namespace FlexCel.Draw
                 BitmapData DataSource = Source.LockBits(
                 new Rectangle(0, 0, width, height),
                 ImageLockMode.ReadOnly,
-                Source.PixelFormat);
+                PixelFormat.Format24bppRgb);
 
                 try
                 {
