@@ -87,8 +87,8 @@ using System.Globalization; namespace FlexCel.Render{
 
 
 		/// <summary>
-		/// Fill, justify and distributed give "justify" only for text formats; otherwise, and for
-		/// general, the result is "left".
+		/// Fill, justify and distributed give "justify" except for text formats; text formats, and
+		/// general, give "left".
 		/// </summary>
 		public static string GetAlignFromFormat(TFlxFormat fmt, bool IsTextFormat)
 		{
@@ -103,7 +103,7 @@ using System.Globalization; namespace FlexCel.Render{
 				case  THFlxAlignment.fill: 
 				case THFlxAlignment.justify : 
 				case THFlxAlignment.distributed : 
-					if (IsTextFormat) align = "justify" ; break; //No justify for text formats.
+					if (!IsTextFormat) align = "justify" ; break; //No justify for text formats.
 			}
 			return align;
 		}
@@ -590,9 +590,8 @@ using System.Globalization; namespace FlexCel.Render{
 			}
 			catch (IOException ex)
 			{
-				// Sharing violations are only ignored when the caller asked for it and the file
-				// must not be overwritten; with FileMode.Create every IOException propagates.
-				if (!IgnoreSharingViolations || AllowOverwritingFiles) throw;
+				// Sharing violations are only ignored when the caller asked for it.
+				if (!IgnoreSharingViolations) throw;
 				if (NoRethrow) throw;
 
 				// Reading the HRESULT needs unmanaged code permission; without it the error cannot
