@@ -233,7 +233,7 @@ namespace FlexCel.Pdf
 
                 // Skips the coeng and the consonant after it, which were already placed at the
                 // front.
-                if (i == syllableEnd)
+                if (syllableEnd > 0 && i == syllableEnd)
                 {
                     i += 1;
                     continue;
@@ -305,7 +305,7 @@ namespace FlexCel.Pdf
                         reordered[len] = uc; properties[len] = BelowForm; len++;
                         return;
                     }
-                    if (i + 1 < syllableEnd && item.data[i + 1] == 0x17CD && item.data[i + 2] == 0x17D2)
+                    if (i + 2 < syllableEnd && item.data[i + 1] == 0x17CD && item.data[i + 2] == 0x17D2)
                     {
                         reordered[len] = uc; properties[len] = BelowForm; len++;
                         return;
