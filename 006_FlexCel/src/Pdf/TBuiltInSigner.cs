@@ -41,9 +41,9 @@ namespace FlexCel.Pdf
 		/// <returns>The signature as a byte array.</returns>
         public override byte[] GetSignature()
 		{
-            // The second argument is false, so the signature is not detached: the buffered content
-            // is embedded in it.
-            SignedCms SigArray = new SignedCms(new ContentInfo(DataBuffer.ToArray()), false);
+            // The second argument is true, so the signature is detached: the buffered content
+            // is not embedded in it.
+            SignedCms SigArray = new SignedCms(new ContentInfo(DataBuffer.ToArray()), true);
 			DataBuffer.Close();
 			// The buffer is gone after this, so a second call to GetSignature or Write throws.
 			DataBuffer = null;
