@@ -288,7 +288,7 @@ internal static void SaveToStream(TPdfStream DataStream, TXRefSection XRef,
                 xml.WriteEndElement();
             }
             Padding = new byte[2 * 1024]; //PDF/A puts a limit of 2k bytes per line. 
-			for (int i = 0; i < Padding.Length - 1; i += 32)
+			for (int i = 0; i < Padding.Length - 1; i++)
             {
                 Padding[i] = 32;
             }
