@@ -83,15 +83,17 @@ namespace FlexCel.Pdf
 			StringBuilder Result = new StringBuilder();
 			bool FirstOne = true;
 
+			if (FontPath.StartsWith(Path.DirectorySeparatorChar.ToString())) Result.Append(Path.DirectorySeparatorChar);
+
 			foreach (string s in FontPath.Split(new char[] { Path.DirectorySeparatorChar }))
 			{
-				// Empty pieces from leading or doubled separators are dropped, so the result never
-				// starts with a separator.
+				// Empty pieces from leading or doubled separators are dropped; a leading root
+				// separator is kept above.
 				if (string.IsNullOrEmpty(s)) continue;
 
 				if (FirstOne == false)
 				{
-					Result.Append("\\");
+					Result.Append(Path.DirectorySeparatorChar);
 				}
 
 				FirstOne = false;
