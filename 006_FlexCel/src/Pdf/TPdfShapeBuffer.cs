@@ -87,7 +87,7 @@ namespace FlexCel.Pdf
 		public TPdfLigatureComponent Component(int p)
 		{
 			// Returns an empty component when no mark has been tied to a ligature.
-			if (Components == null || p < 0 || p >= Components.Length) return new TPdfLigatureComponent();
+			if (Components == null || CurrentInput + p < 0 || CurrentInput + p >= Components.Length) return new TPdfLigatureComponent();
 			return Components[CurrentInput + p];
 		}
 
