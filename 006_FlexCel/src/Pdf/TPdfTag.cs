@@ -8,9 +8,8 @@ namespace FlexCel.Pdf
 		internal static void TagContentBegin(TPdfStream DataStream, string tag, int mcid, string atts)
 		{
 			TPdfBaseRecord.Write(DataStream, "/" + tag);
-            // The property dictionary is written only when there is an MCID or attributes,
-            // otherwise only the tag name comes before the operator.
-            if (mcid >= 0 || !string.IsNullOrEmpty(atts)) TDictionaryRecord.BeginDictionary(DataStream);
+            // The property dictionary is always written; it is empty when there is no MCID or attributes.
+            TDictionaryRecord.BeginDictionary(DataStream);
             if (mcid >= 0)
             {
                 TPdfBaseRecord.Write(DataStream, TPdfTokens.GetString(TPdfToken.MCId));
@@ -23,7 +22,7 @@ namespace FlexCel.Pdf
                 TPdfBaseRecord.Write(DataStream, atts);
             }
 
-            if (mcid >= 0 || !string.IsNullOrEmpty(atts)) TDictionaryRecord.EndDictionary(DataStream);
+            TDictionaryRecord.EndDictionary(DataStream);
 
             TPdfBaseRecord.WriteLine(DataStream, TPdfTokens.GetString(TPdfToken.BeginMarkedContentDict));
 		}
