@@ -89,10 +89,9 @@ namespace FlexCel.Pdf
 		{
 			int kIn;
 			if (!Matches(sdata, GDef, LookupFlags, out kIn)) return false;
-			// Positioning is given the input coverage count, while substitution is given the
-			// buffer position after the match. The two differ whenever skipped glyphs fall inside
-			// the input sequence.
-			Position(Subst, sdata, Lookups, Level, InputCoverages.Length, GlyphWidths, FontHeight, GDef);
+			// Positioning, like substitution, is given the buffer position after the match, which
+			// also counts skipped glyphs inside the input sequence.
+			Position(Subst, sdata, Lookups, Level, kIn + 1, GlyphWidths, FontHeight, GDef);
 			return true;			
 		}
 
@@ -535,7 +534,7 @@ namespace FlexCel.Pdf
 				int c1 = ClassDef1.GetClassFromGlyph(Glyph1);
 				int c2 = ClassDef2.GetClassFromGlyph(Glyph2);
 
-				if (PairSets.Length < 1 || c1 < 0 || c1 >= PairSets.Length || c2 < 0 || c2 > PairSets[0].Length)
+				if (PairSets.Length < 1 || c1 < 0 || c1 >= PairSets.Length || c2 < 0 || c2 >= PairSets[0].Length)
 				{
 					ResultValue = new TTFPairValue();
 					return false;
@@ -621,7 +620,9 @@ namespace FlexCel.Pdf
 			if (c2 < 0 || c2 >= EntryExit.Length) return false;
 			int kp;
 			if (!sdata.TryGetPrevious(GDef, LookupFlags, out kp)) return false;
-			EntryExit[c2].Exit.CalcAnchor(EntryExit[c2].Entry, sdata, FontMeasures.GlyphWidth(sdata.Glyphs(kp), GlyphWidths), FontHeight, kp);
+			int c1 = Coverage.CoverageIndex(sdata.Glyphs(kp));
+			if (c1 < 0 || c1 >= EntryExit.Length) return false;
+			EntryExit[c1].Exit.CalcAnchor(EntryExit[c2].Entry, sdata, FontMeasures.GlyphWidth(sdata.Glyphs(kp), GlyphWidths), FontHeight, kp);
 			return true;
 		}
 
@@ -676,13 +677,13 @@ namespace FlexCel.Pdf
 		}
 
 		/// <summary>
-		/// The base or earlier mark is found by stepping back with the lookup's own flags. The
-		/// mark's class then picks which anchor of that base is used.
+		/// An earlier mark is found by stepping back with the lookup's own flags, a base by
+		/// stepping back over marks. The mark's class then picks which anchor of that base is used.
 		/// </summary>
 		public override bool CalcPos(TPdfShapeBuffer sdata, TTFLookupList Lookups, int Level, int[] GlyphWidths, int FontHeight, TGDef GDef, ushort LookupFlags)
 		{
 			int kp;
-			if (!sdata.TryGetPrevious(GDef, LookupFlags, out kp)) return false;
+			if (!sdata.TryGetPrevious(GDef, IsMarkToMark ? LookupFlags : (ushort)TPdfShapeBuffer.IgnoreMarks, out kp)) return false;
 
 			int c = BaseCoverage.CoverageIndex(sdata.Glyphs(kp));
 			if (c < 0 || c >= BaseAnchor.Length) return false;
@@ -690,7 +691,7 @@ namespace FlexCel.Pdf
 			if (bArray < 0 || bArray >= MarkArray.Length) return false;
 
 			ushort markClass = MarkArray[bArray].GlyphClass;
-			if (markClass > BaseAnchor[c].Length) return false;
+			if (markClass >= BaseAnchor[c].Length) return false;
 			
 			TTFAnchor a1 = BaseAnchor[c][markClass];
 			TTFAnchor a2 = MarkArray[bArray].MarkAnchor;
@@ -767,8 +768,8 @@ namespace FlexCel.Pdf
 			// The ligature component of the current glyph picks which component's anchors apply.
 			// The mark's class then picks the anchor within that component.
 			TPdfLigatureComponent component = sdata.Component(0);
-			if (component.Component < 0 || component.Component > LigatureAnchor[c3].Length) return false;
-			if (klass > LigatureAnchor[c3][component.Component].Length) return false;
+			if (component.Component < 0 || component.Component >= LigatureAnchor[c3].Length) return false;
+			if (klass >= LigatureAnchor[c3][component.Component].Length) return false;
 
 			TTFAnchor a1 = LigatureAnchor[c3][component.Component][klass];
 			TTFAnchor a2 = MarkArray[c4].MarkAnchor;
@@ -963,9 +964,9 @@ namespace FlexCel.Pdf
 						if (lastw != FDW)
 						{
 							int fix = 0;
-							// On the final flush glypth is the last glyph itself, not the first
-							// glyph of the next run, so the end id is taken back by one.
-							if (i == l.Count) fix = 1;
+							// On the final flush glypth is the last glyph itself. Otherwise it is the
+							// first glyph of the next run, so the end id is taken back to the glyph before it.
+							if (i < l.Count) fix = glypth - l[i - 1];
 							sb.Append(FlxConvert.ToString(lastgldx) + TPdfTokens.Space + FlxConvert.ToString(Convert.ToInt32(glypth - fix) + TPdfTokens.Space));
 							sb.Append(lastw + TPdfTokens.NewLine);
 						}
