@@ -33,7 +33,7 @@ namespace FlexCel.Pdf
             int RowCount = CalcRowCount();
             for (int i = 0; i < RowCount; i++)
             {
-                tagger.AddStructTag(RowId + i, FirstTableId + i / MaxRowsInTable, GetCells(i), "Table", null);
+                tagger.AddStructTag(RowId + i, FirstTableId + i / MaxRowsInTable, GetCells(i), "TR", null);
             }
 			
             for (int table = 0; table < TableCount; table++)
