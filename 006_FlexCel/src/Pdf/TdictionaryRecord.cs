@@ -55,9 +55,9 @@ namespace FlexCel.Pdf
 			string sVal = TPdfTokens.GetString(TVal);
 
 			
-			// A value token starting with '/' is a name, so a space is needed to keep it from
+			// A value token not starting with '/' is not a name, so a space is needed to keep it from
 			// merging into the key name.
-			if (sVal[0] == '/') sKey += " ";
+			if (sVal[0] != '/') sKey += " ";
 			
 			Write(DataStream, sKey + sVal);
 
