@@ -114,7 +114,7 @@ namespace FlexCel.Render
 			if (style <= 368) return TThemeColor.Background2;
 			if (style <= 366) return TThemeColor.Accent1 + (style - 366);
 			if (style <= 171) return TThemeColor.Background1;
-			if (style <= 382) return TThemeColor.Accent1 + (style - 382);
+			if (style <= 382) return TThemeColor.Accent1 + (style - 369) % 6;
 			if (style <= 482) return TThemeColor.Background2;
 			if (style <= 473) return TThemeColor.Accent1 + (style - 473);
 			if (style <= 283) return TThemeColor.Background2;
@@ -246,7 +246,7 @@ namespace FlexCel.Render
 			if (style <= 398) return TThemeColor.DK1;
 			if (style <= 298) return TThemeColor.LT1;
 			if (style <= 285) return TThemeColor.Background1;
-			if (style <= 484) return TThemeColor.Accent1 + (style - 484);
+			if (style <= 484) return TThemeColor.Accent1 + (style - 399) % 6;
 			return TThemeColor.Hyperlink;
 		}
 
