@@ -329,6 +329,9 @@ namespace FlexCel.Render
 			}
 
 			TUIColorBlend Blend = new TUIColorBlend(nm1);
+			bool NoValues = Values == null || Values.Length <= 1;
+			TUIColor FirstColor = InvertColorsAndPos ? Color2 : Color1;
+			TUIColor LastColor = InvertColorsAndPos ? Color1 : Color2;
 
 			int p = 0;
 
@@ -341,9 +344,9 @@ namespace FlexCel.Render
 				else
 					Opacity = OpacityMid[i] / 255.0;
 
-				TUIColor C = ColorFromLong(Workbook, ShProp, BitConverter.ToUInt32(Values, p), Opacity, false, out IsTransparent, 1 + 0);
+				TUIColor C = NoValues ? (i == 0 ? FirstColor : LastColor) : ColorFromLong(Workbook, ShProp, BitConverter.ToUInt32(Values, p), Opacity, false, out IsTransparent, 1 + 0);
 				// The position is a 16-bit fraction, so 32768 gives 0.5.
-				double fPos = BitConverter.ToUInt16(Values,p + 4) / 65536.0;
+				double fPos = NoValues ? i / (nm1 - 1.0) : BitConverter.ToUInt16(Values,p + 4) / 65536.0;
 
 				if (IsRadial)
 				{
@@ -357,8 +360,6 @@ namespace FlexCel.Render
 				p += 6;
 			}
 
-			TUIColor FirstColor = InvertColorsAndPos ? Color2 : Color1;
-			TUIColor LastColor = InvertColorsAndPos ? Color1 : Color2;
 			// This runs before inversion and focus changes, so the added end stops get moved along
 			// with the rest.
 			Blend.EnsureMinimumAndMaximum(FirstColor, LastColor);
@@ -891,7 +892,7 @@ namespace FlexCel.Render
                 return RGBBlend;
             }
 
-            int Count = 3;
+            int Count = 0;
             // Each segment between neighboring stops is expanded on its own and then joined.
             TUIColorBlend[] partialResults = new TUIColorBlend[RGBBlend.Count - 1];
             for(int i = 0; i < partialResults.Length; i++)
@@ -901,12 +902,12 @@ namespace FlexCel.Render
             }
 
             TUIColorBlend Result = new TUIColorBlend(Count);
-            int pos = 3;
+            int pos = 0;
             for (int i = 0; i < partialResults.Length; i++)
             {
-                // The first 3 entries of the result and of each segment are skipped, so the
-                // result's first three stops are never filled in here.
-                for(int j = 3; j < partialResults[i].Count; j++) //we start at 3 because 2 are repeated in each segment.
+                // Every entry of each segment is copied in order, so all stops of the result are
+                // filled in here.
+                for(int j = 0; j < partialResults[i].Count; j++) //boundary stops repeat with the same position and color.
                 {
                     Result[pos] = partialResults[i][j];
                     pos++;
