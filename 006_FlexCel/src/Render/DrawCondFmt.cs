@@ -377,11 +377,11 @@ namespace FlexCel.Render
 						break;
 					case 2:
 						DrawCircle(p, Canvas.BrushesWhite, r);
-						DrawQuarter(null, brush, r, 90, 180);
+						DrawQuarter(null, brush, r, 0, 180);
 						break;
 					case 3:
 						DrawCircle(p, Canvas.BrushesWhite, r);
-						DrawQuarter(null, brush, r, 180, 270);
+						DrawQuarter(null, brush, r, 0, 270);
 						break;
 					case 4:
 						DrawCircle(p, brush, r);
@@ -656,7 +656,7 @@ namespace FlexCel.Render
 		private TUIPen GetRedToBlackPen(int level)
 		{
 			// Every pen component is darkened by 40 so the outline stands out from the lighter
-			// fill; the smallest result, 40 - 40, is still a valid colour value of 0.
+			// fill; results below 0 are kept at 0 so they stay valid colour values.
 			int correction = 40;
 			switch (level)
 			{
@@ -667,7 +667,7 @@ namespace FlexCel.Render
 				case 2:
 					return GetPen(TUIColor.FromArgb(146-correction, 71-correction, 69-correction));
 				default:
-					return GetPen(TUIColor.FromArgb(125-correction, 40-correction, 37-correction));
+					return GetPen(TUIColor.FromArgb(125-correction, 40-correction, Math.Max(0, 37-correction)));
 			}
 		}
 		#endregion
@@ -742,7 +742,7 @@ namespace FlexCel.Render
 			// Coordinates are on a 20 unit grid, so some points fall outside r (x = -2, y = 25);
 			// the arrow can spill slightly past the icon rectangle.
 			return GetDots(r2, new int[]
-				{ 9, 0, 20, 12, 16, 12, 16, 25, 2, 25, 2, 12, -2, 12 }, 20);
+				{ 9, 25, 20, 13, 16, 13, 16, 0, 2, 0, 2, 13, -2, 13 }, 20);
 		}
 		
 		private void DrawUpArrow(TUIPen pen, TUIBrush brush, TUIRectangle r)
@@ -757,7 +757,7 @@ namespace FlexCel.Render
 
 		/// <summary>
 		/// Rotates the down-arrow outline about the centre of r; 180 degrees gives an up arrow, -90
-		/// a right arrow, and plus or minus 45 the diagonal arrows used by the 4 and 5 level sets.
+		/// a right arrow, and -45 and -135 the diagonal arrows used by the 4 and 5 level sets.
 		/// </summary>
 		private void DrawArrowRotated(TUIPen pen, TUIBrush brush, TUIRectangle r, double angleDegrees)
 		{
@@ -807,7 +807,7 @@ namespace FlexCel.Render
 					DrawArrowRotated(pen, brush, r, -45);
 					break;
 				case 2:
-					DrawArrowRotated(pen, brush, r, 45);
+					DrawArrowRotated(pen, brush, r, -135);
 					break;
 				case 3:
 					DrawUpArrow(pen, brush, r);
@@ -829,7 +829,7 @@ namespace FlexCel.Render
 					DrawRightArrow(pen, brush, r);
 					break;
 				case 3:
-					DrawArrowRotated(pen, brush, r, 45);
+					DrawArrowRotated(pen, brush, r, -135);
 					break;
 				case 4:
 					DrawUpArrow(pen, brush, r);
@@ -842,7 +842,7 @@ namespace FlexCel.Render
 		private void DrawFlag(TUIPen pen, TUIBrush brush, TUIRectangle r)
 		{
 			double left = r.Width/6.0;
-			double top = r.Height/6.0;
+			double top = r.Height/24.0;
 			// The pole width is one eighth of the left offset, and the flag starts this far plus
 			// one unit right of the pole so it does not overlap it.
 			double d = left/8.0; //There is a little offset because of the pole.
@@ -877,10 +877,10 @@ namespace FlexCel.Render
 			double a = r.Width/2.0;
 			double b = r.Height/2.0;
 			TPointF[] all = TEllipticalArc.GetPoints(r.Left + a, r.Top + b, a, b, 0, startAngle, endAngle);
-			// Two slots are added to the Bezier point list: the last arc point is repeated as a
+			// Three slots are added to the Bezier point list: the last arc point is repeated as a
 			// control point and the centre is added twice, so the final segment runs straight from
 			// the arc end to the centre and the shape fills as a pie slice.
-			Array.Resize(ref all, all.Length + 2);
+			Array.Resize(ref all, all.Length + 3);
 
 			all[all.Length -3] = all[all.Length - 4];
 			all[all.Length -2] = new TPointF(r.Left + a, r.Top + b);
@@ -1043,7 +1043,7 @@ namespace FlexCel.Render
 		/// </summary>
 		private void DrawRating(TUIRectangle r, int level, TUIPen fpen, TUIPen epen, TUIBrush full, TUIBrush empty)
 		{
-			double width = r.Width/4.0;
+			double width = r.Width/5.0;
 			int space = 1;
 			
 			double height = r.Height/4.9;
@@ -1119,7 +1119,7 @@ namespace FlexCel.Render
 					break;
 
 				case 1:
-					DrawHalfStar(disabledPen, Canvas.BrushesWhite, r, false);
+					DrawFullStar(disabledPen, Canvas.BrushesWhite, r);
 					DrawHalfStar(pen, brush, r, false);
 					break;
 
