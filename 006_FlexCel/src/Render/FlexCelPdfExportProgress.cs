@@ -18,9 +18,9 @@ namespace FlexCel.Render
 
         internal void Clear()
         {
-            // -1 in both fields means nothing has been reported yet.
-            FPage = -1;
-            FTotalPages = -1;
+            // 0 in both fields means nothing has been reported yet.
+            FPage = 0;
+            FTotalPages = 0;
         }
 
         internal void SetPage(int value)
