@@ -547,7 +547,8 @@ namespace FlexCel.Render
 				// second render continues from the PrintArea already advanced by the first.
 				if(String.IsNullOrEmpty(exPar.FileName) == false)
 				{
-					using (XmlWriter xml = XmlWriter.Create(exPar.FileName, ws))
+					using (FileStream fs = new FileStream(exPar.FileName, AllowOverwritingFiles ? FileMode.Create : FileMode.CreateNew, FileAccess.Write, FileShare.Read))
+					using (XmlWriter xml = XmlWriter.Create(fs, ws))
 					{
 						ExportXmlWriter(Work, Renderer, xml, exPar, MyPrintRange, PaintClipRect, PagesInSheet, PagePrintRange, checked(StartPage + Page), TotalPages, ref PrintArea);
 					}
