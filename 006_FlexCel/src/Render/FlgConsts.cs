@@ -87,7 +87,7 @@ namespace FlexCel.Render
 						br.CenterColor = firstColor;
 						br.SurroundColor = lastColor;
 
-						TUIColorBlend blend = GetInterpolationColors(firstColor, lastColor, Palette, gr, false);
+						TUIColorBlend blend = GetInterpolationColors(firstColor, lastColor, Palette, gr, true);
                         if (blend != null) br.InterpolationColors = blend;
                         return br;
                     }
@@ -98,8 +98,9 @@ namespace FlexCel.Render
 		}
 
 		/// <summary>
-		/// Returns null when there are no stops, otherwise one entry per stop in the same order.
-		/// Both callers here pass false for InvertColors.
+		/// Returns null when there are no stops, otherwise one entry per stop, in the same order
+		/// unless InvertColors is set.
+		/// The linear caller passes false for InvertColors and the rectangular caller passes true.
 		/// </summary>
 		private static TUIColorBlend GetInterpolationColors(TUIColor Color1, TUIColor Color2, IFlexCelPalette Palette, TExcelGradient gr, bool InvertColors)
 		{
