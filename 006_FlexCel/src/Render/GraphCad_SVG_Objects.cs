@@ -113,7 +113,7 @@ namespace FlexCel.Render
                 fill.MainElement.Attributes = FlexCel.Core.ArrayHelper.Empty<TSVGFillAttribute>();
             }
 
-            fill.Children = GetGradientStops(lgb.InterpolationColors, true);
+            fill.Children = GetGradientStops(lgb.InterpolationColors, false);
             return Add(fill);
         }
 
@@ -127,9 +127,9 @@ namespace FlexCel.Render
             fill.MainElement.ElementName = "radialGradient";
             if (HasTransform(pgb.TransformElements))
             {
-                // The fifth slot is allocated when a transform exists but is never filled, so it
-                // stays a default attribute.
+                // The fifth slot is allocated when a transform exists and holds the transform.
                 fill.MainElement.Attributes = new TSVGFillAttribute[5];
+                fill.MainElement.Attributes[4] = new TSVGFillAttribute(TSVGAttributeName.gradientTransform, GetTransform(pgb.TransformElements));
             }
             else
             {
