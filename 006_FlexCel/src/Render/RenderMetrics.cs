@@ -159,8 +159,8 @@ namespace FlexCel.Render
 		internal static TUISize CalcTextExtent(IFlxGraphics Canvas, TFontCache FontCache, double Zoom100, TUIFont AFont, TTextAndUnicodeInfo Text, out double MaxDescent)
 		{
 			double a = Canvas.FontDescent(AFont);
-			// A text with one run needs no per-run measurement and has the base font's descent.
-			if (Text.Text.RTFRunCount == 1)
+			// A text with no runs needs no per-run measurement and has the base font's descent.
+			if (Text.Text.RTFRunCount == 0)
 			{
 				MaxDescent = a;
 				return Canvas.MeasureStringEmptyHasHeight(Text, AFont);
