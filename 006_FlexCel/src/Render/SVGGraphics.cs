@@ -264,7 +264,7 @@ namespace FlexCel.Render
 			Canvas.WriteAttributeString("font-family", aFont.Name);
 			if (aFont.Italic) Canvas.WriteAttributeString("font-style", "italic");
 			if (aFont.Bold) Canvas.WriteAttributeString("font-weight", "bold");
-			Canvas.WriteAttributeString("font-size", GetFloat(aFont.SizeInPoints) + "pt");
+			Canvas.WriteAttributeString("font-size", GetFloat(aFont.SizeInPoints));
 
 			string cssUnderline = "";
 			string cssText = "";
@@ -493,9 +493,9 @@ namespace FlexCel.Render
 						else
 						{
 							SetPathPoints(ref sb, clip.Points[i], sep);
-							// Every written subpath gets its own page rectangle before it, so each
-							// one is cut out of the page by the evenodd rule.
-							sep = " " + PageRect();
+							// Only the first written subpath has the page rectangle before it, so
+							// each one is cut out of the page by the evenodd rule.
+							sep = " ";
 						}
 					}
 					Canvas.WriteAttributeString("d", sb.ToString());
@@ -550,14 +550,14 @@ namespace FlexCel.Render
 			pts.Append(GetFloat(points[0].X));
 			pts.Append(',');
 			pts.Append(GetFloat(points[0].Y));
-			pts.Append('L');
+			pts.Append('C');
 			for (int i = 1; i < points.Length; i++)
 			{
 				if (i > 1)
 				{
 					// After the first point, points come in groups of three per curve segment;
-					// each group after the first starts a new 'S' command.
-					if (i % 3 == 1) pts.Append('S');
+					// each group after the first starts a new 'C' command.
+					if (i % 3 == 1) pts.Append('C');
 					else pts.Append(' ');
 				}
 				pts.Append(GetFloat(points[i].X));
@@ -574,7 +574,7 @@ namespace FlexCel.Render
 				if (points.Length > 4) toAdd = 4 + (points.Length - 4) / 3 * 3 + 3;
 				for (int i = points.Length; i < toAdd; i++)
 				{
-					pts.Append('S');
+					pts.Append(' ');
 					//we have to add points until formula is ok. We don't use GetLastPoint because this is not expensive.
 					//and we don't need to apply drawing matrix
 					pts.Append(GetFloat(points[points.Length - 1].X));
