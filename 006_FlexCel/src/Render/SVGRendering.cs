@@ -35,6 +35,7 @@ namespace FlexCel.Render
 		public static bool operator ==(TSVGClip a, TSVGClip b)
 		{
 			if (a.ClipType != b.ClipType) return false;
+			if (a.ClippingStyle != b.ClippingStyle) return false;
 			if (a.Points.Length != b.Points.Length) return false;
 
 
