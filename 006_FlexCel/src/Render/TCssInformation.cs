@@ -30,8 +30,8 @@ namespace FlexCel.Render
         {
             FData = aData;
             FUrl = aUrl;
-            // This overload always asks for the URL to be escaped.
-            FUrlNeedsEscaping = true;
+            // This overload expects the URL to be already escaped.
+            FUrlNeedsEscaping = false;
             UsedFormats = new TUsedFormatsCache();
         }
 
