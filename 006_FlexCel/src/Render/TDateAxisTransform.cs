@@ -112,7 +112,7 @@ namespace FlexCel.Render
         internal int TransformPointsToSeries(int position)
         {
             if (PointsToSeries == null) return position;
-            if (position >= PointsToSeries.Length) return position;
+            if (position < 0 || position >= PointsToSeries.Length) return position;
             if (PointsToSeries[position] < 0) return position; //special points like -5 in bubbles.
             return PointsToSeries[position];
         }
@@ -120,7 +120,7 @@ namespace FlexCel.Render
         internal int TransformSeriesToPoints(int position)
         {
             if (SeriesToPoints == null) return position;
-            if (position >= SeriesToPoints.Length) return position;
+            if (position < 0 || position >= SeriesToPoints.Length) return position;
             if (SeriesToPoints[position] < 0) return position; //special points like -5 in  bubbles
             return SeriesToPoints[position];
         }
