@@ -304,7 +304,7 @@ namespace FlexCel.Render
             int cpr = ActiveSheet == null ? 0 : ActiveSheet.CurrentPrintArea;
             // Cloned so that later pagination changes to the live range do not alter the saved
             // snapshot.
-            TXlsCellRange pagePrintRange = ActiveSheet == null ? null : (TXlsCellRange)ActiveSheet.PagePrintRange.Clone();
+            TXlsCellRange pagePrintRange = ActiveSheet == null ? null : (TXlsCellRange)ActiveSheet.PagePrintRange?.Clone();
             return new TLightImgExportInfo(CurrentPage, CurrentSheet, cp, pagePrintRange, cpr);
         }
 
@@ -315,15 +315,14 @@ namespace FlexCel.Render
         public void LoadLightImgExportInfo(TLightImgExportInfo lightInfo)
         {
             // Order matters: CurrentSheet is restored before ActiveSheet is read, so the per-sheet
-            // values go to the saved sheet. FSheets must be loaded and PagePrintRange must not be
-            // null, or this throws.
+            // values go to the saved sheet. FSheets must be loaded, or this throws.
             FCurrentPage = lightInfo.CurrentPage;
             CurrentSheet = lightInfo.CurrentSheet;
             ActiveSheet.FCurrentPage = lightInfo.CurrentPageInSheet;
             ActiveSheet.FCurrentPrintArea = lightInfo.CurrentPrintArea;
             // Cloned again so that restoring the same snapshot more than once always starts from
             // the saved range.
-            ActiveSheet.FPagePrintRange = (TXlsCellRange)lightInfo.PagePrintRange.Clone();
+            ActiveSheet.FPagePrintRange = (TXlsCellRange)lightInfo.PagePrintRange?.Clone();
         }
     }
 
