@@ -60,7 +60,7 @@ namespace FlexCel.Render
         internal TOneSeriesLabelDescription GetLabel(int SeriesNumber, int ib)
         {
             TOneSeriesLabelDescription l;
-            if (TryGetValue(new TLabelPos(SeriesNumber, TDataLabel.DataPointAny), out l))
+            if (TryGetValue(new TLabelPos(SeriesNumber, ib), out l))
             {
                 return l;
             }
@@ -79,7 +79,7 @@ namespace FlexCel.Render
                 }
 
                 l = sl;
-                Add(new TLabelPos(SeriesNumber, TDataLabel.DataPointAny), l);
+                Add(new TLabelPos(SeriesNumber, ib), l);
                 return l;
             }
 
