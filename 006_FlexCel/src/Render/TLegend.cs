@@ -395,12 +395,12 @@ namespace FlexCel.Render
 					if (PerCol < 1) PerCol = 1;
 					if (PerCol < SeriesPerCol) SeriesPerCol = PerCol;
 				}
-				if (SeriesPerCol <= 1 || TotalWidth > RealWidth) break; //increase speed.
+				if (SeriesPerCol <= 1 && TotalWidth > RealWidth) break; //increase speed.
 			}
 
-			// If the captions overflow the box width, SeriesPerCol goes back to one row holding
+			// If the captions fit in the box width, SeriesPerCol goes back to one row holding
 			// all the captions.
-			if (TotalWidth > RealWidth) 
+			if (TotalWidth <= RealWidth) 
 			{
 				SeriesPerCol = ItemCaptions.Count;
 			}
@@ -523,9 +523,8 @@ namespace FlexCel.Render
 					}
 					TotalHeight += MaxRowHeight[i];
 				}
-				// With one row or fewer left after shrinking there is nothing more to gain, so
-				// nothing is drawn.
-				if (TotalHeight <= 0 || ItemsPerCol <= 1) return; //can't grow any more than this.
+				// With no height or no rows left after shrinking there is nothing to draw.
+				if (TotalHeight <= 0 || ItemsPerCol < 1) return; //can't grow any more than this.
 			}
 
 			
