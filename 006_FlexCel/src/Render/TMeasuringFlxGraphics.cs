@@ -203,7 +203,7 @@ namespace FlexCel.Render
 
 		public override TUISize MeasureString(TTextAndUnicodeInfo Text, TUIFont aFont, TUIInfo UIInfo)
 		{
-			return TransformSize(MeasureString(Text, aFont, TPointF.Empty, UIInfo));
+			return MeasureString(Text, aFont, TPointF.Empty, UIInfo);
 		}
 
 		public override TUISize MeasureString(TTextAndUnicodeInfo Text, TUIFont aFont, TPointF p, TUIInfo UIInfo)
