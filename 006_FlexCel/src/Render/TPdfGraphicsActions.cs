@@ -80,7 +80,7 @@ namespace FlexCel.Render
                 WorksheetIds.Add(Worksheet.ObjId);
             }
 
-            tagger.AddStructTag(WorkbookId, 2, WorksheetIds, "Table", null);
+            tagger.AddStructTag(WorkbookId, 2, WorksheetIds, "XWorkbook", null);
         }
 
         public void DefineRoles(IPdfRoleTag role)
