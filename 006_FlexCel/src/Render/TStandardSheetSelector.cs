@@ -321,8 +321,8 @@ namespace FlexCel.Render
         {
             if (Selector == null) return;
 
-            // Main has an empty rule name, so it is written under the position suffix alone.
-            WriteOneCssRule(Selector.Main, "", subSelector);
+            // Main is written under the same class name that the list element carries.
+            WriteOneCssRule(Selector.Main, "Main", subSelector);
             WriteOneCssRule(Selector.ActiveTab, "ActiveTab", subSelector);
             WriteOneCssRule(Selector.ActiveText, "ActiveText", subSelector);
             WriteOneCssRule(Selector.Links, "Links", subSelector);
