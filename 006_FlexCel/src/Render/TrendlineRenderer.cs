@@ -108,6 +108,7 @@ namespace FlexCel.Render
 			double SumY = 0;
 			double SumXY = 0;
 			double SumX2 = 0;
+			int ValidCount = 0;
 
 			// When an intercept is fixed, y is fitted relative to it, so the line must pass
 			// through it.
@@ -126,8 +127,8 @@ namespace FlexCel.Render
 
 				double y;
 				object oy = series.DataValues[i];
-				// Non-numeric X or Y points are skipped, but Count still includes them in the
-				// averages below.
+				// Non-numeric X or Y points are skipped, and only the numeric ones are counted
+				// in the averages below.
 				if (oy is double) y = (double)oy - Intercept;
 				else continue;
 
@@ -135,6 +136,7 @@ namespace FlexCel.Render
 				SumY += y;
 				SumXY += x*y;
 				SumX2 += x*x;
+				ValidCount++;
 			}
 
 			double m = 0;
@@ -162,17 +164,17 @@ namespace FlexCel.Render
 			{
 				// Standard least-squares fit: m = (N*Sxy - Sx*Sy) / (N*Sx2 - Sx^2). Bail out when
 				// every X is the same, because the denominator is then zero.
-				double D = Count*SumXY  - SumX*SumY;
-				double B = Count*SumX2 - SumX*SumX;
+				double D = ValidCount*SumXY  - SumX*SumY;
+				double B = ValidCount*SumX2 - SumX*SumX;
 				if (B == 0) return;
 
 				m = D/B;
-				n = Intercept + (SumY - m*SumX)/Count;
+				n = Intercept + (SumY - m*SumX)/ValidCount;
 
 				if (!trendline.Intercept.HasValue)
 				{
 					m = D/B;
-					n = (SumY - m*SumX)/Count;
+					n = (SumY - m*SumX)/ValidCount;
 
 					slope = m;
 					startintercept = n;
@@ -186,7 +188,7 @@ namespace FlexCel.Render
 				double SEtot = 0;
 				// When the intercept is fixed at 0, the reference mean is taken as 0, not the mean
 				// of Y.
-				double AvgY = !trendline.Intercept.HasValue || Intercept != 0? SumY/Count + Intercept: 0;
+				double AvgY = !trendline.Intercept.HasValue || Intercept != 0? SumY/ValidCount + Intercept: 0;
 				for (int i = 0; i < Count; i++)
 				{
 					double x = i + 1;
