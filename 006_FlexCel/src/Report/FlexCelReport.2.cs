@@ -450,8 +450,8 @@ namespace FlexCel.Report
 							TBand DataSet = FindSheetDataSet(TheName);
 							if (DataSet != null) DataSet.EnsureMasterForSplit(SheetBands);
 
-							//no dataset or no records, delete the sheet
-							if (DataSet == null || DataSet.RecordCount == 0) 
+							//dataset with no records, delete the sheet
+							if (DataSet != null && DataSet.RecordCount == 0) 
 							{
 								// When a sheet is removed, the following sheets shift down. i--
 								// cancels the finally increment so the shifted sheet is not
