@@ -144,7 +144,7 @@ namespace FlexCel.Report
 			XfDef.Format = TFormatRecordList.GetInternalFormat(14);
 			if (dt.TimeOfDay == TimeSpan.Zero)
 			{
-				XfDef.Format = TFormatRecordList.GetInternalFormat(17);
+				XfDef.Format = TFormatRecordList.GetInternalFormat(14);
 				return Workbook.AddFormat(XfDef);
 			}
 			else if (dt.Date == DateTime.MinValue)
@@ -215,7 +215,7 @@ namespace FlexCel.Report
 				// Band.Rows.
 				FromMiddleRow = Math.Min(b.Top - Band.Top, MiddleRows);
 				if (FromMiddleRow < 0) FromMiddleRow = 0;
-				ToMiddleRow = lb.CellRange.Bottom;
+				ToMiddleRow = lb.CellRange.Bottom - Band.CellRange.Top + 1;
 				if (ToMiddleRow > MiddleRows) ToMiddleRow = MiddleRows;
 			}
 
@@ -366,7 +366,7 @@ namespace FlexCel.Report
 
 				if (xfRow != null)
 				{
-					int rowIndex = Band.CellRange.Top + r + RowOfs0;
+					int rowIndex = Band.CellRange.Top + r + XREFRowOffs;
 					if (xfRow.ApplyFmt == null)
 					{
 						if (xfRow.HasValue()) Workbook.SetRowFormat(rowIndex, xfRow.CalcXF(Workbook));
