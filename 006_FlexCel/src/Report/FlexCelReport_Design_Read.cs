@@ -140,7 +140,7 @@ namespace FlexCel.Report
 			BandName = String.Empty;
 			bool IsFullRange = false;
 			TBandType BandType = TBandType.Default;
-			if (nSheetIndex == Workbook.ActiveSheet) return true;
+			if (nSheetIndex > 0 && nSheetIndex != Workbook.ActiveSheet) return true;
 			int FixedRange;
 			bool DeleteLastRow;
 			
@@ -168,7 +168,7 @@ namespace FlexCel.Report
 
 		private static bool IsCrossRef(TBand currentBand, TBand biggerBand)
 		{
-			return IsHorizCrossRef(biggerBand, currentBand);
+			return IsHorizCrossRef(biggerBand, currentBand) || IsHorizCrossRef(currentBand, biggerBand);
 		}
 
 		private static bool IsHorizCrossRef(TBand bh, TBand bv)
@@ -322,7 +322,7 @@ namespace FlexCel.Report
 							DoErrorInFile(rowIndex, colIndex, ex);
 						}
 					}
-					if (NeedsPreprocess) //read comments
+					if (!NeedsPreprocess) //read comments
 					{
 						row.Comments = new TOneCellValue[Workbook.CommentCountRow(rowIndex)];
 						for (int k = 1; k <= row.Comments.Length; ++k)
@@ -338,7 +338,7 @@ namespace FlexCel.Report
 						}
 					}
 				}
-				if (NeedsPreprocess) ReadHyperlinks(ParentBand);
+				if (!NeedsPreprocess) ReadHyperlinks(ParentBand);
 			}
 		}
 
