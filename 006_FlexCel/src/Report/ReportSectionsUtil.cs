@@ -511,9 +511,9 @@ namespace FlexCel.Report
 	        int col = DataSetColumn;
             // Both the full-caption and full-raw-value tags pick a column relative to
             // val.FullDataSetColumnIndex, so the stored DataSetColumn acts as an offset and is
-            // remapped through ColumnMapIndex. As written, the col >= 0 test applies only to the
-            // caption case.
-            if (((col >= 0) && ValueType == TValueType.DbFieldFullCaption) || ValueType == TValueType.DbFieldFullRawValue)
+            // remapped through ColumnMapIndex. The col >= 0 test applies to both
+            // cases.
+            if ((col >= 0) && (ValueType == TValueType.DbFieldFullCaption || ValueType == TValueType.DbFieldFullRawValue))
                 col = FBand.DataSource.GetFullDataSetColumn(DataSetColumn + val.FullDataSetColumnIndex, ColumnMapIndex);
             
 			object value = FBand.DataSource.GetValue(col);
