@@ -83,8 +83,8 @@ namespace FlexCel.Report
 
 		internal void Sort()
 		{
-			// This uses TBand's default ordering. RowColComparerMethod is not applied here.
-			FList.Sort();
+			// This orders the bands with RowColComparerMethod.
+			FList.Sort(RowColComparerMethod);
 		}
 	}
 }
