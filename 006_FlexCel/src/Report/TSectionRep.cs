@@ -418,9 +418,9 @@ namespace FlexCel.Report
 					Col = ds.GetColumn(FlxConvert.ToString(col));
 
 				// Out of range positions return DefaultValue only when one is given; otherwise the
-				// lookup continues with the original indexes. Col equal to ColumnCount is not
+				// lookup continues with the original indexes. Col equal to ColumnCount is
 				// treated as out of range.
-				if (Record < 0 || Record >= ds.RecordCount || Col < 0 ||  Col > ds.ColumnCount)
+				if (Record < 0 || Record >= ds.RecordCount || Col < 0 ||  Col >= ds.ColumnCount)
 				{
 					if (DefaultValue != null)
 					{
