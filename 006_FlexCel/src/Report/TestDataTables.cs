@@ -573,7 +573,7 @@ namespace FlexCel.Report
     {
         private readonly List<VirtualDataTableState> TableStates;
         private readonly JoinDataTableColumnMap[] ColMap;
-        private readonly int CachedRowCount;
+        private int CachedRowCount;
 
         public TJoinDataTableState(VirtualDataTable aTableData, List<VirtualDataTable> aTables, string? sort, TMasterDetailLink[]? masterDetailLinks, TSplitLink? splitLink)
             : base(aTableData)
@@ -679,7 +679,7 @@ namespace FlexCel.Report
                 TableStates[i].MoveMasterRecord(masterDetailLinks, splitLink);
             }
 
-            int rc = CacheRowCount();
+            CachedRowCount = CacheRowCount();
         }
 
         /// <summary>
