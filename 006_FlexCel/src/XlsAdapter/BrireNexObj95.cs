@@ -188,7 +188,7 @@ namespace FlexCel.XlsAdapter
 		{
 			if (ObjType() == TObjectType.Group) return null;
 
-			if (BiffVersion < BiffVersionData.BIFF8) return GetObjectFormulaBiff34(Names);
+			if (BiffVersion < BiffVersionData.BIFF5) return GetObjectFormulaBiff34(Names);
 
 			if (Picture_cbPictFmla <= 0) return null;
 
