@@ -55,7 +55,7 @@ namespace FlexCel.XlsAdapter
 		{
 			// Runs once on load, so every later read sees these values. Only the even offsets are
 			// written, so the high byte of each word keeps its file value.
-			for (int i = 22; i < 28; i += 2) Data[i] = (byte)0x01;
+			for (int i = 22; i < 28; i += 2) if (i != 24) Data[i] = (byte)0x01;
 			Data[28] &= (byte)0xF7;
 			for (int i = 30; i < 36; i += 2) Data[i] = 0x05;
 		}
@@ -154,7 +154,7 @@ namespace FlexCel.XlsAdapter
 
 		}
 
-		internal int Flags { get { return GetWord(14); } }
+		internal int Flags { get { return GetWord(18); } }
 		public int AutoPosX { get {return Flags & TAutoMode.PosX; } }
 		public int AutoPosY { get {return Flags & TAutoMode.PosY; } }
 
