@@ -159,6 +159,7 @@ internal struct TXlsxChartDLblsGroup
 		result.Shared = Shared.Clone();
 
 		result.ShowLeaderLines = ShowLeaderLines;
+		if (LeaderLines != null) result.LeaderLines = (TObjectProperties)LeaderLines.Clone();
 
 		return result;
 	}
@@ -576,7 +577,7 @@ internal class TXlsxChartPlotArea
 		int Pos = 0;
 		for (int i = 0; i < Axis.Count; i++)		
 		{
-			if (ExistingXAxis.Contains(Axis[i].AxId)) continue;
+			if (!ExistingXAxis.Contains(Axis[i].AxId)) continue;
 			if (Pos == AxisIndex) return i;
 			Pos++;
 		}
