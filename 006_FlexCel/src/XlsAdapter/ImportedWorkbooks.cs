@@ -296,9 +296,9 @@ namespace FlexCel.XlsAdapter
 			TChartShapeProps onShape = Space == null ? null : new TChartShapeProps();
 			TEscherContainerRecord parent = Space == null ? Drawing.DwgCache.Patriarch : onShape.Patriarch;
 			base.AddImage(xls, Data, DataType, Properties, IsHeaderImage, ShapeName, WorkingSheet, parent, ReadingXlsx, JpegOrientation, aSVGBlip);
-			// Only header images get a user shape entry here, and only when their properties carry
-			// an anchor.
-			if (IsHeaderImage)
+			// Only images that are not header images get a user shape entry here, and only when
+			// their properties carry an anchor.
+			if (!IsHeaderImage)
 			{
 				Core.TImageProperties AnchorProperties = Properties as Core.TImageProperties;
 				if (AnchorProperties != null)
@@ -482,12 +482,12 @@ namespace FlexCel.XlsAdapter
 				RecordLoader.ReadHeader();
 				TxBaseRecord NewRecord = null;
 				// Skips the records read before the sheet BOF; the loop stops at the first record
-				// whose id is not the BIFF8 BOF.
+				// whose id is the BIFF8 BOF.
 				do
 				{
 					NewRecord = RecordLoader.LoadxBaseRecord();
 				}
-				while (NewRecord.Id == BiffTags.BofBiff8);
+				while (NewRecord.Id != BiffTags.BofBiff8);
 
 				TBOFRecord FirstRec = RecordLoader.LoadBOFRecord();
 
@@ -719,8 +719,8 @@ namespace FlexCel.XlsAdapter
 			Result.Guts = (TGutsRecord)TBaseRecord.Clone(Guts, SheetInfo);
 			Result.DefRowHeight = (TDefaultRowHeightRecord)TBaseRecord.Clone(DefRowHeight, SheetInfo);
 
-			Sync = (TSyncRecord)TBaseRecord.Clone(Sync, SheetInfo);
-			Lpr = (TLprRecord)TBaseRecord.Clone(Lpr, SheetInfo);
+			Result.Sync = (TSyncRecord)TBaseRecord.Clone(Sync, SheetInfo);
+			Result.Lpr = (TLprRecord)TBaseRecord.Clone(Lpr, SheetInfo);
 
 			Result.HPageBreaks = new THPageBreakList();
 			Result.HPageBreaks.CopyFrom(HPageBreaks);
