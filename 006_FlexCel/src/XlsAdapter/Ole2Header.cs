@@ -414,7 +414,7 @@ namespace FlexCel.XlsAdapter
 			set 
 			{
 				string name = value.PadRight(0x20, '\0');
-				NameSize = name.Length * 2;				
+				NameSize = value.Length * 2;				
 				int bytes = System.Text.Encoding.Unicode.GetBytes(name, 0, name.Length, Data, 0);
 			}
 		}
@@ -428,7 +428,7 @@ namespace FlexCel.XlsAdapter
 		internal static int GetNameSize(byte[] Data, int StartPos)
 		{
 			int res = Data[0x0040 + StartPos];
-			if (res < 0 || res > 0x0040) return 0;
+			if (res < 2 || res > 0x0040) return 0;
 			return res - 2; //Returns null string for invalid sizes.
 		}
 
