@@ -39,8 +39,8 @@ namespace FlexCel.XlsAdapter
 
 		#region Properties
 		/// <summary>
-		/// The first word picks the scheme: 0 is XOR, 1 is standard, and any other value is treated
-		/// as strong encryption. Pxl files skip this test.
+		/// The first word picks the scheme: 0 is XOR, 1 with a version word of 1 is standard, and any
+		/// other value is treated as strong encryption. Pxl files skip this test.
 		/// </summary>
 		internal TEncryptionType EncryptionType
 		{
@@ -48,7 +48,7 @@ namespace FlexCel.XlsAdapter
 			{
 				if (IsPxl) return TEncryptionType.PxlPassword;
 				if (GetWord(0) == 0x0000) return TEncryptionType.XorPassword;
-				if (GetWord(0) == 0x0001) return TEncryptionType.StandardEncryption;
+				if (GetWord(0) == 0x0001 && GetWord(2) == 0x0001) return TEncryptionType.StandardEncryption;
 				return TEncryptionType.StrongEncryption;
 			}
 		}
