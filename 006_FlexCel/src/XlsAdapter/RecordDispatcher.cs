@@ -59,7 +59,7 @@ namespace FlexCel.XlsAdapter
 
 		public void LoadIntoSheet(THeaderImageRecord rec)
 		{
-			ws.HeaderImages.LoadFromStream(RecordLoader, ws.FWorkbookGlobals, rec, ws.SheetType == TSheetType.DialogSheet);
+			ws.HeaderImages.LoadFromStream(RecordLoader, ws.FWorkbookGlobals, rec, ws.SheetType == TSheetType.Chart);
 		}
 
 		/// <summary>
@@ -181,7 +181,7 @@ namespace FlexCel.XlsAdapter
 			// The shared formula is registered, so later formulas pointing to the same key find it
 			// through ShrFmlas.TryGetValue.
 			Loader.ShrFmlas.Add(ShrFmla);
-			Loader.LastFormula.MixShared(ShrFmla.Data, Rcx.rRow, RecordLoader.GridSize);
+			Loader.LastFormula.MixShared(ShrFmla.Data, Loader.LastFormulaRow, RecordLoader.GridSize);
 		}
 
 		internal void LoadIntoSheet(TDrawingRecord rec)
@@ -1282,10 +1282,10 @@ namespace FlexCel.XlsAdapter
 
 		internal void LoadTColumnDefaultRecordIntoSheet(int FirstCol, int[] XFs)
 		{
-			// Entries are read two at a time and only the even positions are used. An XF of 0 or
-			// less leaves that column's format unchanged.
-			for (int i = 0; i < XFs.Length; i += 2)
-			{ //The data is in pairs.
+			// XFs holds one entry per column, starting at FirstCol. An XF of 0 or less leaves that
+			// column's format unchanged.
+			for (int i = 0; i < XFs.Length; i++)
+			{
 				int XF = XFs[i];
 				if (XF > 0) 
 				{
