@@ -205,6 +205,7 @@ namespace FlexCel.XlsAdapter
 						XlsMessages.ThrowException(XlsErr.ErrStringContinueRecordExpected);
 					aRecord = aRecord.ContinueRec;
 					OptionFlags2 = aRecord.Data[0];
+					aPos = 1;
 					// Once any piece is stored as two-byte characters, the caller's flags record
 					// that so the whole string is treated as wide.
 					if ((OptionFlags2 & 0x1) == 0x1 && ((ActualOptionFlags & 0x1) == 0x0)) 
