@@ -342,9 +342,9 @@ namespace FlexCel.XlsAdapter
 
         internal virtual void ArrangeInsertRange(TXlsCellRange CellRange, int aRowCount, int aColCount, TSheetInfo SheetInfo)
         {
-            // Does nothing when no sheet is being inserted into, or when formulas come from the
-            // sheet being inserted into.
-            if (SheetInfo.InsSheet < 0 || SheetInfo.SourceFormulaSheet == SheetInfo.InsSheet) return;
+            // Does nothing when no sheet is being inserted into, or when formulas come from a
+            // sheet other than the one being inserted into.
+            if (SheetInfo.InsSheet < 0 || SheetInfo.SourceFormulaSheet != SheetInfo.InsSheet) return;
 			
 			
             if (aColCount != 0)
