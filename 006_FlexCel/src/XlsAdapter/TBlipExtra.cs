@@ -26,8 +26,8 @@ namespace FlexCel.XlsAdapter
 				Result.PhotoLayer = PhotoLayer.Clone();
 			}
 
-			// Unlike the other fields, SVGBlip is cloned with no null check.
-			Result.SVGBlip = SVGBlip.Clone();
+			// Like the other fields, SVGBlip is cloned only when present.
+			Result.SVGBlip = SVGBlip != null ? SVGBlip.Clone() : null;
 
 			Result.FutureStorage = null;
 			if (FutureStorage != null)
