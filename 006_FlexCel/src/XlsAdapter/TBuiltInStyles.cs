@@ -180,6 +180,7 @@ namespace FlexCel.XlsAdapter
 				}
 				case TBuiltInStyle.Percent:
 				{
+					Fmt.Format = "0%";
 					Fmt.Font.Family = (byte)FlxConvert.BasicStylePercentFontFamily;
 					break;
 				}
