@@ -601,7 +601,7 @@ namespace FlexCel.XlsAdapter
 					unchecked
 					{
 						uint C = (uint)CFColor.RGB;
-						uint val = 0x13000000 | (C & 0xFF) | ((C & 0xFF00) >> 8) | ((C & 0xFF0000) << 8);
+						uint val = 0x13000000 | ((C & 0xFF) << 16) | (C & 0xFF00) | ((C & 0xFF0000) >> 16);
 						Write32(val, NewData, ref Pos);
 					}
 					break;
