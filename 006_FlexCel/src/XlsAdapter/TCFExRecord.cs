@@ -96,8 +96,8 @@ namespace FlexCel.XlsAdapter
             }
 
             // The template parameters begin 4 bytes after this marker byte. Kind-specific values
-            // such as TopN, text and average rules are applied only when the marker is 1.
-            if (Data[p] == 1)
+            // such as TopN, text and average rules are applied only when the marker is 1 or 2.
+            if (Data[p] == 1 || Data[p] == 2)
             {
                 ReadTemplateParams(Data, rule, templateKind, p + 4);
             }
@@ -124,6 +124,7 @@ namespace FlexCel.XlsAdapter
                 // r is the end of the block as given by its declared size. Pos is reset to r
                 // afterwards, so any bytes the parsers leave unread are skipped, and a rule
                 // without a valid DxfId still steps over the block.
+                Pos += 2;
                 int r = Pos + cb;
                 // Out-of-range DxfId values, including negative ones, leave every DXF untouched.
                 // The data is still skipped.
@@ -397,45 +398,45 @@ namespace FlexCel.XlsAdapter
             switch (Data[Pos])
             {
                 case 0:
-                    if (rule.Formula1.Count != 1) return false;
+                    if (rule.Formula1.Count < 7) return false;
                     if (rule.Formula1.GetToken(0).GetId != FormulaConsts.fNotEqual) return false;
-                    if (rule.Formula1.GetToken(1) is TRefToken) return false;
-                    if (rule.Formula1.GetToken(2) is TSearchToken) return false;
-                    if (rule.Formula1.GetToken(3) is TIsErrorToken) return false;
-                    if (rule.Formula1.GetToken(4) is TNotToken) return false;
+                    if (!(rule.Formula1.GetToken(1) is TRefToken)) return false;
+                    if (!(rule.Formula1.GetToken(2) is TSearchToken)) return false;
+                    if (!(rule.Formula1.GetToken(3) is TIsErrorToken)) return false;
+                    if (!(rule.Formula1.GetToken(4) is TNotToken)) return false;
                     rule.Kind = TConditionalFormatKind.NotContainsText;
                     // Token 6 is taken as the text operand and becomes the rule's only formula
                     // token.
                     rule.Formula1 = new TParsedTokenList(rule.Formula1.GetToken(6).Clone());
                     return true;
                 case 1:
-                    if (rule.Formula1.Count != 1) return false;
+                    if (rule.Formula1.Count < 7) return false;
                     if (rule.Formula1.GetToken(0).GetId != FormulaConsts.fEqual) return false;
-                    if (rule.Formula1.GetToken(1) is TRefToken) return false;
-                    if (rule.Formula1.GetToken(2) is TSearchToken) return false;
-                    if (rule.Formula1.GetToken(3) is TIsErrorToken) return false;
+                    if (!(rule.Formula1.GetToken(1) is TRefToken)) return false;
+                    if (!(rule.Formula1.GetToken(2) is TSearchToken)) return false;
+                    if (!(rule.Formula1.GetToken(3) is TIsErrorToken)) return false;
                     rule.Kind = TConditionalFormatKind.ContainsText;
                     rule.Formula1 = new TParsedTokenList(rule.Formula1.GetToken(6).Clone());
                     return true;
                 case 2:
-                    if (rule.Formula1.Count != 1) return false;
-                    if (rule.Formula1.GetToken(0) is TRefToken) return false;
+                    if (rule.Formula1.Count < 8) return false;
+                    if (!(rule.Formula1.GetToken(0) is TRefToken)) return false;
                     if (rule.Formula1.GetToken(1).GetId != FormulaConsts.fEqual) return false;
-                    if (rule.Formula1.GetToken(2) is TLengthToken) return false;
-                    if (rule.Formula1.GetToken(3) is TLeftToken) return false;
+                    if (!(rule.Formula1.GetToken(2) is TLengthToken)) return false;
+                    if (!(rule.Formula1.GetToken(3) is TLeftToken)) return false;
                     if (rule.Formula1.GetToken(4).GetId != FormulaConsts.fAdd) return false;
-                    if (rule.Formula1.GetToken(5) is TEQToken) return false;
+                    if (!(rule.Formula1.GetToken(5) is TEQToken)) return false;
                     rule.Kind = TConditionalFormatKind.BeginsWith;
                     rule.Formula1 = new TParsedTokenList(rule.Formula1.GetToken(7).Clone());
                     return true;
                 case 3:
-                    if (rule.Formula1.Count != 1) return false;
-                    if (rule.Formula1.GetToken(0) is TRefToken) return false;
+                    if (rule.Formula1.Count < 8) return false;
+                    if (!(rule.Formula1.GetToken(0) is TRefToken)) return false;
                     if (rule.Formula1.GetToken(1).GetId != FormulaConsts.fNotEqual) return false;
-                    if (rule.Formula1.GetToken(2) is TLengthToken) return false;
-                    if (rule.Formula1.GetToken(3) is TRightToken) return false;
+                    if (!(rule.Formula1.GetToken(2) is TLengthToken)) return false;
+                    if (!(rule.Formula1.GetToken(3) is TRightToken)) return false;
                     if (rule.Formula1.GetToken(4).GetId != FormulaConsts.fAdd) return false;
-                    if (rule.Formula1.GetToken(5) is TEQToken) return false;
+                    if (!(rule.Formula1.GetToken(5) is TEQToken)) return false;
                     rule.Kind = TConditionalFormatKind.EndsWith;
                     rule.Formula1 = new TParsedTokenList(rule.Formula1.GetToken(7).Clone());
                     return true;
@@ -446,8 +447,8 @@ namespace FlexCel.XlsAdapter
 
         /// <summary>
         /// Builds the record and returns it, or only computes its size in Len when OnlyCalcLen is
-        /// true. For BIFF12 output, the header and nID are the whole 14 bytes. Otherwise the fixed
-        /// 12 bytes, the DXF block and a 4-byte template marker are added.
+        /// true. For BIFF12 output, the header and nID are the whole 16 bytes. Otherwise the fixed
+        /// 12 bytes, the DXF block, a 4-byte template marker and 8 bytes of parameters are added.
         /// </summary>
         public static byte[] ToBiff8(IFlexCelPalette xls, TDXFRecordList DXFList, TConditionalFormatRuleDXF fmt, TExcelRange AllRange, bool OnlyCalcLen, bool NeedsBiff12, int nID, int CFPos, out int Len)
         {
@@ -478,9 +479,9 @@ namespace FlexCel.XlsAdapter
                 if (fRequiresExt) defaultVariableSize = CalcDFXNSize(Dxf, defaultVariableSize);
                 // Len is computed with the same rules the writer uses later. If the two drift
                 // apart, the writes below go past the end of the buffer.
-                Len += (12 + defaultVariableSize + 4);
+                Len += (12 + defaultVariableSize + 4 + 8);
             }
-            Len += 14;
+            Len += 16;
             if (OnlyCalcLen) return null;
 
             byte[] NewData = new byte[Len];
@@ -527,8 +528,8 @@ namespace FlexCel.XlsAdapter
                 Pos = WriteDXFN(xls, Dxf, true, fontAvailable, bordersAvailable, fillAvailable, defaultVariableSize, NewData, Pos);
             }
 
-            // The marker value written is 2, which is not the value 1 that UpdateDXF checks before
-            // reading template parameters.
+            // The marker value written is 2, one of the values UpdateDXF accepts before reading
+            // template parameters.
             NewData[Pos] = 2; //38//has fmla
             Pos += 4;
 
