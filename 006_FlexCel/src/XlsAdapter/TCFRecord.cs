@@ -97,17 +97,17 @@ namespace FlexCel.XlsAdapter
 			if (IncludeNumberFormatBlock)
 			{
 				// A built-in id takes 2 bytes. A custom format takes a length word followed by the
-				// string. The stored length is 3 + the string size.
+				// string. The stored length is 2 + the string size.
 				if (IsBuiltInFormatID(Dxf))
 				{
-					NewData[Pos + 0] = (byte)Dxf.Format.FormatId;
+					NewData[Pos + 1] = (byte)Dxf.Format.FormatId;
 					Pos += 2;
 				}
 				else
 				{
 					NewData[sizePos + 1] |= 0x20; //Mark as modified.
 					TExcelString En = new TExcelString(TStrLenLength.is2bytes, Dxf.Format.FormatDef, null, false);
-					BitOps.SetWord(NewData, Pos, 3 + En.TotalSize());
+					BitOps.SetWord(NewData, Pos, 2 + En.TotalSize());
 					Pos += 2;
 					En.CopyToPtr(NewData, Pos);
 					Pos += En.TotalSize();
@@ -510,8 +510,8 @@ namespace FlexCel.XlsAdapter
 			TBaseParsedToken search = TParsedTokenListBuilder.GetParsedFormula(Ptg.FuncVar | Ptg.ValueToken, TXlsFunction.GetData("SEARCH"), XlsFixedFunctionIndex.INDEX, FunctionCache);			
 			TBaseParsedToken isError = TParsedTokenListBuilder.GetParsedFormula(PtgFuncValue, TXlsFunction.GetData("ISERROR"), XlsFixedFunctionIndex.INDEX, FunctionCache);			
 
-			// Only the Contains form has the extra ISERROR slot.
-			int firstextra = Contains ? 4 : 3;
+			// Only the NotContains form has the extra ISERROR slot.
+			int firstextra = Contains ? 3 : 4;
 
 			int count = fmt.Formula1.Count;
 
@@ -521,7 +521,7 @@ namespace FlexCel.XlsAdapter
 			tokens[count + 1] = esnumber;
 			tokens[count + 2] = search;
 
-			if (Contains)
+			if (!Contains)
 			{
 				tokens[count + 3] = isError;
 			}
@@ -614,7 +614,7 @@ namespace FlexCel.XlsAdapter
 			}
 			else
 			{
-				TBaseParsedToken IsNa = TParsedTokenListBuilder.GetParsedFormula(Ptg.FuncVar | Ptg.ValueToken, TXlsFunction.GetData("NA"), XlsFixedFunctionIndex.INDEX, FunctionCache);			
+				TBaseParsedToken IsNa = TParsedTokenListBuilder.GetParsedFormula(Ptg.FuncVar | Ptg.ValueToken, TXlsFunction.GetData("NOT"), XlsFixedFunctionIndex.INDEX, FunctionCache);			
  
 				TBaseParsedToken[] tokens = new TBaseParsedToken[]
 				{new TRefNToken(Ptg.RefN, 0, 0, true, true, TGridSize.v8Col4Rows), 
@@ -1086,8 +1086,8 @@ namespace FlexCel.XlsAdapter
 			Fmt.ApplyFont.Color = (Color != 0x7FFFFF);
 			if (Fmt.ApplyFont.Color) Fmt.Font.Color = TExcelColor.FromBiff8ColorIndex((int)Color);
 			
-			// The reader advances 22 bytes inside the font block.
-			Pos += 22;
+			// The reader advances 26 bytes inside the font block.
+			Pos += 26;
 		}
 		private static void LoadAlignmentBlock(byte[] Data, TDXFRecord aFmt, ref int Pos, long Flags, int xFlags)
 		{
@@ -1177,16 +1177,16 @@ namespace FlexCel.XlsAdapter
 			if ((Flags & 0x40000000) == 0x40000000)
 			{
 				aFmt.ApplyBorders.Top = true;
-				aFmt.Borders.Top = new TFlxOneBorder((TFlxBorderStyle)(Borders2 & 0x0F), TExcelColor.FromBiff8ColorIndex((Colors1 >> 14) & 0x7f)); 
+				aFmt.Borders.Top = new TFlxOneBorder((TFlxBorderStyle)(Borders2 & 0x0F), TExcelColor.FromBiff8ColorIndex((Colors1 >> 16) & 0x7f)); 
 			}
 
 			if ((Flags & 0x80000000) == 0x80000000)
 			{
 				aFmt.ApplyBorders.Bottom= true;
-				aFmt.Borders.Bottom = new TFlxOneBorder((TFlxBorderStyle)((Borders2 >> 4) & 0x0F), TExcelColor.FromBiff8ColorIndex((Colors1 >> 22) & 0x7f)); 
+				aFmt.Borders.Bottom = new TFlxOneBorder((TFlxBorderStyle)((Borders2 >> 4) & 0x0F), TExcelColor.FromBiff8ColorIndex((Colors1 >> 23) & 0x7f)); 
 			}
 
-			Pos += 4;
+			Pos += 8;
 		}
 
 		private static void LoadPatternBlock(byte[] Data, TDXFRecord aFmt, ref int Pos, long Flags)
@@ -1236,7 +1236,7 @@ namespace FlexCel.XlsAdapter
 		}
 
 		/// <summary>
-		/// Pos must point to the start of the record.
+		/// Pos must point to the start of the format blocks.
 		/// </summary>
 		private TDXFRecord CreateConditionalFormatDef(TFormatRecordList FormatList, byte[] Data, ref int Pos)
 		{
@@ -1276,7 +1276,7 @@ namespace FlexCel.XlsAdapter
 		/// </summary>
 		internal TConditionalFormatRuleDXF GetConditionalRule(TDXFRecordList DXFList, TFormatRecordList FormatList, TNameRecordList Names, TFunctionCache FunctionCache)
 		{
-			int pos = 0;
+			int pos = 6;
 			DXFList.Add(CreateConditionalFormatDef(FormatList, Data, ref pos));
 		    TConditionalFormatRuleDXF Result = new TConditionalFormatRuleDXF(TConditionalFormatKind.Unknown, string.Empty, DXFList.Count - 1, 0, false);
 
