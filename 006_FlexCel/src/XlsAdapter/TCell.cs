@@ -182,7 +182,7 @@ namespace FlexCel.XlsAdapter
             Workbook.Write32((ushort)Row + (ushort)Col*(uint)65536);
             if (SaveXF == Biff8Utils.SaveAsXF) Workbook.Write16(SaveData.GetBiff8FromCellXF(XF));
             else if (SaveXF == Biff8Utils.SaveAsDefaultXF) Workbook.Write16(Biff8Utils.DefXF);
-            Workbook.Write16(Biff8Utils.Zero16);
+            else Workbook.Write16(Biff8Utils.Zero16);
         }
 
         internal bool PxlRecordIsValid(int Row)
