@@ -13,17 +13,17 @@ namespace FlexCel.XlsAdapter
         }
 
         /// <summary>
-        /// Word at offset 12, read and written as raw bits with no masking.
+        /// Word at offset 0, read and written as raw bits with no masking.
         /// </summary>
         internal int Flags
         {
             get
             {
-                return GetWord(12);
+                return GetWord(0);
             }
             set
             {
-                SetWord(12, value);
+                SetWord(0, value);
             }
         }
 
