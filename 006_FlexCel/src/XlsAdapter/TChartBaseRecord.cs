@@ -171,9 +171,9 @@ namespace FlexCel.XlsAdapter
 		}
 
 		/// <summary>
-		/// The word at byte offset 32 of the record data.
+		/// The word at byte offset 12 of the record data.
 		/// </summary>
-		internal int ObjectKind { get { return GetWord(32); } }
+		internal int ObjectKind { get { return GetWord(12); } }
 	}
 
 	internal class TEndBlockRecord: TxChartBaseRecord
@@ -184,8 +184,8 @@ namespace FlexCel.XlsAdapter
 		}
 
 		/// <summary>
-		/// The word at byte offset 8 of the record data.
+		/// The word at byte offset 12 of the record data.
 		/// </summary>
-		internal int ObjectKind { get { return GetWord(8); } }
+		internal int ObjectKind { get { return GetWord(12); } }
 	}
 }
