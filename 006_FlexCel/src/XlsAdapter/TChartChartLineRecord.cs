@@ -14,14 +14,14 @@ namespace FlexCel.XlsAdapter
 
 
         /// <summary>
-        /// Each flag is true only when its word equals exactly 1, so any other value, 2 for
-        /// example, reads as false.
+        /// Each flag is true only when the selector word equals its own value, so a selector
+        /// naming another kind of line reads as false.
         /// </summary>
         internal bool HasDropLines
         {
             get
             {
-				return GetWord(0) == 0x0001;
+				return GetWord(0) == 0x0000;
             }
         }
 
@@ -29,8 +29,8 @@ namespace FlexCel.XlsAdapter
         {
             get
             {
-				// Word at offset 2.
-				return GetWord(2) == 0x0001;
+				// Selector word at offset 0.
+				return GetWord(0) == 0x0001;
             }
         }
 
@@ -38,8 +38,8 @@ namespace FlexCel.XlsAdapter
         {
             get
             {
-				// Word at offset 4.
-				return GetWord(4) == 0x0001;
+				// Selector word at offset 0.
+				return GetWord(0) == 0x0002;
             }
         }
 
