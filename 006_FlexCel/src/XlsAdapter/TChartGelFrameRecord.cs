@@ -46,7 +46,7 @@ namespace FlexCel.XlsAdapter
             while (Opt.Loaded() == false)
             {
                 TEscherLoader.LoadDataRecord(Opt, Opt.GetData(), ref MyRecord, ref aPos, false, false, RecordLoader);
-                if (Opt.Loaded())
+                if (!Opt.Loaded())
                 {
                     // Next is passed by ref so the caller resumes after the last record consumed;
                     // running past the list throws ErrInternal.
