@@ -54,7 +54,7 @@ namespace FlexCel.XlsAdapter
 
 			Result.FixFontIdOnCopy(Globals, DestGlobals, SheetInfo);
 			// From here on, the font id belongs to the destination globals.
-			Globals = DestGlobals;
+			Result.Globals = DestGlobals;
 
 			return Result;
 		}
@@ -196,7 +196,7 @@ namespace FlexCel.XlsAdapter
 		{
 			get
 			{
-				return GetWord(10);
+				return GetWord(12);
 			}
 		}
 
