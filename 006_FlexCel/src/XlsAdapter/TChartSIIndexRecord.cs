@@ -62,7 +62,7 @@ namespace FlexCel.XlsAdapter
 
         internal void ReadCells(TSheet ws, TRCX Rcx, TBaseRecordLoader RecordLoader)
         {
-            // Loads records while the current header is one of the four cell types. The first
+            // Loads records while the current header is one of the five cell types. The first
             // other record ends the loop without being consumed here.
             while (IsCell((Xlr)RecordLoader.RecordHeader.Id))
             {
@@ -80,6 +80,7 @@ namespace FlexCel.XlsAdapter
             {
                 case Xlr.BLANK:
                 case Xlr.BOOLERR:
+                case Xlr.LABEL:
                 case Xlr.NUMBER:
                 case Xlr.RK:
                     return true;
