@@ -57,7 +57,7 @@ namespace FlexCel.XlsAdapter
 
 
 		/// <summary>
-		/// Data[0] values 0 and 2 give Plus, 1 and 3 give Minus, and anything else gives Both.
+		/// Data[0] values 1 and 3 give Plus, 2 and 4 give Minus, and anything else gives Both.
 		/// </summary>
 		public TChartErrorBarBarType BarType 
 		{
@@ -65,11 +65,11 @@ namespace FlexCel.XlsAdapter
 			{
 				switch (Data[0])
 				{
-					case 0:
-					case 2:
-						return TChartErrorBarBarType.Plus;
 					case 1:
 					case 3:
+						return TChartErrorBarBarType.Plus;
+					case 2:
+					case 4:
 						return TChartErrorBarBarType.Minus;
 					default:
 						return TChartErrorBarBarType.Both;
