@@ -276,7 +276,7 @@ namespace FlexCel.XlsAdapter
 					case TConditionalFormatKind.AverageOrStdDev:
 						ValNeedsMaxMin = true;
 						// Only a nonzero StdDev on the rule requires the standard deviation.
-						NeedsStdDev = Rules[i].StdDev != 0;
+						if (Rules[i].StdDev != 0) NeedsStdDev = true;
 						break;
 				}
 			}
@@ -338,8 +338,8 @@ namespace FlexCel.XlsAdapter
         }
 
         /// <summary>
-        /// Sets the flags by value type. Percentile needs every value sorted; Min, Max, Automatic
-        /// and the formula types need min/max. Percent adds nothing here.
+        /// Sets the flags by value type. Percentile needs every value sorted; Min, Max, Automatic,
+        /// Percent and the formula types need min/max.
         /// </summary>
         private void CalcCFVORequirements(TConditionalFormatValueListDXF Values, ref bool NeedsMaxMin, ref bool NeedsFullSort)
         {
@@ -353,6 +353,7 @@ namespace FlexCel.XlsAdapter
                         NeedsMaxMin = true;
                         break;
                     case TCfvoType.Percent:
+                        NeedsMaxMin = true;
                         break;
                     case TCfvoType.Percentile:
                         NeedsFullSort = true;
