@@ -274,6 +274,8 @@ namespace FlexCel.XlsAdapter
 				FillQuadtree(xls, SheetIndex);
 				NeedsToRebuildIndex = false;
 				NeedsToRecalc = false;
+				SpatialIndexRange = null;
+				SortedRulesToApply = null;
 			}
 			else
 			{
