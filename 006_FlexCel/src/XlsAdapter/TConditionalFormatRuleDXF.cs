@@ -337,11 +337,11 @@ namespace FlexCel.XlsAdapter
 			{
 				if (fStandard.HasFontBlock)
 				{
-					// The font name is a placeholder, yet ApplyFont.Name is set to true.
+					// The font name is a placeholder, so ApplyFont.Name is left false.
 					dxf.Font = new TFlxFont(TMissingNamePlaceHolder.MissingName, fStandard.Font.Size20, fStandard.Font.Color, fStandard.Font.Style, fStandard.Font.Underline, (byte)0, (byte)0, TFontScheme.None);
 
 					dxf.ApplyFont = new TFlxApplyFont();
-					dxf.ApplyFont.Name = true;
+					dxf.ApplyFont.Name = false;
 
 					dxf.ApplyFont.Size20 = fStandard.ApplyFont.Size20;
 					dxf.ApplyFont.Color = fStandard.ApplyFont.Color;
@@ -773,8 +773,8 @@ namespace FlexCel.XlsAdapter
 			object[,] reso = val as object[,];	  //can be an array if string. Should be impossible though because we are expecting a boolean or number
 			if (reso != null)
 			{
-				if (reso.GetLength(0) == 1) return true; //can not be compared to array..
-				if (reso.GetLength(1) == 1) return false;
+				if (reso.GetLength(0) != 1) return false; //can not be compared to array..
+				if (reso.GetLength(1) != 1) return false;
 				val = reso[0,0];
 			}
 
