@@ -29,7 +29,7 @@ namespace FlexCel.XlsAdapter
             Crc ^= (short)y;
             Crc ^= (short)defPos;
 
-            return Crc == BitOps.GetInt32(Data, 32);
+            return (Crc & 0xFFFF) == (BitOps.GetInt32(Data, 32) & 0xFFFF);
         }
 
         internal int LegendType()
@@ -87,7 +87,7 @@ namespace FlexCel.XlsAdapter
 
         public TChartRelativeRectangle GetLegendRectangle()
         {
-            return new TChartRelativeRectangle(YMode, WMode, XMode, HMode,
+            return new TChartRelativeRectangle(XMode, YMode, WMode, HMode,
                 X1, Y1, DX, DY);
         }
     }
