@@ -35,6 +35,7 @@ namespace FlexCel.AddinFunctions
                 if (!TryGetDouble(arguments.Xls, parameters[2], out Guess, out err)) return err;
             }
 
+            if (dates != null && dates.Length < Values.Length) return TFlxFormulaErrorValue.ErrNum;
             return TIRRToken.CalcIRR(Guess, dates, Values);
         }
 
