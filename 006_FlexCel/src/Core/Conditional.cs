@@ -132,10 +132,7 @@ namespace FlexCel.Core
 		{
 			// The hash comes from the contents of the list, so two equal lists hash the same.
 			int Result = 0;
-			unchecked
-			{
-				foreach (TConditionalFormatValueObject v in FList) Result = Result * 31 + v.GetHashCode();
-			}
+			foreach (TConditionalFormatValueObject v in FList) Result = HashCoder.GetHashObj(Result, v);
 			return Result;
 		}
 
@@ -253,10 +250,7 @@ namespace FlexCel.Core
 		public override int GetHashCode()
 		{
 			int Result = 0;
-			unchecked
-			{
-				foreach (TExcelColor c in FList) Result = Result * 31 + c.GetHashCode();
-			}
+			foreach (TExcelColor c in FList) Result = HashCoder.GetHashObj(Result, c);
 			return Result;
 		}
 
