@@ -110,12 +110,9 @@ public partial class SageTransactionSynchronizer
 			for (int i = 0; i < list.Count(); i++)
 			{
 				bool flag = GB(odbcMember, list[i]);
-				// WI.T and WI.B entries get a link back to the incoming row.
+				// Every matched entry, WI.T or WI.B, gets a link back to the incoming row.
 				list[i].ProcessResultFlag = ((!flag) ? WI.B : WI.T);
-				if (list[i].ProcessResultFlag == WI.T || list[i].ProcessResultFlag == WI.B)
-				{
-					list[i].SageOdbcMemberSynchronizeTo = odbcMember;
-				}
+				list[i].SageOdbcMemberSynchronizeTo = odbcMember;
 				// With several candidates, the incoming row keeps the flag of the last one
 				// compared. With no candidate sharing the code, its flag is left unchanged.
 				odbcMember.ProcessResultFlag = list[i].ProcessResultFlag;
