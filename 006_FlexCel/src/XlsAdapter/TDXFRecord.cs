@@ -240,10 +240,10 @@ namespace FlexCel.XlsAdapter
 
                 case 1: //TGradientType.Rectangle:
                     return new TExcelRectangularGradient(null,
-                        BitConverter.ToDouble(aData, checked(pos + 2 + 4)),
-                        BitConverter.ToDouble(aData, checked(pos + 10 + 4)),
-                        BitConverter.ToDouble(aData, checked(pos + 18 + 4)),
-                        BitConverter.ToDouble(aData, checked(pos + 26 + 4)));
+                        BitConverter.ToDouble(aData, checked(pos + 2)),
+                        BitConverter.ToDouble(aData, checked(pos + 10)),
+                        BitConverter.ToDouble(aData, checked(pos + 18)),
+                        BitConverter.ToDouble(aData, checked(pos + 26)));
             } 
             return null;
         }
@@ -531,7 +531,7 @@ namespace FlexCel.XlsAdapter
             List<TGradientStop> stops = new List<TGradientStop>();
             int fsize = 0x14;
             int pos = 2;
-			for (int i = 2; i < count; i += 14 + 8)
+			for (int i = 0; i < count; i++)
 			{
 				int id = BitOps.GetWord(aData, pos);
 				int size = BitOps.GetWord(aData, pos + 2);
@@ -709,7 +709,7 @@ namespace FlexCel.XlsAdapter
 						ApplyProtection.Hidden = true;
 						break;
 				}
-                pos += size - 2;
+                pos += size - 4;
 
 			}
 
@@ -742,7 +742,7 @@ namespace FlexCel.XlsAdapter
 
 		private static TFlxOneBorder GetBorder(byte[] aData, int st)
 		{
-			return new TFlxOneBorder(GetBorderStyle(aData, st + 4), GetColor(aData, st));
+			return new TFlxOneBorder(GetBorderStyle(aData, st + 12), GetColor(aData, st));
 		}
 
         private static TFlxBorderStyle GetBorderStyle(byte[] aData, int st)
