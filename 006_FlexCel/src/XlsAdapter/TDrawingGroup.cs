@@ -81,22 +81,22 @@ namespace FlexCel.XlsAdapter
 			{
 				// When the current record is used up, reading moves on to the next one and skips
 				// its preheader.
-				if (CurRecord.ContinueRec != null || FirstInd == CurRecord.DataSize)
+				if (CurRecord.ContinueRec == null && FirstInd == CurRecord.DataSize)
 				{
 					PreviousRecord = RecordLoader.LoadxBaseRecord();
 
 					if (MainRecordId == Xlr.MSODRAWINGGROUP)
 					{
-						// A record with the same main id starts a new record rather than
-						// continuing this one, so it is cleared.
-						if (PreviousRecord.Id == (int)Xlr.MSODRAWINGGROUP) PreviousRecord = null;
+						// A record with another id does not continue this one, so it is
+						// cleared.
+						if (PreviousRecord.Id != (int)Xlr.MSODRAWINGGROUP) PreviousRecord = null;
 					}
 					else
 					{
 						if (PreviousRecord.Id == (int)Xlr.MSODRAWING) PreviousRecord = null;
 					}
 
-					if (CurRecord == null) XlsMessages.ThrowException(XlsErr.ErrInternalEmptyDgContainerStream);
+					if (PreviousRecord == null) XlsMessages.ThrowException(XlsErr.ErrInternalEmptyDgContainerStream);
 					CurRecord = PreviousRecord;
 					// The read position is set again here because ReadMem may leave it unclear
 					// after it finishes.
