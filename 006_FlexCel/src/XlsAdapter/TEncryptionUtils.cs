@@ -347,12 +347,12 @@ namespace FlexCel.XlsAdapter
 		protected override byte[] DeriveKey(HashAlgorithm hasher, byte[] hfinal)
 		{
 			//ECMA 376 Parts 1-4, section 15.2.4.9
-			int requiredKeyLength = this.BlockSize;
+			int requiredKeyLength = this.KeySizeInBytes;
 			byte[] b1 = GetX(hasher, hfinal, 0x36);
 			byte[] b2 = GetX(hasher, hfinal, 0x5c);
 
 			var derivedKey = new byte[requiredKeyLength];
-			// The key takes bytes from b1 first and then from b2. With a 16-byte BlockSize and a
+			// The key takes bytes from b1 first and then from b2. With a 16-byte key and a
 			// 20-byte SHA-1 hash, only b1 is used.
 			for (int i = 0; i < derivedKey.Length; i++)
 			{
