@@ -53,7 +53,7 @@ namespace FlexCel.XlsAdapter
         {
             if (BackupImage.Data == null)
             {
-                if (ImageType() == TXlsImgType.Png || ImageType() == TXlsImgType.Tiff)
+                if (ImageType() == TXlsImgType.Tiff)
                 {
                     using (MemoryStream p = new MemoryStream())
                     {
