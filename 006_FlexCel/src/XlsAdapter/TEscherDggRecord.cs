@@ -177,17 +177,17 @@ namespace FlexCel.XlsAdapter
             {
                 AddNewCluster(DgId, 1, out Result);
             }
-            BitOps.IncCardinal(Data, 0, 1);
-            long LastShapeId = BitOps.GetCardinal(Data, 4);
+            BitOps.IncCardinal(Data, 12, 1);
+            long LastShapeId = BitOps.GetCardinal(Data, 0);
             // The maximum shape id only ever grows, e.g. Result 2050 raises it to 2051 if lower.
-            if (Result + 1 > LastShapeId) BitOps.SetCardinal(Data, 4, Result + 1);
+            if (Result + 1 > LastShapeId) BitOps.SetCardinal(Data, 0, Result + 1);
 
             return Result;
         }
 
         internal void RemoveImage(int DgId)
         {
-            BitOps.IncCardinal(Data, 0, -1);
+            BitOps.IncCardinal(Data, 12, -1);
             //LastId does not change, otherwise we can have problems with some images being identical after the drawing is written to excel.
         }
 
