@@ -241,7 +241,7 @@ namespace FlexCel.XlsAdapter
 			long AcumPosx = 0;
 			long LastAcumPosx = 0;
 
-			if(FixedCol)
+			if(!FixedCol)
 			{
 				if (RectX < AcumPosx)
 				{
@@ -302,7 +302,7 @@ namespace FlexCel.XlsAdapter
 			long AcumPosy = 0;
 			long LastAcumPosy = 0;
 
-			if (FixedRow)
+			if (!FixedRow)
 			{
 				if(RectY < AcumPosy)
 				{
@@ -428,7 +428,7 @@ namespace FlexCel.XlsAdapter
 
 					if (dSheet.GetColWidth(Col1, false) > 0)
 					{
-						// FixedCol is false, so only Dx1 is recalculated and Col1 stays the same.
+						// FixedCol is false, so Col1 and Dx1 are searched again starting at Col1.
 						// A hidden column, with width 0, is skipped so that its anchor is not
 						// reset to offset 0.
 						CalcColAndDx(dSheet, Col1, false, SaveRect.x1, out NewCol1, out NewDx1, out Dummy);
