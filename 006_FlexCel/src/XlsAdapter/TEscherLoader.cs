@@ -14,9 +14,9 @@ namespace FlexCel.XlsAdapter
 	{
 		internal static bool IsContainer(int aPre)
 		{
-			// Bits 0x10F of the header must equal 0xF for a container; any other low bits or bit
-			// 0x100 mark a plain record.
-			return ((aPre & 0x10F) == 0xF);
+			// The low four bits of the header must equal 0xF for a container; any other low bits
+			// mark a plain record.
+			return ((aPre & 0xF) == 0xF);
 		}
 
 		internal static void LoadDataRecord(TEscherRecord Escher, byte[] Data, ref TxBaseRecord aRecord, ref int aPos, bool HeaderImage, bool aChartCoords, TBaseRecordLoader RecordLoader)
