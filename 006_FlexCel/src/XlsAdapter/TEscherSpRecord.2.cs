@@ -34,8 +34,8 @@ namespace FlexCel.XlsAdapter
 		if (HasParent) Flags |= 2;
 		if (IsPatriarch) Flags |= 4;
 		if (IsConnector) Flags |= 0x100;
-		if (HasAnchor) Flags |= 0x800;
-		if (HasShapeType) Flags |= 0x200;
+		if (HasAnchor) Flags |= 0x200;
+		if (HasShapeType) Flags |= 0x800;
 		BitOps.SetCardinal(Data, 8, Flags);
 		// The record is 12 bytes, with the shape id at offset 4 and the flags at offset 8.
 		LoadedDataSize = 12;
