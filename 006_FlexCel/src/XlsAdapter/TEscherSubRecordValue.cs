@@ -150,8 +150,8 @@ namespace FlexCel.XlsAdapter
 		}
 
 		/// <summary>
-		/// Equality compares only the value kind, never the number, bytes or BSE. Two numbers 3 and
-		/// 7 compare equal, yet their hash codes can differ.
+		/// Equality compares the value kind and its contents: the number, the BSE, or the byte array
+		/// reference and set-blip flag.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
@@ -165,13 +165,13 @@ namespace FlexCel.XlsAdapter
 					return AsV.FValueType == TEscherSubRecordValueType.Empty;
 
 				case TEscherSubRecordValueType.Number:
-					return AsV.IsNumber;
+					return AsV.IsNumber && FNumber == AsV.FNumber;
 
 				case TEscherSubRecordValueType.BSE:
-					return AsV.IsBSE;
+					return AsV.IsBSE && object.Equals(FBSE, AsV.FBSE);
 
 				case TEscherSubRecordValueType.ComplexData:
-					return AsV.IsComplexData;
+					return AsV.IsComplexData && FNumber == AsV.FNumber && FByteArray == AsV.FByteArray;
 
 				case TEscherSubRecordValueType.EmptyBlip:
 					return AsV.IsEmptyBlip;
