@@ -70,12 +70,12 @@ namespace FlexCel.XlsAdapter
 
 			if (Expand)
 			{
-				// Coordinates past half the old limits are clamped to the last old row or column
+				// Coordinates past the old limits are clamped to the last old row or column
 				// before the range checks run, e.g. row 20000 becomes 16383.
-				if (r1 > 16384 / 2) r1 = 16384 - 1;
-				if (r2 > 16384 / 2) r2 = 16384 - 1;
-				if (c1 > 256 / 2) c1 = 256 - 1;
-				if (c2 > 256 / 2) c2 = 256 - 1;
+				if (r1 > 16384 - 1) r1 = 16384 - 1;
+				if (r2 > 16384 - 1) r2 = 16384 - 1;
+				if (c1 > 256 - 1) c1 = 256 - 1;
+				if (c2 > 256 - 1) c2 = 256 - 1;
 			}
 
 			Biff8Utils.CheckRow(r1);
