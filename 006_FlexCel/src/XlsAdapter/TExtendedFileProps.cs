@@ -48,9 +48,9 @@ namespace FlexCel.XlsAdapter
                     endIndex = endIndex - 3;
                 if (endIndex > 4)
                 {
-                    // The byte count passed is endIndex + 1, starting from offset 4, so this reads
-                    // past endIndex toward the end of the array.
-                    string ret = Encoding.Unicode.GetString(valueBytes, 4, endIndex + 1);
+                    // Reads from offset 4 up to and including endIndex, rounded up to whole UTF-16
+                    // characters, and drops the trailing null characters.
+                    string ret = Encoding.Unicode.GetString(valueBytes, 4, Math.Min(endIndex - 2, valueBytes.Length - 4) & ~1).TrimEnd('\0');
                     return ret;
                 }
             }
