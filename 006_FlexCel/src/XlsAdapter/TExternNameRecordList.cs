@@ -28,8 +28,8 @@ namespace FlexCel.XlsAdapter
 			TExcelString AddinName = new TExcelString(TStrLenLength.Bit8, Name, null, false);
 			byte[] Data = new byte[26 + AddinName.TotalSize()];
 			// A new array is all zeros, so any byte not written below stays 0; the name starts at
-			// offset 24.
-			AddinName.CopyToPtr(Data, 24);
+			// offset 6.
+			AddinName.CopyToPtr(Data, 6);
 			Data[Data.Length - 8 - 2] = 0; // name definition size.
 			Data[Data.Length - 12 - 4] = 0; //Cce (4 bytes)
 			Data[Data.Length - 16 - 4] = 0; // fFmla;
