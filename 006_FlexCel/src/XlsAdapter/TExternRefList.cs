@@ -135,13 +135,13 @@ namespace FlexCel.XlsAdapter
 			if (Count == 0)
 				return;
 
-			int NrOfContinues = (8 * Count - 2) / (MaxSize - 8);
+			int NrOfContinues = (Count - 1) / MaxElementsInContinue;
 
 			for (int i = 0; i <= NrOfContinues; i++)
 			{
 				int MaxElementsInThisRecord = MaxElementsInContinue;
 				if (i < NrOfContinues) MaxElementsInThisRecord = MaxElementsInContinue;
-				else MaxElementsInThisRecord = ((8 * Count - 8) % (MaxSize - 8) + 2) / 6;
+				else MaxElementsInThisRecord = Count - NrOfContinues * MaxElementsInContinue;
 				int RecSize = MaxElementsInThisRecord * 6;
 
 				int RecType = TBaseRecord.CONTINUE;
@@ -167,7 +167,7 @@ namespace FlexCel.XlsAdapter
 			if (Count == 0)
 				return 0;
 
-			return 4 + ((8 * Count - 2) / (MaxSize - 8) + 1) * 4 + 6 * Count;
+			return 2 + ((Count - 1) / MaxElementsInContinue + 1) * 4 + 6 * Count;
 		}
 	}
 	#endregion
