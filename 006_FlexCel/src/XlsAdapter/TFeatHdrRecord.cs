@@ -8,16 +8,16 @@ namespace FlexCel.XlsAdapter
         }
 
         /// <summary>
-        /// Picks the record class from the feature type in data byte 0. Only ProtectedArea gets its
-        /// own class; every other or unknown type, and any record under 12 bytes, stays a plain
+        /// Picks the record class from the feature type in data byte 12. Only ProtectedArea gets its
+        /// own class; every other or unknown type, and any record under 13 bytes, stays a plain
         /// TFeatHdrRecord.
         /// </summary>
         internal static TBaseRecord CreateAndCheck(int aId, byte[] aData, TContinueRecord aContinueRec)
         {
-            if (aData.Length < 12) //we check for less to make sure we leave it as a TFeatHdrRecord if it is TFeatHdrRecord11.
+            if (aData.Length < 13) //we check for less to make sure we leave it as a TFeatHdrRecord if it is TFeatHdrRecord11.
                 return new TFeatHdrRecord(aId, aData, aContinueRec);
 
-            switch ((SharedFeatureType)aData[0])
+            switch ((SharedFeatureType)aData[12])
             {
                 case SharedFeatureType.ProtectedArea:
                     return new TSheetProtectRecord(aId, aData, aContinueRec);
