@@ -69,12 +69,13 @@ namespace FlexCel.XlsAdapter
         internal override void OnDelete(TFontRecord r, int index)
         {
             if (CachedFonts == null) return;
-            if (!r.Reuse) return;
+            // Fonts after the deleted one move down a position, so their cached numbers change too.
+            if (!r.Reuse) { CachedFonts = null; return; }
 
             int cached;
-            if (!CachedFonts.TryGetValue(r, out cached)) return;
+            if (!CachedFonts.TryGetValue(r, out cached)) { CachedFonts = null; return; }
             int altIndex = index >= 4 ? index + 1 : index;
-            if (cached != altIndex) return;
+            if (cached != altIndex) { CachedFonts = null; return; }
             // Dropping the cache is simpler than finding the next equal font; the next AddFont
             // rebuilds it.
             CachedFonts = null;
