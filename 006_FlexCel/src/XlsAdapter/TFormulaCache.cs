@@ -258,8 +258,7 @@ namespace FlexCel.XlsAdapter
 
 		internal ushort GetBiff8FromCellXF(int CellXF)
 		{
-			// Cell XFs below 15, and the default XF, are all written as XF 15.
-			if (CellXF < 15) return 15;
+			// The default XF is written as XF 15.
 			if (CellXF == TFlxFormat.DefaultXF) return 15;  //Well known
 			//Default xf goes at the end, but we don't know it. Substitute for a known one.
 
@@ -487,23 +486,23 @@ namespace FlexCel.XlsAdapter
 
 		internal long FirstRow()
 		{
-			// Rows are 32-bit values at offsets 4 and 8; columns are 16-bit words at 12 and 14.
-			return GetCardinal(4);
+			// Rows are 32-bit values at offsets 0 and 4; columns are 16-bit words at 8 and 10.
+			return GetCardinal(0);
 		}
 
 		internal long LastRow()
 		{
-			return GetCardinal(8);
+			return GetCardinal(4);
 		}
 
 		internal int FirstCol()
 		{
-			return GetWord(12);
+			return GetWord(8);
 		}
 
 		internal int LastCol()
 		{
-			return GetWord(14);
+			return GetWord(10);
 		}
 	}
 
@@ -541,7 +540,7 @@ namespace FlexCel.XlsAdapter
 
 		internal override int TotalSize()
 		{
-			return XlsBiffHeaders.BIFFRECORDHEADERSIZE;
+			return 0;
 		}
 
 		internal override int TotalSizeNoHeaders()
