@@ -217,6 +217,7 @@ namespace FlexCel.XlsAdapter
 
 		public void WriteFutureStorage(TOpenXmlWriter DataStream)
 		{
+			string OutXml = Xml;
 			if (RelatedParts != null)			{
 				for (int i = 0; i < RelatedParts.Length; i++)
 				{
@@ -233,10 +234,10 @@ namespace FlexCel.XlsAdapter
 
 					DataStream.PushWritePart(uri, rp.ContentType, rp.Data);
 
-					Xml = Xml.Replace(TOpenXml4Net.R_ID + (i + 1).ToString(), rId);
+					OutXml = OutXml.Replace("\"" + TOpenXml4Net.R_ID + (i + 1).ToString() + "\"", "\"" + rId + "\"");
 				}
 			}
-			DataStream.WriteRaw(Xml);
+			DataStream.WriteRaw(OutXml);
 		}
 	}
 
