@@ -348,6 +348,7 @@ namespace FlexCel.XlsAdapter
 						aRec = checked((ushort)FList.RecordCountR(Line, Rc));
 						DataStream.Write16(aRec);
 						Line++;
+						pos = 0;
 					}
 					pos++;
 					if (pos > MaxRangesPerRecord) 
