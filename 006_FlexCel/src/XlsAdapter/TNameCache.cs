@@ -103,7 +103,7 @@ namespace FlexCel.XlsAdapter
 
 		private bool NameAlreadyExistsInGlobal(TNameRecord rec, string name)
 		{
-			TNameRecord existing = GetName(name, 0);
+			TNameRecord existing = GetName(name, rec.RangeSheet);
 			return existing != null && existing != rec;
 		}
 
