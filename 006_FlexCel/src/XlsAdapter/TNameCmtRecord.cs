@@ -23,7 +23,7 @@ namespace FlexCel.XlsAdapter
 
             StrOps.GetSimpleString(false, aData, 12, false, BitOps.GetWord(aData, 8), out Name, out Pos);
 
-            StrOps.GetSimpleString(false, aData, 14 + (int)Pos, false, BitOps.GetWord(aData, 10), out Comment, out Pos);
+            StrOps.GetSimpleString(false, aData, 12 + (int)Pos, false, BitOps.GetWord(aData, 10), out Comment, out Pos);
         }
 
         protected override TBaseRecord DoCopyTo(TSheetInfo SheetInfo)
