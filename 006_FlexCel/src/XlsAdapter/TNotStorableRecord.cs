@@ -238,13 +238,13 @@ namespace FlexCel.XlsAdapter
 				}
 				else if (value == 4)
 				{
-					SetCardinal(0, 0);
+					SetCardinal(0, 1);
 					SetCardinal(4, 1);
 					SetCardinal(8, 0x104);
 				}
 				else
 				{
-					SetCardinal(0, 0);
+					SetCardinal(0, 1);
 					SetCardinal(4, 0);
 					// Counts above 0xff cannot be stored and fall back to the same value written
 					// for 1 and 4.
@@ -496,14 +496,14 @@ namespace FlexCel.XlsAdapter
 
 		internal int ZoomPageLayout		
 		{
-			get{return GetWord(20);}
+			get{return GetWord(2);}
 			set
 			{
 				// 0 maps to the default of 100. Other values are clamped to the range 10..400.
-				if (value == 0) SetWord(20, 100);
-				else if (value < 10) SetWord(20, 10);
-				else if (value > 400) SetWord(20, 400);
-				else SetWord(20, value);
+				if (value == 0) SetWord(2, 100);
+				else if (value < 10) SetWord(2, 10);
+				else if (value > 400) SetWord(2, 400);
+				else SetWord(2, value);
 			}
 		}
 
@@ -638,7 +638,7 @@ namespace FlexCel.XlsAdapter
 			
 			// Loaded records (HasHeaders) and Dib images are written back unchanged. Only pictures
 			// supplied by the user are converted.
-			if (!HasHeaders || ImageType == TXlsImgType.Dib) return Data;
+			if (HasHeaders || ImageType == TXlsImgType.Dib) return Data;
 			using (MemoryStream Stream = new MemoryStream() )
 			{
 				// A 32-bit bitmap skips image decoding and only gets the 8-byte header prefixed.
