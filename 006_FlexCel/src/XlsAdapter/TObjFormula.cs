@@ -30,6 +30,7 @@ namespace FlexCel.XlsAdapter
                 // word are dropped.
                 int CceLen = BitOps.GetWord(aData, p) & BiffObj.fmlaCceMask;
                 p+=2;
+                p+=4; //reserved
 
                 FTokens = TTokenManipulator.CreateObjFmlaFromBiff8(Names, 0, aData, p, CceLen, false, aFunctionCache);
                 p += CceLen;
@@ -98,8 +99,8 @@ namespace FlexCel.XlsAdapter
             int len;
             // Only the byte count matters here, so no name list is passed.
             byte[] FormulaData = TFormulaConvertInternalToBiff8.GetTokenData(null, Tokens, TFormulaType.ObjFmla, out len);
-            // For example 7 token bytes with no embed info give 7 + fmlaHeaderSize + 2.
-            return TotalSize(FormulaData, false)+2; //by spec this size must include the word for grbit = 0;
+            // For example 7 token bytes with no embed info give 7 + fmlaHeaderSize, rounded up to even, + 2.
+            return TotalSize(FormulaData, true)+2; //by spec this size must include the word for grbit = 0;
         }
 
         private int TotalSize(byte[] ParsedData, bool Pad)
@@ -112,8 +113,8 @@ namespace FlexCel.XlsAdapter
             
             if (EmbedInfo != null) Result += EmbedInfo.Length;
             
-            // Both callers pass false, so any odd padding is added where the formula is written,
-            // not here.
+            // SaveToStream passes false and writes any odd padding itself; TotalSize() passes true
+            // so the padding byte is counted.
             if (Pad) Result += Result % 2;
 
             return Result;
