@@ -199,9 +199,9 @@ namespace FlexCel.XlsAdapter
 
 		/// <summary>
 		/// Always built from the transitional office root, even when writing strict. Its text
-		/// equals documentRelationshipTypeTransitional.
+		/// differs from documentRelationshipTypeTransitional.
 		/// </summary>
-		internal static readonly string DataModelRelationshipType = RootOfficeTransitional + "relationships/officeDocument";
+		internal static readonly string DataModelRelationshipType = RootOfficeTransitional + "relationships/model";
 
 		internal static readonly Uri StylesURI = new Uri("/xl/styles.xml", UriKind.Relative);
 		internal const string StylesContentType = "application/vnd.openxmlformats-officedocument.spreadsheetml.styles+xml";
@@ -451,7 +451,7 @@ namespace FlexCel.XlsAdapter
 		//User customizations
 		internal const string UserCustomizationsURI = "/userCustomization/customUI.xml";
 		/// <summary>
-		/// Same string as CustomUIRelationshipType.
+		/// Differs from CustomUIRelationshipType.
 		/// </summary>
 		internal const string UserCustomizationsRelationshipType = "http://schemas.microsoft.com/office/2006/relationships/ui/userCustomization";
 		internal const string UserCustomizationsContentType = "application/xml";
@@ -460,7 +460,7 @@ namespace FlexCel.XlsAdapter
 		/// No leading slash, unlike UserCustomizationsURI.
 		/// </summary>
 		internal const string CustomUIURI = "customUI/customUI.xml";
-		internal const string CustomUIRelationshipType = "http://schemas.microsoft.com/office/2006/relationships/ui/userCustomization";
+		internal const string CustomUIRelationshipType = "http://schemas.microsoft.com/office/2006/relationships/ui/extensibility";
 		internal const string CustomUIContentType = "application/xml";
 
 		//thumbnail
