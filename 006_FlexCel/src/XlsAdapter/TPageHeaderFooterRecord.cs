@@ -47,9 +47,9 @@ namespace FlexCel.XlsAdapter
 		internal static void SaveRecord(IDataStream DataStream, Xlr Id, string Text)
 		{
 			int TextSize = StandardSize(Text);
-			// Sizes of 5 or less (the empty case) are left as they are. Larger ones drop the 4
+			// Sizes of 5 or less (the empty case) become 0. Larger ones drop the 4
 			// header bytes.
-			if (TextSize > 5) TextSize -= 4;//remove the preceding id and length.
+			if (TextSize > 5) TextSize -= 4; else TextSize = 0;//remove the preceding id and length.
 			DataStream.WriteHeader((ushort)Id, (ushort)TextSize);
 			// Null or empty text writes only a header with a 0 length.
 			if (Text == null || Text.Length == 0) return;
