@@ -139,9 +139,10 @@ namespace FlexCel.XlsAdapter
 			else
 			{
 				// A clone is stored so later changes to the caller's instance do not alter the
-				// list; the caller's instance is only used as the lookup key.
-				FList.Add(aPattern.Clone());
-				FSearchList[aPattern] = FList.Count - 1;
+				// list; the stored clone is also used as the lookup key.
+				TFlxFillPattern stored = aPattern.Clone();
+				FList.Add(stored);
+				FSearchList[stored] = FList.Count - 1;
 				RefCount.Add(1);
 				return FList.Count - 1;
 			}
