@@ -37,7 +37,7 @@ namespace FlexCel.XlsAdapter
             TxBaseRecord Rec = new TxBaseRecord(GetId, Data, null);
             int CChar = 6;
             TExcelString Res = new TExcelString(TStrLenLength.Bit16, ref Rec, ref CChar);
-            byte[] B = new byte[4];
+            byte[] B = new byte[2];
             // After the text come the run count and then, for each run, its first character and
             // its font index, read in that order.
             BitOpsXls.ReadMem(ref Rec, ref CChar, B);
