@@ -78,13 +78,22 @@ namespace FlexCel.XlsAdapter
 				// Ids are the prefix plus the counter in invariant digits, for example prefix
 				// "rId" and counter 7 give "rId7".
 				string id = FlexCelRId + CurrentId.ToString(CultureInfo.InvariantCulture);
-				if (UsedUrisInRel.ContainsKey(DestUri)) continue;
+				if (IdInUse(id)) continue;
 				UsedUrisInRel.Add(DestUri, new TUriAndCreatedRel(id, CreatingRel));
 				return id;
 			}
 
 			FlxMessages.ThrowException(FlxErr.ErrTooManyXlsxObjects, "Relationships");
 			return "";
+		}
+
+		private bool IdInUse(string id)
+		{
+			foreach (var rU in UsedUrisInRel.Values)
+			{
+				if (rU.Uri == id) return true;
+			}
+			return false;
 		}
 	}
 }
