@@ -160,7 +160,7 @@ namespace FlexCel.XlsAdapter
         {
             int rowLevel = GetRowOutlineLevel();
             if (rowLevel == 0) return;
-            bool above = rowLevel < level;
+            bool above = rowLevel >= level;
             if (above)
             {
                 OptionFlags1 |= 0x10;
