@@ -38,11 +38,11 @@ namespace FlexCel.XlsAdapter
             for (int i = 0; i < count; i++)
             {
                 int ax = 22 + i * 8;
-                ranges[i] = new TXlsCellRange(BitOps.GetWord(adata, ax), BitOps.GetWord(adata, ax + 2), Biff8Utils.ExpandBiff8Row(BitOps.GetWord(adata, ax + 4)), Biff8Utils.ExpandBiff8Col(BitOps.GetWord(adata, ax + 6)));
+                ranges[i] = new TXlsCellRange(BitOps.GetWord(adata, ax), BitOps.GetWord(adata, ax + 4), Biff8Utils.ExpandBiff8Row(BitOps.GetWord(adata, ax + 2)), Biff8Utils.ExpandBiff8Col(BitOps.GetWord(adata, ax + 6)));
             }
 
-            // Resume offset past the range list: 32 plus 8 per range, e.g. two ranges give 48.
-            tpos = 26 + 6 + count * 8;
+            // Resume offset past the range list: 20 plus 8 per range, e.g. two ranges give 36.
+            tpos = 20 + count * 8;
             return ranges;
         }
 
