@@ -46,12 +46,12 @@ namespace FlexCel.XlsAdapter
 			xs.CopyToPtr(data, RECORD_DATA_POS);
 			int id_start = 0;
 			int recordCount = 0;
-			// Counts records in steps of ShortMaxSize. Each Continue record adds one repeated flag
-			// byte, so this count can fall short of what the loop below produces, which the assert
-			// at the end checks.
+			// Counts records using the same steps as the loop below: ShortMaxSize for the first record,
+			// then ShortMaxSize less the header and one repeated flag byte for each Continue record.
+			// The assert at the end checks both counts agree.
 			while (id_start < data.Length)
 			{
-				id_start += ShortMaxSize;
+				id_start += recordCount == 0 ? ShortMaxSize : ShortMaxSize - RECORD_DATA_POS - 1;
 				recordCount++;
 			}
 			Values = new byte[recordCount][];
