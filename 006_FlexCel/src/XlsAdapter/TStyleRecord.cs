@@ -270,9 +270,9 @@ namespace FlexCel.XlsAdapter
             Workbook.WriteHeader((ushort)TBiffRecordId.ContinueBigRecord, (ushort)SizeExNoHeaders);
             Workbook.Write16(0x812);
             Workbook.Write(new byte[10], 10);
-            // Flags: bit 0 built-in, bit 1 hidden, bit 2 custom built-in; the category starts at
-            // bit 3.
-            Workbook.Write16((ushort)(BitOps.GetBool(new bool[] { IsBuiltInStyle(), Hidden, CustomBuiltin }) | ((int)Category << 3)));
+            // Flags: bit 0 built-in, bit 1 hidden, bit 2 custom built-in; the category is the
+            // high byte.
+            Workbook.Write16((ushort)(BitOps.GetBool(new bool[] { IsBuiltInStyle(), Hidden, CustomBuiltin }) | ((int)Category << 8)));
             Workbook.Write16((ushort)(BuiltinId | (iLevelBiff8 << 8)));
 
             byte[] bName = Encoding.Unicode.GetBytes(FName);
@@ -297,12 +297,12 @@ namespace FlexCel.XlsAdapter
         {
             get
             {
-                // This 8 must match the bytes written without XFProps; SaveToStream writes 4
+                // This 4 must match the bytes written without XFProps; SaveToStream writes 4
                 // there, so the two should be kept in step when changing either.
-                int szXf = XFProps == null? 8: XFProps.Length;
+                int szXf = XFProps == null? 4: XFProps.Length;
                 int szName = Encoding.Unicode.GetByteCount(FName);
-                // Example: the name "Good" is 8 bytes and no XFProps gives 16 + 8 + 8 = 32.
-                return 16 + szName + szXf;
+                // Example: the name "Good" is 8 bytes and no XFProps gives 18 + 8 + 4 = 30.
+                return 18 + szName + szXf;
             }
         }
 
@@ -311,7 +311,7 @@ namespace FlexCel.XlsAdapter
             // A built-in record is just the 2-byte XF word and the 2-byte id and level word.
             if (IsBiff8BuiltIn) return 4;
             TExcelString XlsName = new TExcelString(TStrLenLength.is16bits, FName, null, false);
-            return 4 + XlsName.TotalSize();
+            return 2 + XlsName.TotalSize();
         }
 
         internal override int TotalSize()
