@@ -154,8 +154,9 @@ namespace FlexCel.XlsAdapter
             if (T.IsBuiltInStyle())
                 FlxMessages.ThrowException(FlxErr.ReserveBuiltInStyle, OldName);
 
-            // Renaming changes the sort key, yet FSorted is left unchanged here.
+            // Renaming changes the sort key, so the list is marked unsorted here.
             T.Name = NewName;
+            FSorted = false;
 
             // The dictionary entry must move to the new key by hand, since OnAdd and OnDelete are
             // not called.
