@@ -76,9 +76,9 @@ namespace FlexCel.XlsAdapter
 
             //Was the record split just in the middle of the text?
             int RealContSize = BitOps.GetWord(FTXO.Data, TTXORecord.RealContSize);
-            // Only a text length of 2 takes this path. The text stays empty, and the whole
+            // Only a text length of 0 takes this path. The text stays empty, and the whole
             // continue chain is kept as RemainingData.
-            if (RealContSize == 2)
+            if (RealContSize == 0)
             {
                 RemainingData = FTXO.ContinueRec;
                 FTXO.ContinueRec = null;
@@ -87,11 +87,11 @@ namespace FlexCel.XlsAdapter
 
             //Text
             TxBaseRecord Rec = FTXO.ContinueRec;
-            // Skips the record header and the one-byte string flag read just below.
-            int Position = TBaseRecord.HeaderSize + 1;
+            // Skips the one-byte string flag read just below.
+            int Position = 1;
             if (Rec != null)
             {
-                byte UnicodeMarker = (byte)(Rec.Data[TBaseRecord.HeaderSize] & StrOps.fHighByte);
+                byte UnicodeMarker = (byte)(Rec.Data[0] & StrOps.fHighByte);
                 byte gb=UnicodeMarker;
                 StringBuilder sb = new StringBuilder();
                 StrOps.ReadStr(ref Rec, ref Position, sb, UnicodeMarker, ref gb, RealContSize);
@@ -225,7 +225,7 @@ namespace FlexCel.XlsAdapter
                 DataStream.Write16((ushort)MaxLen);
                 // For empty text no Continue records follow, and this word holds
                 // XlsFormulaConsts.MaxShrMemRecord instead of a run count.
-                if (MaxLen > 0) DataStream.Write16((ushort)(3 * RtfRunCount)); else DataStream.Write16((ushort)(XlsFormulaConsts.MaxShrMemRecord)); //If we dont write an xlsFormulaConsts.MaxShrMemRecord Excel cannot load it.
+                if (MaxLen > 0) DataStream.Write16((ushort)(XlsFormulaConsts.MaxShrMemRecord * RtfRunCount)); else DataStream.Write16((ushort)(XlsFormulaConsts.MaxShrMemRecord)); //If we dont write an xlsFormulaConsts.MaxShrMemRecord Excel cannot load it.
 
                 WriteFontForZeroLen(DataStream, FontList);
                 WriteLinkedFormula(DataStream, SaveData);
@@ -525,8 +525,8 @@ namespace FlexCel.XlsAdapter
 
         internal TVFlxAlignment GetVAlign()
         {
-            // Vertical alignment is bits 5-7 of OptionFlags.
-            int Align = (OptionFlags >> 0x0005) & 0x07;
+            // Vertical alignment is bits 4-6 of OptionFlags.
+            int Align = (OptionFlags >> 0x0004) & 0x07;
             switch (Align)
             {
                 case TBaseRecord.xvText1: return TVFlxAlignment.center;
