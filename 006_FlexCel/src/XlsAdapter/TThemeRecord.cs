@@ -15,7 +15,7 @@ namespace FlexCel.XlsAdapter
 		/// start of each Continue record.
 		/// </summary>
 		private const int DataOfs = 16;
-		private const int ContinueOfs = 12;
+		private const int ContinueOfs = 4;
 		private const int MaxRecordDataSize = 8223; //maximum size for the first record
 
 		internal TFutureStorage FutureStorage;
@@ -233,12 +233,12 @@ namespace FlexCel.XlsAdapter
 		internal int CalcContinues()
 		{
 			int DefSize = Data.Length;
-			if (DefSize <= MaxRecordDataSize) return 0;
+			if (DefSize <= MaxRecordSize) return 0;
 
-			DefSize -= MaxRecordDataSize;
+			DefSize -= MaxRecordSize;
 			int FirstData = MaxRecordDataSize - ContinueOfs;
 
-			return (DefSize - FirstData) / (MaxRecordSize - ContinueOfs) + 1;
+			return (DefSize - 1) / FirstData + 1;
 		}
 
 		internal override void SaveToStream(IDataStream Workbook, TSaveData SaveData, int Row)
