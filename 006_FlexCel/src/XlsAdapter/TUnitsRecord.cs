@@ -11,7 +11,7 @@ namespace FlexCel.XlsAdapter
         /// </summary>
         internal static void SaveRecord(IDataStream DataStream, int aUnit)
         {
-            DataStream.WriteHeader((ushort)161, 2);
+            DataStream.WriteHeader((ushort)4097, 2);
             DataStream.Write16((ushort)aUnit);
         }
     }
