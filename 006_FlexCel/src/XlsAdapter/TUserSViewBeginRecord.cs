@@ -13,10 +13,10 @@ namespace FlexCel.XlsAdapter
         {
             get
             {
-                // Same rule as the auto filter record but at offset 86, so Data must be at least
-                // 102 bytes long.
+                // The GUID sits at the start of the record, so Data must be at least
+                // 16 bytes long.
                 byte[] aGuid = new byte[16];
-                Array.Copy(Data, 86, aGuid, 0, 16);
+                Array.Copy(Data, 0, aGuid, 0, 16);
                 return new Guid(aGuid);
             }
         }
