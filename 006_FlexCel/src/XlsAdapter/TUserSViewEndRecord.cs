@@ -12,7 +12,7 @@ namespace FlexCel.XlsAdapter
         /// </summary>
         internal static void SaveRecord(IDataStream DataStream)
         {
-            DataStream.WriteHeader((ushort)2091, 2);
+            DataStream.WriteHeader((ushort)427, 2);
             DataStream.Write16(0);
         }
 
