@@ -122,7 +122,7 @@ namespace FlexCel.XlsAdapter
 			{
 				Array.Resize(ref BofData, Size + (int)TCompoundFileHeader.BiffRecordHeaderSize);
 			}
-			ShRead(DataStream, BofData, (int)TCompoundFileHeader.BiffRecordHeaderSize + (int)TBin8Sizes.BOF, Size);
+			ShRead(DataStream, BofData, (int)TCompoundFileHeader.BiffRecordHeaderSize + (int)TBin8Sizes.BOF, Size - (int)TBin8Sizes.BOF);
 			if (BofData[(int)TBiff8BOFOffsets.BOFOffset + 1] != 0)
 			{
 				return false;
@@ -186,6 +186,7 @@ namespace FlexCel.XlsAdapter
 		internal override void SkipRecord()
 		{
 			long Ret = DataStream.Seek(RecordHeader.Size, SeekOrigin.Current);
+			DataStreamPosition = Ret;
 		}
 
 
@@ -331,7 +332,7 @@ namespace FlexCel.XlsAdapter
 					break;
 
 				case TBin2RecordTypes.XF: 
-					byte[] XFData = GetXF2(Data, true,true);
+					byte[] XFData = GetXF2(Data, false, false);
 					if (XFCount == -1)
 					{
 						byte[] XF0 = GetXF2(Data, true,true);
