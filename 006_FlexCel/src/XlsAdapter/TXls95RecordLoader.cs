@@ -220,7 +220,7 @@ namespace FlexCel.XlsAdapter
 
 				case BiffRecordId.Formula:
 					LoadRCX(Rcx, Data);
-					rdisp.LoadIntoSheet(Rcx, TFormulaRecord.CreateFromBiff8(Names, ConvertTokens(Data, 15, FontCodePage(Data, 4)), FunctionCache));			
+					rdisp.LoadIntoSheet(Rcx, TFormulaRecord.CreateFromBiff8(Names, ConvertTokens(Data, 20, FontCodePage(Data, 4)), FunctionCache));			
 					goto default;
 
 					
@@ -737,7 +737,7 @@ namespace FlexCel.XlsAdapter
 		{
 			int Options = BitOps.GetWord(Data, 0);
 			string Name = null;
-			if (Data[3] > 0) Name = Convert.ToString((char)Data[14], CultureInfo.InvariantCulture);
+			if (Data[3] > 0) Name = StrOps.GetBiff5String(false, Data, 14, Data[3], CodePage);
 
 			int ExtraOffset = 0;
 			string MenuText = null;
@@ -794,9 +794,9 @@ namespace FlexCel.XlsAdapter
 		private TWindow2Record CreateWindow2Record(byte[] aData)
 		{
 			TWindow2Record Record = new TWindow2Record(false);
-			Record.Flags = BitOps.GetWord(aData, 8);
-			Record.FirstRow = BitOps.GetWord(aData, 0);
-			Record.FirstCol = BitOps.GetWord(aData, 2);
+			Record.Flags = BitOps.GetWord(aData, 0);
+			Record.FirstRow = BitOps.GetWord(aData, 2);
+			Record.FirstCol = BitOps.GetWord(aData, 4);
 			return Record;
 		}
 
@@ -893,14 +893,14 @@ namespace FlexCel.XlsAdapter
 
         private byte[] PageBreakToBiff8(byte[] Data)
         {
-            int Count = (Data.Length - 2) / 4;
+            int Count = (Data.Length - 2) / 2;
             byte[] NewData = new byte[2 + 6 * Count];
             BitOps.SetWord(NewData, 0, Count);
 
             for (int i = 0; i < Count; i++)
             {
-                BitOps.SetWord(NewData, 2 + i * 6, BitOps.GetWord(Data, 2 + i * 4));
-                BitOps.SetWord(NewData, 2 + i * 6 + 2, 255); //Max column id for column breaks
+                BitOps.SetWord(NewData, 2 + i * 6, BitOps.GetWord(Data, 2 + i * 2));
+                BitOps.SetWord(NewData, 2 + i * 6 + 4, 255); //Max column id for column breaks
             }
 
             return NewData;
