@@ -15,7 +15,7 @@ namespace FlexCel.XlsAdapter
 		{
 			int ret = 0;
 			List<TPendingCFEx> pendingCFExList = new List<TPendingCFEx>(); //needs to be stored on a different array, because Excel 2003 doesn't follow the specs and expects CFEx records to happen AFTER all CondFmt and CF records.
-			int nID = 0; //Visible cond formats have ID = 0, so we skip them.
+			int nID = 1; //Visible cond formats have ID = 0, so we skip them.
 			for (int i = 0; i < ConditionalFormats.Count; i++)
 			{
 				ret += SaveToStream(ConditionalFormats[i], ref nID, DataStream, SaveData, CellRange, pendingCFExList);
@@ -44,10 +44,10 @@ namespace FlexCel.XlsAdapter
 			bool needsCondFmt12 = CalcNeedsCondFmt12(SaveData.Globals.DXF, CondFmt.Rules, CondFmt.Ranges);
 
 			ushort recId = (ushort)(needsCondFmt12? Xlr.CONDFMT12: Xlr.CONDFMT);
-			// The CondFmt12 header adds 10 bytes: two 16-bit fields plus another range copy, as
+			// The CondFmt12 header adds two 16-bit fields plus another range copy, as
 			// written in WriteCondFmt.
 			int constSize =  12 + TExcelRange.Length;
-			if (needsCondFmt12) constSize += 10;
+			if (needsCondFmt12) constSize += 4 + TExcelRange.Length;
 
 			if (DataStream == null)
 			{
