@@ -669,9 +669,9 @@ namespace FlexCel.XlsAdapter
 					{
 						if (ReadEG_Fill(out sFill))
 						{
-							// A no-fill style still creates a shape fill, with its first flag set
+							// A no-fill style still creates a shape fill, with its first flag cleared
 							// to mark it as empty.
-							if (sFill != null) ObjProps.ShapeFill = new TShapeFill(sFill is TNoFill, sFill);
+							if (sFill != null) ObjProps.ShapeFill = new TShapeFill(!(sFill is TNoFill), sFill);
 							// Continue skips the switch, since the fill reader has already moved
 							// past this element.
 							continue;
