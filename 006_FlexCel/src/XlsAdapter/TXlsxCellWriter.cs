@@ -72,10 +72,10 @@ namespace FlexCel.XlsAdapter
 			DataStream.WriteAtt(SR.SheetA["r"], address);
 
 			if (Cell.XF > 0) DataStream.WriteAtt(SheetSet.A["s"], Cell.XF);
-			// hasDate stays true when there is no table, when XF is 0, or when XF is outside the
+			// hasDate stays true when there is no table, or when XF is outside the
 			// table.
 			bool hasDate = true;
-			if (FormatHasDate != null && Cell.XF > 0 && Cell.XF < FormatHasDate.Length) hasDate = FormatHasDate[Cell.XF];
+			if (FormatHasDate != null && Cell.XF >= 0 && Cell.XF < FormatHasDate.Length) hasDate = FormatHasDate[Cell.XF];
 
 			Cell.SaveToXlsx(DataStream, Row, CellList, new TXlsxSaveData(Dates1904, hasDate, ConvertIndexedColorsToRGB));
 
