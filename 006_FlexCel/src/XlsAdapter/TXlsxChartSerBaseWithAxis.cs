@@ -154,12 +154,11 @@ namespace FlexCel.XlsAdapter
                         nrRef.NumCache.Pt[i] = new TXlsxChartNumVal();
                         nrRef.NumCache.Pt[i].idx = i;
                         nrRef.NumCache.Pt[i].Value = TExcelTypes.ConvertToAllowedObject(value.CategoriesValues[i], xls.OptionsDates1904);
-                        // These formats come from DataFormats and are written to the value points,
-                        // not to the category points. Val must already hold at least as many
-                        // points as there are categories here, or the index fails.
-                        if (value.DataFormats != null && value.DataFormats.Length > i)
+                        // These formats come from CategoriesFormats and are written to the
+                        // category points.
+                        if (value.CategoriesFormats != null && value.CategoriesFormats.Length > i)
                         {
-                            Val.NumRefOrLit.NumCache.Pt[i].FormatCode = value.DataFormats[i];
+                            nrRef.NumCache.Pt[i].FormatCode = value.CategoriesFormats[i];
                         }
                     }
                 }
