@@ -926,8 +926,8 @@ namespace FlexCel.XlsAdapter
 
 		/// <summary>
 		/// HPercent and DepthPercent use the value -int.MaxValue to mean "not set", and Perspective
-		/// uses int.MinValue. Rotations are clamped to the range 0 to 360, and perspective to 0 to
-		/// 240.
+		/// uses int.MinValue. X rotation is clamped to the range -90 to 90, Y rotation to 0 to 360,
+		/// and perspective to 0 to 240.
 		/// </summary>
 		private void WriteView3D(TXlsxChartView3D view3D)
 		{
@@ -936,7 +936,7 @@ namespace FlexCel.XlsAdapter
 			DataStream.WriteStartElement("view3D");
 			// Always true, so rotX, rotY and rAngAx are always written.
 			bool IsBar3D = true;
-			if (IsBar3D) WriteChartInt("rotX", view3D.RotX, 0, 360);
+			if (IsBar3D) WriteChartInt("rotX", view3D.RotX, -90, 90);
 			if (view3D.HPercent != (0 - int.MaxValue)) WriteChartPercent("hPercent", view3D.HPercent);
 			if (IsBar3D) WriteChartInt("rotY", view3D.RotY, 0, 360);
 			if (view3D.DepthPercent != (0 - int.MaxValue)) WriteChartPercent("depthPercent", view3D.DepthPercent);
