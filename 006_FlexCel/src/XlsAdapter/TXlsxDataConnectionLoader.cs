@@ -317,7 +317,7 @@ namespace FlexCel.XlsAdapter
 			if (string.IsNullOrEmpty(ResultValue.TextImportProperties.DecimalSeparator)) ResultValue.TextImportProperties.DecimalSeparator = ".";
 			ResultValue.TextImportProperties.ThousandsSeparator = DataStream.GetAttribute("thousands");
 			if (string.IsNullOrEmpty(ResultValue.TextImportProperties.ThousandsSeparator)) ResultValue.TextImportProperties.ThousandsSeparator = ",";
-			ResultValue.TextImportProperties.TabIsDelimiter = DataStream.GetAttributeAsBool("tab", false);
+			ResultValue.TextImportProperties.TabIsDelimiter = DataStream.GetAttributeAsBool("tab", true);
 			ResultValue.TextImportProperties.SpaceIsDelimiter = DataStream.GetAttributeAsBool("space", false);
 			ResultValue.TextImportProperties.CommaIsDelimiter = DataStream.GetAttributeAsBool("comma", false);
 			ResultValue.TextImportProperties.SemicolonIsDelimiter = DataStream.GetAttributeAsBool("semicolon", false);
@@ -427,16 +427,22 @@ namespace FlexCel.XlsAdapter
 				case "text":
 					return TDataConnectionFieldType.Text;
 				case "mdy":
+				case "MDY":
 					return TDataConnectionFieldType.Mdy;
 				case "dmy":
+				case "DMY":
 					return TDataConnectionFieldType.Dmy;
 				case "ymd":
+				case "YMD":
 					return TDataConnectionFieldType.Ymd;
 				case "myd":
+				case "MYD":
 					return TDataConnectionFieldType.Myd;
 				case "dym":
+				case "DYM":
 					return TDataConnectionFieldType.Dym;
 				case "ydm":
+				case "YDM":
 					return TDataConnectionFieldType.Ydm;
 				case "skip":
 					return TDataConnectionFieldType.Skip;
