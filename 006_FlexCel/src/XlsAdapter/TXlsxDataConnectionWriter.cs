@@ -19,7 +19,7 @@ namespace FlexCel.XlsAdapter
 		/// </summary>
 		public string WriteConnections(FlexCel.Core.TDataConnections Connections, bool StrictOpenXml)
 		{
-			if (Connections == null) return string.Empty;
+			if (Connections == null || Connections.Count == 0) return string.Empty;
 			using (MemoryStream DataStream = new MemoryStream())
 			{
 				TOpenXmlWriter xml = new TOpenXmlWriter(null, TExcelFile.UseDebugLines, false, TOpenXmlNamespaces.GetNamespaces(StrictOpenXml));
@@ -206,7 +206,7 @@ namespace FlexCel.XlsAdapter
 				DataStream.WriteAtt(XlsxTag.DecimalPoint, textImportProperties.DecimalSeparator);
 			if (textImportProperties.ThousandsSeparator != ",")
 				DataStream.WriteAtt(XlsxTag.ThousandsSeparator, textImportProperties.ThousandsSeparator);
-			DataStream.WriteAtt(XlsxTag.Tab, textImportProperties.TabIsDelimiter, false);
+			DataStream.WriteAtt(XlsxTag.Tab, textImportProperties.TabIsDelimiter, true);
 			DataStream.WriteAtt(XlsxTag.Space, textImportProperties.SpaceIsDelimiter, false);
 			DataStream.WriteAtt(XlsxTag.Comma, textImportProperties.CommaIsDelimiter, false);
 			DataStream.WriteAtt(XlsxTag.Semicolon, textImportProperties.SemicolonIsDelimiter, false);
@@ -331,11 +331,11 @@ namespace FlexCel.XlsAdapter
 			// Each typed value is written only when the parameter holds it. A nullable value that
 			// is null, or a string that is null or empty, adds no attribute.
 			if (param.AsBoolean != null)
-				DataStream.WriteAtt(XlsxTag.Boolean, param.AsBoolean.Value, false);
+				DataStream.WriteAtt(XlsxTag.Boolean, param.AsBoolean.Value, !param.AsBoolean.Value);
 			if (param.AsDouble != null)
 				DataStream.WriteAtt(XlsxTag.Double, param.AsDouble.Value);
 			if (param.AsInteger != null)
-				DataStream.WriteAtt(XlsxTag.Integer, param.AsInteger.Value, 0);
+				DataStream.WriteAtt(XlsxTag.Integer, param.AsInteger.Value);
 			if (!string.IsNullOrEmpty(param.AsString))
 				DataStream.WriteAtt(XlsxTag.String, param.AsString);
 			if (!string.IsNullOrEmpty(param.AsCell))
