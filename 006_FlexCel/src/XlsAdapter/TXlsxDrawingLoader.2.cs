@@ -473,16 +473,16 @@ namespace FlexCel.XlsAdapter
             int idx = DataStream.GetAttributeAsInt(XlsPath.Idx, 0);
             TDrawingColor dc = this.GetDrawingColor();
 
-            // With no line read so far, or with the line forced off, a new line is built from the
-            // theme reference alone; it has a line unless idx is 0 or 1000, which both mean no
+            // With no line read so far, a new line is built from the theme reference alone; it
+            // has a line unless the line is forced off or idx is 0 or 1000, which both mean no
             // theme line.
-            if (ObjProps.FForceNoLine || ObjProps.FShapeLine == null)
+            if (ObjProps.FShapeLine == null)
             {
-                ObjProps.FShapeLine = new TShapeLine((idx == 0 || idx == 1000) ? false : true, null, dc, GetFormattingType(idx));
+                ObjProps.FShapeLine = new TShapeLine((ObjProps.FForceNoLine || idx == 0 || idx == 1000) ? false : true, null, dc, GetFormattingType(idx));
                 return;
             }
 
-            // Unreachable while FForceNoLine returns above; an explicit line that already has
+            // A forced-off line is switched off here; an explicit line that already has
             // HasLine true keeps it whatever idx says.
             if (ObjProps.FForceNoLine) ObjProps.FShapeLine.HasLine = false;
             else if (ObjProps.FShapeLine.HasLine == false)
