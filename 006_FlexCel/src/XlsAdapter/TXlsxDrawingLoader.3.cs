@@ -412,10 +412,10 @@ namespace FlexCel.XlsAdapter
         {
             switch (att)
             {
-                case "wrap": return true;
-                // Only the exact value "wrap" turns wrapping on. A missing attribute or "none"
-                // both mean no wrapping.
-                default: return false;
+                case "none": return false;
+                // Only the exact value "none" turns wrapping off. A missing attribute or "square"
+                // both mean wrapping.
+                default: return true;
             }
         }
 
