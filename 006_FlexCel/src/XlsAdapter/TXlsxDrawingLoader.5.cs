@@ -12,7 +12,7 @@ namespace FlexCel.XlsAdapter
         {
             // Hue is read as an angle, while saturation and luminance are read as percentages.
             // Swapping the reader calls would scale the values wrongly.
-            return TDrawingColor.FromHSL(new THSLColor(DataStream.GetAttributeAsAngle(XlsxTags.HueMod), DataStream.GetAttributeAsPercent(XlsxTags.SatMod), DataStream.GetAttributeAsPercent(XlsxTags.LumMod)));
+            return TDrawingColor.FromHSL(new THSLColor(DataStream.GetAttributeAsAngle(XlsxTags.Hue), DataStream.GetAttributeAsPercent(XlsxTags.Sat), DataStream.GetAttributeAsPercent(XlsxTags.Lum)));
         }
 
         static TSystemColor ReadSystemColor(TOpenXmlReader DataStream)
