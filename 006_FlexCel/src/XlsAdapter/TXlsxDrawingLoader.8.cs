@@ -526,7 +526,10 @@ namespace FlexCel.XlsAdapter
 		static void ReadClrChange(IFlexCelPalette xls, TOpenXmlReader DataStream, ref List<TBlipTransform> BlipTransforms)
 		{
 			if (DataStream.IsSimpleTag)
+			{
+				DataStream.NextTag();
 				return;
+			}
 			string parentRecord = DataStream.RecordRawName();
 
 			bool useA = DataStream.GetAttributeAsBool("useA", false);
