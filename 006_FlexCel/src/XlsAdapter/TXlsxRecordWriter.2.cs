@@ -438,13 +438,13 @@ namespace FlexCel.XlsAdapter
 
             DataStream.WriteStartElement("outlinePr");
             DataStream.WriteAtt("applyStyles", aSheet.SheetGlobals.WsBool.ApplyStyles, false);
-            DataStream.WriteAtt("summaryBelow", aSheet.SheetGlobals.WsBool.RowSumsBelow, false);
-            DataStream.WriteAtt("summaryRight", aSheet.SheetGlobals.WsBool.ColSumsRight, false);
-            DataStream.WriteAtt("showOutlineSymbols", aSheet.SheetGlobals.WsBool.DspGuts, false);
+            DataStream.WriteAtt("summaryBelow", aSheet.SheetGlobals.WsBool.RowSumsBelow, true);
+            DataStream.WriteAtt("summaryRight", aSheet.SheetGlobals.WsBool.ColSumsRight, true);
+            DataStream.WriteAtt("showOutlineSymbols", aSheet.SheetGlobals.WsBool.DspGuts, true);
             DataStream.WriteEndElement();
 
             DataStream.WriteStartElement("pageSetUpPr");
-            DataStream.WriteAtt("autoPageBreaks", aSheet.SheetGlobals.WsBool.ShowAutoBreaks, false);
+            DataStream.WriteAtt("autoPageBreaks", aSheet.SheetGlobals.WsBool.ShowAutoBreaks, true);
             DataStream.WriteAtt("fitToPage", aSheet.SheetGlobals.WsBool.FitToPage, false);
             DataStream.WriteEndElement();
         }
@@ -478,8 +478,8 @@ namespace FlexCel.XlsAdapter
         {
             // Frozen-but-no-split is tested first because a window in that state can also report
             // itself as frozen.
-            if (Window2.IsFrozenButNoSplit) return "frozenSplit";
-            else if (Window2.IsFrozen) return "frozen";
+            if (Window2.IsFrozenButNoSplit) return "frozen";
+            else if (Window2.IsFrozen) return "frozenSplit";
             return "none";
         }
 
@@ -563,7 +563,7 @@ namespace FlexCel.XlsAdapter
             // test is true.
             int h = aSheet.SheetGlobals.DefRowHeight.Flags;
             DataStream.WriteAtt("thickTop", ((h & 0x1FF) > 0), false);
-            DataStream.WriteAtt("thickBottom", ((h & 0x3E00) > 0), false);
+            DataStream.WriteAtt("thickBottom", ((h & 0x1E00) > 0), false);
             DataStream.WriteAtt("customHeight", ((h & 0x2000) > 0), false);
             DataStream.WriteAtt("zeroHeight", ((h & 0x4000) > 0), false);
 
