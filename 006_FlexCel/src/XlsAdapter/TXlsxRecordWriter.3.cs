@@ -67,13 +67,13 @@ namespace FlexCel.XlsAdapter
                 }
             }
 			// The third argument of WriteAtt is the default, and an attribute equal to it is not
-			// written. Here sheet defaults to true and objects and scenarios to false.
-			DataStream.WriteAtt(TSheetProtectionAtts.sheet, options.Contents, true);
+			// written. Here sheet, objects and scenarios default to false.
+			DataStream.WriteAtt(TSheetProtectionAtts.sheet, options.Contents, false);
 			DataStream.WriteAtt(TSheetProtectionAtts.objects, options.Objects, false);
 			DataStream.WriteAtt(TSheetProtectionAtts.scenarios, options.Scenarios, false);
 			// From here on the file attributes mean "this action is locked", while the options
-			// mean "this action is allowed". That is why each value is negated and the default is
-			// true: an allowed action writes false, and a forbidden one is omitted.
+			// mean "this action is allowed". That is why each value is negated and most defaults
+			// are true: an allowed action writes false, and a forbidden one is omitted.
 			DataStream.WriteAtt(TSheetProtectionAtts.formatCells, options.CellFormatting == false, true);
 			DataStream.WriteAtt(TSheetProtectionAtts.formatColumns, options.ColumnFormatting == false, true);
 			DataStream.WriteAtt(TSheetProtectionAtts.formatRows, options.RowFormatting == false, true);
@@ -82,11 +82,11 @@ namespace FlexCel.XlsAdapter
 			DataStream.WriteAtt(TSheetProtectionAtts.insertHyperlinks, options.InsertHyperlinks == false, true);
 			DataStream.WriteAtt(TSheetProtectionAtts.deleteColumns, options.DeleteColumns == false, true);
 			DataStream.WriteAtt(TSheetProtectionAtts.deleteRows, options.DeleteRows == false, true);
-			DataStream.WriteAtt(TSheetProtectionAtts.selectLockedCells, options.SelectLockedCells == false, true);
+			DataStream.WriteAtt(TSheetProtectionAtts.selectLockedCells, options.SelectLockedCells == false, false);
 			DataStream.WriteAtt(TSheetProtectionAtts.sort, options.SortCellRange == false, true);
 			DataStream.WriteAtt(TSheetProtectionAtts.autoFilter, options.EditAutoFilters == false, true);
 			DataStream.WriteAtt(TSheetProtectionAtts.pivotTables, options.EditPivotTables == false, true);
-			DataStream.WriteAtt(TSheetProtectionAtts.selectUnlockedCells, options.SelectUnlockedCells == false, true);
+			DataStream.WriteAtt(TSheetProtectionAtts.selectUnlockedCells, options.SelectUnlockedCells == false, false);
 			DataStream.WriteEndElement(); /*sheetProtection*/
 		}
 
@@ -302,9 +302,9 @@ namespace FlexCel.XlsAdapter
             if (cf.IsRangeFormat()) DataStream.WriteAtt(TSheetWriter.stopIfTrue, cf.StopIfTrue, false);
             
 
-            // Extended rules other than expressions get a fresh GUID id on each save, so ids are
-            // not stable between saves.
-            if (Is2010 && cf.Kind != TConditionalFormatKind.Expression)
+            // Extended rules other than expressions and data bars get a fresh GUID id on each save,
+            // so ids are not stable between saves.
+            if (Is2010 && cf.Kind != TConditionalFormatKind.Expression && cf.Kind != TConditionalFormatKind.DataBar)
                 DataStream.WriteAtt(TSheetWriter.id, GetRuleID());
 
             switch (cf.Kind)
@@ -458,7 +458,7 @@ namespace FlexCel.XlsAdapter
 
             // The main-pass rule gets an extLst that holds the same ID, which ties it to its
             // extended counterpart.
-            if (Is2010)
+            if (!Is2010 && cf.NeedsToBeSaved(true))
             {
                 DataStream.WriteStartElement(TSheetWriter.extLst);
                 DataStream.WriteStartElement(TSheetWriter.ext, false);
