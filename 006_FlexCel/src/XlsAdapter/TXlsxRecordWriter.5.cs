@@ -23,15 +23,16 @@ namespace FlexCel.XlsAdapter
 			if (bookName == TFormulaMessages.ErrString(TFlxFormulaErrorValue.ErrRef))
 			{
 				externalFileName = bookName;
-				DataStream.CreateRelationshipToUri(externalFileName, TTargetMode.External, "#REF!");
+				DataStream.CreateRelationshipToUri(externalFileName, TTargetMode.External, OpenXmlNamespaces.externalRelationshipType);
 			}
 		    else
 			{
 				StringBuilder sb = new StringBuilder();
-				bool isExternalURI = bookName.StartsWith("http", StringComparison.OrdinalIgnoreCase) ||
+				bool isWebURI = bookName.StartsWith("http", StringComparison.OrdinalIgnoreCase);
+				bool isExternalURI = isWebURI ||
 				                     (bookName.Length >= 2 && bookName[1] == ':');
 
-				if (isExternalURI)
+				if (isExternalURI && !isWebURI)
 				{
                     sb.Append("file:///");
 				}
@@ -47,6 +48,11 @@ namespace FlexCel.XlsAdapter
 						case ']':
 						case '\"':
 						case '#':
+							if (ch == ':' && isWebURI)
+							{
+								sb.Append(ch);
+								break;
+							}
 							sb.Append('#');
 							sb.Append(((int)ch).ToString("X2", CultureInfo.InvariantCulture));
 							break;
@@ -152,11 +158,10 @@ namespace FlexCel.XlsAdapter
 				DataStream.WriteStartElement("ddeItem");
 				int OptionFlags = ExternName.OptionFlags;
 				DataStream.WriteAtt("name", ExternName.Name);
-				// The third argument is the default value of the attribute; each flag constant is
-				// nonzero, so the default is true.
-				DataStream.WriteAtt("advise", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAutoUpdate) > 0), (int)TExternName.TOptionFlags.ddeOleAutoUpdate != 0);
-				DataStream.WriteAtt("preferPic", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAsPicture) > 0), (int)TExternName.TOptionFlags.ddeOleAsPicture != 0);
-				DataStream.WriteAtt("ola", ((OptionFlags & (int)TExternName.TOptionFlags.ddeIsoLink) > 0), (int)TExternName.TOptionFlags.ddeIsoLink != 0);
+				// The third argument is the default value of the attribute, which is false.
+				DataStream.WriteAtt("advise", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAutoUpdate) > 0), false);
+				DataStream.WriteAtt("preferPic", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAsPicture) > 0), false);
+				DataStream.WriteAtt("ola", ((OptionFlags & (int)TExternName.TOptionFlags.ddeIsoLink) > 0), false);
 				DataStream.WriteEndElement();
 			}
 
@@ -181,9 +186,9 @@ namespace FlexCel.XlsAdapter
 				DataStream.WriteStartElement("oleItem");
 				int OptionFlags = ExternName.OptionFlags;
 				DataStream.WriteAtt("name", ExternName.Name);
-				DataStream.WriteAtt("advise", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAutoUpdate) > 0), (int)TExternName.TOptionFlags.ddeOleAutoUpdate != 0);
-				DataStream.WriteAtt("preferPic", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAsPicture) > 0), (int)TExternName.TOptionFlags.ddeOleAsPicture != 0);
-				DataStream.WriteAtt("icon", ((OptionFlags & (int)TExternName.TOptionFlags.OleLinkWithIconLabel) > 0), (int)TExternName.TOptionFlags.OleLinkWithIconLabel != 0);
+				DataStream.WriteAtt("advise", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAutoUpdate) > 0), false);
+				DataStream.WriteAtt("preferPic", ((OptionFlags & (int)TExternName.TOptionFlags.ddeOleAsPicture) > 0), false);
+				DataStream.WriteAtt("icon", ((OptionFlags & (int)TExternName.TOptionFlags.OleLinkWithIconLabel) > 0), false);
 				DataStream.WriteEndElement();
 			}
 			DataStream.WriteEndElement();
@@ -201,10 +206,10 @@ namespace FlexCel.XlsAdapter
 				oleLink = OleOrDdeLink.Substring(space + 1);
 			}
 
-			DataStream.WriteRelationship(TOpenXmlNamespaces.RelMainNamespace, DataStream.CurrentUri, oleLink);
-			// The target used here must match the r:id written just above, since both come from
+			// The target used here must match the r:id written just below, since both come from
 			// the same oleLink string.
 			DataStream.CreateRelationshipToUri(oleLink, TTargetMode.External, OpenXmlNamespaces.OleRelationshipType);
+			DataStream.WriteRelationship(TOpenXmlNamespaces.RelMainNamespace, DataStream.CurrentUri, oleLink);
 
 			if (space < 0) space = 0;
 			string progId = OleOrDdeLink.Substring(0, space);
