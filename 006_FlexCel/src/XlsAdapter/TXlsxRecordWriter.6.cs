@@ -65,7 +65,7 @@ namespace FlexCel.XlsAdapter
 			if (msobj.ObjType == TObjectType.Group)
 			{
 				TEscherContainerRecord grouped = ClientDataRecord.Parent.Parent;
-				for (int i = 0; i < grouped.FContainedRecords.Count; i++)
+				for (int i = 1; i < grouped.FContainedRecords.Count; i++)
 				{
 
 					TEscherContainerRecord child = grouped.ContainedRecords[i] as TEscherContainerRecord;
