@@ -319,8 +319,8 @@ internal partial class TXlsxRecordWriter
 
 		if (Obj.IsActiveXWithData)
 		{
-			DataStream.WriteAtt(OpenXmlNamespaces.tabIndex, Obj.GetFmlaLinkXlsx(aSheet.Cells));
-			DataStream.WriteAtt(OpenXmlNamespaces.linkedCell, Obj.GetFmlaRangeXlsx(aSheet.Cells));
+			DataStream.WriteAtt(OpenXmlNamespaces.linkedCell, Obj.GetFmlaLinkXlsx(aSheet.Cells));
+			DataStream.WriteAtt("listFillRange", Obj.GetFmlaRangeXlsx(aSheet.Cells));
 		}
 
 		if (opt.HasBlip() && opt.BStorePos(TShapeOption.pib) >= 0)
@@ -331,11 +331,11 @@ internal partial class TXlsxRecordWriter
 			DataStream.CreateRelationshipToUri(ThisImageUri, TTargetMode.Internal, OpenXmlNamespaces.imageRelationshipType);    
 		}
 
-		TClientAnchor Anchor = (TDrawing.GetObjectAnchorAbsolute(opt, xls)).Inc();
+		TClientAnchor Anchor = TDrawing.GetObjectAnchorAbsolute(opt, xls);
 
 		if (Anchor != null)
 		{
-			WriteObjectAnchor(aSheet, Anchor);
+			WriteObjectAnchor(aSheet, Anchor.Inc());
 		}
 
 		DataStream.WriteEndElement();
