@@ -263,9 +263,7 @@ namespace FlexCel.XlsAdapter
                 // sheet writes it along with its filter.
                 if (name != null && name.Length == 1 && name[0] == '_' && HasAutoFilter(Globals.Names[i])) continue; //We don't want this name go inside defined names, as it will be saved inside the sheet with autofilter info.
 
-                DataStream.WriteStartElement("definedName");
                 WriteDefinedName(Globals.Names[i]);
-                DataStream.WriteEndElement();
             }
             DataStream.WriteEndElement();
         }
@@ -284,10 +282,11 @@ namespace FlexCel.XlsAdapter
             if (aName.IsAddin) return;
 
             string Formula = TFormulaConvertInternalToText.AsString(aName.Data, 0, 0, null, Globals, FlxConsts.Max_FormulaStringConstant, true, WState);
-            // Names whose formula turns into an empty string are skipped, but the surrounding
-            // definedName element has already been opened by the caller.
+            // Names whose formula turns into an empty string are skipped, and no definedName
+            // element is written for them.
             if (Formula == null || Formula.Length <= 0) return;
 
+            DataStream.WriteStartElement("definedName");
             DataStream.WriteAtt("name", TXlsNamedRange.GetXlsxInternal(aName.Name));
             int optionFlags = aName.OptionFlags;
             DataStream.WriteAtt("hidden", (optionFlags & TNameOptions.fHiddenName) > 0, true);
@@ -316,6 +315,7 @@ namespace FlexCel.XlsAdapter
             DataStream.WriteAtt("statusBar", aName.FStatusBar);
             DataStream.WriteAtt("comment", aName.Comment);
             DataStream.WriteString(Formula);
+            DataStream.WriteEndElement();
         }
 
 
@@ -701,6 +701,7 @@ namespace FlexCel.XlsAdapter
             // own. MaxID only numbers items that have no part URI yet.
             int MaxID = TDataIdGenerator.StartDataId;
             int IDGen = MaxID;
+            bool MaxIDRaised = false;
             foreach (TCustomDataStorage xd in Globals.CustomXMLData)
             {
                 // Items that already have a part URI keep it. New items are numbered after the
@@ -708,8 +709,9 @@ namespace FlexCel.XlsAdapter
                 // by one for each new item.
                 if (xd.PartUri == null)//It has been added from another provider.
                 {
-                    if (MaxID < TDataIdGenerator.StartDataId)
+                    if (!MaxIDRaised)
                     {
+                        MaxIDRaised = true;
                         MaxID = Globals.CustomXMLData.MaxPartId;
                         IDGen = MaxID;
                     }
