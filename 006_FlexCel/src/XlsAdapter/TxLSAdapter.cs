@@ -199,6 +199,7 @@ namespace FlexCel.XlsAdapter
 					//Returns the correct idx in case there were overlapping runs in the original array, like 0-2 3-4 2-4				
 					if (idx >= FColumns.Count) idx = FColumns.Count - 1;
 					for (; (idx >= 0) && FColumns[idx].FirstCol > col; idx--) {};
+					for (; (idx + 1 < FColumns.Count) && FColumns[idx + 1].FirstCol <= col; idx++) {};
 				}
 				col = lastCol + 1;
 				// The next run is used only if it starts at col. Otherwise the next step fills a
