@@ -27,9 +27,9 @@ namespace FlexCel.XlsAdapter
 		public static int MaxRowHeight {get {return FlexCel.Core.FlxConsts.MaxRowHeight;}}
         
 		/// <summary>
-		/// Only Excel2007 gets the larger limit; every other version uses the 97-2003 value.
+		/// Only 97-2003 gets the smaller limit; every other version uses the 2007 value.
 		/// </summary>
-		public static int MaxXFDefs { get { return FlxConsts.ExcelVersion == TExcelVersion.Excel2007? MaxXFDefs2007 : MaxXFDefs97_2003; } }
+		public static int MaxXFDefs { get { return FlxConsts.ExcelVersion == TExcelVersion.Excel97_2003? MaxXFDefs97_2003 : MaxXFDefs2007; } }
 
         public const int MaxRecordDataSize = 0x201F; 
 
