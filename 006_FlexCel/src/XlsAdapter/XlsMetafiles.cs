@@ -49,9 +49,9 @@ namespace FlexCel.XlsAdapter
 				hwmf.Key = 0x9AC6CDD7;
 				try
 				{
-					// The bounds are read as four 16-bit values starting at Offset+16 of the
+					// The bounds are read as four 32-bit values starting at Offset+16 of the
 					// record.
-					hwmf.Left = BitConverter.ToInt16(XlsData, Offset + 16); //20
+					hwmf.Left = checked((short)BitConverter.ToInt32(XlsData, Offset + 16)); //20
 				}
 				catch (OverflowException)
 				{
@@ -60,7 +60,7 @@ namespace FlexCel.XlsAdapter
 
 				try
 				{
-					hwmf.Top = BitConverter.ToInt16(XlsData, Offset + 16 + 2); //22
+					hwmf.Top = checked((short)BitConverter.ToInt32(XlsData, Offset + 16 + 4)); //22
 				}
 				catch (OverflowException)
 				{
@@ -69,7 +69,7 @@ namespace FlexCel.XlsAdapter
 
 				try
 				{
-					hwmf.Right = BitConverter.ToInt16(XlsData, Offset + 16 + 4); //24
+					hwmf.Right = checked((short)BitConverter.ToInt32(XlsData, Offset + 16 + 8)); //24
 				}
 				catch (OverflowException)
 				{
@@ -78,7 +78,7 @@ namespace FlexCel.XlsAdapter
 
 				try
 				{
-					hwmf.Bottom = BitConverter.ToInt16(XlsData, Offset + 16 + 6); //26
+					hwmf.Bottom = checked((short)BitConverter.ToInt32(XlsData, Offset + 16 + 12)); //26
 				}
 				catch (OverflowException)
 				{
@@ -94,20 +94,20 @@ namespace FlexCel.XlsAdapter
 
 			//Decompress
 			// can be 0 or 2. 2 seems to be old format. Not sure what it does different
-			int IsCompressed = XlsData[Offset + 8];
-			// The byte at Offset+8 selects the path. In both cases the picture data starts at
-			// Offset+12.
+			int IsCompressed = XlsData[Offset + 44];
+			// The byte at Offset+44 selects the path. In both cases the picture data starts at
+			// Offset+46.
 			if (IsCompressed == 0)
 			{
 				using (TCompressor Decompressor = new TCompressor())
 				{
-					Decompressor.Inflate(XlsData, Offset + 12, OutStream);
+					Decompressor.Inflate(XlsData, Offset + 46, OutStream);
 				}
 			}
 			else
 			{
 				//This should never happen. Can't find a sample, anyway it should work as in DecompressAdd
-				OutStream.Write(XlsData, Offset + 12, XlsData.Length - Offset - 12);
+				OutStream.Write(XlsData, Offset + 46, XlsData.Length - Offset - 46);
 			}
 		}
 
