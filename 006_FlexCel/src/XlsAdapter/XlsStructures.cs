@@ -355,7 +355,7 @@ namespace FlexCel.XlsAdapter
 				{
 				DataStream.WriteHeader((ushort)BIFFRECORDTYPE.XFCRC, 16);
 				DataStream.Write16(2); //CRC is always version 2
-				DataStream.Write(new byte[2], 2); //first have to be zero.
+				DataStream.Write(new byte[8], 8); //first have to be zero.
 				// Count is truncated to 16 bits.
 				DataStream.Write16((ushort)Count);
 				DataStream.Write32(XFCRC);
