@@ -256,7 +256,7 @@ namespace FlexCel.XlsAdapter
 					{
 						if (OtherAxisAtMaxCat(CatAxis))
 						{
-							axisDest.Crosses = TXlsxChartCrosses.Min;
+							axisDest.Crosses = TXlsxChartCrosses.Max;
 						}
 						else
 						{
@@ -676,9 +676,9 @@ namespace FlexCel.XlsAdapter
 			if (rot < 0 || rot > 360) return TInternalConstants.OneDegree; //Use default.
 
 			// After normalizing to 0..360, angles up to 180 become negative, so 45 becomes -45.
-			// Larger angles are offset by 180, so 270 becomes 450.
+			// Larger angles become 360 minus the angle, so 270 becomes 90.
 			if (rot <= 180) return (int)(-Math.Round(rot));
-			return (int)(180 + Math.Round(rot));
+			return (int)(360 - Math.Round(rot));
 		}
 
 		private static double GetAngleFromBiff(byte BiffAngle)
