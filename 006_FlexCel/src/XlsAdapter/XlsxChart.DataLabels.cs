@@ -257,7 +257,7 @@ namespace FlexCel.XlsAdapter
 			EnsureDlbls(ref series.DLbls);
 			// Setting a default label replaces the whole group, discarding earlier defaults.
 			series.DLbls.Group = new TXlsxChartDLblsGroup();
-			SetLblShared(ref series.DLbls.Group.Shared, dataLabel, ChartType, false);
+			SetLblShared(ref series.DLbls.Group.Shared, dataLabel, ChartType, true);
 			series.DLbls.Group.ShowLeaderLines = dataLabel.LeaderLines;
 			if (dataLabel.LeaderLineStyle == null || dataLabel.LeaderLineStyle.Line == null)
 				return;
@@ -272,7 +272,7 @@ namespace FlexCel.XlsAdapter
 			shared.NumFmt.FormatCode = dataLabel.NumberFormat;
 			shared.NumFmt.SourceLinked = dataLabel.NumberFormatLinkedToSource;
 
-			// Text options are not written here; per-point labels write them through SetTxPr.
+			// Text options are written here only when requested; per-point labels write them through SetTxPr.
 			SetFrame(dataLabel.Frame, ref shared.SpPr);
 			
 			if (DoTextOptions) 			
@@ -638,7 +638,7 @@ namespace FlexCel.XlsAdapter
 			TXlsxChartSerBaseWithAxisAndErrBars ser = ChartChart.PlotArea.Charts[chartIndex - 1].Series(seriesIndex - 1) as TXlsxChartSerBaseWithAxisAndErrBars;
 			if (ser == null) XlsMessages.ThrowException(XlsErr.ErrChartSeriesIsNotLine);
 
-			ser.Trendline = new TXlsxChartTrendline(trendline);
+			ser.Trendline = trendline == null ? null : new TXlsxChartTrendline(trendline);
 		}
 
 	}
