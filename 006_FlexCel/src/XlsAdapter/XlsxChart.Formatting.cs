@@ -351,8 +351,12 @@ namespace FlexCel.XlsAdapter
 
 		private void SetPlotArea(TChartPlotArea aPlotArea)
 		{
-			// A null plot area is ignored here; it does not reset to automatic positioning.
-			if (aPlotArea == null) return;
+			// A null plot area resets the position to automatic and keeps the frame.
+			if (aPlotArea == null)
+			{
+				if (ChartChart.PlotArea != null) SetLayout(null, true, ref ChartChart.PlotArea.Layout, null);
+				return;
+			}
 			if (ChartChart.PlotArea == null) { ChartChart.PlotArea = new TXlsxChartPlotArea(); }
 
             SetFrame(aPlotArea.ChartFrameOptions, ref ChartChart.PlotArea.SpPr);
