@@ -40,10 +40,10 @@ namespace FlexCel.XlsAdapter
 			TEscherContainerRecord r = CurrentObject.Patriarch.ContainedRecords[objectIndex - 1] as TEscherContainerRecord;
 			TShapeProperties Result = CurrentChart.Drawing.GetObjectProperties(Workbook, r, objectIndex - 1, null, GetShapeOptions, TXlsxRecordLoaderFactory.Instance);
 
-			// The stored fractional positions are scaled by 100, so 0.25 becomes 25. Rows map to
-			// the y values and columns to the x values.
-			Result.Anchor = new TClientAnchor(false, TFlxAnchorType.MoveAndResize, (int)(CurrentObject.py1 * 100),
-				0, (int)(CurrentObject.px1 * 100), 0, (int)(CurrentObject.py2 * 100), 0, (int)(CurrentObject.px2 * 100), 0);
+			// The stored fractional positions are scaled by TChartShapeProps.shpdiv, the unit that
+			// FillUserShapes divides by. Rows map to the y values and columns to the x values.
+			Result.Anchor = new TClientAnchor(false, TFlxAnchorType.MoveAndResize, (int)(CurrentObject.py1 * TChartShapeProps.shpdiv),
+				0, (int)(CurrentObject.px1 * TChartShapeProps.shpdiv), 0, (int)(CurrentObject.py2 * TChartShapeProps.shpdiv), 0, (int)(CurrentObject.px2 * TChartShapeProps.shpdiv), 0);
 
 			return Result;
 		}
