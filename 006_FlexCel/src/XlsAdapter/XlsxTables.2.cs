@@ -132,10 +132,10 @@ public void ArrangeInsertRange(TXlsCellRange CellRange, int aRowCount, int aColC
 	if (AutoFilter != null) TRangeManipulator.ArrangeInsertRange(AutoFilter.Ref, CellRange, aRowCount, aColCount, false);
 
 	// The table lost columns; removes them starting at the first deleted column, counted from the
-	// table's new left edge. A deletion starting left of C1 gives a negative start here.
+	// table's new left edge. A deletion starting left of C1 starts at the first column.
 	if (aRange.ColCount < Columns.Count)
 	{
-		int ind0 = CellRange.Left - C1;
+		int ind0 = Math.Max(0, CellRange.Left - C1);
 		int ind1 = checked(Columns.Count - aRange.ColCount);
 		Columns.RemoveRange(ind0, ind1);
 	}
@@ -670,7 +670,7 @@ internal partial class TXlsxTableCache
 		long OtherId;
 
 		SplitName(FList.Keys[i], out OtherRootName, out OtherId);
-		if (OtherRootName != root) return false;
+		if (!string.Equals(OtherRootName, root, StringComparison.OrdinalIgnoreCase)) return false;
 		if (OtherId > id) id = OtherId;
 		return true;
 	}
