@@ -107,8 +107,8 @@ namespace FlexCel.XlsAdapter
 			TXlsxTableColumn tc = (TXlsxTableColumn)MemberwiseClone();
 			if (SheetInfo == null)
 			{
-				TotalsRowFormula = null;
-				CalculatedColumnFormula = null;
+				tc.TotalsRowFormula = null;
+				tc.CalculatedColumnFormula = null;
 			}
 			else
 			{
@@ -118,9 +118,12 @@ namespace FlexCel.XlsAdapter
 			tc.FutureStorage = TFutureStorage.Clone(FutureStorage);
 			if (XmlProps != null) tc.XmlProps = XmlProps.Clone();
 
-			tc.DataDxfId = SheetInfo.CopyDXF(DataDxfId);
-			tc.HeaderRowDxfId = SheetInfo.CopyDXF(HeaderRowDxfId);
-			tc.TotalsRowDxfId = SheetInfo.CopyDXF(TotalsRowDxfId);
+			if (SheetInfo != null)
+			{
+				tc.DataDxfId = SheetInfo.CopyDXF(DataDxfId);
+				tc.HeaderRowDxfId = SheetInfo.CopyDXF(HeaderRowDxfId);
+				tc.TotalsRowDxfId = SheetInfo.CopyDXF(TotalsRowDxfId);
+			}
 			return tc;
 		}
 
