@@ -294,7 +294,9 @@ namespace FlexCel.XlsAdapter
 
         public override int GetHashCode()
         {
-             return FList.GetHashCode();
+            int r = FList.Count;
+            for (int i = 0; i < FList.Count; i++) r = HashCoder.GetHash(r, (int)FList[i].VoType, FList[i].GreaterThanOrEqual ? 1 : 0);
+            return r;
         }
 
         public void Add(TConditionalFormatValueObjectDXF cfvo)
