@@ -205,7 +205,7 @@ namespace FlexCel.XlsAdapter
 				}
 				else if (spo == TShapeOption.cxstyle)
 				{
-					int cxstyleLen = (int)TEscherOPTRecord.GetComplexLen(spo, Data, ofs + 6, maxHeaderLen);
+					int cxstyleLen = (int)TEscherOPTRecord.GetComplexLen(spo, Data, ofs + 4, maxHeaderLen);
 					if (cxstyleLen > 6)
 						FHLinkHint = Encoding.Unicode.GetString(Data, maxHeaderLen, cxstyleLen - 6);
 				}
@@ -328,7 +328,7 @@ namespace FlexCel.XlsAdapter
 			if (leftOfs < 8)
 			{
 				//Create at the end.
-				leftOfs = numOfProp * 6;
+				leftOfs = 8 + numOfProp * 6;
 				leftMaxofs = Data.Length;
 			}
 
@@ -371,7 +371,7 @@ namespace FlexCel.XlsAdapter
 			
 			byte[] NewData = new byte[Data.Length + PropData.Length - delta];
 			Array.Copy(Data, NewData, DataOfs);
-			BitOps.SetCardinal(NewData,  tPos + 4, PropData.Length + ExtraOfs);
+			BitOps.SetCardinal(NewData,  tPos + 2, PropData.Length + ExtraOfs);
 			Array.Copy(PropData, 0, NewData, DataOfs, PropData.Length);
 
 			int newDataOfs = DataOfs + delta + ExtraOfs;
