@@ -49,6 +49,11 @@ namespace A
                             WriteGroup(current, cells, ref groupIndex, ref teamIndex);
                         }
                     }
+					// The first team fills three columns, so the next team starts after them.
+					if (teamIndex == 1)
+					{
+						teamIndex += 2;
+					}
 					// Skips two extra columns after column 7, leaving a gap in the layout at that
 					// point.
 					if (teamIndex == 7)
