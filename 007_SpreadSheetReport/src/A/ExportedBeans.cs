@@ -217,7 +217,7 @@ namespace A
             Condition.Requires(columnLeft).IsGreaterOrEqual(FPR.J(2536));
             Condition.Requires(columnRight).IsGreaterOrEqual(FPR.J(2540));
             var first = columnLeft - 39 - 1;
-            var last = columnRight - -35 - 1;
+            var last = columnRight - 39 - 1;
             // Columns that start at or after the budget month hold no actual periods. A range that
             // crosses the month is cut to end just before it.
             if (first >= BudgetOrdinateMonth)
@@ -236,7 +236,7 @@ namespace A
             Condition.Requires(columnLeft).IsGreaterOrEqual(FPR.J(2572));
             Condition.Requires(columnRight).IsGreaterOrEqual(FPR.J(2576));
             var first = columnLeft - 39 - 1;
-            var last = columnRight - -35 - 1;
+            var last = columnRight - 39 - 1;
             // This mirrors TryGetActualRange. Columns that end before the budget month hold no
             // budget periods, and the start is raised to the budget month itself.
             if (last < BudgetOrdinateMonth)
