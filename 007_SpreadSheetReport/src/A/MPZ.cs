@@ -112,9 +112,9 @@ namespace A
 			var tuple = LoadBroughtForwardAccounts();
 			SL BsBalanceAccountAccounts = tuple.Item1;
 			RF PandLAccountAccounts = tuple.Item2;
-			// Steps three periods at a time. Each row uses the period at i, and i is also the
+			// Steps one period at a time. Each row uses the period at i, and i is also the
 			// index into the category and previous-year data.
-			for (var i = 0; i < source.Count(); i += 3)
+			for (var i = 0; i < source.Count(); i++)
 			{
 				WC period = source.ElementAt(i);
 				decimal firstColumn = categoryData.QB(i, 0).Balance.RpD();
