@@ -72,15 +72,15 @@ namespace A
         {
             // This needs address to have been set by ExtractFormulas and to contain a ':',
             // otherwise it throws.
-            var regex = new Regex("(.*)\\!(.*)");
+            var regex = new Regex("R(\\d+)C(\\d+)$");
             var separator = this.address.IndexOf(':');
 
             string startAddress = this.address.Substring(0, separator);
             string endAddress = this.address.Substring(separator + 1);
 
             var endMatch = regex.Match(endAddress);
-            // The first group holds the text before '!' and the second the text after it, and both
-            // are parsed as integers below, so a part that is not numeric makes int.Parse throw.
+            // The first group holds the row number and the second the column number of the R1C1
+            // reference at the end of the part, and both are parsed as integers below.
             string endRow = endMatch.Groups[1].Value;
             string endColumn = endMatch.Groups[2].Value;
             // Only the end column is shifted by offset; the start column stays where it was.
