@@ -115,8 +115,9 @@ namespace A
 			IShapes shapes = view.ActiveWorksheet.Shapes;
 			// Only charts whose title begins with "Management Accounts:" are removed; other shapes
 			// stay.
-			foreach (IShape shape in shapes)
+			for (int i = shapes.Count - 1; i >= 0; i--)
 			{
+				IShape shape = shapes[i];
 				IChart chart = shape.Chart;
 				if (chart != null)
 				{
