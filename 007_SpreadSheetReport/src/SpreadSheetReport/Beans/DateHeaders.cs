@@ -135,7 +135,7 @@ namespace SpreadSheetReport.Beans
         /// <returns>The column name.</returns>
         public override string GetColumnName(int columnIndex)
         {
-            return string.Format("Column{0}", columnIndex);
+            return string.Format("Column_{0}", columnIndex);
         }
 
         /// <summary>
@@ -161,9 +161,8 @@ namespace SpreadSheetReport.Beans
         {
             int iter = columnName.IndexOf("_");
             string yearColumn = columnName.Substring(iter + 1);
-            // The second Substring argument is a length, so this compares the text starting at
-            // position 7 with "Actual".
-            string actualColumn = columnName.Substring(7, iter);
+            // The text before the first underscore is compared with "Actual".
+            string actualColumn = columnName.Substring(0, iter);
             // A period number doubled, plus one for the Actual column: period 2 gives 4, or 5 for
             // Actual.
             return int.Parse(yearColumn) * 2 + (actualColumn == "Actual" ? 1 : 0);
@@ -172,11 +171,11 @@ namespace SpreadSheetReport.Beans
         {
             if (columnIndex % 2 == 0)
             {
-                return string.Format("Column{0}", columnIndex % 2);
+                return string.Format("Prior_{0}", columnIndex / 2);
             }
             else
             {
-                return string.Format("Prior_{0}", columnIndex % 2);
+                return string.Format("Actual_{0}", columnIndex / 2);
             }
         }
     }
