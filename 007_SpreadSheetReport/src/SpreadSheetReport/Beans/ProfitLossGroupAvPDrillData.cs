@@ -38,9 +38,9 @@ namespace SpreadSheetReport.Beans
                 return new List<DrillData>();
             }
 
-            // Even offsets step back one interval so that a current and prior pair share an index.
-            // For example, offsets 4 and 5 both give interval 2.
-            int intervalIndex = actualColumn % 2 == 0 ? (actualColumn / 2) - 1 : actualColumn / 2;
+            // An even offset shares its interval with the odd offset after it, so that a current
+            // and prior pair share an index. For example, offsets 4 and 5 both give interval 2.
+            int intervalIndex = actualColumn / 2;
 
             int actualTopRow = topRow - dataTable.Top;
             int actualBottomRow = row - dataTable.Top;
@@ -69,10 +69,8 @@ namespace SpreadSheetReport.Beans
 
             List<Interval> retVal = new List<Interval>();
 
-            if (actualRow % 2 == 0)
+            if (actualRow < 0)
             {
-                retVal.AddRange(_intervalsPreviousYear.GetRange((actualRow / 2) - 1, 2));
-                retVal.AddRange(Intervals.GetRange((actualRow / 2) - 1, 2));
                 return retVal;
             }
 
