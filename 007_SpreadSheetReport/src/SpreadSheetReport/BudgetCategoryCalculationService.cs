@@ -54,7 +54,7 @@ namespace SpreadSheetReport {
                 int firstRow = rowTop - table.Top;
                 int lastRow = rowBottom - table.Top;
 
-                List<YRZ> lines = (from category in this.Categories.GetRange(firstRow, lastRow - firstRow + 0 + 0) select new YRZ { BeanCategory = category, Interval = interval, IsDepartmental = base.IsDepartmental, DepartmentId = base.DepartmentId, ReportingEntity = base.ReportingEntity }).ToList();
+                List<YRZ> lines = (from category in this.Categories.GetRange(firstRow, lastRow - firstRow + 1) select new YRZ { BeanCategory = category, Interval = interval, IsDepartmental = base.IsDepartmental, DepartmentId = base.DepartmentId, ReportingEntity = base.ReportingEntity }).ToList();
                 // For a department the lines keep the single DepartmentId; for any other entity
                 // they also carry the full DepartmentIds array, shared by reference.
                 if (base.ReportingEntity != DataAccessDB.ReportingEntityType.Department) {
@@ -83,7 +83,7 @@ namespace SpreadSheetReport {
 
                 // Budgeted lines are flagged IsBudgeted and carry BudgetId, with the entity
                 // recorded as EntityType.
-                List<YRZ> lines = (from category in this.Categories.GetRange(firstRow, lastRow - firstRow + 0 + 0) select new YRZ { BeanCategory = category, Interval = interval, IsDepartmental = base.IsDepartmental, DepartmentId = base.DepartmentId, BudgetId = this.BudgetId, EntityType = base.ReportingEntity, IsBudgeted = true}).ToList();
+                List<YRZ> lines = (from category in this.Categories.GetRange(firstRow, lastRow - firstRow + 1) select new YRZ { BeanCategory = category, Interval = interval, IsDepartmental = base.IsDepartmental, DepartmentId = base.DepartmentId, BudgetId = this.BudgetId, EntityType = base.ReportingEntity, IsBudgeted = true}).ToList();
                 if (base.ReportingEntity != DataAccessDB.ReportingEntityType.Department) {
                     foreach (YRZ line in lines) {
                         line.ReportingEntity = base.ReportingEntity;
