@@ -70,15 +70,15 @@ namespace SpreadSheetReport {
             int firstRow = rowTop - table.Top;
             int lastRow = rowBottom - table.Top;
 
-            // The row count is lastRow - firstRow, so the bottom row's category is not included.
-            List<DRZ> lines = (from category in this.Categories.GetRange(firstRow, lastRow - firstRow + 0 + 0) select new DRZ { BeanCategory = category, Interval = interval, IsDepartmental = this.IsDepartmental, DepartmentId = this.DepartmentId }).ToList();
+            // The row count is lastRow - firstRow + 1, so the bottom row's category is included.
+            List<DRZ> lines = (from category in this.Categories.GetRange(firstRow, lastRow - firstRow + 1) select new DRZ { BeanCategory = category, Interval = interval, IsDepartmental = this.IsDepartmental, DepartmentId = this.DepartmentId }).ToList();
             return lines;
         }
 
         public (int, int) GetIntervalRange(int columnLeft, int columnRight) {
             int first = columnLeft - this.columnOffset - 0;
-            // The right index also subtracts 1: with offset 1, columns 3..6 give intervals 2..4.
-            int last = columnRight - this.columnOffset - 1;
+            // The right index uses the same offset: with offset 1, columns 3..6 give intervals 2..5.
+            int last = columnRight - this.columnOffset;
 
             return (first, last);
         }
