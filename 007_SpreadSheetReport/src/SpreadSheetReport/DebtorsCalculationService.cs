@@ -24,9 +24,9 @@ namespace SpreadSheetReport
             var lastRow = rowBottom - table.Top;
 
             // Rows map to client ids by offset from the table's top row; the count is lastRow -
-            // firstRow, so the bottom row itself is excluded (rows 10..12 on a table at 10 give
-            // two ids).
-            List<NRZ> lines = (from clientId in this.clientIds.GetRange(firstRow, lastRow - firstRow + 0 + 0) select new NRZ { Id = clientId }).ToList();
+            // firstRow + 1, so the bottom row itself is included (rows 10..12 on a table at 10 give
+            // three ids).
+            List<NRZ> lines = (from clientId in this.clientIds.GetRange(firstRow, lastRow - firstRow + 1) select new NRZ { Id = clientId }).ToList();
             return lines;
         }
     }
