@@ -26,7 +26,7 @@ namespace SpreadSheetReport.DocumentBuilders
         public CashflowBankSpreadSheetReportBuilder(CoreDataModel dataModel, int id, int reportType, GroupBandCoordinator bandCoordinator)
         {
             _dataModel = dataModel;
-            _id = reportType;
+            _id = id;
             _datesPeriodFetcher = DatesPeriodFetcher.Create(_dataModel, id);
 
             _bandCoordinator = bandCoordinator;
@@ -141,7 +141,7 @@ namespace SpreadSheetReport.DocumentBuilders
         {
             // The column count comes from the date headers, so the banded template has one date
             // column per interval.
-            var bandWizard = new SpreadSheetGearReportBandWizard(TEMPLATE_NAME, FileLoadType.FxmBiff, ReportServices.BandCoordinator).CreateHorizontalReportTemplate(dateHeaders.ColumnCount,new List<string> {cashflowCashGroup.TableName},FileStorage.DataInputItemSet);
+            var bandWizard = new SpreadSheetGearReportBandWizard(TEMPLATE_NAME, FileLoadType.FxmBiff, BandCoordinator).CreateHorizontalReportTemplate(dateHeaders.ColumnCount,new List<string> {cashflowCashGroup.TableName},FileStorage.DataInputItemSet);
             byte[] bandedTemplate = bandWizard;
             
             using var templateStream = new MemoryStream(bandedTemplate);
