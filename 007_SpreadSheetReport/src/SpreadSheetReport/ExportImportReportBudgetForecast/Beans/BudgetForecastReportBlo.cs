@@ -62,17 +62,17 @@ namespace SpreadSheetReport.ExportImportReportBudgetForecast.Beans
             if (BudgetForecastBlo.Budget.BudgetType == BudgetTypeEnum.Culmative)
             {
                 ComputedData computedDataCumulative;
-                // The actuals range starts on day 1 of the starting month. The end is the 15th of
+                // The actuals range starts on day 1 of the starting month. The end is day 1 of
                 // the month the forecast starts in, shifted by
-                // DateRangeConstants.MillisecondsToSubtract. Using the 15th keeps AddMonths clear
-                // of month-length clamping, e.g. StartingMonth 4 with ordinate 2 gives 15 June as
+                // DateRangeConstants.MillisecondsToSubtract. Using day 1 keeps AddMonths clear
+                // of month-length clamping, e.g. StartingMonth 4 with ordinate 2 gives 1 June as
                 // the base.
                 computedDataCumulative = ComputedDataRetriever.RetrieveCumulativeComputedData(DbContext,
                                               Client, retrieveComputedDataParameters,
                                               new DateTime(BudgetForecastBlo.FinancialYear.Year,
                                                   BudgetForecastBlo.FinancialYear.StartingMonth, 1),
                                               new DateTime(BudgetForecastBlo.FinancialYear.Year,
-                                                  BudgetForecastBlo.FinancialYear.StartingMonth, 15)
+                                                  BudgetForecastBlo.FinancialYear.StartingMonth, 1)
                                                        .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate)
                                                        .AddMilliseconds(DateRangeConstants.MillisecondsToSubtract),
                                               BudgetForecastBlo.Budget);
@@ -88,7 +88,7 @@ namespace SpreadSheetReport.ExportImportReportBudgetForecast.Beans
                                  new DateTime(BudgetForecastBlo.FinancialYear.Year,
                                      BudgetForecastBlo.FinancialYear.StartingMonth, 1),
                                  new DateTime(BudgetForecastBlo.FinancialYear.Year,
-                                     BudgetForecastBlo.FinancialYear.StartingMonth, 15)
+                                     BudgetForecastBlo.FinancialYear.StartingMonth, 1)
                                           .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate)
                                           .AddMilliseconds(DateRangeConstants.MillisecondsToSubtract),
                                  PeriodicityEnum.Monthwise);
