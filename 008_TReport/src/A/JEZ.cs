@@ -321,6 +321,7 @@ namespace A {
             this.Name = DEZ.J(14050);
             this.PageSettings.Margins = new Telerik.Reporting.Drawing.MarginsU(Telerik.Reporting.Drawing.Unit.Mm(10F), Telerik.Reporting.Drawing.Unit.Mm(10F), Telerik.Reporting.Drawing.Unit.Mm(10F), Telerik.Reporting.Drawing.Unit.Mm(10F));
             this.PageSettings.PaperKind = System.Drawing.Printing.PaperKind.A4;
+            this.PageSettings.Landscape = true;
             reportParameter1.Name = DEZ.J(6301);
             reportParameter1.Text = DEZ.J(6301);
             reportParameter1.Type = Telerik.Reporting.ReportParameterType.Float;
