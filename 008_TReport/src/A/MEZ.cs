@@ -534,6 +534,7 @@ namespace A
             this.detailSection1});
             this.Name = "MEZ";
             this.PageSettings.Margins = new Telerik.Reporting.Drawing.MarginsU(Telerik.Reporting.Drawing.Unit.Mm(1F), Telerik.Reporting.Drawing.Unit.Mm(1F), Telerik.Reporting.Drawing.Unit.Mm(1F), Telerik.Reporting.Drawing.Unit.Mm(1F));
+            this.PageSettings.Landscape = true;
             this.PageSettings.PaperKind = System.Drawing.Printing.PaperKind.A4;
             reportParameter1.Name = "DTU";
             reportParameter1.Type = Telerik.Reporting.ReportParameterType.Integer;
