@@ -138,7 +138,7 @@ namespace A {
       this.nominalCodeTextBox.Style.Font.Name = "Arial";
       this.nominalCodeTextBox.Style.Font.Size = Telerik.Reporting.Drawing.Unit.Point(9.75D);
       this.nominalCodeTextBox.StyleName = "NoStyling.TableBody";
-      this.nominalCodeTextBox.Value = "Nominal Code";
+      this.nominalCodeTextBox.Value = "= Fields.NominalCode";
       // 
       // nominalCodeNarrativeTextBox
       //
@@ -149,7 +149,7 @@ namespace A {
       this.nominalCodeNarrativeTextBox.Style.Font.Name = "Arial";
       this.nominalCodeNarrativeTextBox.Style.Font.Size = Telerik.Reporting.Drawing.Unit.Point(9.75D);
       this.nominalCodeNarrativeTextBox.StyleName = "NoStyling.TableBody";
-      this.nominalCodeNarrativeTextBox.Value = "Nominal Code Narrative";
+      this.nominalCodeNarrativeTextBox.Value = "= Fields.NominalCodeNarrative";
       // 
       // pTextBox
       //
@@ -175,7 +175,7 @@ namespace A {
       this.amtTextBox.Style.Font.Size = Telerik.Reporting.Drawing.Unit.Point(9.75D);
       this.amtTextBox.Style.TextAlign = Telerik.Reporting.Drawing.HorizontalAlign.Right;
       this.amtTextBox.StyleName = "NoStyling.TableBody";
-      this.amtTextBox.Value = "Amt";
+      this.amtTextBox.Value = "= Fields.Amount";
       // 
       // objectDataSource1
       // 
