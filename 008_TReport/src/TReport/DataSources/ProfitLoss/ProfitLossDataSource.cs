@@ -79,6 +79,7 @@ namespace TReport.DataSources.ProfitLoss
                     // The previous group is materialised once, so the lookups below do not
                     // enumerate QB/CB again for every row.
                     var previousLines = previousData.QB(interval, column).CB().ToList(); // Query the previous year data
+                    var groupStart = rows.Count();
                     rows.AddRange(group.CB().Select(_ => new ProfitLossRow
                     {
                         CategoryName = _.Name, 
@@ -91,9 +92,8 @@ namespace TReport.DataSources.ProfitLoss
                         MonetaryValueYearToDate = 0, 
                         CategoryId = _.LB
                     }));
-                    // The loop goes over every row collected so far, not just this group. A later
-                    // match overwrites an earlier one.
-                    foreach (var row in rows)
+                    // The loop goes over only the rows added for this group.
+                    foreach (var row in rows.Skip(groupStart).ToList())
                     {
                         // SingleOrDefault throws InvalidOperationException if two previous lines
                         // in the group share the same LB.
