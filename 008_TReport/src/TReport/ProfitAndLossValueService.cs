@@ -68,11 +68,11 @@ namespace TReport
                 {
                     var currentIntervalLines = currentValues.GetInterval(i, j);
                     var previousIntervalLines = previousValues.GetInterval(i, j).GetLines().ToList();
+                    var groupStart = list.Count;
                     list.AddRange(currentIntervalLines.GetLines().Select(CreateCurrentValue));
 
-                    // This walks every line added so far, so a line from an earlier interval is
-                    // set again whenever a later interval's previous lines hold its id.
-                    foreach (var value in list)
+                    // This walks only the lines added for this interval and column.
+                    foreach (var value in list.Skip(groupStart))
                     {
                         // Lines are matched on BalanceLineId, which CreateCurrentValue copies into
                         // CategoryId. SingleOrDefault throws if two previous lines share an id.
