@@ -227,7 +227,7 @@ internal partial class TXlsxRecordWriter
 		if (opt.GetObj().ObjType == TObjType.Group)
 		{
 			TEscherContainerRecord Spgrp = opt.Parent.Parent;
-			for (int i = 0; i < Spgrp.FContainedRecords.Count; i++)
+			for (int i = 1; i < Spgrp.FContainedRecords.Count; i++)
 			{
 				TEscherContainerRecord SpCont = Spgrp.ContainedRecords[i] as TEscherContainerRecord;
 				if (SpCont is TEscherSpgrContainerRecord) SpCont = SpCont.ContainedRecords[0] as TEscherContainerRecord;
@@ -260,7 +260,7 @@ internal partial class TXlsxRecordWriter
 		if (Obj.ObjType == TObjType.Group)
 		{
 			TEscherContainerRecord spgrp = opt.Parent.Parent;
-			for (int j = 0; j < spgrp.FContainedRecords.Count; j++)
+			for (int j = 1; j < spgrp.FContainedRecords.Count; j++)
 			{
 				TEscherContainerRecord SpCont = spgrp.ContainedRecords[j] as TEscherContainerRecord;
 				if (SpCont is TEscherSpgrContainerRecord) SpCont = SpCont.ContainedRecords[0] as TEscherContainerRecord;
