@@ -68,16 +68,8 @@ namespace FlexCel.XlsAdapter
 
         internal override void OnDelete(TFontRecord r, int index)
         {
-            if (CachedFonts == null) return;
             // Fonts after the deleted one move down a position, so their cached numbers change too.
-            if (!r.Reuse) { CachedFonts = null; return; }
-
-            int cached;
-            if (!CachedFonts.TryGetValue(r, out cached)) { CachedFonts = null; return; }
-            int altIndex = index >= 4 ? index + 1 : index;
-            if (cached != altIndex) { CachedFonts = null; return; }
-            // Dropping the cache is simpler than finding the next equal font; the next AddFont
-            // rebuilds it.
+            // Dropping the cache is simpler than renumbering them; the next AddFont rebuilds it.
             CachedFonts = null;
         }
 

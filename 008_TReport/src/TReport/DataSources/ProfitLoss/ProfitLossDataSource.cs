@@ -93,7 +93,7 @@ namespace TReport.DataSources.ProfitLoss
                         CategoryId = _.LB
                     }));
                     // The loop goes over only the rows added for this group.
-                    foreach (var row in rows.Skip(groupStart).ToList())
+                    foreach (var row in rows.Skip(groupStart))
                     {
                         // SingleOrDefault throws InvalidOperationException if two previous lines
                         // in the group share the same LB.
