@@ -53,11 +53,11 @@ namespace Start
 
             string verb = args.Length > 0 ? args[0] : "";
             int? result = null;
-            Verbs001(verb, args, ref result);
-            Verbs003(verb, args, ref result);
-            Verbs006(verb, args, ref result);
-            Verbs007(verb, args, ref result);
-            Verbs008(verb, args, ref result);
+            ClientVerbs(verb, args, ref result);
+            ImportVerbs(verb, args, ref result);
+            PdfVerbs(verb, args, ref result);
+            RatioSheetVerbs(verb, args, ref result);
+            ReportVerbs(verb, args, ref result);
             if (result == null)
             {
                 Console.Error.WriteLine("Unknown verb '" + verb + "': see the README for the verbs.");
@@ -66,14 +66,14 @@ namespace Start
             return result.Value;
         }
 
-        // Each part's verbs: `case "<verb>": result = ...; break;` in Program.<part>.cs.
-        static partial void Verbs001(string verb, string[] args, ref int? result);
-        static partial void Verbs003(string verb, string[] args, ref int? result);
-        static partial void Verbs006(string verb, string[] args, ref int? result);
-        static partial void Verbs007(string verb, string[] args, ref int? result);
-        static partial void Verbs008(string verb, string[] args, ref int? result);
+        // Each part's verbs: `case "<verb>": result = ...; break;` in Program.<job>.cs.
+        static partial void ClientVerbs(string verb, string[] args, ref int? result);
+        static partial void ImportVerbs(string verb, string[] args, ref int? result);
+        static partial void PdfVerbs(string verb, string[] args, ref int? result);
+        static partial void RatioSheetVerbs(string verb, string[] args, ref int? result);
+        static partial void ReportVerbs(string verb, string[] args, ref int? result);
 
-        static partial void Verbs001(string verb, string[] args, ref int? result)
+        static partial void ClientVerbs(string verb, string[] args, ref int? result)
         {
             switch (verb) { case "client": result = Client(int.Parse(args[1])); break; }
         }

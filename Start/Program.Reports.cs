@@ -7,7 +7,7 @@ namespace Start
 {
     public static partial class Program
     {
-        static partial void Verbs008(string verb, string[] args, ref int? result)
+        static partial void ReportVerbs(string verb, string[] args, ref int? result)
         {
             switch (verb)
             {

@@ -10,7 +10,7 @@ namespace Start
 {
     public static partial class Program
     {
-        static partial void Verbs003(string verb, string[] args, ref int? result)
+        static partial void ImportVerbs(string verb, string[] args, ref int? result)
         {
             switch (verb)
             {

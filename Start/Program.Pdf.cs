@@ -11,7 +11,7 @@ namespace Start
 {
     public static partial class Program
     {
-        static partial void Verbs006(string verb, string[] args, ref int? result)
+        static partial void PdfVerbs(string verb, string[] args, ref int? result)
         {
             switch (verb) { case "pdf": result = Pdf(args[1]); break; }
         }

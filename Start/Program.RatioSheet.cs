@@ -8,7 +8,7 @@ namespace Start
 {
     public static partial class Program
     {
-        static partial void Verbs007(string verb, string[] args, ref int? result)
+        static partial void RatioSheetVerbs(string verb, string[] args, ref int? result)
         {
             switch (verb) { case "ratio-sheet": result = RatioSheet(args[1], args[2]); break; }
         }
