@@ -1294,7 +1294,7 @@ namespace FlexCel.XlsAdapter
 			}
 		}
 
-		internal void LoadIntoSheet(BrireNexObj95 rec)
+		internal void LoadIntoSheet(TMsObj95 rec)
 		{
 			switch (rec.ObjType())
 			{

@@ -7,6 +7,6 @@ namespace FlexCel.XlsAdapter
 	{	
 		Null,
 		TTXO,
-		BrireNexObj
+		TMsObj
 	}
 }

@@ -10,9 +10,9 @@ namespace FlexCel.XlsAdapter
 	/// </summary>
 	internal class TImDataRecord: TxBaseRecord
 	{
-		internal BrireNexObj95 LastObj;
+		internal TMsObj95 LastObj;
 		
-		internal TImDataRecord(byte[] aData, BrireNexObj95 aLastObj, TContinueRecord aContinueRec):base(BiffRecordId.ImData, aData, aContinueRec)
+		internal TImDataRecord(byte[] aData, TMsObj95 aLastObj, TContinueRecord aContinueRec):base(BiffRecordId.ImData, aData, aContinueRec)
 		{
 			LastObj = aLastObj;
 		}

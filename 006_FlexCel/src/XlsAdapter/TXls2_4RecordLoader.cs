@@ -16,7 +16,7 @@ namespace FlexCel.XlsAdapter
 		private TExternSheetList ExternSheetList;
 		private TExternSheetInFileList ExternSheetsInFile;
 		private bool ForcedEncoding;
-		private BrireNexObj95 LastPic;
+		private TMsObj95 LastPic;
 		[Borrower]
 		private TFontRecord LastFont;
 		private int FmtPos;
@@ -555,7 +555,7 @@ namespace FlexCel.XlsAdapter
 				
 				case TBin3SheetSettingRecords.GridSet: rdisp.LoadTGridSetRecordIntoSheet(Data); break;
 
-				case TBin8SheetRecords.Obj: BrireNexObj95 MsObj95 = new BrireNexObj95(Data, Workbook, Continues, CodePage);
+				case TBin8SheetRecords.Obj: TMsObj95 MsObj95 = new TMsObj95(Data, Workbook, Continues, CodePage);
 					if ((int)MsObj95.ObjType() == (int)TObjTypes.Pict) LastPic = MsObj95;
 					rdisp.LoadIntoSheet(MsObj95);
 					break;

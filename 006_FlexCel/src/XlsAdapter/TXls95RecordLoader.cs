@@ -16,7 +16,7 @@ namespace FlexCel.XlsAdapter
 		private Encoding CodePage;
 		private readonly TFontCodepageCache FontCodepageCache;
 		private readonly TExternSheetList ExternSheetList;
-		private BrireNexObj95 LastPic;
+		private TMsObj95 LastPic;
 		[Borrower] internal TOle2File DataStream;
 		[Borrower]internal TBorderList BorderList;
 		[Borrower]internal TPatternList PatternList;
@@ -594,7 +594,7 @@ namespace FlexCel.XlsAdapter
 					goto default;
 
 				case BiffRecordId.Obj95: //Obj95
-					BrireNexObj95 Pic = new BrireNexObj95(Data, Workbook, Continues, CodePage);
+					TMsObj95 Pic = new TMsObj95(Data, Workbook, Continues, CodePage);
 					if (Pic.ObjType() == MsoBase.MsoDrawingTypes.msodPicture) LastPic = Pic;
 					rdisp.LoadIntoSheet(Pic);
 					goto default;

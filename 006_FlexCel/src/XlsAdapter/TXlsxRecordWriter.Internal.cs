@@ -255,7 +255,7 @@ internal partial class TXlsxRecordWriter
 	private static void CheckOneActiveXAndForm(ref bool HasAx, ref bool HasForm, ref bool HasOle, TEscherOPTRecord opt)
 	{
 		if (opt == null) return;
-		BrireNexObj Obj = opt.GetObj();
+		TMsObj Obj = opt.GetObj();
 		if (Obj == null) return;
 		if (Obj.ObjType == TObjType.Group)
 		{
@@ -290,7 +290,7 @@ internal partial class TXlsxRecordWriter
 
 	private void WriteControlPr(TEscherOPTRecord opt, TSheet aSheet, bool Ole)
 	{
-		BrireNexObj Obj = opt.GetObj();
+		TMsObj Obj = opt.GetObj();
 		if (Obj == null) return;
 		if (Ole)
 		{

@@ -59,7 +59,7 @@ namespace FlexCel.XlsAdapter
 
 		private void WriteLegacyGroup(TSheet aSheet, TEscherClientDataRecord ClientDataRecord)
 		{
-			BrireNexObj msobj = ClientDataRecord.ClientData as BrireNexObj;
+			TMsObj msobj = ClientDataRecord.ClientData as TMsObj;
 			if (msobj == null) return;
 
 			if (msobj.ObjType == TObjectType.Group)

@@ -4,11 +4,11 @@ using System.Text;
 
 namespace FlexCel.XlsAdapter
 {
-	#region BrireNexObj95
+	#region TMsObj95
 	/// <summary>
 	/// MsObj. Does some special stuff for biff 8.
 	/// </summary>
-	internal class BrireNexObj95: TxBaseRecord
+	internal class TMsObj95: TxBaseRecord
 	{
 		/// <summary>
 		/// The workbook is only borrowed here; this record does not own or dispose it.
@@ -17,7 +17,7 @@ namespace FlexCel.XlsAdapter
 		internal ExcelFile xls;
 		internal Encoding CodePage;
 
-		internal BrireNexObj95(byte[] aData, ExcelFile aXls, TContinueRecord aContinueRec, Encoding aCodePage):base(BiffRecordId.MsObj95, aData, aContinueRec)
+		internal TMsObj95(byte[] aData, ExcelFile aXls, TContinueRecord aContinueRec, Encoding aCodePage):base(BiffRecordId.MsObj95, aData, aContinueRec)
 		{
 			xls = aXls;
 			CodePage = aCodePage;
