@@ -126,7 +126,7 @@ namespace FlexCel.XlsAdapter
             }
         }
 
-        private bool OT(TObjectType objType, params TObjectType[] supported)
+        private bool IsSupportedObjectType(TObjectType objType, params TObjectType[] supported)
         {
             for (int i = 0; i < supported.Length; i++)
             {
