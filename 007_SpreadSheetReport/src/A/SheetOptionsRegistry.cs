@@ -8,7 +8,7 @@ using System.Linq;
 namespace A
 {
     /// <summary>Looks up department names by their Sage id and keeps the options of each sheet</summary>
-    public class SpVariablesEndlessCharacters
+    public class SheetOptionsRegistry
     {
         /// <summary>
         /// This stays null until Adorn(Client) runs, and DepartmentFor throws before then.
