@@ -103,19 +103,19 @@ namespace Tests.SpreadSheetReportTests
         {
             var view = new WorkbookView();
             byte[] rendered = Workbook(("Report", new (string, object)[0]));
-            var tracker = new EXZ();
+            var tracker = new SheetBandRegistry();
             var copier = new WorkbookSheetCopier();
             copier.CopySheet(rendered, view, false, "First");
             copier.CopySheet(rendered, view, false, "Second");
             var organizer = new BandOrganizer(new TXlsCellRange(1, 1, 2, 2), new TXlsCellRange(1, 1, 2, 2), 0);
 
-            tracker.BB(view.ActiveSheet, organizer);
+            tracker.AddSheet(view.ActiveSheet, organizer);
             Assert.Equal(2, organizer.SheetIndex);
             view.ActiveWorkbook.Worksheets[0].Delete();
-            tracker.ZB();
+            tracker.UpdateSheetIndexes();
 
             Assert.Equal(1, organizer.SheetIndex);
-            Assert.Same(organizer, tracker.T[view.ActiveWorkbook.Worksheets[1]]);
+            Assert.Same(organizer, tracker.Organizers[view.ActiveWorkbook.Worksheets[1]]);
         }
 
         [Fact]

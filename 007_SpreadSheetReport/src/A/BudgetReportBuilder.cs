@@ -37,9 +37,9 @@ namespace A
 		/// Builds sheets into WorkbookView, which must be set beforehand; both trackers receive one
 		/// entry per appended sheet, in sheet order.
 		/// </summary>
-		public byte[] Build(out EXZ bandTracker, out ReportSheetRegistry filterTracker)
+		public byte[] Build(out SheetBandRegistry bandTracker, out ReportSheetRegistry filterTracker)
 		{
-			bandTracker		= new EXZ();
+			bandTracker		= new SheetBandRegistry();
 			filterTracker	= new ReportSheetRegistry();
 			BudgetAnalysisReportBuilder oxz			= new BudgetAnalysisReportBuilder(DbContext, this.document);
 
@@ -64,7 +64,7 @@ namespace A
 
 					// ActiveSheet is read right after AppendSheet, which leaves the copied sheet
 					// active, so the tracker entries attach to the sheet just added.
-					bandTracker.BB(WorkbookView.ActiveSheet, uuz.BandOrganizer);
+					bandTracker.AddSheet(WorkbookView.ActiveSheet, uuz.BandOrganizer);
 
 					SheetReportingInfo pfz			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(388), slice);
 					filterTracker.AddSheet(WorkbookView.ActiveSheet, pfz);
@@ -80,7 +80,7 @@ namespace A
 						byte[] bytes	= uuz.WB(divisionSlices[key], bandTracker);
 						AppendSheet(bytes, WorkbookView, divisionSlices[key].EntityId, divisionSlices[key].EntityName, (ReportingEntityType)ResourceNumbers.GetInt32(392));
 
-						bandTracker.BB(WorkbookView.ActiveSheet, uuz.BandOrganizer);
+						bandTracker.AddSheet(WorkbookView.ActiveSheet, uuz.BandOrganizer);
 
 						SheetReportingInfo pfz			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(396), divisionSlices[key].DepartmentIds , divisionSlices[key].EntityName);
 						filterTracker.AddSheet(WorkbookView.ActiveSheet, pfz);
@@ -103,7 +103,7 @@ namespace A
 
 			AppendSheet(bytesTotal, WorkbookView, sliceTotal.EntityId, sliceTotal.EntityName, (ReportingEntityType)ResourceNumbers.GetInt32(400));
 
-			bandTracker.BB(WorkbookView.ActiveSheet, uuzTotal.BandOrganizer);
+			bandTracker.AddSheet(WorkbookView.ActiveSheet, uuzTotal.BandOrganizer);
 
 			SheetReportingInfo pfzTotal		= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(404));
 			filterTracker.AddSheet(WorkbookView.ActiveSheet, pfzTotal);

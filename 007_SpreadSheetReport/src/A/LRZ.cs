@@ -15,7 +15,7 @@ namespace A;
 
 public partial class LRZ {
     private CoreDataModel dbContext;
-    private EXZ sheetBands = new();
+    private SheetBandRegistry sheetBands = new();
     private readonly ManagementAccountsDocument document;
     private Client client;
     private Dictionary<int, BandOrganizer> liveTables;
@@ -51,19 +51,19 @@ public partial class LRZ {
             // merge, before the next merge changes the active sheet.
             this.MergeWorkbook(statementData, view);
             view.ActiveSheet.Name = ResourceStrings.GetString(4840);
-            this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+            this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
 
             byte[] periodData = this.CreatePeriodReport(out bandOrganizer);
             this.MergeWorkbook(periodData, view);
             view.ActiveSheet.Name = ResourceStrings.GetString(4851);
-            this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+            this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
 
             // ProfitLoss Report
             byte[] profitLossData = this.CreateProfitLossReport(out bandOrganizer);
             this.MergeWorkbook(profitLossData, view);
             view.ActiveSheet.Name = ResourceStrings.GetString(4878);
             WorkbookSheetCopier.AutoFitColumns(view);
-            this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+            this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
 
             // ProfitLoss Report - Previous period
             if (document.ComputedData.ComputedDataSeries.Count > ResourceNumbers.GetInt32(2368)) {
@@ -71,7 +71,7 @@ public partial class LRZ {
                 this.MergeWorkbook(previousProfitLossData, view);
                 view.ActiveSheet.Name = ResourceStrings.GetString(4891);
                 WorkbookSheetCopier.AutoFitColumns(view);
-                this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+                this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
             }
 
             // DrillDown Sheet
@@ -82,26 +82,26 @@ public partial class LRZ {
             // once all sheets are built.
             ISheet drillDownSheet = view.ActiveSheet;
             WorkbookSheetCopier.AutoFitColumns(view);
-            this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+            this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
 
             // Average Report
             byte[] averageData = this.CreateAverageReport(out bandOrganizer);
             this.MergeWorkbook(averageData, view);
             view.ActiveSheet.Name = ResourceStrings.GetString(4913);
             WorkbookSheetCopier.AutoFitColumns(view);
-            this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+            this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
 
             // Debitors Sheet            
             byte[] debtorsData = this.CreateDebtorsReport(out bandOrganizer);
             this.MergeWorkbook(debtorsData, view);
             view.ActiveSheet.Name = ResourceStrings.GetString(1398);
-            this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+            this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
 
             // Creditors Sheet            
             byte[] creditorsData = this.CreateCreditorsReport(out bandOrganizer);
             this.MergeWorkbook(creditorsData, view);
             view.ActiveSheet.Name = ResourceStrings.GetString(4204);
-            this.sheetBands.BB(view.ActiveSheet, bandOrganizer);
+            this.sheetBands.AddSheet(view.ActiveSheet, bandOrganizer);
 
             VUZ.Z(view);
 
@@ -109,7 +109,7 @@ public partial class LRZ {
             // after whichever worksheet is active at that moment.
             view.ActiveWorkbookSet.Workbooks[ResourceNumbers.GetInt32(2372)].Worksheets[ResourceNumbers.GetInt32(2376)].Delete();
             view.ActiveSheet = drillDownSheet;
-            this.sheetBands.ZB();
+            this.sheetBands.UpdateSheetIndexes();
         } finally {
             view.ActiveWorkbookSet.ReleaseLock();
         }
@@ -164,8 +164,8 @@ public partial class LRZ {
             pLGroupDrillData.Intervals = intervals;
             pLGroupDrillData.IntervalsPreviousYear = previousIntervals;
 
-            this.sheetBands.MB.Register<DRZ>(profitLossGroup.PhysicalTableName, pLGroupDrillData.VB);
-            this.sheetBands.MB.Register(profitLossGroup.PhysicalTableName, pLGroupDrillData.XB);
+            this.sheetBands.CurrentHandlers.Register<DRZ>(profitLossGroup.PhysicalTableName, pLGroupDrillData.VB);
+            this.sheetBands.CurrentHandlers.Register(profitLossGroup.PhysicalTableName, pLGroupDrillData.XB);
         }
     }
 
@@ -199,8 +199,8 @@ public partial class LRZ {
             CategoryCalculationService drillData = profitLossGroup.JB();
             drillData.Intervals = intervals;
 
-            this.sheetBands.MB.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
-            this.sheetBands.MB.Register(profitLossGroup.PhysicalTableName, drillData.XB);
+            this.sheetBands.CurrentHandlers.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
+            this.sheetBands.CurrentHandlers.Register(profitLossGroup.PhysicalTableName, drillData.XB);
         }
     }
 
@@ -228,8 +228,8 @@ public partial class LRZ {
             drillData.Intervals = intervals;
             drillData.IntervalsPreviousYear = previousIntervals;
 
-            this.sheetBands.MB.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
-            this.sheetBands.MB.Register(profitLossGroup.PhysicalTableName, drillData.XB);
+            this.sheetBands.CurrentHandlers.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
+            this.sheetBands.CurrentHandlers.Register(profitLossGroup.PhysicalTableName, drillData.XB);
         }
     }
 
@@ -308,7 +308,7 @@ public partial class LRZ {
     }
 
     public Dictionary<ISheet, BandOrganizer> AB() {
-        return this.sheetBands.T;
+        return this.sheetBands.Organizers;
     }
 
     public Dictionary<int, BandOrganizer> LiveTables {
@@ -316,5 +316,5 @@ public partial class LRZ {
         set => liveTables = value;
     }
 
-    public EXZ CB => this.sheetBands;
+    public SheetBandRegistry CB => this.sheetBands;
 }

@@ -25,17 +25,17 @@ namespace A
 		/// Builds the first debtor table and derives the second from it. Both are registered on the
 		/// context under their table names before the workbook is produced.
 		/// </summary>
-		public override byte[] T(EXZ context, out BandOrganizer bandOrganizer)
+		public override byte[] T(SheetBandRegistry context, out BandOrganizer bandOrganizer)
 		{
 			CreateDebtorData createDebtorData = new CreateDebtorData(this.debtorAnalysis, this.DbContext);
 			IDebtorsTable debtorsTable = createDebtorData.CreateDataBean();
 			IDebtorsTable debtorsTable2 = createDebtorData.MandateTopTenAndOthers(debtorsTable);
 			DebtorsCalculationService hrzvar = new DebtorsCalculationService();
             hrzvar.LoadDebtors(debtorsTable);
-            context.MB.Register<NRZ>(debtorsTable.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar.VB));
+            context.CurrentHandlers.Register<NRZ>(debtorsTable.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar.VB));
             DebtorsCalculationService hrzvar2 = new DebtorsCalculationService();
             hrzvar2.LoadDebtors(debtorsTable2);
-            context.MB.Register<NRZ>(debtorsTable2.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar2.VB));
+            context.CurrentHandlers.Register<NRZ>(debtorsTable2.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar2.VB));
 			RRZ rrz = new RRZ(IPZ.DebtorAnalysis);
 			// The report date is the analysis end date in the current culture's short date format.
 			byte[] result = rrz.WB(debtorsTable, debtorsTable2, this.debtorAnalysis.DateTo.ToShortDateString());

@@ -12,6 +12,6 @@ namespace A
 		{
 		}
 
-		public abstract byte[] T(EXZ context, out BandOrganizer bandOrganizer);
+		public abstract byte[] T(SheetBandRegistry context, out BandOrganizer bandOrganizer);
 	}
 }

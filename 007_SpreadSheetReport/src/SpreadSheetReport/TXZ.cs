@@ -30,7 +30,7 @@ namespace SpreadSheetReport
             }
         }
 
-        public override byte[] T(EXZ sheetContext, out BandOrganizer bandOrganizer)
+        public override byte[] T(SheetBandRegistry sheetContext, out BandOrganizer bandOrganizer)
         {
             CreateCreditorData creditorData = new CreateCreditorData(this.creditorAnalysis, this.DbContext);
             IDebtorsTable table5 = creditorData.GetData();
@@ -43,15 +43,15 @@ namespace SpreadSheetReport
             processor.LoadDebtors(table5);
 
             CalculationService.TableCalculation<NRZ> h = processor.VB;
-            // The handlers go into the sheet context's current handler set. EXZ.BB later binds
+            // The handlers go into the sheet context's current handler set. SheetBandRegistry.AddSheet later binds
             // that set to a sheet.
-            sheetContext.MB.Register<NRZ>(table5.TableName, h);
+            sheetContext.CurrentHandlers.Register<NRZ>(table5.TableName, h);
 
             DebtorsCalculationService processor2 = new DebtorsCalculationService();
 
             processor2.LoadDebtors(table);
             CalculationService.TableCalculation<NRZ> h2 = processor2.VB;
-            sheetContext.MB.Register<NRZ>(table.TableName, h2);
+            sheetContext.CurrentHandlers.Register<NRZ>(table.TableName, h2);
 
             RRZ renderer = new RRZ(IPZ.J);
             byte[] ReturnValue = renderer.WB(table5, table, this.creditorAnalysis.DateTo.ToShortDateString());

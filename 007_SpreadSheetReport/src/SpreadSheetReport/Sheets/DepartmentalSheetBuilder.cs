@@ -25,7 +25,7 @@ namespace SpreadSheetReport.Sheets
 
         private DataAccessDB.Client client;
 
-        private readonly EXZ liveTables = new EXZ();
+        private readonly SheetBandRegistry liveTables = new SheetBandRegistry();
         public DepartmentalSheetBuilder(DataAccessDB.CoreDataModel dbContext, DataAccessDB.DepartmentalAccountsDocument document, DataAccessDB.Client client)
         {
             this.DbContext = dbContext;
@@ -55,7 +55,7 @@ namespace SpreadSheetReport.Sheets
                 this.client = value;
             }
         }
-        public EXZ LiveTables
+        public SheetBandRegistry LiveTables
         {
             get
             {
@@ -98,11 +98,11 @@ namespace SpreadSheetReport.Sheets
                 WorkbookSheetCopier.AutoFitColumns(workbookView);
                 // The band organizer is registered against the sheet just copied, so it must run
                 // after CopySheet has made that sheet active.
-                this.liveTables.BB(workbookView.ActiveSheet, bandOrganizer);
+                this.liveTables.AddSheet(workbookView.ActiveSheet, bandOrganizer);
             }
             // Called once after the department loop and again at the end; the project and company
             // sheets are registered after this first call.
-            this.liveTables.ZB();
+            this.liveTables.UpdateSheetIndexes();
             IEnumerable<FVZ<string, int>> projectSeries = from x in (from x in this.document.ComputedData.ComputedDataSeries
                                                                    where x.DataSeriesOrdinate == 0 && x.ReportingEntity == ReportingEntityType.Project
                                                                    select new FVZ<string, int>(x.EntityName, x.OrdinateInWorkBook)).ToList<FVZ<string, int>>()
@@ -126,7 +126,7 @@ namespace SpreadSheetReport.Sheets
                     // alone.
                     this.sheetCopier.CopySheet(projectData, workbookView, null, project.EntityName, ReportingEntityType.Project);
                     WorkbookSheetCopier.AutoFitColumns(workbookView);
-                    this.liveTables.BB(workbookView.ActiveSheet, projectBandOrganizer);
+                    this.liveTables.AddSheet(workbookView.ActiveSheet, projectBandOrganizer);
                 }
             }
             // SingleOrDefault throws if more than one company series has ordinate 0; with none,
@@ -145,7 +145,7 @@ namespace SpreadSheetReport.Sheets
                 });
                 this.sheetCopier.CopySheet(companyData, workbookView, null, companySeries.EntityName, ReportingEntityType.Company);
                 WorkbookSheetCopier.AutoFitColumns(workbookView);
-                this.liveTables.BB(workbookView.ActiveSheet, companyBandOrganizer);
+                this.liveTables.AddSheet(workbookView.ActiveSheet, companyBandOrganizer);
             }
             // Deleting a sheet and changing the active sheet changes the shared workbook set, so
             // the lock is held and released in finally even if the delete throws.
@@ -154,7 +154,7 @@ namespace SpreadSheetReport.Sheets
             {
                 workbookView.ActiveWorkbookSet.Workbooks[ResourceNumbers.GetInt32(1996)].Worksheets[ResourceNumbers.GetInt32(2000)].Delete();
                 workbookView.ActiveSheet = workbookView.ActiveWorkbookSet.Workbooks[ResourceNumbers.GetInt32(2004)].Worksheets[ResourceNumbers.GetInt32(2008)];
-                this.liveTables.ZB();
+                this.liveTables.UpdateSheetIndexes();
             }
             finally
             {
@@ -218,7 +218,7 @@ namespace SpreadSheetReport.Sheets
                 SpreadSheetReport.CategoryCalculationService tableSource = group.JB();
                 tableSource.SetDepartment(departmentId);
                 tableSource.Intervals = intervals;
-                this.liveTables.MB.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
+                this.liveTables.CurrentHandlers.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
 
             }
         }
@@ -235,7 +235,7 @@ namespace SpreadSheetReport.Sheets
                 EntityCategoryCalculationService tableSource = group.LB();
                 tableSource.SetReportingEntity(reportingEntity, departmentIds);
                 tableSource.Intervals = intervals;
-                this.liveTables.MB.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
+                this.liveTables.CurrentHandlers.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
             }
         }
     }

@@ -15,7 +15,7 @@ namespace SpreadSheetReport
     /// Tracks the band organizer and the handler set for each sheet, plus the handler set that is
     /// currently being filled.
     /// </summary>
-    public class EXZ
+    public class SheetBandRegistry
     {
         private Dictionary<ISheet, BandOrganizer> organizers = new Dictionary<ISheet, BandOrganizer>();
         
@@ -23,14 +23,14 @@ namespace SpreadSheetReport
 
         private CalculationService currentHandlers = new CalculationService();
 
-        public EXZ() { }
-        public Dictionary<ISheet, BandOrganizer> T 
+        public SheetBandRegistry() { }
+        public Dictionary<ISheet, BandOrganizer> Organizers
         {
             get { return organizers; }
             set { organizers = value; }
         }
 
-        public CalculationService MB
+        public CalculationService CurrentHandlers
         {
             get { return currentHandlers; }
         }
@@ -39,20 +39,20 @@ namespace SpreadSheetReport
         /// This binds the current handlers to the sheet and then starts a fresh set, so the next
         /// sheet's handlers are not shared with this one.
         /// </summary>
-        public void BB(ISheet sheet, BandOrganizer organizer)
+        public void AddSheet(ISheet sheet, BandOrganizer organizer)
         {
             this.organizers[sheet] = organizer;
             if (organizer != null)
                 organizer.SheetIndex = sheet.Index;
             
             this.sheetHandlers[sheet] = currentHandlers;
-            SB();
+            StartNewHandlers();
         }
 
         /// <summary>
         /// Re-syncs the stored sheet indexes after sheets have been moved or inserted.
         /// </summary>
-        public void ZB()
+        public void UpdateSheetIndexes()
         {
             foreach (ISheet key in this.organizers.Keys)
             {
@@ -63,12 +63,12 @@ namespace SpreadSheetReport
 
         }
 
-        public void SB() { currentHandlers = new CalculationService(); }
+        public void StartNewHandlers() { currentHandlers = new CalculationService(); }
 
         /// <summary>
-        /// Throws KeyNotFoundException if the sheet was never registered through BB.
+        /// Throws KeyNotFoundException if the sheet was never registered through AddSheet.
         /// </summary>
-        public void OB(ISheet sheet)
+        public void UseSheetHandlers(ISheet sheet)
         {
             currentHandlers = this.sheetHandlers[sheet];
         }
