@@ -281,12 +281,12 @@ public partial class LRZ {
         OPZ creator = new OPZ(this.DbContext, this.document.DebtorAnalysis);
         // sheetBands is passed in, so the creator can use the shared band registry as well as
         // returning its own organizer.
-        return creator.T(this.sheetBands, out bandOrganizer);
+        return creator.CreateSheet(this.sheetBands, out bandOrganizer);
     }
 
     private byte[] CreateCreditorsReport(out BandOrganizer bandOrganizer) {
         TXZ creator = new TXZ(this.DbContext, this.document.CreditorAnalysis);
-        return creator.T(this.sheetBands, out bandOrganizer);
+        return creator.CreateSheet(this.sheetBands, out bandOrganizer);
     }
 
     // This is used to merge in a workbook

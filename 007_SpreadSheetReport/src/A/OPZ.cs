@@ -5,7 +5,7 @@ using SpreadSheetReport;
 
 namespace A
 {
-	public class OPZ : SPZ
+	public class OPZ : AnalysisSheetCreator
 	{
 		public CoreDataModel DbContext
 		{
@@ -25,7 +25,7 @@ namespace A
 		/// Builds the first debtor table and derives the second from it. Both are registered on the
 		/// context under their table names before the workbook is produced.
 		/// </summary>
-		public override byte[] T(SheetBandRegistry context, out BandOrganizer bandOrganizer)
+		public override byte[] CreateSheet(SheetBandRegistry context, out BandOrganizer bandOrganizer)
 		{
 			CreateDebtorData createDebtorData = new CreateDebtorData(this.debtorAnalysis, this.DbContext);
 			IDebtorsTable debtorsTable = createDebtorData.CreateDataBean();

@@ -11,7 +11,7 @@ namespace SpreadSheetReport
     /// <summary>
     /// Builds the creditor-analysis workbook from two tables and returns it as bytes.
     /// </summary>
-    public class TXZ : SPZ
+    public class TXZ : AnalysisSheetCreator
     {
         private readonly CoreDataModel dbContext;
         private CreditorAnalysis creditorAnalysis;
@@ -30,7 +30,7 @@ namespace SpreadSheetReport
             }
         }
 
-        public override byte[] T(SheetBandRegistry sheetContext, out BandOrganizer bandOrganizer)
+        public override byte[] CreateSheet(SheetBandRegistry sheetContext, out BandOrganizer bandOrganizer)
         {
             CreateCreditorData creditorData = new CreateCreditorData(this.creditorAnalysis, this.DbContext);
             IDebtorsTable table5 = creditorData.GetData();

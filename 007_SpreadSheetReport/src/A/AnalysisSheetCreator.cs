@@ -6,12 +6,12 @@ namespace A
 	/// <summary>
 	/// Base for templated workbook builders; the band organizer is passed out with the bytes.
 	/// </summary>
-	public abstract class SPZ
+	public abstract class AnalysisSheetCreator
 	{
-		protected SPZ()
+		protected AnalysisSheetCreator()
 		{
 		}
 
-		public abstract byte[] T(SheetBandRegistry context, out BandOrganizer bandOrganizer);
+		public abstract byte[] CreateSheet(SheetBandRegistry context, out BandOrganizer bandOrganizer);
 	}
 }
