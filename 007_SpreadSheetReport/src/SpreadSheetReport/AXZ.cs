@@ -84,7 +84,7 @@ namespace SpreadSheetReport
                 IntervalType = (int)intervalType
             };
 
-            List<CXZ> cashflowCategories = GetCashflowCategories(chart);
+            List<CashflowCategoryCodes> cashflowCategories = GetCashflowCategories(chart);
             // Only the series with ordinate 0 is read. Single throws if that series is missing or
             // appears twice.
             List<ComputedDataInterval> computedDataIntervals = data.ComputedDataSeries.Single(series => series.DataSeriesOrdinate == 0).ComputedDataIntervals.ToList();
@@ -108,15 +108,15 @@ namespace SpreadSheetReport
                 // ToDictionary throws if two storages in one interval share a nominal code.
                 var computedData = computedDataInterval.ComputedDataStorages.ToDictionary(cds => cds.NominalCode, cds => cds.MonetaryValue);
 
-                Func<CXZ, UVZ<CXZ, decimal>> funcA = category =>
+                Func<CashflowCategoryCodes, UVZ<CashflowCategoryCodes, decimal>> funcA = category =>
                 {
                     // A category's amount is the sum of the values of its nominal codes found in
                     // this interval. It is 0 when none of them occur.
                     var cashflowAmount = (from kv in computedData where category.NominalCodes.Contains(kv.Key) select kv.Value).Sum();
-                    return new UVZ<CXZ, decimal>(category, cashflowAmount);
+                    return new UVZ<CashflowCategoryCodes, decimal>(category, cashflowAmount);
                 };
 
-                Func<UVZ<CXZ, decimal>, CashflowDataStorage> funcB = category =>
+                Func<UVZ<CashflowCategoryCodes, decimal>, CashflowDataStorage> funcB = category =>
                 {
                     var cashflowStorage = new CashflowDataStorage()
                     {
@@ -155,15 +155,15 @@ namespace SpreadSheetReport
         /// Categories are returned activity by activity, and sorted by SortOrder within each
         /// activity.
         /// </summary>
-        private List<CXZ> GetCashflowCategories(CashflowChart chart)
+        private List<CashflowCategoryCodes> GetCashflowCategories(CashflowChart chart)
         {
-            List<CXZ> categories = new List<CXZ>();
+            List<CashflowCategoryCodes> categories = new List<CashflowCategoryCodes>();
             foreach (CashflowActivity activity in chart.CashflowActivities)
             {
                 var selected = from category in (activity.CashflowCategories)
                                 orderby category.SortOrder
                                 select 
-                                new CXZ(category.Id, category.Name, category.CashflowActivityId,
+                                new CashflowCategoryCodes(category.Id, category.Name, category.CashflowActivityId,
                                     category.SortOrder == activity.CashflowCategories.Min(cat => cat.SortOrder) &&
                                     (int)activity.ActivityType == (int)ActivityType.NetProfitFromOperations ? true : false)
                                     {NominalCodes = (from code in category.ChartNominalCodes select code.NominalCode).ToList()};

@@ -6,7 +6,7 @@ namespace SpreadSheetReport
     /// <summary>
     /// A cash-flow category along with the nominal codes whose values are added into it.
     /// </summary>
-    public class CXZ
+    public class CashflowCategoryCodes
     {
         private readonly bool isNetOperatingProfit;
         private readonly int categoryId;
@@ -19,7 +19,7 @@ namespace SpreadSheetReport
         private List<string> nominalCodes;
 
 
-        public CXZ(int categoryId, string description, int cashflowActivityId, bool isNetOperatingProfit)
+        public CashflowCategoryCodes(int categoryId, string description, int cashflowActivityId, bool isNetOperatingProfit)
         {
             this.categoryId = categoryId;
             this.description = description;
