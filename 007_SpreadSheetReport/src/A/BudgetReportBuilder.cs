@@ -142,14 +142,14 @@ namespace A
 					case 0:
 					{
 						view.ActiveSheet.Tab.Color	= SheetTabColors.Primary;
-						view.ActiveSheet.Name		= LB.T(string.Format(ResourceStrings.GetString(958), entityId, entityName), ResourceNumbers.GetInt32(424)).AddCommaSpace();
+						view.ActiveSheet.Name		= TextTruncation.Truncate(string.Format(ResourceStrings.GetString(958), entityId, entityName), ResourceNumbers.GetInt32(424)).AddCommaSpace();
 						break;								
 					}
 												   
 					case 1:
 					{
 						view.ActiveSheet.Tab.Color	= SheetTabColors.Secondary;
-						view.ActiveSheet.Name		= LB.T(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(428)).AddCommaSpace();
+						view.ActiveSheet.Name		= TextTruncation.Truncate(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(428)).AddCommaSpace();
 						break;
 					}
 												  

@@ -27,13 +27,13 @@ namespace SpreadSheetReport.Sheets
                 {
                     case ReportingEntityType.Department:
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Primary;
-                        // The formatted name goes through LB.T with a fixed limit and then
+                        // The formatted name goes through TextTruncation.Truncate with a fixed limit and then
                         // AddCommaSpace, which swaps the listed punctuation for spaces.
-                        workbookView.ActiveSheet.Name = LB.T(string.Format(ResourceStrings.GetString(958), entityId, entityName), ResourceNumbers.GetInt32(2120)).AddCommaSpace();
+                        workbookView.ActiveSheet.Name = TextTruncation.Truncate(string.Format(ResourceStrings.GetString(958), entityId, entityName), ResourceNumbers.GetInt32(2120)).AddCommaSpace();
                         break;
                     case ReportingEntityType.Project:
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Secondary;
-                        workbookView.ActiveSheet.Name = LB.T(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(2124)).AddCommaSpace();
+                        workbookView.ActiveSheet.Name = TextTruncation.Truncate(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(2124)).AddCommaSpace();
                         break;
                     case ReportingEntityType.Company:
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Neutral;
