@@ -149,7 +149,7 @@ namespace A
 					case 1:
 					{
 						view.ActiveSheet.Tab.Color	= SheetTabColors.Secondary;
-						view.ActiveSheet.Name		= TextTruncation.Truncate(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(428)).AddCommaSpace();
+						view.ActiveSheet.Name		= TextTruncation.Truncate(NameFormat.Apply(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(428)).AddCommaSpace();
 						break;
 					}
 												  

@@ -33,7 +33,7 @@ namespace SpreadSheetReport.Sheets
                         break;
                     case ReportingEntityType.Project:
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Secondary;
-                        workbookView.ActiveSheet.Name = TextTruncation.Truncate(YLZ.Z(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(2124)).AddCommaSpace();
+                        workbookView.ActiveSheet.Name = TextTruncation.Truncate(NameFormat.Apply(ResourceStrings.GetString(977), entityName), ResourceNumbers.GetInt32(2124)).AddCommaSpace();
                         break;
                     case ReportingEntityType.Company:
                         workbookView.ActiveSheet.Tab.Color = SheetTabColors.Neutral;

@@ -1,11 +1,11 @@
 namespace A
 {
-	public static class YLZ
+	public static class NameFormat
 	{
 		/// <summary>
 		/// Puts the name into the format's placeholder.
 		/// </summary>
-		public static string Z(string format, string name)
+		public static string Apply(string format, string name)
 		{
 			return string.Format(format, name);
 		}
