@@ -122,7 +122,7 @@ namespace Tests.SpreadSheetReportTests
         public void IntervalCalculationsAreFoundWithoutTheHyphensOfTheTableName()
         {
             var service = new CalculationService();
-            service.Register("Sales-2-Q", (left, right, ordinate) => new List<WC> { new WC(new System.DateTime(2024, 1, 1), new System.DateTime(2024, 1, 31)) });
+            service.Register("Sales-2-Q", (left, right, ordinate) => new List<DateRange> { new DateRange(new System.DateTime(2024, 1, 1), new System.DateTime(2024, 1, 31)) });
             service.Register<string>("Sales-2-Q", (table, left, top, right, bottom) => new List<string> { table.TableName + ":" + top });
 
             Assert.Single(service.Calculate(new LiveDataTable { TableName = "Sales2Q" }, 1, 2));

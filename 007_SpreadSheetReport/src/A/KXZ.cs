@@ -22,8 +22,8 @@ namespace A
         private string purchaseTableName;
         private string directExpensesTableName;
         private string overheadsTableName;        
-        private readonly WC interval;
-        private readonly WC intervalToDate;
+        private readonly DateRange interval;
+        private readonly DateRange intervalToDate;
         private readonly int[] departmentIds;
                  
         /// <summary>
@@ -44,7 +44,7 @@ namespace A
         /// Each line goes into a group only if its CategoryTitleCategory equals that group's ResourceNumbers
         /// value. A line that matches none of the four values is dropped.
         /// </summary>
-        public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName,  Dictionary<int, string> tableNameMapping, WC interval, WC intervalToDate, ReportingEntityType reportingEntityType)
+        public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName,  Dictionary<int, string> tableNameMapping, DateRange interval, DateRange intervalToDate, ReportingEntityType reportingEntityType)
         {
             this.budgetLinesSales = (
                 from x in profitLossBudgetLines
@@ -83,7 +83,7 @@ namespace A
         /// Same as the constructor above, except it also keeps the department ids. It compares
         /// categories against its own set of ResourceNumbers values.
         /// </summary>
-        public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName, Dictionary<int, string> tableNameMapping, WC interval, WC intervalToDate, ReportingEntityType reportingEntityType, int[] departmentIds)
+        public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName, Dictionary<int, string> tableNameMapping, DateRange interval, DateRange intervalToDate, ReportingEntityType reportingEntityType, int[] departmentIds)
         {
             this.budgetLinesSales = (
                 from x in profitLossBudgetLines
@@ -211,7 +211,7 @@ namespace A
             }
         }
 
-        public WC Interval
+        public DateRange Interval
         {
             get
             {
@@ -219,7 +219,7 @@ namespace A
             }
         }
 
-        public WC IntervalToDate
+        public DateRange IntervalToDate
         {
             get
             {

@@ -193,7 +193,7 @@ public partial class LRZ {
         return data;
     }
 
-    private void RegisterIntervalDrillData(IEnumerable<ProfitLossGroup> groups, List<WC> intervals) {
+    private void RegisterIntervalDrillData(IEnumerable<ProfitLossGroup> groups, List<DateRange> intervals) {
         IEnumerable<ProfitLossGroup> profitLossGroups = groups.Where(VB);
         foreach (ProfitLossGroup profitLossGroup in profitLossGroups) {
             CategoryCalculationService drillData = profitLossGroup.JB();
@@ -237,12 +237,12 @@ public partial class LRZ {
     /// Single throws unless exactly one series matches the current ordinate, so the current series
     /// is required. The previous-year series is optional. Both lists are sorted by BB.
     /// </summary>
-    private (List<WC> Interval, List<WC> PreviousIntervals) GetIntervals() {
-        List<WC> intervals = this.document.ComputedData.ComputedDataSeries.Single(s =>
+    private (List<DateRange> Interval, List<DateRange> PreviousIntervals) GetIntervals() {
+        List<DateRange> intervals = this.document.ComputedData.ComputedDataSeries.Single(s =>
                 s.DataSeriesOrdinate == ResourceNumbers.GetInt32(3616))
             .ComputedDataIntervals
             .Where(i => i.PreIntervalFlag == ResourceNumbers.GetInt32(3620))
-            .Select(i => new WC(i.DateFrom, i.DateTo, i.PreIntervalFlag))
+            .Select(i => new DateRange(i.DateFrom, i.DateTo, i.PreIntervalFlag))
             .OrderBy(w => w.BB)
             .ToList();
 
@@ -250,9 +250,9 @@ public partial class LRZ {
             s.DataSeriesOrdinate == ResourceNumbers.GetInt32(3624));
 
         // With no previous-year series, UCZ.Z is returned in place of an empty query result.
-        List<WC> previousIntervals = series is null ? UCZ.Z : series.ComputedDataIntervals
+        List<DateRange> previousIntervals = series is null ? UCZ.Z : series.ComputedDataIntervals
             .Where(i => i.PreIntervalFlag == ResourceNumbers.GetInt32(3628))
-            .Select(i => new WC(i.DateFrom, i.DateTo, i.PreIntervalFlag))
+            .Select(i => new DateRange(i.DateFrom, i.DateTo, i.PreIntervalFlag))
             .OrderBy(w => w.BB)
             .ToList();
 

@@ -22,7 +22,7 @@ namespace A
 		{
 			public readonly string Z;
 
-			public readonly WC O;
+			public readonly DateRange O;
 
 			public readonly Dictionary<BX, string> J;
 
@@ -40,7 +40,7 @@ namespace A
 				}
 			}
 
-			public DXZ(string company, WC period, Dictionary<BX, string> bookTypes, SF settings, EL interval, bool useUnposted)
+			public DXZ(string company, DateRange period, Dictionary<BX, string> bookTypes, SF settings, EL interval, bool useUnposted)
 			{
 				this.Z = company;
 				this.O = period;
@@ -100,7 +100,7 @@ namespace A
 			var profitLossGroupList = profitLossData.LB().ToList();
 			// Group positions 0 and 3 to 7 are read by fixed index below, so the group list must
 			// keep that order and length.
-			List<WC> source = QL.J(dateFrom, dateTo, interval);
+			List<DateRange> source = QL.J(dateFrom, dateTo, interval);
 			HX bookTypes = settings.KB();
             var item = profitLossGroupList[0];
             // Only categories whose name starts with "[no subtype" feed the average balance used
@@ -116,7 +116,7 @@ namespace A
 			// index into the category and previous-year data.
 			for (var i = 0; i < source.Count(); i++)
 			{
-				WC period = source.ElementAt(i);
+				DateRange period = source.ElementAt(i);
 				decimal firstColumn = categoryData.QB(i, 0).Balance.RpD();
 				decimal secondColumn = categoryData.QB(i, 1).Balance;
 				decimal thirdColumn = categoryData.QB(i, 2).Balance;
@@ -129,15 +129,15 @@ namespace A
 				// zero.
 				if (!isConsolidated)
 				{
-					currentYearBF = BsBalanceAccountAccounts.ZB(period.O);
-					lastYearBF = PandLAccountAccounts.ZB(period.O);
+					currentYearBF = BsBalanceAccountAccounts.ZB(period.DateTo);
+					lastYearBF = PandLAccountAccounts.ZB(period.DateTo);
 					// Days in the period times the average balance, divided by the second column.
 					// A zero divisor yields zero. For example, a 30-day period with average 1,000
 					// and second column 500 gives 60. The one millisecond added to the end date
 					// makes an end of 23:59:59.999 count the whole last day.
 					monthlyBudget = secondColumn == decimal.Zero
                         ? decimal.Zero
-						: decimal.Divide(decimal.Multiply(Convert.ToDecimal((period.O.AddMilliseconds(1.0) - period.Z).Days), GetAverageBalance(list, i)), secondColumn);
+						: decimal.Divide(decimal.Multiply(Convert.ToDecimal((period.DateTo.AddMilliseconds(1.0) - period.DateFrom).Days), GetAverageBalance(list, i)), secondColumn);
 				}
 				// A null group contributes zero rather than failing.
 				decimal totalDepartmentalCostOfSales = profitLossGroupList[3]?.CB(i) ?? decimal.Zero;
@@ -151,7 +151,7 @@ namespace A
 				decimal otherItemsOfRevenueAndExpense = previousYearValues[i].RpD();
 				profitLossCategories.Add(new TU(source.ElementAt(i), firstColumn, secondColumn, thirdColumn, fourthColumn, currentYearBF, lastYearBF, monthlyBudget, totalDepartmentalCostOfSales, totalAdministrationExpenses, departmentalCosts, administrativeCosts, fundRaising, otherItemsOfRevenueAndExpense));
 			}
-			return new Tuple<List<TU>, DXZ>(profitLossCategories, new DXZ(client.Company, new WC(dateFrom, dateTo), GP.O(bookTypes), settings, interval, useUnposted));
+			return new Tuple<List<TU>, DXZ>(profitLossCategories, new DXZ(client.Company, new DateRange(dateFrom, dateTo), GP.O(bookTypes), settings, interval, useUnposted));
 		}
 
 		/// <summary>

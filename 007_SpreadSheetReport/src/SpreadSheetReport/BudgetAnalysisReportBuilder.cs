@@ -61,8 +61,8 @@ namespace SpreadSheetReport
                     // earlier entry rather than failing.
                     retVal[departmentId] = new KXZ(lines, departmentId, name,
                         reportCategoryTitles,
-                        new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                        new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+                        new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                        new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                         ReportingEntityType.Branch);
                 }
 
@@ -103,8 +103,8 @@ namespace SpreadSheetReport
                 // collide even when they share an entity.
                 retVal[entityBudget.Id.ToString()] = new KXZ(lines, entityBudget.EntityId.GetValueOrDefault(), entityBudget.EntityName,
                     reportCategoryTitles,
-                    new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                    new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+                    new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                    new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                     ReportingEntityType.Area, departments);
             }
 
@@ -154,8 +154,8 @@ namespace SpreadSheetReport
                 return
                     new KXZ(lines1, branch.EntityId.GetValueOrDefault(), AppState.AppSession.Instance.CurrentClient.Company,
                         reportCategoryTitles,
-                        new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                        new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+                        new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                        new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                         ReportingEntityType.Company, departmentsArray);
             }
 
@@ -168,8 +168,8 @@ namespace SpreadSheetReport
             // The company name is taken from the current client configuration rather than the
             // analysis, and the department list is empty.
             return new KXZ(lines, branch.EntityId.GetValueOrDefault(),  AppState.AppSession.Instance.CurrentClient.Company, reportCategoryTitles,
-                new WC(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
-                new WC(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
+                new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
+                new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                 ReportingEntityType.BudgetAnalysis, Array.Empty<int>());
         }
 

@@ -48,9 +48,9 @@ namespace SpreadSheetReport {
                 int last = range.Item2;
                 // Intervals are indexed by the range from TryGetActualRange; the result spans from
                 // the first interval's Z to the last interval's O.
-                DateTime start = base.Intervals[first].Z;
-                DateTime end = base.Intervals[last].O;
-                WC interval = new WC(start, end);
+                DateTime start = base.Intervals[first].DateFrom;
+                DateTime end = base.Intervals[last].DateTo;
+                DateRange interval = new DateRange(start, end);
                 int firstRow = rowTop - table.Top;
                 int lastRow = rowBottom - table.Top;
 
@@ -75,9 +75,9 @@ namespace SpreadSheetReport {
             if (this.TryGetBudgetedRange(columnLeft, columnRight, out range)) {
                 int first = range.Item1;
                 int last = range.Item2;
-                DateTime start = base.Intervals[first].Z;
-                DateTime end = base.Intervals[last].O;
-                WC interval = new WC(start, end);
+                DateTime start = base.Intervals[first].DateFrom;
+                DateTime end = base.Intervals[last].DateTo;
+                DateRange interval = new DateRange(start, end);
                 int firstRow = rowTop - table.Top;
                 int lastRow = rowBottom - table.Top;
 

@@ -15,7 +15,7 @@ namespace SpreadSheetReport
         private readonly Dictionary<string, Delegate> functions = new Dictionary<string, Delegate>();
         private readonly Dictionary<string, Type> resultTypes = new Dictionary<string, Type>();
         public delegate List<TResult> TableCalculation<TResult>(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom);
-        public delegate List<WC> IntervalCalculation(int columnLeft, int columnRight, int ordinate);
+        public delegate List<DateRange> IntervalCalculation(int columnLeft, int columnRight, int ordinate);
 
         public CalculationService()
         {
@@ -34,7 +34,7 @@ namespace SpreadSheetReport
         {
             var key = NormalizeKey(tableName);
             // typeof(DateTime) marks interval calculations in resultTypes, although they return
-            // List<WC>.
+            // List<DateRange>.
             this.resultTypes[key] = typeof(DateTime);
             this.functions[key] = function;
         }
@@ -64,7 +64,7 @@ namespace SpreadSheetReport
             }
         }
 
-        public List<WC> Calculate(LiveDataTable table, int columnLeft, int columnRight, int ordinate = 0)
+        public List<DateRange> Calculate(LiveDataTable table, int columnLeft, int columnRight, int ordinate = 0)
         {
             // Looked up by the hyphen-free key to match how Register stored interval calculations.
             var key = NormalizeKey(table.TableName);

@@ -10,7 +10,7 @@ namespace SpreadSheetReport {
     /// Maps a table cell range to category lines over one combined interval from Intervals.
     /// </summary>
     public class CategoryCalculationService : MFZ<DRZ> {
-        private List<WC> intervals;
+        private List<DateRange> intervals;
         private bool isDepartmental;
 		private int departmentId;
 
@@ -29,7 +29,7 @@ namespace SpreadSheetReport {
             this.columnOffset = columnOffset;
         }
 
-        public List<WC> Intervals {
+        public List<DateRange> Intervals {
             get {
                 return this.intervals;
             }
@@ -64,9 +64,9 @@ namespace SpreadSheetReport {
             if (first < 0 || last < 0) {
                 return new List<DRZ>();
             }
-            DateTime start = this.Intervals[first].Z;
-            DateTime end = this.Intervals[last].O;
-            WC interval = new WC(start, end);
+            DateTime start = this.Intervals[first].DateFrom;
+            DateTime end = this.Intervals[last].DateTo;
+            DateRange interval = new DateRange(start, end);
             int firstRow = rowTop - table.Top;
             int lastRow = rowBottom - table.Top;
 
@@ -86,13 +86,13 @@ namespace SpreadSheetReport {
         /// <summary>
         /// Returns each covered interval separately; the ordinate argument is not used here.
         /// </summary>
-        public virtual List<WC> XB(int columnLeft, int columnRight, int ordinate) {
+        public virtual List<DateRange> XB(int columnLeft, int columnRight, int ordinate) {
             (int first, int last) = GetIntervalRange(columnLeft, columnRight);
 
             if (first < 0 || last < 0) {
-                return new List<WC>();
+                return new List<DateRange>();
             }
-            List<WC> result = new List<WC>();
+            List<DateRange> result = new List<DateRange>();
             for (int i = first; i <= last; i += 1 + 0) {
                 result.Add(this.Intervals[i]);
             }

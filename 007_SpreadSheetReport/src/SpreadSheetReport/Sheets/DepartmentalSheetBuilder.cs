@@ -207,7 +207,7 @@ namespace SpreadSheetReport.Sheets
             bandOrganizer = sheetDocument.BandOrganizer;
             return result;
         }
-        private void AddDepartmentTables(IEnumerable<ProfitLossGroup> groups, List<WC> intervals, int departmentId)
+        private void AddDepartmentTables(IEnumerable<ProfitLossGroup> groups, List<DateRange> intervals, int departmentId)
         {
             // Groups with no records are skipped, so no live table is registered for an empty
             // group.
@@ -226,7 +226,7 @@ namespace SpreadSheetReport.Sheets
         /// Same as AddDepartmentTables, but each table is filtered by entity type and a set of
         /// departments rather than a single department.
         /// </summary>
-        private void AddEntityTables(IEnumerable<ProfitLossGroup> groups, List<WC> intervals, int[] departmentIds, ReportingEntityType reportingEntity)
+        private void AddEntityTables(IEnumerable<ProfitLossGroup> groups, List<DateRange> intervals, int[] departmentIds, ReportingEntityType reportingEntity)
         {
             foreach (ProfitLossGroup group in from x in groups
                                                 where x.Records.Any<ComputedDataSeriesDepartment>()

@@ -29,7 +29,7 @@ namespace SpreadSheetReport.Sheets
 
 		private DateHeaders dateHeaders;
 
-		private List<WC> intervals;
+		private List<DateRange> intervals;
 
 		private ProfitLossLinePreviousYear previousYear;
 
@@ -52,7 +52,7 @@ namespace SpreadSheetReport.Sheets
 
 		public DateHeaders AB => dateHeaders;
 
-		public List<WC> MZ => intervals;
+		public List<DateRange> MZ => intervals;
 
 		public ProfitLossLinePreviousYear BZ => previousYear;
 
