@@ -16,12 +16,12 @@ public static class CommaSpaceForCells
 			return input;
 		}
 		StringBuilder stringBuilder = new StringBuilder(input);
-		StringBuilder stringBuilder2 = stringBuilder.Replace('(', ' ');
-		StringBuilder stringBuilder3 = stringBuilder.Replace(')', ' ');
-		StringBuilder stringBuilder4 = stringBuilder.Replace(',', ' ');
+		stringBuilder.Replace('(', ' ');
+		stringBuilder.Replace(')', ' ');
+		stringBuilder.Replace(',', ' ');
 		stringBuilder.Replace('.', ' ');
-		StringBuilder stringBuilder5 = stringBuilder.Replace('"', ' ');
-		StringBuilder stringBuilder6 = stringBuilder.Replace(':', ' ');
+		stringBuilder.Replace('"', ' ');
+		stringBuilder.Replace(':', ' ');
 		stringBuilder.Replace('-', ' ');
 		return stringBuilder.ToString();
 	}
