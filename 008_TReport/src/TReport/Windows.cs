@@ -45,7 +45,7 @@ namespace TReport
         /// <summary>
         /// An unparsable date cancels the parse and disables OK until a valid date is entered.
         /// </summary>
-        private void DTP_DateTimePicker_ParsingDateTime_1(object sender, ParsingDateTimeEventArgs e)
+        private void DatePicker_ParsingDateTime(object sender, ParsingDateTimeEventArgs e)
         {
             if (!e.Result.HasValue)
             {
@@ -69,7 +69,7 @@ namespace TReport
             if (_dtpDate.DateTimePickerElement.TextBoxElement.Provider != null)
             {
                 // Without a provider no parse check is attached, so OK stays enabled.
-                _dtpDate.DateTimePickerElement.TextBoxElement.Provider.ParsingDateTime += DTP_DateTimePicker_ParsingDateTime_1;
+                _dtpDate.DateTimePickerElement.TextBoxElement.Provider.ParsingDateTime += DatePicker_ParsingDateTime;
             }
 
             _dtpDate.DataBindings.Add(new Binding("Value", Bo, "DateTo"));
@@ -77,7 +77,7 @@ namespace TReport
             _chkHideJournals.Visible = !Settings.IsHideJournalsRestricted() && !HideJournals;
         }
 
-        private void Form_Cancel(object sender, CancelEventArgs e)
+        private void DatePicker_Validating(object sender, CancelEventArgs e)
         {
             var dtp = sender as RadDateTimePicker;
 
@@ -94,7 +94,7 @@ namespace TReport
             _errorProvider.SetError(dtp, string.Empty);
         }
 
-        private void Button_Click(object sender, EventArgs e)
+        private void OkButton_Click(object sender, EventArgs e)
         {
             // A failed validation resets the OK button's DialogResult so the dialog stays open.
             if (!(Validate()))
@@ -117,7 +117,7 @@ namespace TReport
 
         /// <summary>
         /// Cancel has CausesValidation off so it can close with an invalid date. The date picker's
-        /// Validating event runs Form_Cancel.
+        /// Validating event runs DatePicker_Validating.
         /// </summary>
         private void InitializeComponent()
         {
@@ -138,7 +138,7 @@ namespace TReport
             _cmdOK.Size = new Size(31, 23);
             _cmdOK.TabIndex = 2;
             _cmdOK.Text = @"&OK";
-            _cmdOK.Click += Button_Click;
+            _cmdOK.Click += OkButton_Click;
             _cmdCancel.CausesValidation = false;
             _cmdCancel.DialogResult = DialogResult.Cancel;
             _cmdCancel.Location = new Point(137, 128);
@@ -153,7 +153,7 @@ namespace TReport
             _dtpDate.TabIndex = 0;
             _dtpDate.TabStop = false;
             _dtpDate.Value = new DateTime(0L);
-            _dtpDate.Validating += Form_Cancel;
+            _dtpDate.Validating += DatePicker_Validating;
             _chkHideJournals.Location = new Point(53, 44);
             _chkHideJournals.Name = "chkHideJournals";
             _chkHideJournals.Size = new Size(126, 20);
