@@ -17,9 +17,9 @@ namespace A
 		public static Tuple<System.Collections.Generic.List<TU>, MPZ.DXZ> Z(CoreDataModel dbContext, Client client, SF settings, DateTime dateFrom,
 			DateTime dateTo, EL interval, VL ledgerOptions, bool useUnposted)
 		{
-			VX vx = new VX(dbContext, client, settings);
+			ChartValueGetter getter = new ChartValueGetter(dbContext, client, settings);
 
-			var pu = vx.JB(dateFrom, dateTo, interval, ledgerOptions.EndYearLedgerFilter, useUnposted);
+			var pu = getter.GetValues(dateFrom, dateTo, interval, ledgerOptions.EndYearLedgerFilter, useUnposted);
             UPZ upz = new UPZ(dbContext, client.Id, settings.OB(), dateFrom, dateTo, interval, ledgerOptions, true, useUnposted);
 			var num = upz.ZO();
 			ProfitLossSheetData wRZ = new ProfitLossSheetData(upz.EG);

@@ -25,15 +25,15 @@ namespace TReport.DataSources.ProfitLoss
         }
 
         /// <summary>
-        /// Builds two JB results and pairs them by category. The second result becomes the
+        /// Builds two GetValues results and pairs them by category. The second result becomes the
         /// year-to-date column, so MonetaryValueYearToDate carries previous-period figures here.
         /// </summary>
         public ProfitLossRowCollection GetRowsWithPreviousYear(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
         {
-            var builder = new VX(this.dataModel, client, settings);
-            var current = builder.JB(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            var builder = new ChartValueGetter(this.dataModel, client, settings);
+            var current = builder.GetValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
             // Both ranges end at endDate. Only the start of the second range comes from CL.DO.
-            var previous = builder.JB(new CL(this.dataModel, client).DO(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
+            var previous = builder.GetValues(new CL(this.dataModel, client).DO(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
             return BuildRows(current, previous);
         }
         /// <summary>
@@ -111,8 +111,8 @@ namespace TReport.DataSources.ProfitLoss
         /// </summary>
         public GTZ GetRows(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
         {
-            var builder = new VX(this.dataModel, client, settings);
-            var data = builder.OB(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            var builder = new ChartValueGetter(this.dataModel, client, settings);
+            var data = builder.GetPreValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
             var details = BuildDetailRows(data);
             var rows = BuildRows(data);
             var periodTotal = RQZ.Z(rows.Where(_ => _.CategoryTitleCategory == NEZ.T(11620)).Sum(_ => _.MonetaryValue),
