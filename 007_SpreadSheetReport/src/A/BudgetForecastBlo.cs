@@ -111,7 +111,7 @@ namespace A
         /// </summary>
         public override int ZO()
         {
-            SF reportChart = new SF(BudgetForecastBlo.Budget.ReportChart);
+            ChartValueBo reportChart = new ChartValueBo(BudgetForecastBlo.Budget.ReportChart);
             ComputedData computedData = CreateComputedData(reportChart);
             BudgetForecastDocument budgetForecastDocument = CreateBudgetForecastDocument(computedData);                        
             CreateBudgetForecastDataSeries(budgetForecastDocument);            
@@ -123,7 +123,7 @@ namespace A
             return budgetForecastDocument.Id;
         }
 
-        private ComputedData CreateComputedData(SF reportChart)
+        private ComputedData CreateComputedData(ChartValueBo reportChart)
         {
             // The overlap ordinate is checked before it is used as a month offset for the actuals
             // period and the budget start date.

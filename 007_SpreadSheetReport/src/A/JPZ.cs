@@ -14,7 +14,7 @@ namespace A
 		/// here, and the category data and the group data come from the same date range and
 		/// interval.
 		/// </summary>
-		public static Tuple<System.Collections.Generic.List<TU>, MPZ.DXZ> Z(CoreDataModel dbContext, Client client, SF settings, DateTime dateFrom,
+		public static Tuple<System.Collections.Generic.List<TU>, MPZ.DXZ> Z(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom,
 			DateTime dateTo, EL interval, VL ledgerOptions, bool useUnposted)
 		{
 			ChartValueGetter getter = new ChartValueGetter(dbContext, client, settings);

@@ -26,7 +26,7 @@ namespace A
 
 			public readonly Dictionary<BX, string> J;
 
-			public readonly SF T;
+			public readonly ChartValueBo T;
 
 			public readonly EL MB;
 
@@ -40,7 +40,7 @@ namespace A
 				}
 			}
 
-			public DXZ(string company, DateRange period, Dictionary<BX, string> bookTypes, SF settings, EL interval, bool useUnposted)
+			public DXZ(string company, DateRange period, Dictionary<BX, string> bookTypes, ChartValueBo settings, EL interval, bool useUnposted)
 			{
 				this.Z = company;
 				this.O = period;
@@ -58,7 +58,7 @@ namespace A
 		private readonly Client client;
 
 
-		private readonly SF settings;
+		private readonly ChartValueBo settings;
 
 
 		private readonly DateTime dateFrom;
@@ -77,7 +77,7 @@ namespace A
 
 
 		private readonly bool useUnposted;
-		public MPZ(PU categoryData, ProfitLossSheetData profitLossData, Client client, SF settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
+		public MPZ(PU categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
 		{
 			this.categoryData = categoryData;
 			this.client = client;

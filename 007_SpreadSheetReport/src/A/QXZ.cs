@@ -21,7 +21,7 @@ namespace A
 		private readonly EL interval;
 
 
-		private SF settings;
+		private ChartValueBo settings;
 
 
 		private VL ledgerOptions;
@@ -62,7 +62,7 @@ namespace A
 		}
 
 
-		public QXZ(CoreDataModel dbContext, Client client, SF settings, DateTime dateFrom, DateTime dateTo, EL interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
+		public QXZ(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom, DateTime dateTo, EL interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
 		{
 			this.client = client;
 			this.settings = settings;

@@ -58,7 +58,7 @@ namespace SpreadSheetReport
             // The source chart is matched by Sage id and client, and archived charts are skipped.
             // More or fewer than one match throws.
             Chart chartSource = base.DbContext.Charts.Single(c => (c.SageId == chart.ChartSageId) && (c.Archived == false) && (c.ClientId == this.ClientId));
-            SF sf = new SF(chartSource);
+            ChartValueBo sf = new ChartValueBo(chartSource);
             SA sa = new SA(base.DbContext);
             ComputedData data = sa.BJ(client, sf, dateFrom, this.dateTo, intervalType, new VL(ResourceNumbers.GetInt32(668) != 0), ResourceNumbers.GetInt32(672) != 0, ResourceNumbers.GetInt32(676) != 0);
             base.DbContext.ComputedDatas.InsertOnSubmit(data);

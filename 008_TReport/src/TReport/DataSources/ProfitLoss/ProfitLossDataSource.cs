@@ -28,7 +28,7 @@ namespace TReport.DataSources.ProfitLoss
         /// Builds two GetValues results and pairs them by category. The second result becomes the
         /// year-to-date column, so MonetaryValueYearToDate carries previous-period figures here.
         /// </summary>
-        public ProfitLossRowCollection GetRowsWithPreviousYear(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        public ProfitLossRowCollection GetRowsWithPreviousYear(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
         {
             var builder = new ChartValueGetter(this.dataModel, client, settings);
             var current = builder.GetValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
@@ -109,7 +109,7 @@ namespace TReport.DataSources.ProfitLoss
         /// Returns the detail rows. The summary rows from BuildRows are used only to compute the
         /// totals for the closing lines.
         /// </summary>
-        public GTZ GetRows(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        public GTZ GetRows(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
         {
             var builder = new ChartValueGetter(this.dataModel, client, settings);
             var data = builder.GetPreValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
@@ -120,9 +120,9 @@ namespace TReport.DataSources.ProfitLoss
             var yearToDateTotal = RQZ.Z(rows.Where(_ => _.CategoryTitleCategory == NEZ.T(11632))
                 .Sum(_ => _.MonetaryValueYearToDate),
                     rows.Where(_ => (_.CategoryTitleCategory == NEZ.T(11636) ? 1 : 0) == NEZ.T(11640)).Sum(_ => _.MonetaryValueYearToDate));
-            // Without settings.BB no previous-year query runs, and both closing lines get 0 as the
+            // Without settings.IncludePreviousYearProfit no previous-year query runs, and both closing lines get 0 as the
             // previous-year part.
-            var previousYearResult = settings.BB ? GetPreviousYearResult(client, settings.ZB) : decimal.Zero;
+            var previousYearResult = settings.IncludePreviousYearProfit ? GetPreviousYearResult(client, settings.Chart) : decimal.Zero;
             // An empty report gets no closing lines.
             if (details.Any())
             {
