@@ -14,7 +14,7 @@ namespace A
 	public class BPZ
 	{
 		private readonly List<List<GX>> categoriesList;
-		public BPZ(PU categoryData)
+		public BPZ(ChartValues categoryData)
 		{
 			this.categoriesList = categoryData.CategoriesList;
 		}

@@ -73,11 +73,11 @@ namespace A
 		private readonly List<decimal> previousYearValues;
 
 
-		private readonly PU categoryData;
+		private readonly ChartValues categoryData;
 
 
 		private readonly bool useUnposted;
-		public MPZ(PU categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
+		public MPZ(ChartValues categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
 		{
 			this.categoryData = categoryData;
 			this.client = client;
@@ -117,10 +117,10 @@ namespace A
 			for (var i = 0; i < source.Count(); i++)
 			{
 				DateRange period = source.ElementAt(i);
-				decimal firstColumn = categoryData.QB(i, 0).Balance.RpD();
-				decimal secondColumn = categoryData.QB(i, 1).Balance;
-				decimal thirdColumn = categoryData.QB(i, 2).Balance;
-				decimal fourthColumn = categoryData.QB(i, 3).Balance;
+				decimal firstColumn = categoryData.GetInterval(i, 0).Balance.RpD();
+				decimal secondColumn = categoryData.GetInterval(i, 1).Balance;
+				decimal thirdColumn = categoryData.GetInterval(i, 2).Balance;
+				decimal fourthColumn = categoryData.GetInterval(i, 3).Balance;
 				decimal currentYearBF = default;
 				decimal lastYearBF = default;
 				decimal monthlyBudget = default;

@@ -5,14 +5,14 @@ using A;
 
 namespace SpreadSheetReport.Beans {
   /// <summary>
-  /// Builds three per-interval running series from PU: previous-year adjustment, profit-and-loss
+  /// Builds three per-interval running series from ChartValues: previous-year adjustment, profit-and-loss
   /// account and cumulative exchange-rate difference. Each line gets one value per entry of
   /// ProfitLossFromPandL.
   /// </summary>
   public class ProfitLossLinePreviousYear {
     private readonly ProfitLossLine _ProfitLossLinePreviousYear;
 
-    public ProfitLossLinePreviousYear(PU p) {
+    public ProfitLossLinePreviousYear(ChartValues p) {
       PreviousYearAdjustment = new ProfitLossLine {
         Category = new BeanCategory("f960985c-b7b6-487e-8222-084ffeed3c64", "INCOMESTATEMENT",
             Array.Empty<string>(), "PREVIOUSYEARADJUSTMENTSECTION")
@@ -28,7 +28,7 @@ namespace SpreadSheetReport.Beans {
             Array.Empty<string>(), "PREVIOUSYEARADJUSTMENTSECTION")
       };
 
-      // Zero unless PU flags an adjustment before the first interval, so the opening balance then
+      // Zero unless ChartValues flags an adjustment before the first interval, so the opening balance then
       // subtracts nothing extra.
       decimal previousYearAdjustmentTotal = 0;
 

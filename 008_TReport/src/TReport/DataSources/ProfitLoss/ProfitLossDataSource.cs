@@ -40,14 +40,14 @@ namespace TReport.DataSources.ProfitLoss
         /// Builds one row per line of every interval and column group. Rows keep
         /// interval-then-column order. A null CumulativeBalance gives a year-to-date value of 0.
         /// </summary>
-        private static ProfitLossRowCollection BuildRows(PU data)
+        private static ProfitLossRowCollection BuildRows(ChartValues data)
         {
             var rows = new ProfitLossRowCollection();
             for (var interval = 0; interval < data.Intervals.Count(); interval++)
             {
                 for (var column = NEZ.T(712); column <= NEZ.T(720); column += NEZ.T(716))
                 {
-                    var group = data.QB(interval, column);
+                    var group = data.GetInterval(interval, column);
                     rows.AddRange(group.CB().Select(_ => new ProfitLossRow
                     {
                         CategoryName = _.Name,
@@ -68,17 +68,17 @@ namespace TReport.DataSources.ProfitLoss
         /// Builds current rows and fills MonetaryValueYearToDate from the previous data, matched on
         /// LB/CategoryId. A row with no matching previous line keeps 0.
         /// </summary>
-        private static ProfitLossRowCollection BuildRows(PU data, PU previousData)
+        private static ProfitLossRowCollection BuildRows(ChartValues data, ChartValues previousData)
         {
             var rows = new ProfitLossRowCollection();
             for (var interval = 0; interval < data.Intervals.Count(); interval++)
             {
                 for (var column = NEZ.T(732); column <= NEZ.T(744); column += NEZ.T(740))
                 {
-                    var group = data.QB(interval, column);
+                    var group = data.GetInterval(interval, column);
                     // The previous group is materialised once, so the lookups below do not
-                    // enumerate QB/CB again for every row.
-                    var previousLines = previousData.QB(interval, column).CB().ToList(); // Query the previous year data
+                    // enumerate GetInterval/CB again for every row.
+                    var previousLines = previousData.GetInterval(interval, column).CB().ToList(); // Query the previous year data
                     var groupStart = rows.Count();
                     rows.AddRange(group.CB().Select(_ => new ProfitLossRow
                     {
@@ -159,14 +159,14 @@ namespace TReport.DataSources.ProfitLoss
         /// Categories below the threshold keep Balance as is. The rest go through LQZ.Z, for both
         /// period and year-to-date values. A null CumulativeBalance counts as 0.
         /// </summary>
-        public static GTZ BuildDetailRows(PU data)
+        public static GTZ BuildDetailRows(ChartValues data)
         {
             var details = new GTZ();
             for (var interval = 0; interval < data.Intervals.Count(); interval++)
             {
                 for (var column = NEZ.T(764); column <= NEZ.T(772); column += NEZ.T(768))
                 {
-                    var group = data.QB(interval, column);
+                    var group = data.GetInterval(interval, column);
                     details.AddRange(group.CB().Select(_ => new KTZ
                     {
                         CategoryName = _.Name,

@@ -69,7 +69,7 @@ namespace TReport.DataSources.ProfitLoss
         }
 
         /// <summary>
-        /// Holds a cumulative balance from BuildRows(PU), or a previous-period balance from the
+        /// Holds a cumulative balance from BuildRows(ChartValues), or a previous-period balance from the
         /// paired builder.
         /// </summary>
         public decimal MonetaryValueYearToDate
