@@ -109,7 +109,7 @@ namespace TReport.DataSources.ProfitLoss
         /// Returns the detail rows. The summary rows from BuildRows are used only to compute the
         /// totals for the closing lines.
         /// </summary>
-        public GTZ GetRows(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        public ValuesColumn GetRows(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
         {
             var builder = new ChartValueGetter(this.dataModel, client, settings);
             var data = builder.GetPreValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
@@ -130,7 +130,7 @@ namespace TReport.DataSources.ProfitLoss
                 // copy its category and title so they group with it.
                 if (details.Last().CategoryTitleSageCategoryId == NEZ.T(756))
                 {
-                    details.Add(new KTZ
+                    details.Add(new NominalValue
                     {
                         CategoryName = DEZ.J(2311),
                         CategoryTitleSageCategoryId = details.Last().CategoryTitleSageCategoryId,
@@ -141,7 +141,7 @@ namespace TReport.DataSources.ProfitLoss
                     });
                     // details.Last() now returns the line added just above. It carries the same
                     // category and title, so the copied values do not change.
-                    details.Add(new KTZ
+                    details.Add(new NominalValue
                     {
                         CategoryName = DEZ.J(2334),
                         CategoryTitleSageCategoryId = details.Last().CategoryTitleSageCategoryId,
@@ -159,15 +159,15 @@ namespace TReport.DataSources.ProfitLoss
         /// Categories below the threshold keep Balance as is. The rest go through LQZ.Z, for both
         /// period and year-to-date values. A null CumulativeBalance counts as 0.
         /// </summary>
-        public static GTZ BuildDetailRows(ChartValues data)
+        public static ValuesColumn BuildDetailRows(ChartValues data)
         {
-            var details = new GTZ();
+            var details = new ValuesColumn();
             for (var interval = 0; interval < data.Intervals.Count(); interval++)
             {
                 for (var column = NEZ.T(764); column <= NEZ.T(772); column += NEZ.T(768))
                 {
                     var group = data.GetInterval(interval, column);
-                    details.AddRange(group.CB().Select(_ => new KTZ
+                    details.AddRange(group.CB().Select(_ => new NominalValue
                     {
                         CategoryName = _.Name,
                         CategoryTitleSageCategoryId = _.RB,
