@@ -32,8 +32,8 @@ namespace TReport.DataSources.ProfitLoss
         {
             var builder = new ChartValueGetter(this.dataModel, client, settings);
             var current = builder.GetValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
-            // Both ranges end at endDate. Only the start of the second range comes from CL.DO.
-            var previous = builder.GetValues(new CL(this.dataModel, client).DO(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
+            // Both ranges end at endDate. Only the start of the second range comes from TransitoryReportDbService.GetPreviousYearEnd.
+            var previous = builder.GetValues(new TransitoryReportDbService(this.dataModel, client).GetPreviousYearEnd(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
             return BuildRows(current, previous);
         }
         /// <summary>
@@ -55,10 +55,10 @@ namespace TReport.DataSources.ProfitLoss
                         CategoryTitleTitle = _.CB, 
                         GrossNetFlag = (_.RB > NEZ.T(11560) ? 1 : 0) == NEZ.T(11564) ? 1 : 0, 
                         IncomeFlag = _.RB > NEZ.T(11568) && _.RB <= NEZ.T(11572) ? NEZ.T(11580) : NEZ.T(11576), 
-                        MonetaryValue = _.RB == NEZ.T(11584) ? LQZ.Z(_.Balance) : _.Balance, 
+                        MonetaryValue = _.RB == NEZ.T(11584) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
                         NominalCode = _.DB, 
                         MonetaryValueYearToDate = 
-                            _.RB == NEZ.T(11588) ? LQZ.Z(_.CumulativeBalance.GetValueOrDefault()) : _.CumulativeBalance.GetValueOrDefault()
+                            _.RB == NEZ.T(11588) ? BalanceSheetValueFactory.GetBasSignGeneric(_.CumulativeBalance.GetValueOrDefault()) : _.CumulativeBalance.GetValueOrDefault()
                     }));
                 }
             }
@@ -87,7 +87,7 @@ namespace TReport.DataSources.ProfitLoss
                         CategoryTitleTitle = _.CB, 
                         GrossNetFlag = (_.RB > NEZ.T(11592) ? 1 : 0) == NEZ.T(11596) ? 1 : 0, 
                         IncomeFlag = _.RB > NEZ.T(11600) && _.RB <= NEZ.T(11604) ? NEZ.T(11612) : NEZ.T(11608), 
-                        MonetaryValue = _.RB == NEZ.T(11616) ? LQZ.Z(_.Balance) : _.Balance, 
+                        MonetaryValue = _.RB == NEZ.T(11616) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
                         NominalCode = _.DB, 
                         MonetaryValueYearToDate = 0, 
                         CategoryId = _.LB
@@ -98,7 +98,7 @@ namespace TReport.DataSources.ProfitLoss
                         // SingleOrDefault throws InvalidOperationException if two previous lines
                         // in the group share the same LB.
                         var previousLine = previousLines.SingleOrDefault(_ => _.LB == row.CategoryId);
-                        if (previousLine != null) { row.MonetaryValueYearToDate = previousLine.RB == NEZ.T(736) ? LQZ.Z(previousLine.Balance) : previousLine.Balance; }
+                        if (previousLine != null) { row.MonetaryValueYearToDate = previousLine.RB == NEZ.T(736) ? BalanceSheetValueFactory.GetBasSignGeneric(previousLine.Balance) : previousLine.Balance; }
                     }
                 }
             }
@@ -156,7 +156,7 @@ namespace TReport.DataSources.ProfitLoss
         }
 
         /// <summary>
-        /// Categories below the threshold keep Balance as is. The rest go through LQZ.Z, for both
+        /// Categories below the threshold keep Balance as is. The rest go through BalanceSheetValueFactory.GetBasSignGeneric, for both
         /// period and year-to-date values. A null CumulativeBalance counts as 0.
         /// </summary>
         public static ValuesColumn BuildDetailRows(ChartValues data)
@@ -172,10 +172,10 @@ namespace TReport.DataSources.ProfitLoss
                         CategoryName = _.Name,
                         CategoryTitleSageCategoryId = _.RB,
                         CategoryTitleTitle = _.CB, 
-                        MonetaryValue = _.RB < NEZ.T(11644) ? _.Balance : LQZ.Z(_.Balance),
+                        MonetaryValue = _.RB < NEZ.T(11644) ? _.Balance : BalanceSheetValueFactory.GetBasSignGeneric(_.Balance),
                         NominalCode = _.DB,
                         MonetaryValueYearToDate = _.RB < NEZ.T(11648) 
-                            ? _.CumulativeBalance.GetValueOrDefault() : LQZ.Z(_.CumulativeBalance.GetValueOrDefault())
+                            ? _.CumulativeBalance.GetValueOrDefault() : BalanceSheetValueFactory.GetBasSignGeneric(_.CumulativeBalance.GetValueOrDefault())
                     })); 
                 }
             }
@@ -188,11 +188,11 @@ namespace TReport.DataSources.ProfitLoss
         /// </summary>
         private decimal GetPreviousYearResult(DataAccessDB.Client client, DataAccessDB.Chart chart)
         {
-            var calculator = new CL(this.dataModel, this.startDate, client);
-            calculator.TO();
+            var calculator = new TransitoryReportDbService(this.dataModel, this.startDate, client);
+            calculator.Initialise();
             if (calculator.ValidBeforeInterval)
             {
-                var results = this.dataModel.ProfitLossPreviousYear(client.Id, chart.Id, calculator.AO.Z, calculator.AO.O).ToList();
+                var results = this.dataModel.ProfitLossPreviousYear(client.Id, chart.Id, calculator.BeforeInterval.StartDate, calculator.BeforeInterval.EndDate).ToList();
                 if (results.Any())
                 {
                     // SingleOrDefault throws if more than one line has this category. A null
