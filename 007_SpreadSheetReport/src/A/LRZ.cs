@@ -278,14 +278,14 @@ public partial class LRZ {
     }
 
     private byte[] CreateDebtorsReport(out BandOrganizer bandOrganizer) {
-        OPZ creator = new OPZ(this.DbContext, this.document.DebtorAnalysis);
+        DebtorAnalysisSheetCreator creator = new DebtorAnalysisSheetCreator(this.DbContext, this.document.DebtorAnalysis);
         // sheetBands is passed in, so the creator can use the shared band registry as well as
         // returning its own organizer.
         return creator.CreateSheet(this.sheetBands, out bandOrganizer);
     }
 
     private byte[] CreateCreditorsReport(out BandOrganizer bandOrganizer) {
-        TXZ creator = new TXZ(this.DbContext, this.document.CreditorAnalysis);
+        CreditorAnalysisSheetCreator creator = new CreditorAnalysisSheetCreator(this.DbContext, this.document.CreditorAnalysis);
         return creator.CreateSheet(this.sheetBands, out bandOrganizer);
     }
 

@@ -11,12 +11,12 @@ namespace SpreadSheetReport
     /// <summary>
     /// Builds the creditor-analysis workbook from two tables and returns it as bytes.
     /// </summary>
-    public class TXZ : AnalysisSheetCreator
+    public class CreditorAnalysisSheetCreator : AnalysisSheetCreator
     {
         private readonly CoreDataModel dbContext;
         private CreditorAnalysis creditorAnalysis;
 
-        public TXZ(CoreDataModel dbContext, CreditorAnalysis creditorAnalysis)
+        public CreditorAnalysisSheetCreator(CoreDataModel dbContext, CreditorAnalysis creditorAnalysis)
         {
             this.dbContext = dbContext;
             this.creditorAnalysis = creditorAnalysis;

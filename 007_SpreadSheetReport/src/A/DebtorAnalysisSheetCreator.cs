@@ -5,7 +5,7 @@ using SpreadSheetReport;
 
 namespace A
 {
-	public class OPZ : AnalysisSheetCreator
+	public class DebtorAnalysisSheetCreator : AnalysisSheetCreator
 	{
 		public CoreDataModel DbContext
 		{
@@ -15,7 +15,7 @@ namespace A
 			}
 		}
 
-		public OPZ(CoreDataModel dbContext, DebtorAnalysis debtorAnalysis)
+		public DebtorAnalysisSheetCreator(CoreDataModel dbContext, DebtorAnalysis debtorAnalysis)
 		{
 			this.dbContext = dbContext;
 			this.debtorAnalysis = debtorAnalysis;
