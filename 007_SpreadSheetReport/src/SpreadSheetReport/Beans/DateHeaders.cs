@@ -49,9 +49,9 @@ namespace SpreadSheetReport.Beans
             _dates.Add(new DateHeaderValue(valueString));
         }
 
-        public void Add(DateTime valueString)
+        public void Add(DateTime dateValue)
         {
-            _dates.Add(new DateHeaderValue(valueString));
+            _dates.Add(new DateHeaderValue(dateValue));
         }
         #endregion
 
@@ -238,9 +238,9 @@ namespace SpreadSheetReport.Beans
         private readonly string _valueString;
         private readonly bool _isDate;
 
-        public DateHeaderValue(DateTime valueString)
+        public DateHeaderValue(DateTime dateValue)
         {
-            _dateValue = valueString;
+            _dateValue = dateValue;
             _isDate = true;
         }
         public DateHeaderValue(string valueString)
