@@ -103,26 +103,26 @@ namespace Tests.SpreadSheetReportTests
         {
             var view = new WorkbookView();
             byte[] rendered = Workbook(("Report", new (string, object)[0]));
-            var tracker = new EXZ();
+            var tracker = new SheetBandRegistry();
             var copier = new WorkbookSheetCopier();
             copier.CopySheet(rendered, view, false, "First");
             copier.CopySheet(rendered, view, false, "Second");
             var organizer = new BandOrganizer(new TXlsCellRange(1, 1, 2, 2), new TXlsCellRange(1, 1, 2, 2), 0);
 
-            tracker.BB(view.ActiveSheet, organizer);
+            tracker.AddSheet(view.ActiveSheet, organizer);
             Assert.Equal(2, organizer.SheetIndex);
             view.ActiveWorkbook.Worksheets[0].Delete();
-            tracker.ZB();
+            tracker.UpdateSheetIndexes();
 
             Assert.Equal(1, organizer.SheetIndex);
-            Assert.Same(organizer, tracker.T[view.ActiveWorkbook.Worksheets[1]]);
+            Assert.Same(organizer, tracker.Organizers[view.ActiveWorkbook.Worksheets[1]]);
         }
 
         [Fact]
         public void IntervalCalculationsAreFoundWithoutTheHyphensOfTheTableName()
         {
             var service = new CalculationService();
-            service.Register("Sales-2-Q", (left, right, ordinate) => new List<WC> { new WC(new System.DateTime(2024, 1, 1), new System.DateTime(2024, 1, 31)) });
+            service.Register("Sales-2-Q", (left, right, ordinate) => new List<DateRange> { new DateRange(new System.DateTime(2024, 1, 1), new System.DateTime(2024, 1, 31)) });
             service.Register<string>("Sales-2-Q", (table, left, top, right, bottom) => new List<string> { table.TableName + ":" + top });
 
             Assert.Single(service.Calculate(new LiveDataTable { TableName = "Sales2Q" }, 1, 2));

@@ -29,7 +29,7 @@ namespace SpreadSheetReport.Sheets
 
 		private DateHeaders dateHeaders;
 
-		private List<WC> intervals;
+		private List<DateRange> intervals;
 
 		private ProfitLossLinePreviousYear previousYear;
 
@@ -52,7 +52,7 @@ namespace SpreadSheetReport.Sheets
 
 		public DateHeaders AB => dateHeaders;
 
-		public List<WC> MZ => intervals;
+		public List<DateRange> MZ => intervals;
 
 		public ProfitLossLinePreviousYear BZ => previousYear;
 
@@ -66,7 +66,7 @@ namespace SpreadSheetReport.Sheets
 				where x.Id == computedData.ClientId
 				select x).Single();
 			var composer = new BalanceSheetComposer(computedData);
-			PU profitLossLine = composer.GB();
+			ChartValues profitLossLine = composer.GB();
 			// The previous-year line is captured before YB and NB run on the profit-and-loss line,
 			// so it reads the values as they were first composed.
 			previousYear = new ProfitLossLinePreviousYear(profitLossLine);

@@ -25,29 +25,29 @@ namespace TReport.DataSources.ProfitLoss
         }
 
         /// <summary>
-        /// Builds two JB results and pairs them by category. The second result becomes the
+        /// Builds two GetValues results and pairs them by category. The second result becomes the
         /// year-to-date column, so MonetaryValueYearToDate carries previous-period figures here.
         /// </summary>
-        public ProfitLossRowCollection GetRowsWithPreviousYear(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        public ProfitLossRowCollection GetRowsWithPreviousYear(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
         {
-            var builder = new VX(this.dataModel, client, settings);
-            var current = builder.JB(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
-            // Both ranges end at endDate. Only the start of the second range comes from CL.DO.
-            var previous = builder.JB(new CL(this.dataModel, client).DO(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
+            var builder = new ChartValueGetter(this.dataModel, client, settings);
+            var current = builder.GetValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            // Both ranges end at endDate. Only the start of the second range comes from TransitoryReportDbService.GetPreviousYearEnd.
+            var previous = builder.GetValues(new TransitoryReportDbService(this.dataModel, client).GetPreviousYearEnd(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
             return BuildRows(current, previous);
         }
         /// <summary>
         /// Builds one row per line of every interval and column group. Rows keep
         /// interval-then-column order. A null CumulativeBalance gives a year-to-date value of 0.
         /// </summary>
-        private static ProfitLossRowCollection BuildRows(PU data)
+        private static ProfitLossRowCollection BuildRows(ChartValues data)
         {
             var rows = new ProfitLossRowCollection();
             for (var interval = 0; interval < data.Intervals.Count(); interval++)
             {
                 for (var column = NEZ.T(712); column <= NEZ.T(720); column += NEZ.T(716))
                 {
-                    var group = data.QB(interval, column);
+                    var group = data.GetInterval(interval, column);
                     rows.AddRange(group.CB().Select(_ => new ProfitLossRow
                     {
                         CategoryName = _.Name,
@@ -55,10 +55,10 @@ namespace TReport.DataSources.ProfitLoss
                         CategoryTitleTitle = _.CB, 
                         GrossNetFlag = (_.RB > NEZ.T(11560) ? 1 : 0) == NEZ.T(11564) ? 1 : 0, 
                         IncomeFlag = _.RB > NEZ.T(11568) && _.RB <= NEZ.T(11572) ? NEZ.T(11580) : NEZ.T(11576), 
-                        MonetaryValue = _.RB == NEZ.T(11584) ? LQZ.Z(_.Balance) : _.Balance, 
+                        MonetaryValue = _.RB == NEZ.T(11584) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
                         NominalCode = _.DB, 
                         MonetaryValueYearToDate = 
-                            _.RB == NEZ.T(11588) ? LQZ.Z(_.CumulativeBalance.GetValueOrDefault()) : _.CumulativeBalance.GetValueOrDefault()
+                            _.RB == NEZ.T(11588) ? BalanceSheetValueFactory.GetBasSignGeneric(_.CumulativeBalance.GetValueOrDefault()) : _.CumulativeBalance.GetValueOrDefault()
                     }));
                 }
             }
@@ -68,17 +68,17 @@ namespace TReport.DataSources.ProfitLoss
         /// Builds current rows and fills MonetaryValueYearToDate from the previous data, matched on
         /// LB/CategoryId. A row with no matching previous line keeps 0.
         /// </summary>
-        private static ProfitLossRowCollection BuildRows(PU data, PU previousData)
+        private static ProfitLossRowCollection BuildRows(ChartValues data, ChartValues previousData)
         {
             var rows = new ProfitLossRowCollection();
             for (var interval = 0; interval < data.Intervals.Count(); interval++)
             {
                 for (var column = NEZ.T(732); column <= NEZ.T(744); column += NEZ.T(740))
                 {
-                    var group = data.QB(interval, column);
+                    var group = data.GetInterval(interval, column);
                     // The previous group is materialised once, so the lookups below do not
-                    // enumerate QB/CB again for every row.
-                    var previousLines = previousData.QB(interval, column).CB().ToList(); // Query the previous year data
+                    // enumerate GetInterval/CB again for every row.
+                    var previousLines = previousData.GetInterval(interval, column).CB().ToList(); // Query the previous year data
                     var groupStart = rows.Count();
                     rows.AddRange(group.CB().Select(_ => new ProfitLossRow
                     {
@@ -87,7 +87,7 @@ namespace TReport.DataSources.ProfitLoss
                         CategoryTitleTitle = _.CB, 
                         GrossNetFlag = (_.RB > NEZ.T(11592) ? 1 : 0) == NEZ.T(11596) ? 1 : 0, 
                         IncomeFlag = _.RB > NEZ.T(11600) && _.RB <= NEZ.T(11604) ? NEZ.T(11612) : NEZ.T(11608), 
-                        MonetaryValue = _.RB == NEZ.T(11616) ? LQZ.Z(_.Balance) : _.Balance, 
+                        MonetaryValue = _.RB == NEZ.T(11616) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
                         NominalCode = _.DB, 
                         MonetaryValueYearToDate = 0, 
                         CategoryId = _.LB
@@ -98,7 +98,7 @@ namespace TReport.DataSources.ProfitLoss
                         // SingleOrDefault throws InvalidOperationException if two previous lines
                         // in the group share the same LB.
                         var previousLine = previousLines.SingleOrDefault(_ => _.LB == row.CategoryId);
-                        if (previousLine != null) { row.MonetaryValueYearToDate = previousLine.RB == NEZ.T(736) ? LQZ.Z(previousLine.Balance) : previousLine.Balance; }
+                        if (previousLine != null) { row.MonetaryValueYearToDate = previousLine.RB == NEZ.T(736) ? BalanceSheetValueFactory.GetBasSignGeneric(previousLine.Balance) : previousLine.Balance; }
                     }
                 }
             }
@@ -109,10 +109,10 @@ namespace TReport.DataSources.ProfitLoss
         /// Returns the detail rows. The summary rows from BuildRows are used only to compute the
         /// totals for the closing lines.
         /// </summary>
-        public GTZ GetRows(SF settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        public ValuesColumn GetRows(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
         {
-            var builder = new VX(this.dataModel, client, settings);
-            var data = builder.OB(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            var builder = new ChartValueGetter(this.dataModel, client, settings);
+            var data = builder.GetPreValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
             var details = BuildDetailRows(data);
             var rows = BuildRows(data);
             var periodTotal = RQZ.Z(rows.Where(_ => _.CategoryTitleCategory == NEZ.T(11620)).Sum(_ => _.MonetaryValue),
@@ -120,9 +120,9 @@ namespace TReport.DataSources.ProfitLoss
             var yearToDateTotal = RQZ.Z(rows.Where(_ => _.CategoryTitleCategory == NEZ.T(11632))
                 .Sum(_ => _.MonetaryValueYearToDate),
                     rows.Where(_ => (_.CategoryTitleCategory == NEZ.T(11636) ? 1 : 0) == NEZ.T(11640)).Sum(_ => _.MonetaryValueYearToDate));
-            // Without settings.BB no previous-year query runs, and both closing lines get 0 as the
+            // Without settings.IncludePreviousYearProfit no previous-year query runs, and both closing lines get 0 as the
             // previous-year part.
-            var previousYearResult = settings.BB ? GetPreviousYearResult(client, settings.ZB) : decimal.Zero;
+            var previousYearResult = settings.IncludePreviousYearProfit ? GetPreviousYearResult(client, settings.Chart) : decimal.Zero;
             // An empty report gets no closing lines.
             if (details.Any())
             {
@@ -130,7 +130,7 @@ namespace TReport.DataSources.ProfitLoss
                 // copy its category and title so they group with it.
                 if (details.Last().CategoryTitleSageCategoryId == NEZ.T(756))
                 {
-                    details.Add(new KTZ
+                    details.Add(new NominalValue
                     {
                         CategoryName = DEZ.J(2311),
                         CategoryTitleSageCategoryId = details.Last().CategoryTitleSageCategoryId,
@@ -141,7 +141,7 @@ namespace TReport.DataSources.ProfitLoss
                     });
                     // details.Last() now returns the line added just above. It carries the same
                     // category and title, so the copied values do not change.
-                    details.Add(new KTZ
+                    details.Add(new NominalValue
                     {
                         CategoryName = DEZ.J(2334),
                         CategoryTitleSageCategoryId = details.Last().CategoryTitleSageCategoryId,
@@ -156,26 +156,26 @@ namespace TReport.DataSources.ProfitLoss
         }
 
         /// <summary>
-        /// Categories below the threshold keep Balance as is. The rest go through LQZ.Z, for both
+        /// Categories below the threshold keep Balance as is. The rest go through BalanceSheetValueFactory.GetBasSignGeneric, for both
         /// period and year-to-date values. A null CumulativeBalance counts as 0.
         /// </summary>
-        public static GTZ BuildDetailRows(PU data)
+        public static ValuesColumn BuildDetailRows(ChartValues data)
         {
-            var details = new GTZ();
+            var details = new ValuesColumn();
             for (var interval = 0; interval < data.Intervals.Count(); interval++)
             {
                 for (var column = NEZ.T(764); column <= NEZ.T(772); column += NEZ.T(768))
                 {
-                    var group = data.QB(interval, column);
-                    details.AddRange(group.CB().Select(_ => new KTZ
+                    var group = data.GetInterval(interval, column);
+                    details.AddRange(group.CB().Select(_ => new NominalValue
                     {
                         CategoryName = _.Name,
                         CategoryTitleSageCategoryId = _.RB,
                         CategoryTitleTitle = _.CB, 
-                        MonetaryValue = _.RB < NEZ.T(11644) ? _.Balance : LQZ.Z(_.Balance),
+                        MonetaryValue = _.RB < NEZ.T(11644) ? _.Balance : BalanceSheetValueFactory.GetBasSignGeneric(_.Balance),
                         NominalCode = _.DB,
                         MonetaryValueYearToDate = _.RB < NEZ.T(11648) 
-                            ? _.CumulativeBalance.GetValueOrDefault() : LQZ.Z(_.CumulativeBalance.GetValueOrDefault())
+                            ? _.CumulativeBalance.GetValueOrDefault() : BalanceSheetValueFactory.GetBasSignGeneric(_.CumulativeBalance.GetValueOrDefault())
                     })); 
                 }
             }
@@ -188,11 +188,11 @@ namespace TReport.DataSources.ProfitLoss
         /// </summary>
         private decimal GetPreviousYearResult(DataAccessDB.Client client, DataAccessDB.Chart chart)
         {
-            var calculator = new CL(this.dataModel, this.startDate, client);
-            calculator.TO();
+            var calculator = new TransitoryReportDbService(this.dataModel, this.startDate, client);
+            calculator.Initialise();
             if (calculator.ValidBeforeInterval)
             {
-                var results = this.dataModel.ProfitLossPreviousYear(client.Id, chart.Id, calculator.AO.Z, calculator.AO.O).ToList();
+                var results = this.dataModel.ProfitLossPreviousYear(client.Id, chart.Id, calculator.BeforeInterval.StartDate, calculator.BeforeInterval.EndDate).ToList();
                 if (results.Any())
                 {
                     // SingleOrDefault throws if more than one line has this category. A null
