@@ -91,20 +91,20 @@ namespace Start
 
         /// <summary>
         /// import &lt;clientId&gt; &lt;ODBC connection string&gt;: one import batch from the accounting package
-        /// as the program runs it (CN: MB, BB, ZB, then SB in its own transaction); prints what came in.
+        /// as the program runs it (ImportBatch: FindOrCreateImport, ImportMasterData, UpdateBaseCurrency, then ImportTransactions in its own transaction); prints what came in.
         /// </summary>
         static int RunImport(int clientId, string dataPath)
         {
             CoreDataModel model = AppSession.Instance.DataModel;
-            CN import = new CN(clientId, 0, dataPath);
-            Import batch = import.MB(model);
-            A.WN synced = import.BB(model);
-            import.ZB(model);
+            ImportBatch import = new ImportBatch(clientId, 0, dataPath);
+            Import batch = import.FindOrCreateImport(model);
+            A.WN synced = import.ImportMasterData(model);
+            import.UpdateBaseCurrency(model);
             int inserted;
             using (SQLiteConnection connection = new SQLiteConnection(AppSession.Instance.GetConnectionString()))
             {
                 connection.Open();
-                inserted = import.SB(null, connection);
+                inserted = import.ImportTransactions(null, connection);
             }
             Console.WriteLine("Import " + batch.Id + " for client " + clientId);
             Console.WriteLine("Sales clients added: " + synced.O + ", purchase clients added: " + synced.J + ", chart codes mapped: " + synced.T);

@@ -5,14 +5,14 @@ namespace A
     using System;
     using System.Runtime.CompilerServices;
 
-    internal sealed class CnTypeHandleProvider
+    internal sealed class ImportBatchTypeHandleProvider
     {
         /// <summary>
-        /// Needs no instance of CN, and returns the same handle on every call.
+        /// Needs no instance of ImportBatch, and returns the same handle on every call.
         /// </summary>
         internal static RuntimeTypeHandle Get()
         {
-            return typeof(CN).TypeHandle;
+            return typeof(ImportBatch).TypeHandle;
         }
     }
 }

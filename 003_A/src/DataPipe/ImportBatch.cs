@@ -14,14 +14,14 @@ namespace DataPipe;
 /// Runs one import batch for one client: creates or finds the batch, loads ledger tables into the
 /// local database, syncs the base currency and records the import period.
 /// </summary>
-public class CN
+public class ImportBatch
 {
     private readonly string     dataPath;
     private readonly BWB        dataLoader;
     private          int        importId;
     private readonly int clientId;
 
-    public CN(int clientId, int importId, string dataPath)
+    public ImportBatch(int clientId, int importId, string dataPath)
     {
         this.clientId = clientId;
         this.importId   = importId;
@@ -33,7 +33,7 @@ public class CN
     /// Returns the batch for importId; when importId is 0 a new batch is created and saved first,
     /// and its generated Id replaces the field so later calls reuse it.
     /// </summary>
-    public Import MB(CoreDataModel dataContext)
+    public Import FindOrCreateImport(CoreDataModel dataContext)
     {
         // Single throws unless exactly one client matches, and exactly one financial year must
         // carry IsCurrentFlag.
@@ -67,13 +67,13 @@ public class CN
     /// Loads the source tables, then runs both sources, the field mappings, the nominal ledgers and
     /// the departments against the same batch, and saves once at the end.
     /// </summary>
-    public WN BB(CoreDataModel dataContext)
+    public WN ImportMasterData(CoreDataModel dataContext)
     {
         // The tables must be loaded before anything reads dataLoader.NomCodes or
         // dataLoader.Departments below.
         LoadSageTables();
 
-        // Requires that MB has already created or found a batch; 0 means no batch yet.
+        // Requires that FindOrCreateImport has already created or found a batch; 0 means no batch yet.
         Condition.Requires(importId).IsGreaterThan(0);
 
         var currentImport = dataContext.Imports.Single(import => import.Id == importId);
@@ -122,7 +122,7 @@ public class CN
     /// Writes the base currency read from the source onto the client, saving only when it differs,
     /// so ModifiedDate stays unchanged on a repeat run.
     /// </summary>
-    public void ZB(CoreDataModel dataContext)
+    public void UpdateBaseCurrency(CoreDataModel dataContext)
     {
         var currentClient        = dataContext.Clients.Single(client => client.Id == clientId);
         var currencyCode = dataLoader.SystemCurrencySymbol();
@@ -140,7 +140,7 @@ public class CN
     /// Imports client master data and transactions in one database transaction, then sets the
     /// period from the stored transactions; returns the client importer's inserted count.
     /// </summary>
-    public int SB(Action<int, object> progress, SQLiteConnection connection)
+    public int ImportTransactions(Action<int, object> progress, SQLiteConnection connection)
     {
         var log = LogManager.GetLogger("DataPipe.CN");
 
