@@ -166,8 +166,8 @@ public class ImportBatch
 
                 inserted = clientResult.Inserted;
 
-                var transactionImporter = new RCC(connection, importId, clientId, dataPath);
-                transactionImporter.BC(progress);
+                var transactionImporter = new TransactionPump(connection, importId, clientId, dataPath);
+                transactionImporter.InsertTransactions(progress);
 
                 if (progress != null!)
                 {

@@ -12,7 +12,7 @@ namespace A
     /// routed to the matching ledger table by checking which split dictionary contains their split
     /// number.
     /// </summary>
-    public class BCC : FXTradeBaseOperation
+    public class LedgerUsageStage : FXTradeBaseOperation
     {
         private readonly string sourceConnectionString;
         private readonly InsertReturnWithJournals splitResult;
@@ -21,7 +21,7 @@ namespace A
         /// The splits argument must be the InsertReturnWithJournals returned by the split import. It is keyed by source
         /// split number.
         /// </summary>
-        public BCC(SQLiteConnection connection, int importId, int clientId, string connectionString, InsertReturnWithJournals splits) : base(connection, importId, clientId)
+        public LedgerUsageStage(SQLiteConnection connection, int importId, int clientId, string connectionString, InsertReturnWithJournals splits) : base(connection, importId, clientId)
         {
             sourceConnectionString = connectionString;
             splitResult = splits;

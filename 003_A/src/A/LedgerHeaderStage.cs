@@ -13,11 +13,11 @@ namespace A
     /// JournalLedgerHeader. The returned InsertReturnWithJournals maps source header numbers to the
     /// new ids, one dictionary per ledger, for the split stage.
     /// </summary>
-    public class JBC : FXTradeBaseOperation
+    public class LedgerHeaderStage : FXTradeBaseOperation
     {
         private readonly string sourceConnectionString;
 
-        public JBC(SQLiteConnection connection, int importId, int clientId, string connectionString) : base(connection, importId, clientId)
+        public LedgerHeaderStage(SQLiteConnection connection, int importId, int clientId, string connectionString) : base(connection, importId, clientId)
         {
             sourceConnectionString = connectionString;
         }

@@ -12,7 +12,7 @@ namespace A
     /// JournalLedgerSplit tables. Each line is linked to a header imported earlier, whose ids come
     /// in through the header result.
     /// </summary>
-    public class DBC : FXTradeBaseOperation
+    public class LedgerSplitStage : FXTradeBaseOperation
     {
         private readonly string sourceConnectionString;
         private readonly InsertReturnWithJournals headerResult;
@@ -22,7 +22,7 @@ namespace A
         /// dictionaries map source header numbers to local ids, and both ledger routing and the
         /// header foreign key are looked up in them.
         /// </summary>
-        public DBC(SQLiteConnection connection, int importId, int clientId, string connectionString, InsertReturnWithJournals headers) : base(connection, importId, clientId)
+        public LedgerSplitStage(SQLiteConnection connection, int importId, int clientId, string connectionString, InsertReturnWithJournals headers) : base(connection, importId, clientId)
         {
             sourceConnectionString = connectionString;
             headerResult = headers;
