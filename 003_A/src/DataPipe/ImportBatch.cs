@@ -138,7 +138,7 @@ public class ImportBatch
 
     /// <summary>
     /// Imports client master data and transactions in one database transaction, then sets the
-    /// period from the stored transactions; returns the client importer's inserted count.
+    /// period from the stored transactions; returns the nominal transaction import's inserted count.
     /// </summary>
     public int ImportTransactions(Action<int, object> progress, SQLiteConnection connection)
     {
@@ -156,15 +156,15 @@ public class ImportBatch
 
             using (var transaction = connection.BeginTransaction())
             {
-                var clientImporter        = new CCC(connection, importId, clientId, dataPath);
-                var clientResult = clientImporter.Post(progress);
+                var nominalTransactionImporter = new NominalTransactionStage(connection, importId, clientId, dataPath);
+                var nominalTransactionResult = nominalTransactionImporter.Post(progress);
 
                 if (progress != null!)
                 {
                     progress(40, "client master import complete");
                 }
 
-                inserted = clientResult.Inserted;
+                inserted = nominalTransactionResult.Inserted;
 
                 var transactionImporter = new TransactionPump(connection, importId, clientId, dataPath);
                 transactionImporter.InsertTransactions(progress);

@@ -11,23 +11,23 @@ namespace A
     /// Export codes that match the delete rule are removed first, and the allocation count is
     /// reset before new rows are added.
     /// </summary>
-    public class CCC : FXTradeBaseOperation
+    public class NominalTransactionStage : FXTradeBaseOperation
     {
         private readonly string sourceConnectionString;
 
-        public CCC(SQLiteConnection connection, int importId, int clientId, string connectionString) : base(connection, importId, clientId)
+        public NominalTransactionStage(SQLiteConnection connection, int importId, int clientId, string connectionString) : base(connection, importId, clientId)
         {
             sourceConnectionString = connectionString;
         }
 
         /// <summary>
         /// The order matters here: delete first, reset the allocation next, then insert. The count
-        /// returned by BR is not used.
+        /// returned by ResetAllocationCount is not used.
         /// </summary>
         public override InsertReturn Post(Action<int, object> progress)
         {
             GetRowCount();
-            int v4RowCount = BR();
+            int v4RowCount = ResetAllocationCount();
             var count = ImportCodes(progress);
             return new InsertReturn { Inserted = count };
         }
@@ -36,7 +36,7 @@ namespace A
         /// This updates the ImportAllocations row for this import and client and returns the number
         /// of rows affected. If no row matches, it returns 0 and nothing is created.
         /// </summary>
-        public int BR()
+        public int ResetAllocationCount()
         {
             var v4AllocationSql = @"UPDATE ImportAllocations SET AllocationCount = 0 WHERE ImportId = :ImportId AND ClientId = :ClientId";
             var v4sqliteCommandNew = new SQLiteCommand(v4AllocationSql, DbConnection);
