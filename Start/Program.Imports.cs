@@ -23,7 +23,7 @@ namespace Start
         /// <summary>
         /// csv-import &lt;clientId&gt; &lt;Type&gt;=&lt;file&gt;...: the CSV import, each file named with its
         /// CsvImportEntityType (NominalLedger, Chart, TransactionJournal). The validator checks the files;
-        /// when none is refused they become the client's CSV files and RN imports them.
+        /// when none is refused they become the client's CSV files and CsvImporter imports them.
         /// </summary>
         static int RunCsvImport(int clientId, string[] inputs)
         {
@@ -53,7 +53,7 @@ namespace Start
                 }
                 stored.SubmitChanges();
             }
-            new A.RN(model, clientId).T();
+            new A.CsvImporter(model, clientId).Import();
             Client client = model.Clients.Single(c => c.Id == clientId);
             Import import = client.Imports.OrderByDescending(i => i.Id).First();
             Console.WriteLine("Import " + import.Id + ": " + import.Transactions.Count() + " transactions, " + client.NominalLedgers.Count + " nominal codes, charts: "

@@ -1,7 +1,7 @@
 namespace A
 {
     /// <summary>
-    /// The data path that RN.T records on a CSV import: none, as the files are listed on the client.
+    /// The data path that CsvImporter.Import records on a CSV import: none, as the files are listed on the client.
     /// </summary>
     internal sealed class FSB
     {

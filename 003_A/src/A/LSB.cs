@@ -3,7 +3,7 @@ namespace A
     using System;
 
     /// <summary>
-    /// The progress handler that RN.T hands to the journal import: none.
+    /// The progress handler that CsvImporter.Import hands to the journal import: none.
     /// </summary>
     internal sealed class LSB
     {

@@ -10,7 +10,7 @@ namespace A
     /// Posts the journal rows of a CSV import into Transactions for one import, on the caller's
     /// connection and transaction. Ids come from the key table, type ids from the TransactionType codes.
     /// </summary>
-    public class CBB : FXTradeBaseOperation
+    public class CsvJournalStage : FXTradeBaseOperation
     {
         private const string InsertSql =
             "INSERT INTO Transactions (Id, TransactionTypeId, TransactionNumber, NominalCode, ImportId, Description, "
@@ -18,7 +18,7 @@ namespace A
 
         private readonly List<YJB> rows;
 
-        public CBB(SQLiteConnection connection, int importId, int clientId, List<YJB> rows) : base(connection, importId, clientId)
+        public CsvJournalStage(SQLiteConnection connection, int importId, int clientId, List<YJB> rows) : base(connection, importId, clientId)
         {
             this.rows = rows;
         }

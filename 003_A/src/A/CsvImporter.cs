@@ -10,11 +10,11 @@ using Devart.Data.SQLite;
 using Rhino.Etl.Core;
 
 namespace A {
-    public class RN {
+    public class CsvImporter {
         private CoreDataModel _dataModel;
         private int _clientId;
  
-        public RN(CoreDataModel dataModel, int clientId) {
+        public CsvImporter(CoreDataModel dataModel, int clientId) {
             this._dataModel = dataModel;
             this._clientId = clientId;
         }
@@ -24,7 +24,7 @@ namespace A {
         /// dates of 1 Mar, 15 Mar and 2 Apr give 1 Mar to 2 Apr. With no transactions, both fields
         /// stay as they were and nothing is saved.
         /// </summary>
-        public static void J(CoreDataModel dataModel, Import import) {
+        public static void SetImportPeriod(CoreDataModel dataModel, Import import) {
             bool hasTransactions = dataModel.Transactions.Any(transaction => transaction.ImportId == import.Id);
             if (hasTransactions) {
                 var periodStart = dataModel.Transactions.Where(transaction => transaction.ImportId == import.Id).Min(transaction => transaction.Date);
@@ -36,11 +36,11 @@ namespace A {
         }
 
         /// <summary>
-        /// Runs the whole import in a fixed order: nominal ledger, then charts, then purchase
-        /// ledger, then the period. Each Single throws unless exactly one match exists: the client,
-        /// its current year, and the nominal and purchase ledger files.
+        /// Runs the whole import in a fixed order: nominal ledger, then charts, then journal
+        /// transactions, then the period. Each Single throws unless exactly one match exists: the client,
+        /// its current year, and the nominal ledger and journal files.
         /// </summary>
-        public void T() {
+        public void Import() {
             Client client = _dataModel.Clients.Single(candidate => candidate.Id == this._clientId);
             FinancialYear currentYear = client.FinancialYears.Single(year => year.IsCurrentFlag);
             var import = new Import { Client = client,
@@ -48,7 +48,7 @@ namespace A {
                                       DataPath = FSB.Z,
                                       FinancialYear = currentYear };
             client.Imports.Add(import);
-            // Saving here assigns import.Id, which is read below and passed to the purchase
+            // Saving here assigns import.Id, which is read below and passed to the journal
             // importer.
             _dataModel.SubmitChanges();
             var importFiles = client.CsvImportFiles.Select(file => file).OrderBy(file => file.ImportEntityType)
@@ -85,26 +85,26 @@ namespace A {
                 }
             }
             _dataModel.SubmitChanges();
-            ClientCsvImportFile purchaseFile = importFiles.Single(file => file.ImportEntityType ==
+            ClientCsvImportFile journalFile = importFiles.Single(file => file.ImportEntityType ==
                                                                           CsvImportEntityType.TransactionJournal);
-            var purchaseRows = CsvImport.ReadRecords(purchaseFile.PathToFile);
+            var journalRows = CsvImport.ReadRecords(journalFile.PathToFile);
             string connectionString = AppState.AppSession.Instance.GetConnectionString();
-            // Purchase data goes through a separate SQLite connection and transaction. A rollback
+            // Journal data goes through a separate SQLite connection and transaction. A rollback
             // here does not undo the nominal and chart data already submitted above.
             using (var connection = new SQLiteConnection(connectionString)) {
                 connection.Open();
                 ILog log = LogManager.GetLogger(XZB.J(743));
                 using (SQLiteTransaction transaction = connection.BeginTransaction()) {
                     try {
-                        var purchaseImporter = new CBB(connection, importId, client.Id, purchaseRows);
-                        InsertReturn result = purchaseImporter.Post(LSB.Z);
+                        var journalImporter = new CsvJournalStage(connection, importId, client.Id, journalRows);
+                        InsertReturn result = journalImporter.Post(LSB.Z);
                         transaction.Commit();
                     } catch (Exception ex) {
                         transaction.Rollback();
                         log.Error(ex.Message);
                         log.Error(ex.StackTrace);
                         // Rethrown after logging, so the period below is never calculated for a
-                        // failed purchase import.
+                        // failed journal import.
                         throw;
                     } finally {
                         connection.Close();
@@ -113,7 +113,7 @@ namespace A {
             }
 
             // Runs last so that the period covers every transaction written for this import.
-            J(_dataModel, import);
+            SetImportPeriod(_dataModel, import);
         }
     }
 }
