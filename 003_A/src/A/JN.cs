@@ -24,17 +24,17 @@ namespace A
         {
             int clientId = CurrentClient.Id;
             salesClientsKeyDictionary = DatabaseObjects.Where(c => c.ClientId == clientId).ToDictionary(c => c.PurchaseClientSageId);
-            currentAnalysisCodeWorklist = new Dictionary<string, WI>();
+            currentAnalysisCodeWorklist = new Dictionary<string, ProcessResult>();
         }
 
-        protected override WI Evaluate(ZGB row)
+        protected override ProcessResult Evaluate(ZGB row)
         {
             PurchaseClient purchase;
             if (!salesClientsKeyDictionary.TryGetValue(row.JournalReference, out purchase))
             {
-                return WI.MightNeedInserting;
+                return ProcessResult.MightNeedInserting;
             }
-            return purchase.PurchaseClientName == row.PurchaseClientName ? WI.Ignore : WI.MightNeedUpdating;
+            return purchase.PurchaseClientName == row.PurchaseClientName ? ProcessResult.Ignore : ProcessResult.MightNeedUpdating;
         }
 
         public override void PrePipeline()
@@ -50,8 +50,8 @@ namespace A
             int numberInserted = 0, numberUpdated = 0;
             foreach (ZGB row in rows)
             {
-                WI res = Evaluate(row);
-                if (res == WI.MightNeedInserting)
+                ProcessResult res = Evaluate(row);
+                if (res == ProcessResult.MightNeedInserting)
                 {
                     PurchaseClient purchaseClient = new PurchaseClient
                     {
@@ -66,7 +66,7 @@ namespace A
                     continue;
                 }
                 currentAnalysisCodeWorklist[row.JournalReference] = res;
-                if (res == WI.MightNeedUpdating)
+                if (res == ProcessResult.MightNeedUpdating)
                 {
                     salesClientsKeyDictionary[row.JournalReference].PurchaseClientName = row.PurchaseClientName;
                     numberUpdated++;
@@ -77,7 +77,7 @@ namespace A
 
         public override List<string> GetIgnoredAnalysisCodes()
         {
-            return currentAnalysisCodeWorklist.Where(pair => pair.Value == WI.Ignore).Select(pair => pair.Key).ToList();
+            return currentAnalysisCodeWorklist.Where(pair => pair.Value == ProcessResult.Ignore).Select(pair => pair.Key).ToList();
         }
     }
 }

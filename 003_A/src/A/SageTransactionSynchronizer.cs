@@ -73,7 +73,7 @@ public partial class SageTransactionSynchronizer
 	}
 
 	/// <summary>
-	/// Every entry starts flagged WI.J; entries still carrying that flag after matching are the
+	/// Every entry starts flagged ProcessResult.Unmatched; entries still carrying that flag after matching are the
 	/// ones ApplyChanges deletes.
 	/// </summary>
 	public MultiDictionary<int, JH> BuildTransactionMap(IEnumerable<Transaction> transactions)
@@ -82,7 +82,7 @@ public partial class SageTransactionSynchronizer
 		foreach (Transaction transaction in transactions)
 		{
 			JH jH = new JH();
-			jH.ProcessResultFlag = WI.J;
+			jH.ProcessResultFlag = ProcessResult.Unmatched;
 			jH.SageTransaction = transaction;
 			result.Add(transaction.TransactionNumber, jH);
 		}
@@ -90,8 +90,8 @@ public partial class SageTransactionSynchronizer
 	}
 
 	/// <summary>
-	/// Incoming rows whose number has no stored entry are flagged WI.OB. For the rest, each stored
-	/// entry with the same account code is flagged WI.T or WI.B from the GB comparison.
+	/// Incoming rows whose number has no stored entry are flagged ProcessResult.OB. For the rest, each stored
+	/// entry with the same account code is flagged ProcessResult.Unchanged or ProcessResult.B from the GB comparison.
 	/// </summary>
 	public void MatchTransactions(IEnumerable<OH> odbcMembers, MultiDictionary<int, JH> map)
 	{
@@ -103,15 +103,15 @@ public partial class SageTransactionSynchronizer
 			ICollection<JH> collection = map[transactionNumber];
 			if (collection.Count == 0)
 			{
-				odbcMember.ProcessResultFlag = WI.OB;
+				odbcMember.ProcessResultFlag = ProcessResult.OB;
 				continue;
 			}
 			List<JH> list = collection.Where((JH candidate) => candidate.SageTransaction.NominalCode == odbcMember.SageOdbcTransaction.XB).ToList();
 			for (int i = 0; i < list.Count(); i++)
 			{
 				bool flag = GB(odbcMember, list[i]);
-				// Every matched entry, WI.T or WI.B, gets a link back to the incoming row.
-				list[i].ProcessResultFlag = ((!flag) ? WI.B : WI.T);
+				// Every matched entry, ProcessResult.Unchanged or ProcessResult.B, gets a link back to the incoming row.
+				list[i].ProcessResultFlag = ((!flag) ? ProcessResult.B : ProcessResult.Unchanged);
 				list[i].SageOdbcMemberSynchronizeTo = odbcMember;
 				// With several candidates, the incoming row keeps the flag of the last one
 				// compared. With no candidate sharing the code, its flag is left unchanged.
@@ -128,16 +128,16 @@ public partial class SageTransactionSynchronizer
 	{
 		foreach (JH value in map.Values)
 		{
-			if (value.ProcessResultFlag == WI.J)
+			if (value.ProcessResultFlag == ProcessResult.Unmatched)
 			{
 				// Reflagging keeps a second pass from queueing the same delete twice.
-				value.ProcessResultFlag = WI.T;
+				value.ProcessResultFlag = ProcessResult.Unchanged;
 				DatabaseContext.Transactions.DeleteOnSubmit(value.SageTransaction);
 			}
-			if (value.ProcessResultFlag == WI.B)
+			if (value.ProcessResultFlag == ProcessResult.B)
 			{
 				// UpdateTransaction reads SageOdbcMemberSynchronizeTo, which matching sets on
-				// WI.T and WI.B entries.
+				// ProcessResult.Unchanged and ProcessResult.B entries.
 				UpdateTransaction(value);
 			}
 		}
@@ -146,8 +146,8 @@ public partial class SageTransactionSynchronizer
 
 	private void CreateTransactions(IEnumerable<OH> odbcMembers, GA transactionUtils)
 	{
-		// Only incoming rows flagged WI.TB are created; the out value is discarded.
-		IEnumerable<OH> enumerable = odbcMembers.Where((OH member) => member.ProcessResultFlag == WI.TB);
+		// Only incoming rows flagged ProcessResult.TB are created; the out value is discarded.
+		IEnumerable<OH> enumerable = odbcMembers.Where((OH member) => member.ProcessResultFlag == ProcessResult.TB);
 		foreach (OH item in enumerable)
 		{
 			transactionUtils.OW(item.SageOdbcTransaction, out var _);

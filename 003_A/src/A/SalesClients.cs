@@ -18,12 +18,12 @@ namespace A
         {
         }
 
-        protected override WI Evaluate(NWB row)
+        protected override ProcessResult Evaluate(NWB row)
         {
             string sageid = row.JournalReference;
             string sageName = row.SalesClientName;
 
-            WI res;
+            ProcessResult res;
 
             SalesClient sale;
 
@@ -33,16 +33,16 @@ namespace A
                 // Exact, case-sensitive comparison: a change of case alone counts as a rename.
                 if (sale.SalesClientName == sageName)
                 {
-                    res = WI.Ignore;
+                    res = ProcessResult.Ignore;
                 }
                 else
                 {
-                    res = WI.MightNeedUpdating;
+                    res = ProcessResult.MightNeedUpdating;
                 }
             }
             else
             {
-                res = WI.MightNeedInserting;
+                res = ProcessResult.MightNeedInserting;
             }
 
             return res;
@@ -62,7 +62,7 @@ namespace A
         {
             int clientId = CurrentClient.Id;
             salesClientsKeyDictionary = DatabaseObjects.Where(c => c.ClientId == clientId).ToDictionary(c => c.SalesClientSageId);
-            currentAnalysisCodeWorklist = new Dictionary<string, WI>();
+            currentAnalysisCodeWorklist = new Dictionary<string, ProcessResult>();
         }
 
         public override BH CheckWorkList(TypedTableBase<NWB> rows)
@@ -70,7 +70,7 @@ namespace A
             int numberInserted = 0, numberUpdated = 0;
             foreach (NWB row in rows)
             {
-                WI res = Evaluate(row);
+                ProcessResult res = Evaluate(row);
 
                 // The updated count comes back as the return value, the inserted count through
                 // ref.
@@ -86,19 +86,19 @@ namespace A
         public override List<string> GetIgnoredAnalysisCodes()
         {
             List<string> workListIgnore =
-                this.currentAnalysisCodeWorklist.Where(pair => pair.Value == WI.Ignore).Select(pair => pair.Key).ToList();
+                this.currentAnalysisCodeWorklist.Where(pair => pair.Value == ProcessResult.Ignore).Select(pair => pair.Key).ToList();
             return workListIgnore;
         }
 
-        private int ManageProcessedWorkItem(WI res, NWB row, int numberUpdated, ref int numberInserted)
+        private int ManageProcessedWorkItem(ProcessResult res, NWB row, int numberUpdated, ref int numberInserted)
         {
             switch (res)
             {
-                case WI.Ignore:
-                case WI.MightNeedUpdating:
+                case ProcessResult.Ignore:
+                case ProcessResult.MightNeedUpdating:
                     // A later row with the same reference overwrites the earlier result.
                     currentAnalysisCodeWorklist[row.JournalReference] = res;
-                    if (res == WI.MightNeedUpdating)
+                    if (res == ProcessResult.MightNeedUpdating)
                     {
                         // Renames the object held in the dictionary, so a later row with the new
                         // name evaluates as Ignore.
@@ -109,10 +109,10 @@ namespace A
 
 
                     break;
-                case WI.MightNeedInserting:
+                case ProcessResult.MightNeedInserting:
                 // Evaluate never returns NewlyAdded; if it did, the row would be inserted like a
                 // new client.
-                case WI.NewlyAdded:
+                case ProcessResult.NewlyAdded:
                     ManageRowsToAddToDatabase(row, ref numberInserted);
 
                     break;
@@ -150,9 +150,9 @@ namespace A
         private readonly Import currentImport;
         private readonly Table<T0> databaseObjects;
         protected Dictionary<string, T0> salesClientsKeyDictionary;
-        protected Dictionary<string, WI> currentAnalysisCodeWorklist;
+        protected Dictionary<string, ProcessResult> currentAnalysisCodeWorklist;
         abstract protected void CreateDictionary();
-        abstract protected WI Evaluate(T1 row);
+        abstract protected ProcessResult Evaluate(T1 row);
         public abstract void PrePipeline();
         public abstract BH CheckWorkList(TypedTableBase<T1> rows);
         public abstract List<string> GetIgnoredAnalysisCodes();

@@ -9,7 +9,7 @@ using DataAccessDB;
 public class JH
 {
     private Transaction sageTransaction;
-    private WI          processResultFlag;
+    private ProcessResult          processResultFlag;
     private OH          synchronizeTo;
 
     public JH()
@@ -28,7 +28,7 @@ public class JH
         }
     }
 
-    public WI ProcessResultFlag
+    public ProcessResult ProcessResultFlag
     {
         get
         {

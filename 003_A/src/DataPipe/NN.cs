@@ -5,14 +5,14 @@ using A;
 public class NN
 {
     public int Z;
-    public WI O;
+    public ProcessResult O;
 
     /// <summary>
-    /// New instances always start with the flag WI.J.
+    /// New instances always start with the flag ProcessResult.Unmatched.
     /// </summary>
     public NN(int value)
     {
         Z = value;
-        O   = WI.J;
+        O   = ProcessResult.Unmatched;
     }
 }

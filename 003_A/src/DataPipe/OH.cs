@@ -6,7 +6,7 @@ namespace DataPipe;
 public class OH
 {
     private GC sageOdbcTransaction;
-    private WI processResultFlag;
+    private ProcessResult processResultFlag;
 
     public OH()
     {
@@ -24,7 +24,7 @@ public class OH
         }
     }
 
-    public WI ProcessResultFlag
+    public ProcessResult ProcessResultFlag
     {
         get
         {

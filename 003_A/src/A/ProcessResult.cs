@@ -6,12 +6,12 @@ namespace A
     /// <summary>
     /// Implicit values 0 to 7 in declaration order; reordering members changes them.
     /// </summary>
-    public enum WI
+    public enum ProcessResult
     {
         Z,
         O,
-        J,
-        T,
+        Unmatched,
+        Unchanged,
         Ignore,
         MightNeedUpdating,
         MightNeedInserting,
