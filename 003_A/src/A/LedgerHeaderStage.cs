@@ -42,22 +42,22 @@ namespace A
                 connection.Open();
                 using (var reader = command.ExecuteReader())
                 {
-                    var salesId = _keyTableHandler.GetLastAllocation(TN.SalesLedgerHeader.ToString());
-                    var purchaseId = _keyTableHandler.GetLastAllocation(TN.PurchaseLedgerHeader.ToString());
-                    var journalId = _keyTableHandler.GetLastAllocation(TN.JournalLedgerHeader.ToString());
+                    var salesId = _keyTableHandler.GetLastAllocation(TableNames.SalesLedgerHeader.ToString());
+                    var purchaseId = _keyTableHandler.GetLastAllocation(TableNames.PurchaseLedgerHeader.ToString());
+                    var journalId = _keyTableHandler.GetLastAllocation(TableNames.JournalLedgerHeader.ToString());
                     var count = 0;
                     var result = new InsertReturnWithJournals();
                     while (reader.Read())
                     {
                         var row = LedgerHeader.FromReader(reader);
                         count++;
-                        if (OQ.O(row.Type) && salesClients.TryGetValue(row.AccountReference, out var salesClientId))
+                        if (TransactionTypeLedger.IsSales(row.Type) && salesClients.TryGetValue(row.AccountReference, out var salesClientId))
                         {
                             Insert(scommand, row, ++salesId, salesClientId, LedgerType.SalesLedger);
                             result.Inserted += 1;
                             result.RecordToId[row.HeaderNumber] = salesId;
                         }
-                        else if (OQ.Z(row.Type) && purchaseClients.TryGetValue(row.AccountReference, out var purchaseClientId))
+                        else if (TransactionTypeLedger.IsPurchase(row.Type) && purchaseClients.TryGetValue(row.AccountReference, out var purchaseClientId))
                         {
                             Insert(pcommand, row, ++purchaseId, purchaseClientId, LedgerType.PurchaseLedger);
                             result.InsertedOther += 1;
@@ -73,9 +73,9 @@ namespace A
                         Report(progress, count);
                     }
 
-                    _keyTableHandler.UpdateAllocation(TN.SalesLedgerHeader.ToString(), salesId);
-                    _keyTableHandler.UpdateAllocation(TN.PurchaseLedgerHeader.ToString(), purchaseId);
-                    _keyTableHandler.UpdateAllocation(TN.JournalLedgerHeader.ToString(), journalId);
+                    _keyTableHandler.UpdateAllocation(TableNames.SalesLedgerHeader.ToString(), salesId);
+                    _keyTableHandler.UpdateAllocation(TableNames.PurchaseLedgerHeader.ToString(), purchaseId);
+                    _keyTableHandler.UpdateAllocation(TableNames.JournalLedgerHeader.ToString(), journalId);
                     return result;
                 }
             }

@@ -54,9 +54,9 @@ namespace A
                                 {
                                     // The three ledgers keep separate index sequences. A sales
                                     // split and a purchase split can share the same DbIndex value.
-                                    var lastDbSalesLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.SalesLedger.ToString());
-                                    var lastDbPurchaseLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.PurchaseLedger.ToString());
-                                    var lastDbJournalLedger = _keyTableHandler.GetLastAllocation(IQ.JournalLedger.ToString());
+                                    var lastDbSalesLedgerIndex = _keyTableHandler.GetLastAllocation(KeySequences.SalesLedger.ToString());
+                                    var lastDbPurchaseLedgerIndex = _keyTableHandler.GetLastAllocation(KeySequences.PurchaseLedger.ToString());
+                                    var lastDbJournalLedger = _keyTableHandler.GetLastAllocation(KeySequences.JournalLedger.ToString());
                                     // A single running count covers all three ledgers. It feeds
                                     // the progress callback and is passed to every
                                     // UpdateAllocation call below.
@@ -121,9 +121,9 @@ namespace A
                                     // error. They pass the final index of each ledger, which is
                                     // the last allocation itself when no row of that ledger
                                     // arrived.
-                                    _keyTableHandler.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
-                                    _keyTableHandler.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
-                                    _keyTableHandler.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(KeySequences.SalesLedger.ToString(), dbSalesLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(KeySequences.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(KeySequences.JournalLedger.ToString(), dbJournalLedgerIndex, count);
                                     return result;
                                 }
                             }
@@ -334,12 +334,12 @@ namespace A
         /// </summary>
         private LedgerType GetLedgerType(TransactionDetail row)
         {
-            if (OQ.O(row.Type))
+            if (TransactionTypeLedger.IsSales(row.Type))
             {
                 if (headerResult.RecordToId.ContainsKey(row.HeaderNumber)) return LedgerType.SalesLedger;
             }
 
-            if (OQ.Z(row.Type))
+            if (TransactionTypeLedger.IsPurchase(row.Type))
             {
                 if (headerResult.RecordToIdOther.ContainsKey(row.HeaderNumber)) return LedgerType.PurchaseLedger;
             }

@@ -48,9 +48,9 @@ namespace A
                                 c.Open();
                                 using (OdbcDataReader reader = r.ExecuteReader())
                                 {
-                                    var lastDbSalesLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.SalesLedger.ToString());
-                                    var lastDbPurchaseLedgerIndex = _keyTableHandler.GetLastAllocation(IQ.PurchaseLedger.ToString());
-                                    var lastDbJournalLedger = _keyTableHandler.GetLastAllocation(IQ.JournalLedger.ToString());
+                                    var lastDbSalesLedgerIndex = _keyTableHandler.GetLastAllocation(KeySequences.SalesLedger.ToString());
+                                    var lastDbPurchaseLedgerIndex = _keyTableHandler.GetLastAllocation(KeySequences.PurchaseLedger.ToString());
+                                    var lastDbJournalLedger = _keyTableHandler.GetLastAllocation(KeySequences.JournalLedger.ToString());
                                     var count = 0;
                                     var dbSalesLedgerIndex = lastDbSalesLedgerIndex;
                                     var dbPurchaseLedgerIndex = lastDbPurchaseLedgerIndex;
@@ -103,9 +103,9 @@ namespace A
                                     // Allocation is recorded only after the whole source set has
                                     // been read without error. A failure partway through leaves
                                     // the inserted rows in place without updating the allocation.
-                                    _keyTableHandler.UpdateAllocation(IQ.SalesLedger.ToString(), dbSalesLedgerIndex, count);
-                                    _keyTableHandler.UpdateAllocation(IQ.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
-                                    _keyTableHandler.UpdateAllocation(IQ.JournalLedger.ToString(), dbJournalLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(KeySequences.SalesLedger.ToString(), dbSalesLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(KeySequences.PurchaseLedger.ToString(), dbPurchaseLedgerIndex, count);
+                                    _keyTableHandler.UpdateAllocation(KeySequences.JournalLedger.ToString(), dbJournalLedgerIndex, count);
                                     return result;
                                 }
                             }
@@ -268,12 +268,12 @@ namespace A
         /// </summary>
         private LedgerType GetLedgerType(TransactionSplit row)
         {
-            if (OQ.O(row.Type))
+            if (TransactionTypeLedger.IsSales(row.Type))
             {
                 if (splitResult.RecordToId.ContainsKey(row.SplitNumber)) return LedgerType.SalesLedger;
             }
 
-            if (OQ.Z(row.Type))
+            if (TransactionTypeLedger.IsPurchase(row.Type))
             {
                 if (splitResult.RecordToIdOther.ContainsKey(row.SplitNumber)) return LedgerType.PurchaseLedger;
             }

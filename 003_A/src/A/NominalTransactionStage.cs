@@ -97,7 +97,7 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
                         {
                             // The indexes continue from the last export code allocation. With 100
                             // allocated and three rows read, the new rows get 101, 102 and 103.
-                            var allocatedId = this._keyTableHandler.GetLastAllocation(IQ.ExportCodes.ToString());
+                            var allocatedId = this._keyTableHandler.GetLastAllocation(KeySequences.ExportCodes.ToString());
                             var insertedCount = 0;
                             var fId = allocatedId;
                             while (reader.Read())
@@ -115,7 +115,7 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
                             // This passes the starting allocation together with the count, while
                             // the split imports pass the final index. The table receives a base
                             // and a count rather than the last index used.
-                            this._keyTableHandler.UpdateAllocation(IQ.ExportCodes.ToString(), allocatedId, insertedCount);
+                            this._keyTableHandler.UpdateAllocation(KeySequences.ExportCodes.ToString(), allocatedId, insertedCount);
                             return insertedCount;
                         }
                     }

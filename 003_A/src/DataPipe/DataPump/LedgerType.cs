@@ -4,7 +4,7 @@ namespace DataPipe.DataPump
     using System.Diagnostics.CodeAnalysis;
 
     /// <summary>
-    /// Implicit values 0 to 2, in the same sales, purchase, journal order as TN.
+    /// Implicit values 0 to 2, in the same sales, purchase, journal order as TableNames.
     /// </summary>
     public enum LedgerType
     {

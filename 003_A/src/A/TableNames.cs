@@ -7,7 +7,7 @@ namespace A
     /// Explicit values: headers 0-2, splits 3-5, usages 6-8, each group ordered sales, purchase,
     /// journal.
     /// </summary>
-    public enum TN
+    public enum TableNames
     {
         SalesLedgerHeader = 0,
         PurchaseLedgerHeader = 1,

@@ -4,7 +4,7 @@ namespace A
     /// Names of the id sequences in voa_keygen that the split, usage and transaction stages of the
     /// pump draw their ids from.
     /// </summary>
-    public enum IQ
+    public enum KeySequences
     {
         SalesLedger,
         PurchaseLedger,
