@@ -75,7 +75,7 @@ namespace Tests.CsvImportTests
                 var title = new CategoryTitle { Title = "Sales", Category = 1 };
                 chart.CategoryTitles.Add(title);
                 title.Categories.Add(new Category { Name = "Products", Low = "4000", High = "4099" });
-                new PL(model, import, new Dictionary<string, string> { { "4000", "Widgets" } }).FO(chart);
+                new ChartNominalCodeMapper(model, import, new Dictionary<string, string> { { "4000", "Widgets" } }).AddNominalCodes(chart);
                 model.SubmitChanges();
                 return client.Id;
             }

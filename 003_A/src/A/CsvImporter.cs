@@ -71,17 +71,17 @@ namespace A {
                                                       .Where(file => file.ImportEntityType ==
                                                                      CsvImportEntityType.Chart)) {
                 Chart chart = CsvImport.ReadChart(chartFile.PathToFile);
-                var chartValidator = new SN(_dataModel, import);
-                var isValid = chartValidator.T(chart, nominalCodes);
+                var chartValidator = new CsvChartValidator(_dataModel, import);
+                var isValid = chartValidator.Validate(chart, nominalCodes);
                 // A chart that fails validation is skipped without stopping the rest of the
                 // import.
                 if (isValid) {
-                    var chartRegistry = new QD(client);
-                    chartRegistry.O(chart.Name);
+                    var chartRegistry = new ChartArchiver(client);
+                    chartRegistry.Archive(chart.Name);
                     import.Charts.Add(chart);
                     chart.Client = client;
-                    var chartImporter = new PL(_dataModel, import, nominalNames);
-                    chartImporter.FO(chart);
+                    var chartImporter = new ChartNominalCodeMapper(_dataModel, import, nominalNames);
+                    chartImporter.AddNominalCodes(chart);
                 }
             }
             _dataModel.SubmitChanges();

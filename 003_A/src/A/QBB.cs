@@ -79,14 +79,14 @@ public class CsvImportValidator
                         {
                             Chart chart = CsvImport.ReadChart(file.FilePath);
                             import.Charts.Add(chart);
-                            PL chartLoader = new(model, import, nominalLedger);
-                            chartLoader.FO(chart);
-                            HX chartData = ZP.Z(chart);
-                            OP chartValidator = new(chartData);
-                            bool isValid = chartValidator.BB();
+                            ChartNominalCodeMapper chartLoader = new(model, import, nominalLedger);
+                            chartLoader.AddNominalCodes(chart);
+                            ChartCodeCategories chartData = ChartNominalCodeReader.Read(chart);
+                            ChartCodeOverlapValidator chartValidator = new(chartData);
+                            bool isValid = chartValidator.Validate();
                             // Only a failed result with a non-empty message is stored; a passing
                             // chart adds nothing.
-                            file.AddResult(isValid, chartValidator.ZB());
+                            file.AddResult(isValid, chartValidator.GetMessage());
                         }
 
                         break;

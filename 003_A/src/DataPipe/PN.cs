@@ -35,7 +35,7 @@ public class PN
     {
         var result = new WN();
         var client = currentImport.Client;
-        new QD(client).O(dataLoader.ChartList.ToList());
+        new ChartArchiver(client).Archive(dataLoader.ChartList.ToList());
         foreach (var chartRow in dataLoader.ChartList)
         {
             var chart = new Chart { SageId = chartRow.SERIAL, Name = chartRow.NAME, CreatedDate = DateTime.Now };
@@ -50,7 +50,7 @@ public class PN
             }
             currentImport.Charts.Add(chart);
             chart.Client = client;
-            new PL(dataContext, currentImport, nominalNames).FO(chart);
+            new ChartNominalCodeMapper(dataContext, currentImport, nominalNames).AddNominalCodes(chart);
             result.J += chart.ChartNominalCodes.Count;
         }
         return result;

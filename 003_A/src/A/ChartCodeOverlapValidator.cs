@@ -5,19 +5,19 @@ namespace A
     /// <summary>
     /// Validates a chart's data: a nominal code may lie in one category of the chart only.
     /// </summary>
-    public class OP
+    public class ChartCodeOverlapValidator
     {
-        private readonly HX chartData;
+        private readonly ChartCodeCategories chartData;
         private string message = string.Empty;
 
-        public OP(HX chartData)
+        public ChartCodeOverlapValidator(ChartCodeCategories chartData)
         {
             this.chartData = chartData;
         }
 
-        public bool BB()
+        public bool Validate()
         {
-            var overlaps = chartData.Z.Where(code => code.Value.Count > 1)
+            var overlaps = chartData.CategoriesByCode.Where(code => code.Value.Count > 1)
                                     .Select(code => $"Nominal code {code.Key} lies in more than one category: {string.Join(", ", code.Value)}.")
                                     .ToList();
             message = string.Join(" ", overlaps);
@@ -25,9 +25,9 @@ namespace A
         }
 
         /// <summary>
-        /// The message of the last BB, empty when the chart was valid.
+        /// The message of the last Validate, empty when the chart was valid.
         /// </summary>
-        public string ZB()
+        public string GetMessage()
         {
             return message;
         }

@@ -7,18 +7,18 @@ namespace A
     /// Puts a chart's nominal codes in place: each nominal ledger code whose number lies between a
     /// category's Low and High is added to the chart under that category, for the given import.
     /// </summary>
-    public class PL
+    public class ChartNominalCodeMapper
     {
         private readonly Import import;
         private readonly Dictionary<string, string> nominalNames;
 
-        public PL(CoreDataModel dataModel, Import import, Dictionary<string, string> nominalNames)
+        public ChartNominalCodeMapper(CoreDataModel dataModel, Import import, Dictionary<string, string> nominalNames)
         {
             this.import = import;
             this.nominalNames = nominalNames;
         }
 
-        public void FO(Chart chart)
+        public void AddNominalCodes(Chart chart)
         {
             foreach (CategoryTitle title in chart.CategoryTitles)
             {

@@ -5,18 +5,18 @@ using DataProviderSage.OdbcStage;
 
 namespace A
 {
-	public class QD
+	public class ChartArchiver
 	{
 		private readonly Client client;
 
 		private Client CurrentClient => client;
 
-		public QD(Client client)
+		public ChartArchiver(Client client)
 		{
 			this.client = client;
 		}
 
-		public void O(List<CHARTLISTRow> records)
+		public void Archive(List<CHARTLISTRow> records)
 		{
 			foreach (CHARTLISTRow record in records)
 			{
@@ -33,7 +33,7 @@ namespace A
 		/// <summary>
 		/// Archives every unarchived chart with this exact name. Nothing is saved in this method.
 		/// </summary>
-		public void O(string name)
+		public void Archive(string name)
 		{
 			List<Chart> list = (from c in CurrentClient.Charts
 				where !c.Archived && c.Name == name

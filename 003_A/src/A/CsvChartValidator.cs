@@ -8,26 +8,26 @@ namespace A
     /// <summary>
     /// Checks a chart read from a CSV file against the client's nominal codes before it is imported.
     /// </summary>
-    public class SN
+    public class CsvChartValidator
     {
-        public SN(CoreDataModel dataModel, Import import)
+        public CsvChartValidator(CoreDataModel dataModel, Import import)
         {
         }
 
         /// <summary>
         /// False when a nominal code lies in more than one category of the chart.
         /// </summary>
-        public bool T(Chart chart, List<Tuple<string, string>> nominalCodes)
+        public bool Validate(Chart chart, List<Tuple<string, string>> nominalCodes)
         {
-            HX chartData = new HX();
+            ChartCodeCategories chartData = new ChartCodeCategories();
             foreach (Category category in chart.CategoryTitles.SelectMany(title => title.Categories))
             {
-                foreach (Tuple<string, string> nominalCode in nominalCodes.Where(code => PL.Holds(category, code.Item1)))
+                foreach (Tuple<string, string> nominalCode in nominalCodes.Where(code => ChartNominalCodeMapper.Holds(category, code.Item1)))
                 {
                     chartData.Add(nominalCode.Item1, category.Name);
                 }
             }
-            return new OP(chartData).BB();
+            return new ChartCodeOverlapValidator(chartData).Validate();
         }
     }
 }

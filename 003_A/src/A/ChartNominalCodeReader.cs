@@ -5,11 +5,11 @@ namespace A
     /// <summary>
     /// Reads the nominal codes that have been put in a chart's categories.
     /// </summary>
-    public static class ZP
+    public static class ChartNominalCodeReader
     {
-        public static HX Z(Chart chart)
+        public static ChartCodeCategories Read(Chart chart)
         {
-            HX data = new HX();
+            ChartCodeCategories data = new ChartCodeCategories();
             foreach (ChartNominalCode code in chart.ChartNominalCodes)
             {
                 data.Add(code.NominalCode, code.CategoryName);
