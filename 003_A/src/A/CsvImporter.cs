@@ -58,8 +58,8 @@ namespace A {
                                                         CsvImportEntityType.NominalLedger).PathToFile,
                            CsvImport.CreateRow);
             DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable nominalTable = YGB.Z(nominalRows);
-            IN nominalImporter = new IN(nominalTable, _dataModel, client.Id, import);
-            nominalImporter.MB();
+            NominalLedgerSync nominalImporter = new NominalLedgerSync(nominalTable, _dataModel, client.Id, import);
+            nominalImporter.Sync();
             // Nominal ledgers must be saved before their codes are read, so that chart validation
             // and naming see them.
             _dataModel.SubmitChanges();

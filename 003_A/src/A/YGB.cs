@@ -6,7 +6,7 @@ using Rhino.Etl.Core;
 namespace A
 {
     /// <summary>
-    /// Puts the rows of a nominal ledger CSV file into the nominal ledger table that IN syncs from;
+    /// Puts the rows of a nominal ledger CSV file into the nominal ledger table that NominalLedgerSync syncs from;
     /// an empty account type counts as 1, as the validator takes it.
     /// </summary>
     internal static class YGB

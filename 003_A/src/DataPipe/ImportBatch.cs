@@ -102,16 +102,16 @@ public class ImportBatch
 
         var nominalMappings        = NominalLedgerMapper.ToNameMap(dataLoader.NomCodes);
 
-        var mappingProcessor = new PN(dataLoader, dataContext, currentImport, nominalMappings);
-        var mappingResult  = mappingProcessor.JB();
+        var mappingProcessor = new ChartImporter(dataLoader, dataContext, currentImport, nominalMappings);
+        var mappingResult  = mappingProcessor.ImportCharts();
 
         result.T = mappingResult.J;
 
-        var nominalLedgerSync = new IN(dataLoader.NomCodes, dataContext, clientId, currentImport);
-        nominalLedgerSync.MB();
+        var nominalLedgerSync = new NominalLedgerSync(dataLoader.NomCodes, dataContext, clientId, currentImport);
+        nominalLedgerSync.Sync();
 
-        var departmentSync = new HN(dataLoader, dataContext, clientId, currentImport);
-        departmentSync.MB();
+        var departmentSync = new DepartmentSync(dataLoader, dataContext, clientId, currentImport);
+        departmentSync.Sync();
 
         // The ledger and department changes are only queued on the context until this single save.
         dataContext.SubmitChanges();

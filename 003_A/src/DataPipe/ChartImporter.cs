@@ -13,14 +13,14 @@ namespace DataPipe;
 /// categories, and with the nominal codes that fall in its categories. Changes are queued on the
 /// context; the caller saves.
 /// </summary>
-public class PN
+public class ChartImporter
 {
     private readonly BWB dataLoader;
     private readonly CoreDataModel dataContext;
     private readonly Import currentImport;
     private readonly Dictionary<string, string> nominalNames;
 
-    public PN(BWB dataLoader, CoreDataModel dataContext, Import currentImport, Dictionary<string, string> nominalNames)
+    public ChartImporter(BWB dataLoader, CoreDataModel dataContext, Import currentImport, Dictionary<string, string> nominalNames)
     {
         this.dataLoader = dataLoader;
         this.dataContext = dataContext;
@@ -31,7 +31,7 @@ public class PN
     /// <summary>
     /// J is the number of nominal codes mapped into the new charts.
     /// </summary>
-    public WN JB()
+    public WN ImportCharts()
     {
         var result = new WN();
         var client = currentImport.Client;

@@ -13,14 +13,14 @@ using Rhino.Etl.Core;
 /// Brings the client's departments in line with the department rows loaded from the source, scoped
 /// to one client and one import batch.
 /// </summary>
-public class HN
+public class DepartmentSync
 {
     private readonly BWB dataLoader;
     private readonly CoreDataModel   databaseContext;
     private readonly int clientId;
     private readonly Import currentImport;
 
-    public HN(BWB dataLoader, CoreDataModel databaseContext, int clientId, Import currentImport)
+    public DepartmentSync(BWB dataLoader, CoreDataModel databaseContext, int clientId, Import currentImport)
     {
         this.dataLoader          = dataLoader;
         this.databaseContext            = databaseContext;
@@ -64,7 +64,7 @@ public class HN
     /// Returns true only when no department rows were new or changed. Changes are queued on the
     /// context and saved by the caller.
     /// </summary>
-    public bool MB()
+    public bool Sync()
     {
         // Only this client's existing departments are compared, so other clients' rows are never
         // matched.

@@ -10,9 +10,9 @@ namespace DataPipe;
 /// Brings the client's nominal ledgers in line with the source ledger table, deleting, inserting
 /// and updating.
 /// </summary>
-public class IN
+public class NominalLedgerSync
 {
-    public DataAccessDB.CoreDataModel BB {
+    public DataAccessDB.CoreDataModel DatabaseContext {
         get {
             return databaseContext;
         }
@@ -23,7 +23,7 @@ public class IN
     private readonly CoreDataModel databaseContext;
     private readonly Import                     currentImport;
 
-    public IN(NOMINAL_LEDGERDataTable nominalLedgerTable,
+    public NominalLedgerSync(NOMINAL_LEDGERDataTable nominalLedgerTable,
               CoreDataModel           databaseContext,
               int                     clientId,
               Import                  currentImport)
@@ -38,10 +38,10 @@ public class IN
     /// Deletions, inserts and updates are only queued here; nothing is saved until the caller calls
     /// SubmitChanges.
     /// </summary>
-    public void MB()
+    public void Sync()
     {
-        var synchronizer = new DataImport(this.BB,
-                                     this.BB.NominalLedgers.Where(l => l.ClientId == this.clientId).ToList(),
+        var synchronizer = new DataImport(this.DatabaseContext,
+                                     this.DatabaseContext.NominalLedgers.Where(l => l.ClientId == this.clientId).ToList(),
                                      this.nominalLedgerTable,
                                      this.clientId);
         synchronizer.Execute();
@@ -56,7 +56,7 @@ public class IN
     /// </summary>
     private void DeleteNominalLedgers(List<NominalLedger> ledgers)
     {
-        this.BB.NominalLedgers.DeleteAllOnSubmit(ledgers);
+        this.DatabaseContext.NominalLedgers.DeleteAllOnSubmit(ledgers);
     }
 
     /// <summary>
@@ -65,7 +65,7 @@ public class IN
     private void ApplyNominalLedgerChanges(List<Rhino.Etl.Core.Row> newRows,
                     List<Rhino.Etl.Core.Row> changedRows)
     {
-        var writer = new NominalLedgerLoader(this.BB, this.currentImport);
+        var writer = new NominalLedgerLoader(this.DatabaseContext, this.currentImport);
         var insertedCount = writer.Insert(newRows);
         var updatedCount = writer.Update(changedRows);
     }

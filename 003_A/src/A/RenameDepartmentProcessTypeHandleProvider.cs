@@ -4,10 +4,10 @@ namespace A
     using DataPipe;
     using System;
 
-    internal sealed class RiTypeHandleProvider
+    internal sealed class RenameDepartmentProcessTypeHandleProvider
     {
         /// <summary>
-        /// Needs no instance of RI, and returns the same handle on every call.
+        /// Needs no instance of RenameDepartmentProcess, and returns the same handle on every call.
         /// </summary>
         internal static RuntimeTypeHandle Get()
         {

@@ -5,10 +5,10 @@ using System.Runtime.CompilerServices;
 
 namespace A
 {
-    internal sealed class DiTypeHandleProvider
+    internal sealed class DataImportTypeHandleProvider
     {
         /// <summary>
-        /// Needs no instance of DI, and returns the same handle on every call.
+        /// Needs no instance of DataImport, and returns the same handle on every call.
         /// </summary>
         internal static RuntimeTypeHandle Get()
         {

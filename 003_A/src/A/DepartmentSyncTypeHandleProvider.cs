@@ -5,14 +5,14 @@ namespace A
     using System;
     using System.Runtime.CompilerServices;
 
-    internal sealed class HnTypeHandleProvider
+    internal sealed class DepartmentSyncTypeHandleProvider
     {
         /// <summary>
-        /// Needs no instance of HN, and returns the same handle on every call.
+        /// Needs no instance of DepartmentSync, and returns the same handle on every call.
         /// </summary>
         internal static RuntimeTypeHandle Get()
         {
-            return typeof(HN).TypeHandle;
+            return typeof(DepartmentSync).TypeHandle;
         }
     }
 }
