@@ -11,9 +11,9 @@ using DataPipe;
 
 namespace A
 {
-    public partial class ZBB : SBB<SalesClient, NWB>
+    public partial class SalesClientImporter : ClientImporter<SalesClient, NWB>
     {
-        public ZBB(Import currentImport, Table<SalesClient> databaseObjects)
+        public SalesClientImporter(Import currentImport, Table<SalesClient> databaseObjects)
             : base(currentImport, databaseObjects)
         {
         }
@@ -65,7 +65,7 @@ namespace A
             currentAnalysisCodeWorklist = new Dictionary<string, ProcessResult>();
         }
 
-        public override BH CheckWorkList(TypedTableBase<NWB> rows)
+        public override ImportStepCounts CheckWorkList(TypedTableBase<NWB> rows)
         {
             int numberInserted = 0, numberUpdated = 0;
             foreach (NWB row in rows)
@@ -80,7 +80,7 @@ namespace A
             // count rows. A reference renamed by one row and repeated by a later row counts as
             // updated 1 and ignored 1.
             int numberIgnored = GetIgnoredAnalysisCodes().Count;
-            return new BH(numberInserted, numberUpdated, numberIgnored);
+            return new ImportStepCounts(numberInserted, numberUpdated, numberIgnored);
         }
 
         public override List<string> GetIgnoredAnalysisCodes()
@@ -142,7 +142,7 @@ namespace A
         }  
     }
 
-    public abstract class SBB<T0, T1> 
+    public abstract class ClientImporter<T0, T1> 
         where T0 : class 
         where T1 : DataRow
     {
@@ -154,10 +154,10 @@ namespace A
         abstract protected void CreateDictionary();
         abstract protected ProcessResult Evaluate(T1 row);
         public abstract void PrePipeline();
-        public abstract BH CheckWorkList(TypedTableBase<T1> rows);
+        public abstract ImportStepCounts CheckWorkList(TypedTableBase<T1> rows);
         public abstract List<string> GetIgnoredAnalysisCodes();
 
-        protected SBB(Import currentImport, Table<T0> databaseObjects)
+        protected ClientImporter(Import currentImport, Table<T0> databaseObjects)
         {
             // currentImport must not be null; the client is read once here and kept for every
             // insert.

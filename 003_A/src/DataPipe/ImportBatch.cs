@@ -77,28 +77,28 @@ public class ImportBatch
         Condition.Requires(importId).IsGreaterThan(0);
 
         var currentImport = dataContext.Imports.Single(import => import.Id == importId);
-        var firstSource    = new SageUkSalesLedgerManager(dataPath);
-        firstSource.Fetch();
+        var salesSource    = new SageUkSalesLedgerManager(dataPath);
+        salesSource.Fetch();
 
-        var firstImporter = new LN(dataContext, currentImport, firstSource.SalesLedger);
-        var firstResult   = firstImporter.BB();
+        var salesClientSync = new SalesClientSync(dataContext, currentImport, salesSource.SalesLedger);
+        var salesResult   = salesClientSync.Sync();
 
         var result = new WN
         {
-            O = firstResult.Inserted
+            O = salesResult.Inserted
         };
 
-        firstSource.Release();
+        salesSource.Release();
 
-        var secondSource = new SageUkPurchaseLedgerManager(dataPath);
-        secondSource.Fetch();
+        var purchaseSource = new SageUkPurchaseLedgerManager(dataPath);
+        purchaseSource.Fetch();
 
-        var secondImporter = new FN(dataContext, currentImport, secondSource.PurchaseLedger);
-        var secondResult    = secondImporter.BB();
+        var purchaseClientSync = new PurchaseClientSync(dataContext, currentImport, purchaseSource.PurchaseLedger);
+        var purchaseResult    = purchaseClientSync.Sync();
 
-        result.J = secondResult.Inserted;
+        result.J = purchaseResult.Inserted;
 
-        secondSource.Release();
+        purchaseSource.Release();
 
         var nominalMappings        = NominalLedgerMapper.ToNameMap(dataLoader.NomCodes);
 

@@ -3,13 +3,13 @@ namespace DataPipe;
 /// <summary>
 /// Immutable inserted, updated and deleted counts from one import step.
 /// </summary>
-public class BH
+public class ImportStepCounts
 {
     private readonly int inserted;
     private readonly int updated;
     private readonly int deleted;
 
-    public BH(int inserted,
+    public ImportStepCounts(int inserted,
               int updated,
               int deleted)
     {

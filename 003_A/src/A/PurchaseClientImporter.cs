@@ -9,13 +9,13 @@ using Devart.Data.Linq;
 namespace A
 {
     /// <summary>
-    /// Purchase twin of ZBB: a package reference the client lacks becomes a new purchase client, a
+    /// Purchase twin of SalesClientImporter: a package reference the client lacks becomes a new purchase client, a
     /// changed name is written onto the stored one, and an unchanged one is ignored. Changes are
     /// queued on the table; nothing is saved here.
     /// </summary>
-    public class JN : SBB<PurchaseClient, ZGB>
+    public class PurchaseClientImporter : ClientImporter<PurchaseClient, ZGB>
     {
-        public JN(Import currentImport, Table<PurchaseClient> databaseObjects)
+        public PurchaseClientImporter(Import currentImport, Table<PurchaseClient> databaseObjects)
             : base(currentImport, databaseObjects)
         {
         }
@@ -43,9 +43,9 @@ namespace A
         }
 
         /// <summary>
-        /// As in ZBB, inserted and updated count rows, ignored counts distinct references.
+        /// As in SalesClientImporter, inserted and updated count rows, ignored counts distinct references.
         /// </summary>
-        public override BH CheckWorkList(TypedTableBase<ZGB> rows)
+        public override ImportStepCounts CheckWorkList(TypedTableBase<ZGB> rows)
         {
             int numberInserted = 0, numberUpdated = 0;
             foreach (ZGB row in rows)
@@ -72,7 +72,7 @@ namespace A
                     numberUpdated++;
                 }
             }
-            return new BH(numberInserted, numberUpdated, GetIgnoredAnalysisCodes().Count);
+            return new ImportStepCounts(numberInserted, numberUpdated, GetIgnoredAnalysisCodes().Count);
         }
 
         public override List<string> GetIgnoredAnalysisCodes()

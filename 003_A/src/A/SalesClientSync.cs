@@ -3,18 +3,18 @@ using DataPipe;
 using DataProviderSage.OdbcStage;
 
 namespace A {
-    public class LN : KN<SALES_LEDGERDataTable, NWB> {
-        private ZBB _clientImporter;
+    public class SalesClientSync : ClientSync<SALES_LEDGERDataTable, NWB> {
+        private SalesClientImporter _clientImporter;
 
-        public LN(CoreDataModel dataModel, Import import, SALES_LEDGERDataTable sourceTable) : base(dataModel, import, sourceTable) {
-            _clientImporter = new ZBB(import, dataModel.SalesClients);
+        public SalesClientSync(CoreDataModel dataModel, Import import, SALES_LEDGERDataTable sourceTable) : base(dataModel, import, sourceTable) {
+            _clientImporter = new SalesClientImporter(import, dataModel.SalesClients);
         }
 
         /// <summary>
         /// Prepares the sales client importer before importing the source rows, then returns its
         /// result.
         /// </summary>
-        public override BH BB() {
+        public override ImportStepCounts Sync() {
             _clientImporter.PrePipeline();
             var result = _clientImporter.CheckWorkList(SourceData);
 
