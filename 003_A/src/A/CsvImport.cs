@@ -23,7 +23,7 @@ namespace A
         public static string CombineWithAppDirectory(string first, string second)
         {
             string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            string[] array = LZB.Z(PZB.T(1356));
+            string[] array = StringArrayFactory.Create(PZB.T(1356));
             array[PZB.T(1360)] = directoryName;
             array[PZB.T(1364)] = XZB.J(2405);
             array[PZB.T(1368)] = first;
@@ -97,7 +97,7 @@ namespace A
                 // categories within the current heading.
                 int categoryNumber = PZB.T(1408);
                 int sortOrder = PZB.T(1412);
-                CategoryTitle currentTitle = COB.Z;
+                CategoryTitle currentTitle = NoCategoryTitle.Value;
                 int rowIndex = PZB.T(1416);
                 int titleCategory;
                 while (csvReader.ReadNextRecord())
@@ -212,7 +212,7 @@ namespace A
             {
                 throw new ArgumentNullException(XZB.J(2640), XZB.J(2653));
             }
-            bool flag = AZB.Z(fields) == PZB.T(1496);
+            bool flag = StringArrayLength.Get(fields) == PZB.T(1496);
             bool result;
             if (flag)
             {
@@ -220,11 +220,11 @@ namespace A
                 string high = fields[PZB.T(1504)];
                 // A row with the expected shape whose range values fail the check is treated as
                 // malformed input. It throws and is not skipped.
-                if (!LB.MB(low) || !LB.MB(high))
+                if (!CategoryBound.IsValid(low) || !CategoryBound.IsValid(high))
                 {
-                    throw new MalformedCsvException(AOB.Z(XZB.J(2778), fields[PZB.T(1508)]));
+                    throw new MalformedCsvException(TwoStringConcatenator.Concat(XZB.J(2778), fields[PZB.T(1508)]));
                 }
-                result = (LB.MB(low) && LB.MB(high));
+                result = (CategoryBound.IsValid(low) && CategoryBound.IsValid(high));
             }
             else
             {
@@ -285,9 +285,9 @@ namespace A
             {
                 throw new Exception(XZB.J(2867));
             }
-            string[] valueHeaders = LZB.Z(PZB.T(1532));
-            string[] balanceHeaders = LZB.Z(PZB.T(1548));
-            string[] detailHeaders = LZB.Z(PZB.T(1564));
+            string[] valueHeaders = StringArrayFactory.Create(PZB.T(1532));
+            string[] balanceHeaders = StringArrayFactory.Create(PZB.T(1548));
+            string[] detailHeaders = StringArrayFactory.Create(PZB.T(1564));
             valueHeaders[PZB.T(1536)] = XZB.J(1594);
             balanceHeaders[PZB.T(1552)] = XZB.J(2379);
             detailHeaders[PZB.T(1568)] = XZB.J(2946);
@@ -318,9 +318,9 @@ namespace A
             string text = string.Join(XZB.J(3012), headers);
             if (text.Contains((char)PZB.T(1604)))
             {
-                text = HSB.Z(text, Environment.NewLine, XZB.J(3015));
+                text = ThreeStringConcatenator.Concat(text, Environment.NewLine, XZB.J(3015));
             }
-            throw new Exception(HSB.Z(XZB.J(3092), text, XZB.J(3012)));
+            throw new Exception(ThreeStringConcatenator.Concat(XZB.J(3092), text, XZB.J(3012)));
         }
 
         /// <summary>
@@ -329,7 +329,7 @@ namespace A
         /// </summary>
         public static string[] ReadFields(CsvReader.CsvReader reader)
         {
-            string[] array = LZB.Z(PZB.T(1608));
+            string[] array = StringArrayFactory.Create(PZB.T(1608));
             reader.CopyCurrentRecordTo(array, PZB.T(1612));
             return array;
         }

@@ -45,7 +45,7 @@ namespace A {
             FinancialYear currentYear = client.FinancialYears.Single(year => year.IsCurrentFlag);
             var import = new Import { Client = client,
                                       ImportDate = DateTime.Now,
-                                      DataPath = FSB.Z,
+                                      DataPath = CsvImportDataPath.Value,
                                       FinancialYear = currentYear };
             client.Imports.Add(import);
             // Saving here assigns import.Id, which is read below and passed to the journal
@@ -57,7 +57,7 @@ namespace A {
             var nominalRows = CsvImport.ReadRows(importFiles.Single(file => file.ImportEntityType ==
                                                         CsvImportEntityType.NominalLedger).PathToFile,
                            CsvImport.CreateRow);
-            DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable nominalTable = YGB.Z(nominalRows);
+            DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable nominalTable = CsvNominalLedgerTable.FromRows(nominalRows);
             NominalLedgerSync nominalImporter = new NominalLedgerSync(nominalTable, _dataModel, client.Id, import);
             nominalImporter.Sync();
             // Nominal ledgers must be saved before their codes are read, so that chart validation
@@ -97,7 +97,7 @@ namespace A {
                 using (SQLiteTransaction transaction = connection.BeginTransaction()) {
                     try {
                         var journalImporter = new CsvJournalStage(connection, importId, client.Id, journalRows);
-                        InsertReturn result = journalImporter.Post(LSB.Z);
+                        InsertReturn result = journalImporter.Post(NoProgressReport.Handler);
                         transaction.Commit();
                     } catch (Exception ex) {
                         transaction.Rollback();

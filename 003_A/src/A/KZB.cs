@@ -59,10 +59,10 @@ namespace A {
         private static int CheckWindowClass(nint windowHandle, nint lParam) {
             string[] classNames;
             string windowClass, candidate;
-            classNames = LZB.Z(PZB.T(4404));
+            classNames = StringArrayFactory.Create(PZB.T(4404));
             classNames[PZB.T(4408)] = XZB.J(11642);
             windowClass = RB(windowHandle);
-            for (int index = PZB.T(4412); index < (int)AZB.Z(classNames); index += PZB.T(4428)) {
+            for (int index = PZB.T(4412); index < (int)StringArrayLength.Get(classNames); index += PZB.T(4428)) {
                 candidate = classNames[index];
                 // The third argument is the ignore-case switch, taken from a computed value rather
                 // than a literal.

@@ -5,8 +5,8 @@ namespace A
     /// <summary>
     /// The heading that CsvImport.ReadChart starts with: none, until the first title row.
     /// </summary>
-    internal sealed class COB
+    internal sealed class NoCategoryTitle
     {
-        internal static readonly CategoryTitle Z = null;
+        internal static readonly CategoryTitle Value = null;
     }
 }

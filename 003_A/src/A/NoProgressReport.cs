@@ -5,8 +5,8 @@ namespace A
     /// <summary>
     /// The progress handler that CsvImporter.Import hands to the journal import: none.
     /// </summary>
-    internal sealed class LSB
+    internal sealed class NoProgressReport
     {
-        internal static readonly Action<int, object> Z = null;
+        internal static readonly Action<int, object> Handler = null;
     }
 }

@@ -9,9 +9,9 @@ namespace A
     /// Puts the rows of a nominal ledger CSV file into the nominal ledger table that NominalLedgerSync syncs from;
     /// an empty account type counts as 1, as the validator takes it.
     /// </summary>
-    internal static class YGB
+    internal static class CsvNominalLedgerTable
     {
-        internal static NOMINAL_LEDGERDataTable Z(List<Row> rows)
+        internal static NOMINAL_LEDGERDataTable FromRows(List<Row> rows)
         {
             var table = new NOMINAL_LEDGERDataTable();
             foreach (Row row in rows)
