@@ -9,11 +9,11 @@ using A;
 /// <summary>
 /// Exception carrying the field-mapping conflicts, keyed by field ledger id.
 /// </summary>
-public class MH : Exception
+public class FieldMappingConflictException : Exception
 {
-    private Dictionary<int, IEnumerable<CD>> conflicts;
+    private Dictionary<int, IEnumerable<FieldMappingConflict>> conflicts;
 
-    public MH(Dictionary<int, IEnumerable<CD>> conflicts)
+    public FieldMappingConflictException(Dictionary<int, IEnumerable<FieldMappingConflict>> conflicts)
     {
         this.conflicts = conflicts;
     }
@@ -21,7 +21,7 @@ public class MH : Exception
     /// <summary>
     /// Human-readable report of the conflicts, built on each read.
     /// </summary>
-    public          string O =>
+    public          string Report =>
         $"The field mapping has conflicts. {Environment.NewLine}{DescribeConflicts()}";
 
     private string DescribeConflicts()

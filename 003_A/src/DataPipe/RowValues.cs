@@ -4,13 +4,13 @@ using Rhino.Etl.Core;
 
 namespace DataPipe;
 
-public static class SH
+public static class RowValues
 {
     /// <summary>
     /// Returns every column value as a string, in column order, with null kept as null rather than
     /// turned into an empty string.
     /// </summary>
-    public static List<string> Z(this Row row)
+    public static List<string> ToStrings(this Row row)
     {
         var values = from column
                      in row.Columns

@@ -3,7 +3,7 @@ namespace A
 	/// <summary>
 	/// Value type: assignment copies it, so changes to a copy stay local.
 	/// </summary>
-	public struct CD
+	public struct FieldMappingConflict
 	{
 		public int Z;
 
@@ -11,7 +11,7 @@ namespace A
 
 		public int J;
 
-		public CD(int Z, string O, int J)
+		public FieldMappingConflict(int Z, string O, int J)
 		{
 			this.Z = Z;
 			this.O = O;
