@@ -40,8 +40,7 @@ namespace A
             {
                 // The reader is opened only after all three insert commands are built, so a
                 // failure while preparing a command happens before any source row is read.
-                var delComplexStr = TransactionDetail.GetSelectQuery();
-                using (OdbcCommand v4Command = new OdbcCommand(delComplexStr, v4ConnObj))
+                using (OdbcCommand v4Command = new OdbcCommand(TransactionDetail.GetSelectQuery(), v4ConnObj))
                 {
                     using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
                     {

@@ -36,8 +36,7 @@ namespace A
             OdbcConnection c = new OdbcConnection(sourceConnectionString);
             using (c)
             {
-                var selectSql = TransactionSplit.GetSelectQuery();
-                using (OdbcCommand r = new OdbcCommand(selectSql, c))
+                using (OdbcCommand r = new OdbcCommand(TransactionSplit.GetSelectQuery(), c))
                 {
                     using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
                     {

@@ -60,8 +60,7 @@ namespace A
                 v4sqliteCommandNew.Parameters[0].Value = ImportId;
                 v4sqliteCommandNew.Parameters[1].Value = ClientId;
 
-                var v4Result = v4sqliteCommandNew.ExecuteNonQuery();
-                return v4Result;
+                return v4sqliteCommandNew.ExecuteNonQuery();
             }
             finally
             {
@@ -87,8 +86,7 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
             OdbcConnection c = new OdbcConnection(sourceConnectionString);
             using (c)
             {
-                string selectSql = NominalTransaction.GetSelectQuery();
-                using (OdbcCommand r = new OdbcCommand(selectSql, c))
+                using (OdbcCommand r = new OdbcCommand(NominalTransaction.GetSelectQuery(), c))
                 {
                     using (SQLiteCommand commandStatic = CreateInsertCommand())
                     {
