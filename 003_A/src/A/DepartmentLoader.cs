@@ -18,7 +18,7 @@ internal class DepartmentLoader : EntityLoader
 	/// </summary>
 	public override int Insert(IEnumerable<Row> rows)
 	{
-		int num = 0;
+		int inserted = 0;
 		foreach (Row row in rows)
 		{
 			Department department = new Department();
@@ -29,24 +29,24 @@ internal class DepartmentLoader : EntityLoader
 			department.CreatedDate = DateTime.Now;
 			department.Deleted = Convert.ToInt32(row[XZB.J(1565)]);
 			Context.Departments.InsertOnSubmit(department);
-			num++;
+			inserted++;
 		}
-		return num;
+		return inserted;
 	}
 
 	public override int Update(IEnumerable<Row> rows)
 	{
-		int num = CurrentImport.Client.Id;
+		int clientId = CurrentImport.Client.Id;
 		// Loads this client's departments once, so each row is matched in memory instead of by a
 		// query per row.
-		List<Department> list = Context.Departments.Where((Department department) => department.ClientId == num).ToList();
-		int num2 = 0;
+		List<Department> list = Context.Departments.Where((Department department) => department.ClientId == clientId).ToList();
+		int updated = 0;
 		foreach (Row row in rows)
 		{
 			UpdateDepartment(list, row);
-			num2++;
+			updated++;
 		}
-		return num2;
+		return updated;
 	}
 
 	public override int Delete(IEnumerable<Row> rows)

@@ -15,7 +15,7 @@ public class NominalLedgerLoader : EntityLoader
 
 	public override int Insert(IEnumerable<Row> rows)
 	{
-		int num = 0;
+		int inserted = 0;
 		foreach (Row row in rows)
 		{
 			NominalLedger nominalLedger = new NominalLedger();
@@ -25,23 +25,23 @@ public class NominalLedgerLoader : EntityLoader
 			nominalLedger.AccountType = Convert.ToInt32(row[XZB.J(2023)]);
 			nominalLedger.CreatedDate = DateTime.Now;
 			Context.NominalLedgers.InsertOnSubmit(nominalLedger);
-			num++;
+			inserted++;
 		}
-		return num;
+		return inserted;
 	}
 
 	public override int Update(IEnumerable<Row> rows)
 	{
-		int num = CurrentImport.Client.Id;
+		int clientId = CurrentImport.Client.Id;
 		// This client's ledgers are loaded once and matched in memory for each row.
-		List<NominalLedger> list = Context.NominalLedgers.Where((NominalLedger ledger) => ledger.ClientId == num).ToList();
-		int num2 = 0;
+		List<NominalLedger> list = Context.NominalLedgers.Where((NominalLedger ledger) => ledger.ClientId == clientId).ToList();
+		int updated = 0;
 		foreach (Row row in rows)
 		{
 			UpdateNominalLedger(list, row);
-			num2++;
+			updated++;
 		}
-		return num2;
+		return updated;
 	}
 
 	public override int Delete(IEnumerable<Row> rows)
