@@ -35,12 +35,12 @@ namespace A
         /// </summary>
         public override InsertReturn Post(Action<int, object> progress)
         {
-            OdbcConnection v4ConnObj = new OdbcConnection(sourceConnectionString);
-            using (v4ConnObj)
+            OdbcConnection sourceConnection = new OdbcConnection(sourceConnectionString);
+            using (sourceConnection)
             {
                 // The reader is opened only after all three insert commands are built, so a
                 // failure while preparing a command happens before any source row is read.
-                using (OdbcCommand v4Command = new OdbcCommand(TransactionDetail.GetSelectQuery(), v4ConnObj))
+                using (OdbcCommand selectCommand = new OdbcCommand(TransactionDetail.GetSelectQuery(), sourceConnection))
                 {
                     using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
                     {
@@ -48,8 +48,8 @@ namespace A
                         {
                             using (var jcommand = CreateInsertCommand(LedgerType.JournalLedger))
                             {
-                                v4ConnObj.Open();
-                                using (OdbcDataReader reader = v4Command.ExecuteReader())
+                                sourceConnection.Open();
+                                using (OdbcDataReader reader = selectCommand.ExecuteReader())
                                 {
                                     // The three ledgers keep separate index sequences. A sales
                                     // split and a purchase split can share the same DbIndex value.
@@ -66,7 +66,7 @@ namespace A
                                     var result = new InsertReturnWithJournals();
                                     while (reader.Read())
                                     {
-                                        var r = TransactionDetail.FromReader(reader);
+                                        var row = TransactionDetail.FromReader(reader);
                                         count++;
                                         int res;
                                         // GetLedgerType sends a row to sales or purchase only when
@@ -74,7 +74,7 @@ namespace A
                                         // row falls through to journal, and the journal dictionary
                                         // lookup throws KeyNotFoundException if the header number
                                         // is missing there as well.
-                                        switch (GetLedgerType(r))
+                                        switch (GetLedgerType(row))
                                         {
                                             case LedgerType.SalesLedger:
                                                 // The index is incremented before the insert, so the
@@ -82,7 +82,7 @@ namespace A
                                                 // a last allocation of 40, the first sales split
                                                 // gets 41.
                                                 dbSalesLedgerIndex += 1;
-                                                SetParameters(scommand, r, dbSalesLedgerIndex, headerResult.RecordToId[r.HeaderNumber]);
+                                                SetParameters(scommand, row, dbSalesLedgerIndex, headerResult.RecordToId[row.HeaderNumber]);
                                                 res = scommand.ExecuteNonQuery();
                                                 // If the insert does not affect exactly one row, the
                                                 // method throws. Rows inserted earlier stay in the
@@ -92,23 +92,23 @@ namespace A
                                                 result.Inserted += 1;
                                                 // The key is the source split number, and a repeated
                                                 // split number overwrites the earlier mapping.
-                                                result.RecordToId[r.SplitNumber] = dbSalesLedgerIndex;
+                                                result.RecordToId[row.SplitNumber] = dbSalesLedgerIndex;
                                                 break;
                                             case LedgerType.PurchaseLedger:
                                                 dbPurchaseLedgerIndex += 1;
-                                                SetParameters(pcommand, r, dbPurchaseLedgerIndex, headerResult.RecordToIdOther[r.HeaderNumber]);
+                                                SetParameters(pcommand, row, dbPurchaseLedgerIndex, headerResult.RecordToIdOther[row.HeaderNumber]);
                                                 res = pcommand.ExecuteNonQuery();
                                                 CheckInserted(res, LedgerType.PurchaseLedger);
                                                 result.InsertedOther += 1;
-                                                result.RecordToIdOther[r.SplitNumber] = dbPurchaseLedgerIndex;
+                                                result.RecordToIdOther[row.SplitNumber] = dbPurchaseLedgerIndex;
                                                 break;
                                             case LedgerType.JournalLedger:
                                                 dbJournalLedgerIndex += 1;
-                                                SetParameters(jcommand, r, dbJournalLedgerIndex, headerResult.RecordToIdJournals[r.HeaderNumber]);
+                                                SetParameters(jcommand, row, dbJournalLedgerIndex, headerResult.RecordToIdJournals[row.HeaderNumber]);
                                                 res = jcommand.ExecuteNonQuery();
                                                 CheckInserted(res, LedgerType.JournalLedger);
                                                 result.InsertedJournals += 1;
-                                                result.RecordToIdJournals[r.SplitNumber] = dbJournalLedgerIndex;
+                                                result.RecordToIdJournals[row.SplitNumber] = dbJournalLedgerIndex;
                                                 break;
                                             default:
                                                 throw new ArgumentOutOfRangeException();

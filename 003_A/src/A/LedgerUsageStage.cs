@@ -33,10 +33,10 @@ namespace A
         /// </summary>
         public override InsertReturn Post(Action<int, object> progress)
         {
-            OdbcConnection c = new OdbcConnection(sourceConnectionString);
-            using (c)
+            OdbcConnection sourceConnection = new OdbcConnection(sourceConnectionString);
+            using (sourceConnection)
             {
-                using (OdbcCommand r = new OdbcCommand(TransactionSplit.GetSelectQuery(), c))
+                using (OdbcCommand selectCommand = new OdbcCommand(TransactionSplit.GetSelectQuery(), sourceConnection))
                 {
                     using (var scommand = CreateInsertCommand(LedgerType.SalesLedger))
                     {
@@ -44,8 +44,8 @@ namespace A
                         {
                             using (var jcommand = CreateInsertCommand(LedgerType.JournalLedger))
                             {
-                                c.Open();
-                                using (OdbcDataReader reader = r.ExecuteReader())
+                                sourceConnection.Open();
+                                using (OdbcDataReader reader = selectCommand.ExecuteReader())
                                 {
                                     var lastDbSalesLedgerIndex = _keyTableHandler.GetLastAllocation(KeySequences.SalesLedger.ToString());
                                     var lastDbPurchaseLedgerIndex = _keyTableHandler.GetLastAllocation(KeySequences.PurchaseLedger.ToString());

@@ -38,8 +38,8 @@ namespace A
         /// </summary>
         public int ResetAllocationCount()
         {
-            var v4AllocationSql = @"UPDATE ImportAllocations SET AllocationCount = 0 WHERE ImportId = :ImportId AND ClientId = :ClientId";
-            var v4sqliteCommandNew = new SQLiteCommand(v4AllocationSql, DbConnection);
+            var resetSql = @"UPDATE ImportAllocations SET AllocationCount = 0 WHERE ImportId = :ImportId AND ClientId = :ClientId";
+            var command = new SQLiteCommand(resetSql, DbConnection);
             try
             {
                 var importIdParameter = new SQLiteParameter
@@ -47,24 +47,24 @@ namespace A
                     DbType = System.Data.DbType.Int32
                 };
 
-                v4sqliteCommandNew.Parameters.Clear();
+                command.Parameters.Clear();
                 // The two unnamed parameters are bound in the order they are added: the first
                 // holds the import id and the second holds the client id.
-                var ownerRowIdParameter = v4sqliteCommandNew.Parameters.Add(importIdParameter);
+                var ownerRowIdParameter = command.Parameters.Add(importIdParameter);
 
                 var clientIdParameter = new SQLiteParameter
                 {
                     DbType = System.Data.DbType.Int32
                 };
-                var importHandleParameter = v4sqliteCommandNew.Parameters.Add(clientIdParameter);
-                v4sqliteCommandNew.Parameters[0].Value = ImportId;
-                v4sqliteCommandNew.Parameters[1].Value = ClientId;
+                var importHandleParameter = command.Parameters.Add(clientIdParameter);
+                command.Parameters[0].Value = ImportId;
+                command.Parameters[1].Value = ClientId;
 
-                return v4sqliteCommandNew.ExecuteNonQuery();
+                return command.ExecuteNonQuery();
             }
             finally
             {
-                v4sqliteCommandNew?.Dispose();
+                command?.Dispose();
             }
         }
 
@@ -83,31 +83,31 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
 
         private int ImportCodes(System.Action<int, object> progress)
         {
-            OdbcConnection c = new OdbcConnection(sourceConnectionString);
-            using (c)
+            OdbcConnection sourceConnection = new OdbcConnection(sourceConnectionString);
+            using (sourceConnection)
             {
-                using (OdbcCommand r = new OdbcCommand(NominalTransaction.GetSelectQuery(), c))
+                using (OdbcCommand selectCommand = new OdbcCommand(NominalTransaction.GetSelectQuery(), sourceConnection))
                 {
-                    using (SQLiteCommand commandStatic = CreateInsertCommand())
+                    using (SQLiteCommand insertCommand = CreateInsertCommand())
                     {
-                        c.Open();
-                        using (OdbcDataReader reader = r.ExecuteReader())
+                        sourceConnection.Open();
+                        using (OdbcDataReader reader = selectCommand.ExecuteReader())
                         {
                             // The indexes continue from the last export code allocation. With 100
                             // allocated and three rows read, the new rows get 101, 102 and 103.
                             var allocatedId = this._keyTableHandler.GetLastAllocation(KeySequences.ExportCodes.ToString());
                             var insertedCount = 0;
-                            var fId = allocatedId;
+                            var transactionId = allocatedId;
                             while (reader.Read())
                             {
-                                var v4Row = NominalTransaction.FromReader(reader);
+                                var row = NominalTransaction.FromReader(reader);
 
                                 insertedCount++;
-                                fId++;
-                                SetParameters(commandStatic, v4Row, fId);
+                                transactionId++;
+                                SetParameters(insertCommand, row, transactionId);
                                 // The number of affected rows is not checked here, unlike in the
                                 // split imports.
-                                commandStatic.ExecuteNonQuery();
+                                insertCommand.ExecuteNonQuery();
                                 Report(progress, insertedCount);
                             }
                             // This passes the starting allocation together with the count, while
