@@ -107,7 +107,7 @@ namespace Start
                 inserted = import.ImportTransactions(null, connection);
             }
             Console.WriteLine("Import " + batch.Id + " for client " + clientId);
-            Console.WriteLine("Sales clients added: " + synced.O + ", purchase clients added: " + synced.J + ", chart codes mapped: " + synced.T);
+            Console.WriteLine("Sales clients added: " + synced.SalesClientsAdded + ", purchase clients added: " + synced.J + ", chart codes mapped: " + synced.ChartCodesMapped);
             int id = batch.Id;
             using (CoreDataModel stored = new CoreDataModel(AppSession.Instance.GetConnectionString()))
             {

@@ -9,9 +9,9 @@ namespace A
     public struct WN
     {
         public int Z;
-        public int O;
+        public int SalesClientsAdded;
         public int J;
-        public int T;
+        public int ChartCodesMapped;
         public int MB;
     }
 }

@@ -85,7 +85,7 @@ public class ImportBatch
 
         var result = new WN
         {
-            O = salesResult.Inserted
+            SalesClientsAdded = salesResult.Inserted
         };
 
         salesSource.Release();
@@ -105,7 +105,7 @@ public class ImportBatch
         var mappingProcessor = new ChartImporter(dataLoader, dataContext, currentImport, nominalMappings);
         var mappingResult  = mappingProcessor.ImportCharts();
 
-        result.T = mappingResult.J;
+        result.ChartCodesMapped = mappingResult.J;
 
         var nominalLedgerSync = new NominalLedgerSync(dataLoader.NomCodes, dataContext, clientId, currentImport);
         nominalLedgerSync.Sync();
