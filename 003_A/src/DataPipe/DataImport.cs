@@ -41,7 +41,7 @@ namespace DataPipe
 			get { return _newLedgers; }
 		}
 
-		public List<Row> Result
+		public List<Row> NewRows
 		{
 			get { return _dw; }
 		}
@@ -52,7 +52,7 @@ namespace DataPipe
 			set { _processed = value; }
 		}
 
-		public List<Row> Result1
+		public List<Row> ChangedRows
 		{
 			get { return _stg; }
 		}
@@ -90,7 +90,7 @@ namespace DataPipe
 				_newLedgers.AddRange(source.Where(x => codes.Contains(x.NominalCode)));
 			}
 
-			// Result gets the transactions whose code matched no ledger row, and Result1 gets the
+			// NewRows gets the transactions whose code matched no ledger row, and ChangedRows gets the
 			// merged rows.
 			_dw.AddRange(_joinOperation.DwStagingRows);
 			_stg.AddRange(_joinOperation.DwDataRows);

@@ -47,8 +47,8 @@ public class NominalLedgerSync
         synchronizer.Execute();
 
         DeleteNominalLedgers(synchronizer.NewLedgers);
-        ApplyNominalLedgerChanges(synchronizer.Result,
-                     synchronizer.Result1);
+        ApplyNominalLedgerChanges(synchronizer.NewRows,
+                     synchronizer.ChangedRows);
     }
 
     /// <summary>
