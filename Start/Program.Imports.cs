@@ -96,15 +96,15 @@ namespace Start
         static int RunImport(int clientId, string dataPath)
         {
             CoreDataModel model = AppSession.Instance.DataModel;
-            ImportBatch import = new ImportBatch(clientId, 0, dataPath);
-            Import batch = import.FindOrCreateImport(model);
-            A.WN synced = import.ImportMasterData(model);
-            import.UpdateBaseCurrency(model);
+            ImportBatch importBatch = new ImportBatch(clientId, 0, dataPath);
+            Import batch = importBatch.FindOrCreateImport(model);
+            A.WN synced = importBatch.ImportMasterData(model);
+            importBatch.UpdateBaseCurrency(model);
             int inserted;
             using (SQLiteConnection connection = new SQLiteConnection(AppSession.Instance.GetConnectionString()))
             {
                 connection.Open();
-                inserted = import.ImportTransactions(null, connection);
+                inserted = importBatch.ImportTransactions(null, connection);
             }
             Console.WriteLine("Import " + batch.Id + " for client " + clientId);
             Console.WriteLine("Sales clients added: " + synced.SalesClientsAdded + ", purchase clients added: " + synced.J + ", chart codes mapped: " + synced.ChartCodesMapped);

@@ -102,10 +102,10 @@ public class ImportBatch
 
         var nominalMappings        = NominalLedgerMapper.ToNameMap(dataLoader.NomCodes);
 
-        var mappingProcessor = new ChartImporter(dataLoader, dataContext, currentImport, nominalMappings);
-        var mappingResult  = mappingProcessor.ImportCharts();
+        var chartImporter = new ChartImporter(dataLoader, dataContext, currentImport, nominalMappings);
+        var chartResult  = chartImporter.ImportCharts();
 
-        result.ChartCodesMapped = mappingResult.J;
+        result.ChartCodesMapped = chartResult.J;
 
         var nominalLedgerSync = new NominalLedgerSync(dataLoader.NomCodes, dataContext, clientId, currentImport);
         nominalLedgerSync.Sync();
