@@ -147,8 +147,7 @@ namespace A
                             // A title that matches this fixed text gets a fixed category number.
                             // It does not use up a number from the running counter, so the
                             // headings after it keep consecutive numbers.
-                            bool flag = StringComparer.AreEqual(title, XZB.J(2496));
-                            if (flag)
+                            if (StringComparer.AreEqual(title, XZB.J(2496)))
                             {
                                 titleCategory = PZB.T(1436);
                             }

@@ -82,10 +82,9 @@ namespace DataPipe
 			// Skips the database query when every code found a transaction.
 			if (codes.Any())
 			{
-				var obj = Entities.NominalLedgers;
 				// All of the client's ledgers are loaded first, and the match on codes then runs
 				// in memory.
-				var source = obj.Where(nl => nl.ClientId == _clientid)
+				var source = Entities.NominalLedgers.Where(nl => nl.ClientId == _clientid)
 					.ToList();
 				_newLedgers.AddRange(source.Where(x => codes.Contains(x.NominalCode)));
 			}
