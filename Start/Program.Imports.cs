@@ -23,7 +23,7 @@ namespace Start
         /// <summary>
         /// csv-import &lt;clientId&gt; &lt;Type&gt;=&lt;file&gt;...: the CSV import, each file named with its
         /// CsvImportEntityType (NominalLedger, Chart, TransactionJournal). The validator checks the files;
-        /// when none is refused they become the client's CSV files and RN imports them.
+        /// when none is refused they become the client's CSV files and CsvImporter imports them.
         /// </summary>
         static int RunCsvImport(int clientId, string[] inputs)
         {
@@ -53,7 +53,7 @@ namespace Start
                 }
                 stored.SubmitChanges();
             }
-            new A.RN(model, clientId).T();
+            new A.CsvImporter(model, clientId).Import();
             Client client = model.Clients.Single(c => c.Id == clientId);
             Import import = client.Imports.OrderByDescending(i => i.Id).First();
             Console.WriteLine("Import " + import.Id + ": " + import.Transactions.Count() + " transactions, " + client.NominalLedgers.Count + " nominal codes, charts: "
@@ -91,23 +91,23 @@ namespace Start
 
         /// <summary>
         /// import &lt;clientId&gt; &lt;ODBC connection string&gt;: one import batch from the accounting package
-        /// as the program runs it (CN: MB, BB, ZB, then SB in its own transaction); prints what came in.
+        /// as the program runs it (ImportBatch: FindOrCreateImport, ImportMasterData, UpdateBaseCurrency, then ImportTransactions in its own transaction); prints what came in.
         /// </summary>
         static int RunImport(int clientId, string dataPath)
         {
             CoreDataModel model = AppSession.Instance.DataModel;
-            CN import = new CN(clientId, 0, dataPath);
-            Import batch = import.MB(model);
-            A.WN synced = import.BB(model);
-            import.ZB(model);
+            ImportBatch importBatch = new ImportBatch(clientId, 0, dataPath);
+            Import batch = importBatch.FindOrCreateImport(model);
+            A.WN synced = importBatch.ImportMasterData(model);
+            importBatch.UpdateBaseCurrency(model);
             int inserted;
             using (SQLiteConnection connection = new SQLiteConnection(AppSession.Instance.GetConnectionString()))
             {
                 connection.Open();
-                inserted = import.SB(null, connection);
+                inserted = importBatch.ImportTransactions(null, connection);
             }
             Console.WriteLine("Import " + batch.Id + " for client " + clientId);
-            Console.WriteLine("Sales clients added: " + synced.O + ", purchase clients added: " + synced.J + ", chart codes mapped: " + synced.T);
+            Console.WriteLine("Sales clients added: " + synced.SalesClientsAdded + ", purchase clients added: " + synced.J + ", chart codes mapped: " + synced.ChartCodesMapped);
             int id = batch.Id;
             using (CoreDataModel stored = new CoreDataModel(AppSession.Instance.GetConnectionString()))
             {

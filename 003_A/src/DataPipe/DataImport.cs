@@ -41,7 +41,7 @@ namespace DataPipe
 			get { return _newLedgers; }
 		}
 
-		public List<Row> Result
+		public List<Row> NewRows
 		{
 			get { return _dw; }
 		}
@@ -52,7 +52,7 @@ namespace DataPipe
 			set { _processed = value; }
 		}
 
-		public List<Row> Result1
+		public List<Row> ChangedRows
 		{
 			get { return _stg; }
 		}
@@ -82,15 +82,14 @@ namespace DataPipe
 			// Skips the database query when every code found a transaction.
 			if (codes.Any())
 			{
-				var obj = Entities.NominalLedgers;
 				// All of the client's ledgers are loaded first, and the match on codes then runs
 				// in memory.
-				var source = obj.Where(nl => nl.ClientId == _clientid)
+				var source = Entities.NominalLedgers.Where(nl => nl.ClientId == _clientid)
 					.ToList();
 				_newLedgers.AddRange(source.Where(x => codes.Contains(x.NominalCode)));
 			}
 
-			// Result gets the transactions whose code matched no ledger row, and Result1 gets the
+			// NewRows gets the transactions whose code matched no ledger row, and ChangedRows gets the
 			// merged rows.
 			_dw.AddRange(_joinOperation.DwStagingRows);
 			_stg.AddRange(_joinOperation.DwDataRows);
