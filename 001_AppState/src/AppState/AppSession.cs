@@ -216,7 +216,7 @@ namespace AppState
             AppSession.timeoutSetting.SetTimeout(value);
         }
         /// <summary>
-        /// The cached instance is reused only when its WW check passes for this model. Otherwise it
+        /// The cached instance is reused only when its BelongsTo check passes for this model. Otherwise it
         /// is replaced.
         /// </summary>
         public DataSourceCache GetDataSource(CoreDataModel model)
@@ -225,8 +225,7 @@ namespace AppState
             DataSourceCache result;
             if (flag)
             {
-                bool flag2 = this.dataSourceCache.WW(model);
-                if (flag2)
+                if (this.dataSourceCache.BelongsTo(model))
                 {
                     result = this.dataSourceCache;
                     return result;

@@ -16,7 +16,7 @@ namespace AppState
         /// <summary>
         /// True when this cache belongs to the given model.
         /// </summary>
-        public bool WW(CoreDataModel model)
+        public bool BelongsTo(CoreDataModel model)
         {
             return this.model == model;
         }
