@@ -23,7 +23,7 @@ namespace AppState
         /// <summary>
         /// The transaction type with this code, or null when the model has none.
         /// </summary>
-        public TransactionType GW(string code)
+        public TransactionType GetTransactionType(string code)
         {
             TransactionType transactionType;
             if (!this.transactionTypes.TryGetValue(code, out transactionType))

@@ -111,7 +111,7 @@ namespace A {
                 PaidFlag = (YZB.Z(ZOB.Z(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1156) ? 1 : 0,
                 TaxAmount = Convert.ToDecimal(row[XZB.J(2328)]),
                 TransactionNumber = (int)row[XZB.J(1784)],
-                TransactionTypes = transactionTypes.GW(ZOB.Z(row[XZB.J(1844)])),
+                TransactionTypes = transactionTypes.GetTransactionType(ZOB.Z(row[XZB.J(1844)])),
                 CreatedDate = (DateTime?)row[XZB.J(1903)],
                 Deleted = (int)(short)row[XZB.J(1878)],
                 ModifiedDate = (DateTime?)row[XZB.J(1940)],
