@@ -131,7 +131,7 @@ namespace AppState
         }
         public List<ClientSubscription> GetSubscriptions()
         {
-            return ClientSubscription.XB(this.CurrentClient, true);
+            return ClientSubscription.GetSubscriptions(this.CurrentClient, true);
         }
         /// <summary>
         /// index counts only non-archived charts, so an index past that count throws

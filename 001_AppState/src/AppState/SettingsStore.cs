@@ -22,7 +22,7 @@ namespace AppState
     /// </summary>
     public class ClientSubscription
     {
-        public static List<ClientSubscription> XB(Client client, bool activeOnly)
+        public static List<ClientSubscription> GetSubscriptions(Client client, bool activeOnly)
         {
             return new List<ClientSubscription>();
         }
