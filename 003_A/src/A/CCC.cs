@@ -238,9 +238,9 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
             // value it cannot convert.
             command.Parameters[7].Value = Convert.ToDecimal(row.Amount);
             command.Parameters[8].Value = row.DeletedFlag;
-            // Both record dates pass through KOC.J before they are bound.
-            command.Parameters[9].Value = KOC.J(row.RecordCreateDate);
-            command.Parameters[10].Value = KOC.J(row.RecordModifyDate);
+            // Both record dates pass through NullableHelper.CheckNullableDate before they are bound.
+            command.Parameters[9].Value = NullableHelper.CheckNullableDate(row.RecordCreateDate);
+            command.Parameters[10].Value = NullableHelper.CheckNullableDate(row.RecordModifyDate);
             command.Parameters[11].Value = row.DeptNumber;
         }
     }

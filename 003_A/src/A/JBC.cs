@@ -140,7 +140,7 @@ namespace A
             command.Parameters[2].Value = client;
             command.Parameters[3].Value = row.Date;
             command.Parameters[4].Value = row.Details;
-            command.Parameters[5].Value = KOC.J(row.DueDate);
+            command.Parameters[5].Value = NullableHelper.CheckNullableDate(row.DueDate);
             command.Parameters[6].Value = row.GrossAmount;
             command.Parameters[7].Value = row.InvoiceReference;
             command.Parameters[8].Value = row.InvoiceReferenceNumeric;
@@ -150,8 +150,8 @@ namespace A
             command.Parameters[12].Value = row.TranNumber;
             command.Parameters[13].Value = ImportId;
             command.Parameters[14].Value = row.DeletedFlag;
-            command.Parameters[15].Value = KOC.J(row.RecordCreateDate);
-            command.Parameters[16].Value = KOC.J(row.RecordModifyDate);
+            command.Parameters[15].Value = NullableHelper.CheckNullableDate(row.RecordCreateDate);
+            command.Parameters[16].Value = NullableHelper.CheckNullableDate(row.RecordModifyDate);
             command.Parameters[17].Value = row.HeaderNumber;
             if (command.ExecuteNonQuery() != 1)
                 throw new Exception(string.Format("An error occurred when writing {0} ledger header row", ledgerType));

@@ -86,7 +86,7 @@ namespace A {
       // ORDER_REF is read as an Int32 into the numeric invoice reference, so a non-numeric value
       // makes the read throw.
       var invoiceReferenceNumeric = reader.GetInt32(5);
-      var dueDate = KOC.Z(reader, 6);
+      var dueDate = NullableHelper.ReadNullableDate(reader, 6);
       var grossAmount = reader.GetDouble(7);
       var exchangeReference = reader.GetString(8);
       var netAmount = reader.GetDouble(9);
@@ -96,8 +96,8 @@ namespace A {
       var date = reader.GetDate(11);
       var headerNumber = reader.GetInt32(12);
       var deletedFlag = reader.GetInt16(13);
-      var recordCreateDate = KOC.Z(reader, 14);
-      var recordModifyDate = KOC.Z(reader, 15);
+      var recordCreateDate = NullableHelper.ReadNullableDate(reader, 14);
+      var recordModifyDate = NullableHelper.ReadNullableDate(reader, 15);
       header = new LedgerHeader(tranNumber, type, accountReference, details, invoiceReference, invoiceReferenceNumeric, dueDate, grossAmount, exchangeReference, netAmount, taxAmount, date, headerNumber, deletedFlag, recordCreateDate, recordModifyDate);
       return header;
     }

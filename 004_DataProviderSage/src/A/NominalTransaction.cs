@@ -57,12 +57,12 @@ namespace A {
       var tranNumber = reader.GetInt32(0);
       var type = reader.GetString(1);
       var nominalCode = reader.GetString(2);
-      System.DateTime date = KOC.Z(reader, 3);
+      System.DateTime date = NullableHelper.ReadNullableDate(reader, 3);
       var details = reader.GetString(4);
       var amount = reader.GetDouble(5);
       var deletedFlag = reader.GetInt16(6);
-      System.DateTime recordCreateDate = KOC.Z(reader, 7);
-      System.DateTime recordModifyDate = KOC.Z(reader, 8);
+      System.DateTime recordCreateDate = NullableHelper.ReadNullableDate(reader, 7);
+      System.DateTime recordModifyDate = NullableHelper.ReadNullableDate(reader, 8);
       var deptNumber = reader.GetInt16(9);
       transaction = new NominalTransaction(tranNumber, type, nominalCode, date, details, amount, deletedFlag, recordCreateDate, recordModifyDate, deptNumber);
       return transaction;

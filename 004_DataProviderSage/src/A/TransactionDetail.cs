@@ -114,8 +114,8 @@ namespace A {
       var invoiceReference = reader.GetString(8);
       var exchangeReference = reader.GetString(9);
       var deletedFlag = reader.GetInt16(10);
-      var createdDate = KOC.Z(reader, 11);
-      var modifiedDate = KOC.Z(reader, 12);
+      var createdDate = NullableHelper.ReadNullableDate(reader, 11);
+      var modifiedDate = NullableHelper.ReadNullableDate(reader, 12);
       var headerNumber = reader.GetInt32(13);
       var splitNumber = reader.GetInt32(14);
       detail = new TransactionDetail(tranNumber, type, date, nominalCode, details, grossAmount, netAmount, taxAmount, invoiceReference, exchangeReference, deletedFlag, createdDate, modifiedDate, headerNumber, splitNumber);

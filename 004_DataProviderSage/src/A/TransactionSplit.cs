@@ -60,11 +60,11 @@ namespace A {
       var splitCrossRef = reader.GetInt32(3);
       var reference = reader.GetString(4);
       var details = reader.GetString(5);
-      var date = KOC.Z(reader, 6);
+      var date = NullableHelper.ReadNullableDate(reader, 6);
       var amount = reader.GetDouble(7);
       var deletedFlag = reader.GetInt16(8);
-      var createdDate = KOC.Z(reader, 9);
-      var modifiedDate = KOC.Z(reader, 10);
+      var createdDate = NullableHelper.ReadNullableDate(reader, 9);
+      var modifiedDate = NullableHelper.ReadNullableDate(reader, 10);
       split = new TransactionSplit(type, usageNumber, splitNumber, splitCrossRef, reference, details, date, amount, deletedFlag, createdDate, modifiedDate);
       return split;
     }

@@ -6,12 +6,12 @@ namespace A {
   /// Date values between ODBC and the database: a NULL date reads as DateTime.MinValue, and
   /// DateTime.MinValue is bound back as NULL.
   /// </summary>
-  public static class KOC {
-    public static DateTime Z(OdbcDataReader reader, int ordinal) {
+  public static class NullableHelper {
+    public static DateTime ReadNullableDate(OdbcDataReader reader, int ordinal) {
       return reader.IsDBNull(ordinal) ? DateTime.MinValue : reader.GetDateTime(ordinal);
     }
 
-    public static object J(DateTime value) {
+    public static object CheckNullableDate(DateTime value) {
       return value == DateTime.MinValue ? (object)DBNull.Value : value;
     }
   }
