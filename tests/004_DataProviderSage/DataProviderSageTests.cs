@@ -14,7 +14,7 @@ namespace Tests.DataProviderSageTests
         [Fact]
         public void RefreshFillsTheStageFromThePackagesTables()
         {
-            var loader = new BWB(TestDatabase.Package(
+            var loader = new OdbcStageLoader(TestDatabase.Package(
                 "INSERT INTO CAT_TITLE VALUES (1, 2, 'Sales')",
                 "INSERT INTO CATEGORY VALUES (1, 2, 'Turnover', '4000', '4999')",
                 "INSERT INTO CHART_LIST VALUES (1, 'Main'), (2, 'Second')",
@@ -41,7 +41,7 @@ namespace Tests.DataProviderSageTests
         [Fact]
         public void WithoutABaseCurrencyTheSymbolIsPound()
         {
-            Assert.Equal("£", new BWB(TestDatabase.Package("INSERT INTO CURRENCY VALUES (0, 'USD')")).SystemCurrencySymbol());
+            Assert.Equal("£", new OdbcStageLoader(TestDatabase.Package("INSERT INTO CURRENCY VALUES (0, 'USD')")).SystemCurrencySymbol());
         }
 
         [Fact]

@@ -18,13 +18,13 @@ public partial class SageTransactionSynchronizer
 	/// </summary>
 	private MultiDictionary<int, JH> transactionMap = new MultiDictionary<int, JH>(true);
 
-	private BWB loader;
+	private OdbcStageLoader loader;
 
 	private CoreDataModel databaseContext;
 
 	private GA boTransactionUtils;
 
-	public BWB Loader
+	public OdbcStageLoader Loader
 	{
 		get
 		{

@@ -17,7 +17,7 @@ namespace DataPipe;
 public class CN
 {
     private readonly string     dataPath;
-    private readonly BWB        dataLoader;
+    private readonly OdbcStageLoader        dataLoader;
     private          int        importId;
     private readonly int clientId;
 
@@ -26,7 +26,7 @@ public class CN
         this.clientId = clientId;
         this.importId   = importId;
         this.dataPath = dataPath;
-            dataLoader = new BWB(dataPath);
+            dataLoader = new OdbcStageLoader(dataPath);
     }
 
     /// <summary>

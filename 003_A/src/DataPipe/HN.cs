@@ -15,12 +15,12 @@ using Rhino.Etl.Core;
 /// </summary>
 public class HN
 {
-    private readonly BWB dataLoader;
+    private readonly OdbcStageLoader dataLoader;
     private readonly CoreDataModel   databaseContext;
     private readonly int clientId;
     private readonly Import currentImport;
 
-    public HN(BWB dataLoader, CoreDataModel databaseContext, int clientId, Import currentImport)
+    public HN(OdbcStageLoader dataLoader, CoreDataModel databaseContext, int clientId, Import currentImport)
     {
         this.dataLoader          = dataLoader;
         this.databaseContext            = databaseContext;
@@ -28,7 +28,7 @@ public class HN
         this.currentImport           = currentImport;
     }
 
-    public BWB           DataLoader
+    public OdbcStageLoader           DataLoader
     {
         get
         {

@@ -7,9 +7,9 @@ namespace DataPipe
 {
     /// <summary>
     /// Reads the package's charts over ODBC for the chart comparison: the chart list, category titles
-    /// and categories as BWB reads them, and the chart definition, the nominal codes of each chart.
+    /// and categories as OdbcStageLoader reads them, and the chart definition, the nominal codes of each chart.
     /// </summary>
-    public class NominalCodeOdbcStageLoader : BWB
+    public class NominalCodeOdbcStageLoader : OdbcStageLoader
     {
         public NominalCodeOdbcStageLoader(string odbcConnection) : base(odbcConnection)
         {

@@ -15,12 +15,12 @@ namespace DataPipe;
 /// </summary>
 public class PN
 {
-    private readonly BWB dataLoader;
+    private readonly OdbcStageLoader dataLoader;
     private readonly CoreDataModel dataContext;
     private readonly Import currentImport;
     private readonly Dictionary<string, string> nominalNames;
 
-    public PN(BWB dataLoader, CoreDataModel dataContext, Import currentImport, Dictionary<string, string> nominalNames)
+    public PN(OdbcStageLoader dataLoader, CoreDataModel dataContext, Import currentImport, Dictionary<string, string> nominalNames)
     {
         this.dataLoader = dataLoader;
         this.dataContext = dataContext;

@@ -170,7 +170,7 @@ namespace DataProviderSage.OdbcStage
 
 }
 
-// The table adapters, beside BWB and the ledger managers that use them.
+// The table adapters, beside OdbcStageLoader and the ledger managers that use them.
 namespace DataProviderSage
 {
     /// <summary>

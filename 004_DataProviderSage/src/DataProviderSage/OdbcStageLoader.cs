@@ -10,7 +10,7 @@ namespace DataProviderSage
     /// Holds lookup tables read over ODBC. Each property stays null until its Refresh method has
     /// run. Each Refresh replaces the table rather than merging into it.
     /// </summary>
-    public class BWB 
+    public class OdbcStageLoader 
     {
         protected OdbcStage.CAT_TITLEDataTable _Categories;
         protected OdbcStage.CATEGORYDataTable _Categories1;
@@ -50,7 +50,7 @@ namespace DataProviderSage
             get { return this._Departments; }
         }
 
-        public BWB(String OdbcConnection)
+        public OdbcStageLoader(String OdbcConnection)
         {
             this._OdbcConnection = OdbcConnection;
         }
