@@ -4,17 +4,17 @@ using System.Data.Odbc;
 
 namespace DataProviderSage 
 {
-    public class IJB 
+    public class SystemInfoReader 
     {
         /// <summary>
         /// Opens the given connection itself, so it must arrive closed, and closes it after
-        /// reading. Values come from the last row read; with no rows the returned MWB keeps its
+        /// reading. Values come from the last row read; with no rows the returned SystemInfo keeps its
         /// defaults. Null columns fall back to '(None)', 1300, 2100 and '01/01/1900'.
         /// </summary>
-        public virtual MWB GetInfo(OdbcConnection Conn) 
+        public virtual SystemInfo GetInfo(OdbcConnection Conn) 
         {
             Conn.Open();
-            MWB ret=new MWB();
+            SystemInfo ret=new SystemInfo();
             using (OdbcCommand cmd = new OdbcCommand("CHOOSE IF(ISNULL(ac_VatCountry),'(None)',ac_VatCountry), ac_DefaultCatForSCustom,ac_DefaultCatForSSupplier,ac_DefaultCatForPCustom,ISNULL(ac_DefaultNomCodeS, 1300),ISNULL(ac_DefaultNomCodeP, 2100), IF(CAST(b_SysInfo AS VAR(19)) IS NULL,'01/01/1900',CAST(b_SysInfo AS VAR(19))),CHOOSE(_r__com_AccountSystemOptionsBits,12298,6170,12298,10249)  FROM _btsysinfo", Conn))
             using (OdbcDataReader Reader = cmd.ExecuteReader()) 
             {

@@ -1,9 +1,9 @@
 namespace DataProviderSage
 {
     /// <summary>
-    /// The package's system settings as IJB reads them.
+    /// The package's system settings as SystemInfoReader reads them.
     /// </summary>
-    public class MWB
+    public class SystemInfo
     {
         public string SystemCountry { get; set; }
         public int AccountDefaultCatSCustomer { get; set; }
