@@ -10,7 +10,7 @@ namespace DataProviderSage
     /// <summary>
     /// Loads an assembly embedded as a manifest resource and answers resource lookups from it.
     /// </summary>
-    internal class IKB
+    internal class EmbeddedAssemblyResolver
     {
         static Assembly resAssembly = null;
 
@@ -18,7 +18,7 @@ namespace DataProviderSage
         /// The handlers are hooked before Assembly.Load so that this load can be served from the
         /// embedded copy when normal probing fails.
         /// </summary>
-        static IKB()
+        static EmbeddedAssemblyResolver()
         {
             AppDomain.CurrentDomain.ResourceResolve += new ResolveEventHandler(currentDomain_ResourceResolve);
             AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
