@@ -23,7 +23,7 @@ namespace Tests.CsvImportTests
             var journals = new CsvImportFile("journals.csv", CsvImportEntityType.TransactionJournal);
             var day = new DateTime(2020, 7, 1);
             journals.ValidateJournals(
-                new List<YJB> { new YJB(1, "JD", "4000", day, "in", 10, 0, day, day, 0), new YJB(1, "JC", "9999", day, "out", -10, 0, day, day, 0) },
+                new List<SageUkNominalTransaction> { new SageUkNominalTransaction(1, "JD", "4000", day, "in", 10, 0, day, day, 0), new SageUkNominalTransaction(1, "JC", "9999", day, "out", -10, 0, day, day, 0) },
                 new HashSet<string> { "4000" },
                 new HashSet<string> { "JD", "JC" });
             CsvImportFile.ValidationMessage unknown = Assert.Single(journals.GetMessages(), m => m.Type == CsvImportFile.MessageType.UnknownNominalCode);

@@ -66,7 +66,7 @@ namespace Tests.DataProviderSageTests
             using (var reader = new CsvReader.CsvReader(new StreamReader(file), true))
             {
                 Assert.True(reader.ReadNextRecord());
-                Assert.Equal("Rent, May", YJB.LoadFromCsvReader(reader).Details);
+                Assert.Equal("Rent, May", SageUkNominalTransaction.LoadFromCsvReader(reader).Details);
                 var error = Assert.Throws<MalformedCsvException>(() => reader.ReadNextRecord());
                 Assert.Contains("line 3", error.Message);
             }

@@ -23,7 +23,7 @@ namespace A
     public class BBB : EtlProcess
     {
         private readonly IEnumerable<SalesLedgerUsage> SLHeaders = null;
-        private readonly IEnumerable<DJB> SLLines = null;
+        private readonly IEnumerable<SageUkTransactionSplit> SLLines = null;
         private IMB processingJoin;
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace A
         /// <summary>
         /// Constructor for Left JOIN lines - should be from SalesLedgerUsage
         /// </summary>
-        public BBB(IEnumerable<SalesLedgerUsage> left, IEnumerable<DJB> right)
+        public BBB(IEnumerable<SalesLedgerUsage> left, IEnumerable<SageUkTransactionSplit> right)
         {
             this.SLHeaders = left;
             this.SLLines = right;
@@ -270,18 +270,18 @@ namespace A
         /// </summary>
         public class DMB : Rhino.Etl.Core.Operations.AbstractOperation
         {
-            IEnumerable<DJB> sageSageLedgerLines = null;
+            IEnumerable<SageUkTransactionSplit> sageSageLedgerLines = null;
 
-            public DMB(IEnumerable<DJB> sageSalesledgerLine)
+            public DMB(IEnumerable<SageUkTransactionSplit> sageSalesledgerLine)
             {
                 this.sageSageLedgerLines = sageSalesledgerLine; 
             }
 
             public override IEnumerable<Row> Execute(IEnumerable<Row> rows)
             {
-                foreach (DJB line in sageSageLedgerLines)
+                foreach (SageUkTransactionSplit line in sageSageLedgerLines)
                 {
-                    // Row.FromObject uses DJB's public property names as keys, so DJB needs
+                    // Row.FromObject uses SageUkTransactionSplit's public property names as keys, so SageUkTransactionSplit needs
                     // HeaderKey, Details, Amount, Deleted, CreatedDate and ModifiedDate for the
                     // join and the copy to work.
                     Row row = Row.FromObject(line);

@@ -16,9 +16,9 @@ namespace A
             "INSERT INTO Transactions (Id, TransactionTypeId, TransactionNumber, NominalCode, ImportId, Description, "
             + "Date, Amount, Deleted, CreatedDate, ModifiedDate, DepartmentId) VALUES (?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
 
-        private readonly List<YJB> rows;
+        private readonly List<SageUkNominalTransaction> rows;
 
-        public CBB(SQLiteConnection connection, int importId, int clientId, List<YJB> rows) : base(connection, importId, clientId)
+        public CBB(SQLiteConnection connection, int importId, int clientId, List<SageUkNominalTransaction> rows) : base(connection, importId, clientId)
         {
             this.rows = rows;
         }
@@ -29,7 +29,7 @@ namespace A
             var result = new InsertReturn();
             using (var command = new SQLiteCommand(InsertSql, DbConnection))
             {
-                foreach (YJB row in rows)
+                foreach (SageUkNominalTransaction row in rows)
                 {
                     object[] values =
                     {

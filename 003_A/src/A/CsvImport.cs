@@ -236,14 +236,14 @@ namespace A
         /// <summary>
         /// Loads the whole file into memory. A file with only a header line gives an empty list.
         /// </summary>
-        public static List<YJB> ReadRecords(string path)
+        public static List<SageUkNominalTransaction> ReadRecords(string path)
         {
-            List<YJB> list = new List<YJB>();
+            List<SageUkNominalTransaction> list = new List<SageUkNominalTransaction>();
             using (CsvReader.CsvReader csvReader = CsvImport.OpenReader(path))
             {
                 while (csvReader.ReadNextRecord())
                 {
-                    list.Add(YJB.LoadFromCsvReader(csvReader));
+                    list.Add(SageUkNominalTransaction.LoadFromCsvReader(csvReader));
                 }
             }
             return list;

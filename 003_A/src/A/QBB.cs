@@ -95,7 +95,7 @@ public class CsvImportValidator
                         Dictionary<string, string> nominalCodes = rows
                             .Select(static (Row r) => r)
                             .ToDictionary(static (Row r) => StringCaster.Cast(r["nominal_code"]), static (Row r) => StringCaster.Cast(r["narrative"]));
-                        List<YJB> journals = CsvImport.ReadRecords(file.FilePath);
+                        List<SageUkNominalTransaction> journals = CsvImport.ReadRecords(file.FilePath);
                         file.ValidateJournals(
                             journals,
                             nominalCodes.Keys.ToHashSet(),
@@ -348,13 +348,13 @@ public class CsvImportFile(string filePath, CsvImportEntityType entityType)
 
     public List<ValidationMessage> GetMessages() => messages;
 
-    public void ValidateJournals(List<YJB> journals, HashSet<string> nominalCodes, HashSet<string> transactionTypes)
+    public void ValidateJournals(List<SageUkNominalTransaction> journals, HashSet<string> nominalCodes, HashSet<string> transactionTypes)
     {
         ValidateHeaders();
         // rowNumber is advanced at the end of each pass, so the first journal is row 2.
         int rowNumber = 2; // Starts from 2 because of the CSV headers.
 
-        foreach (YJB journal in journals)
+        foreach (SageUkNominalTransaction journal in journals)
         {
             // Validate nominal codes if they exist in the nominal ledger.
             if (!nominalCodes.Contains(journal.NominalCode))

@@ -22,7 +22,7 @@ namespace A
         private IEnumerable<SalesLedgerHeader> processed;
 
         private IEnumerable<Transaction> transactions;
-        private readonly IEnumerable<YJB> ledgerEntries;
+        private readonly IEnumerable<SageUkNominalTransaction> ledgerEntries;
         private readonly List<Row> leftOrphans;
         private readonly List<Row> rightOrphans;
         private readonly List<Row> updatedRows;
@@ -48,9 +48,9 @@ namespace A
 
         public class LedgerEntryRowsOperation : AbstractOperation
         {
-            private readonly IEnumerable<YJB> ledgerEntries;
+            private readonly IEnumerable<SageUkNominalTransaction> ledgerEntries;
 
-            public LedgerEntryRowsOperation(IEnumerable<YJB> ledgerEntries)
+            public LedgerEntryRowsOperation(IEnumerable<SageUkNominalTransaction> ledgerEntries)
             {
                 this.ledgerEntries = ledgerEntries;
             }
@@ -59,7 +59,7 @@ namespace A
             {
                 // Rows are produced lazily, so ledgerEntries is only enumerated when the join
                 // pulls from this operation.
-                foreach (YJB ledger in ledgerEntries)
+                foreach (SageUkNominalTransaction ledger in ledgerEntries)
                 {
                     // These XZB.J arguments are the row keys that the join and UpdateFromLedger
                     // read back. Changing one here breaks those lookups.

@@ -13,7 +13,7 @@ namespace DataProviderSage
     /// Row with getters only: every value is set once by the constructor and cannot be changed
     /// afterwards.
     /// </summary>
-    public class EJB
+    public class SageUkLedgerHeader
     {
         Int32 _TranNumber;
 
@@ -127,7 +127,7 @@ namespace DataProviderSage
         /// Parameter order must match the column ordinals in LoadFromDataReader. The order of the
         /// assignments inside the constructor does not matter.
         /// </summary>
-        public EJB(Int32 TranNumber, String Type, String AccountReference, String Details, String InvoiceReference, Int32 InvoiceReferenceNumeric, DateTime DueDate, Double GrossAmount, String Currency, Double NetAmount, Double TaxAmount, DateTime Date, Int32 HeaderNumber, Int16 DeletedFlag, DateTime RecordCreateDate, DateTime RecordModifyDate)
+        public SageUkLedgerHeader(Int32 TranNumber, String Type, String AccountReference, String Details, String InvoiceReference, Int32 InvoiceReferenceNumeric, DateTime DueDate, Double GrossAmount, String Currency, Double NetAmount, Double TaxAmount, DateTime Date, Int32 HeaderNumber, Int16 DeletedFlag, DateTime RecordCreateDate, DateTime RecordModifyDate)
         {
             this._Currency = Currency;
             this._NetAmount = NetAmount;
@@ -166,9 +166,9 @@ namespace DataProviderSage
         /// Reads columns 0 to 15 by position, so the query must select them in constructor order. A
         /// DBNull in any column throws InvalidCastException rather than giving a default.
         /// </summary>
-        public static EJB LoadFromDataReader(OdbcDataReader Reader)
+        public static SageUkLedgerHeader LoadFromDataReader(OdbcDataReader Reader)
         {
-            EJB ret = new EJB(Reader.GetInt32(0), Reader.GetString(1), Reader.GetString(2), Reader.GetString(3), Reader.GetString(4), Reader.GetInt32(5), Reader.GetDate(6), Reader.GetDouble(7), Reader.GetString(8), Reader.GetDouble(9), Reader.GetDouble(10), Reader.GetDate(11), Reader.GetInt32(12), Reader.GetInt16(13), Reader.GetDate(14), Reader.GetDate(15));
+            SageUkLedgerHeader ret = new SageUkLedgerHeader(Reader.GetInt32(0), Reader.GetString(1), Reader.GetString(2), Reader.GetString(3), Reader.GetString(4), Reader.GetInt32(5), Reader.GetDate(6), Reader.GetDouble(7), Reader.GetString(8), Reader.GetDouble(9), Reader.GetDouble(10), Reader.GetDate(11), Reader.GetInt32(12), Reader.GetInt16(13), Reader.GetDate(14), Reader.GetDate(15));
             return ret;
         }
     }

@@ -14,7 +14,7 @@ namespace DataProviderSage
     /// <summary>
     /// Posting row with getters only, loaded either from ODBC or from a CSV export.
     /// </summary>
-    public class YJB
+    public class SageUkNominalTransaction
     {
         Int32 _TranNumber;
 
@@ -92,7 +92,7 @@ namespace DataProviderSage
             get { return this._DeptNumber; }
         }
 
-        public YJB(Int32 TranNumber, String Type, String NominalCode, DateTime Date, String Details, Double Amount, Int16 DeletedFlag, DateTime RecordCreateDate, DateTime RecordModifyDate, Int16 DeptNumber)
+        public SageUkNominalTransaction(Int32 TranNumber, String Type, String NominalCode, DateTime Date, String Details, Double Amount, Int16 DeletedFlag, DateTime RecordCreateDate, DateTime RecordModifyDate, Int16 DeptNumber)
         {
             this._TranNumber = TranNumber;
             this._Type = Type;
@@ -110,7 +110,7 @@ namespace DataProviderSage
         /// Reads ordinals 21 to 30, so these ten columns must sit at those positions in the
         /// combined query, in the order GetParameters lists them.
         /// </summary>
-        public static YJB LoadFromDataReader(OdbcDataReader Reader)
+        public static SageUkNominalTransaction LoadFromDataReader(OdbcDataReader Reader)
         {
             Int32 TranNumber=Reader.GetInt32(21);
             String Type= Reader.GetString(22);
@@ -122,11 +122,11 @@ namespace DataProviderSage
             DateTime RecordCreateDate=Reader.GetDate(28);
             DateTime RecordModifyDate=Reader.GetDate(29);
             Int16 DeptNumber = Reader.GetInt16(30);
-            YJB ret = new YJB(TranNumber, Type, NominalCode, Date, Details, Amount, DeletedFlag, RecordCreateDate, RecordModifyDate, DeptNumber);
+            SageUkNominalTransaction ret = new SageUkNominalTransaction(TranNumber, Type, NominalCode, Date, Details, Amount, DeletedFlag, RecordCreateDate, RecordModifyDate, DeptNumber);
             return ret;
         }
 
-        public static YJB LoadFromCsvReader(CsvReader.CsvReader Reader )
+        public static SageUkNominalTransaction LoadFromCsvReader(CsvReader.CsvReader Reader )
         {
             // Uses CSV fields 5 to 10. Field 8 becomes Details.
             Int32 TranNumber = Convert.ToInt32(Reader[5]);
@@ -141,13 +141,13 @@ namespace DataProviderSage
             DateTime RecordCreateDate = DateTime.Now;
             DateTime RecordModifyDate = DateTime.MinValue;
             Int16 DeptNumber = 0;
-            YJB ret = new YJB(TranNumber, Type, NominalCode, Date, A_Notes, Amount, DeletedFlag, RecordCreateDate, RecordModifyDate, DeptNumber);
+            SageUkNominalTransaction ret = new SageUkNominalTransaction(TranNumber, Type, NominalCode, Date, A_Notes, Amount, DeletedFlag, RecordCreateDate, RecordModifyDate, DeptNumber);
             return ret;
         }
 
 
         /// <summary>
-        /// Hides object.ToString rather than overriding it, so it runs only through a YJB-typed
+        /// Hides object.ToString rather than overriding it, so it runs only through a SageUkNominalTransaction-typed
         /// reference. DeptNumber is left out of the text.
         /// </summary>
         public String ToString()

@@ -12,7 +12,7 @@ namespace DataProviderSage
     /// Row combining transaction and split columns. InvoiceReference, HeaderNumber and SplitNumber
     /// can be changed after construction; the other values cannot.
     /// </summary>
-    public class HJB
+    public class SageUkTransactionDetail
     {
         Int32 _TranNumber;
 
@@ -118,7 +118,7 @@ namespace DataProviderSage
         }
 
 
-        public HJB(Int32 TranNumber, String Type, DateTime Date, String NominalCode, String Details, Double GrossAmount, Double NetAmount, Double TaxAmount, String Currency, String InvoiceReference, Int16 DeletedFlag, DateTime CreatedDate, DateTime ModifiedDate, Int32 HeaderNumber, Int32 SplitNumber)
+        public SageUkTransactionDetail(Int32 TranNumber, String Type, DateTime Date, String NominalCode, String Details, Double GrossAmount, Double NetAmount, Double TaxAmount, String Currency, String InvoiceReference, Int16 DeletedFlag, DateTime CreatedDate, DateTime ModifiedDate, Int32 HeaderNumber, Int32 SplitNumber)
         {
             this._TranNumber = TranNumber;
             this._Type = Type;
@@ -159,9 +159,9 @@ namespace DataProviderSage
         /// Reads ordinals 25 to 39. Column 27 is read with GetDateTime and columns 36 and 37 with
         /// GetDate; both give DateTime. A DBNull in any column throws InvalidCastException.
         /// </summary>
-        public static HJB LoadFromDataReader(OdbcDataReader Reader)
+        public static SageUkTransactionDetail LoadFromDataReader(OdbcDataReader Reader)
         {
-            HJB ret = new HJB(Reader.GetInt32(25), Reader.GetString(26), Reader.GetDateTime(27), Reader.GetString(28), Reader.GetString(29), Reader.GetDouble(30), Reader.GetDouble(31), Reader.GetDouble(32), Reader.GetString(33), Reader.GetString(34), Reader.GetInt16(35), Reader.GetDate(36), Reader.GetDate(37), Reader.GetInt32(38), Reader.GetInt32(39));
+            SageUkTransactionDetail ret = new SageUkTransactionDetail(Reader.GetInt32(25), Reader.GetString(26), Reader.GetDateTime(27), Reader.GetString(28), Reader.GetString(29), Reader.GetDouble(30), Reader.GetDouble(31), Reader.GetDouble(32), Reader.GetString(33), Reader.GetString(34), Reader.GetInt16(35), Reader.GetDate(36), Reader.GetDate(37), Reader.GetInt32(38), Reader.GetInt32(39));
             return ret;
         }
     }

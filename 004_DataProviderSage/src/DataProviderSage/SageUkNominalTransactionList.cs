@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 
 namespace DataProviderSage
 {
-    public class QJB : List<YJB>
+    public class SageUkNominalTransactionList : List<SageUkNominalTransaction>
     {
         DateTime _RowFilterTo;
 
@@ -19,11 +19,11 @@ namespace DataProviderSage
         /// A RowFilterTo of DateTime.MinValue means no filter. In that case this same list is
         /// returned, not a copy.
         /// </summary>
-        public QJB Filter()
+        public SageUkNominalTransactionList Filter()
         {
             if (this.RowFilterTo != DateTime.MinValue)
             {
-                QJB Ret = new QJB();
+                SageUkNominalTransactionList Ret = new SageUkNominalTransactionList();
                 // The limit is inclusive of its whole day: a RowFilterTo at midnight keeps rows up
                 // to 23:59:59.999 of that day.
                 Ret.AddRange(this.Where(qQ => qQ.Date <= this.RowFilterTo.AddDays(1).AddMilliseconds(-1)).Select(qq => qq));

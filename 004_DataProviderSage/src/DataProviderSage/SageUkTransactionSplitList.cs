@@ -7,7 +7,7 @@ namespace DataProviderSage
     /// List of split rows plus filter settings. This class stores the settings but applies none of
     /// them. Unset dates stay DateTime.MinValue and RowFilter stays null.
     /// </summary>
-    public class NJB : List<DJB>
+    public class SageUkTransactionSplitList : List<SageUkTransactionSplit>
     {
         String _RowFilter;
 

@@ -11,7 +11,7 @@ namespace DataProviderSage
     /// <summary>
     /// Row of split-line data. Every field is readonly and set once by the constructor.
     /// </summary>
-    public class DJB
+    public class SageUkTransactionSplit
     {
         readonly String _Type;
 
@@ -91,7 +91,7 @@ namespace DataProviderSage
         }
 
 
-        public DJB(String Type, Int32 UsageNumber, Int32 SplitNumber, Int32 SplitCrossRef, String Reference, String Details, DateTime Date, Double Amount, Int16 DeletedFlag, DateTime CreatedDate, DateTime ModifiedDate)
+        public SageUkTransactionSplit(String Type, Int32 UsageNumber, Int32 SplitNumber, Int32 SplitCrossRef, String Reference, String Details, DateTime Date, Double Amount, Int16 DeletedFlag, DateTime CreatedDate, DateTime ModifiedDate)
         {
             this._Type = Type;
             this._UsageNumber = UsageNumber;
@@ -119,9 +119,9 @@ namespace DataProviderSage
         /// Ordinals 14 to 24 assume these eleven columns follow fourteen earlier ones in the
         /// combined query. A DBNull in any of them throws InvalidCastException.
         /// </summary>
-        public static DJB LoadFromDataReader(OdbcDataReader Reader)
+        public static SageUkTransactionSplit LoadFromDataReader(OdbcDataReader Reader)
         {
-            DJB ret = new DJB(Reader.GetString(14), Reader.GetInt32(15), Reader.GetInt32(16), Reader.GetInt32(17), Reader.GetString(18), Reader.GetString(19), Reader.GetDate(20), Reader.GetDouble(21), Reader.GetInt16(22), Reader.GetDate(23), Reader.GetDate(24));
+            SageUkTransactionSplit ret = new SageUkTransactionSplit(Reader.GetString(14), Reader.GetInt32(15), Reader.GetInt32(16), Reader.GetInt32(17), Reader.GetString(18), Reader.GetString(19), Reader.GetDate(20), Reader.GetDouble(21), Reader.GetInt16(22), Reader.GetDate(23), Reader.GetDate(24));
             return ret;
         }
     }
