@@ -174,8 +174,8 @@ namespace DataProviderSage.OdbcStage
 namespace DataProviderSage
 {
     /// <summary>
-    /// Fills a table from its SELECT on the connection set (OB, or OdbcConn in the ledger
-    /// managers' spelling); BB and FillDataTable return the number of rows read.
+    /// Fills a table from its SELECT on the connection set (OdbcConn); FillDataTable returns the
+    /// number of rows read.
     /// </summary>
     public abstract class StageTableAdapter : System.ComponentModel.Component
     {
@@ -186,30 +186,23 @@ namespace DataProviderSage
             this.selectCommand = selectCommand;
         }
 
-        public OdbcConnection OB { get; set; }
+        public OdbcConnection OdbcConn { get; set; }
 
-        public OdbcConnection OdbcConn { get => OB; set => OB = value; }
-
-        public int BB(DataTable table)
+        public int FillDataTable(DataTable table)
         {
-            using (var adapter = new OdbcDataAdapter(selectCommand, OB))
+            using (var adapter = new OdbcDataAdapter(selectCommand, OdbcConn))
             {
                 return adapter.Fill(table);
             }
         }
-
-        public int FillDataTable(DataTable table)
-        {
-            return BB(table);
-        }
     }
 
-    public class IGB : StageTableAdapter { public IGB() : base("SELECT CHARTID, CATEGORY, TITLE FROM CAT_TITLE") { } }
-    public class MKB : StageTableAdapter { public MKB() : base("SELECT CHARTID, CATEGORY, MNEMONIC, CATLOW, CATHIGH FROM CATEGORY") { } }
-    public class BKB : StageTableAdapter { public BKB() : base("SELECT SERIAL, NAME FROM CHART_LIST") { } }
-    public class ZKB : StageTableAdapter { public ZKB() : base("SELECT \"Id\", \"Nominal Code\", \"Name\", \"Type\", \"Transaction Ref\" FROM NOMINAL_LEDGER") { } }
-    public class GKB : StageTableAdapter { public GKB() : base("SELECT SageId, AcctNo, Text11, SageGroup, GroupName, Status FROM DEPARTMENT") { } }
-    public class VKB : StageTableAdapter { public VKB() : base("SELECT BASE_FLAG, SYMBOL FROM CURRENCY") { } }
+    public class CategoryTitleAccessor : StageTableAdapter { public CategoryTitleAccessor() : base("SELECT CHARTID, CATEGORY, TITLE FROM CAT_TITLE") { } }
+    public class CategoryAccessor : StageTableAdapter { public CategoryAccessor() : base("SELECT CHARTID, CATEGORY, MNEMONIC, CATLOW, CATHIGH FROM CATEGORY") { } }
+    public class ChartListAccessor : StageTableAdapter { public ChartListAccessor() : base("SELECT SERIAL, NAME FROM CHART_LIST") { } }
+    public class NominalLedgerAccessor : StageTableAdapter { public NominalLedgerAccessor() : base("SELECT \"Id\", \"Nominal Code\", \"Name\", \"Type\", \"Transaction Ref\" FROM NOMINAL_LEDGER") { } }
+    public class DepartmentAccessor : StageTableAdapter { public DepartmentAccessor() : base("SELECT SageId, AcctNo, Text11, SageGroup, GroupName, Status FROM DEPARTMENT") { } }
+    public class CurrencyAccessor : StageTableAdapter { public CurrencyAccessor() : base("SELECT BASE_FLAG, SYMBOL FROM CURRENCY") { } }
     public class SalesLedgerAccessor : StageTableAdapter { public SalesLedgerAccessor() : base("SELECT ACCOUNT_REF, NAME FROM SALES_LEDGER") { } }
     public class PurchaseLedgerAccessor : StageTableAdapter { public PurchaseLedgerAccessor() : base("SELECT ACCOUNT_REF, NAME FROM PURCHASE_LEDGER") { } }
 }

@@ -61,13 +61,13 @@ namespace DataProviderSage
             // separate calls share no connection state.
             using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
             {
-                using (IGB Adapter = new IGB { OB = Conn })
+                using (CategoryTitleAccessor Adapter = new CategoryTitleAccessor { OdbcConn = Conn })
                 {
                     // Constraint checks are off here and in the other Refresh methods, so rows
                     // that break the dataset's keys or relations load instead of throwing.
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CAT_TITLEDataTable Output = Ds.CAT_TITLE;
-                    Int32 ret = Adapter.BB(Output);
+                    Adapter.FillDataTable(Output);
                     this._Categories = Output;
                 }
             }
@@ -77,11 +77,11 @@ namespace DataProviderSage
         {
             using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
             {
-                using (BKB Adapter = new BKB { OB = Conn })
+                using (ChartListAccessor Adapter = new ChartListAccessor { OdbcConn = Conn })
                 {
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CHART_LISTDataTable Output = Ds.CHART_LIST;
-                    Int32 ret = Adapter.BB(Output);
+                    Adapter.FillDataTable(Output);
                     this._ChartList = Output;
                 }
             }
@@ -91,11 +91,11 @@ namespace DataProviderSage
         {
             using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
             {
-                using (MKB Adapter = new MKB { OB = Conn })
+                using (CategoryAccessor Adapter = new CategoryAccessor { OdbcConn = Conn })
                 {
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CATEGORYDataTable Output = Ds.CATEGORY;
-                    Int32 ret = Adapter.BB(Output);
+                    Adapter.FillDataTable(Output);
                     this._Categories1 = Output;
                 }
             }
@@ -105,11 +105,11 @@ namespace DataProviderSage
         {
             using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
             {
-                using (GKB Adapter = new GKB { OB = Conn })
+                using (DepartmentAccessor Adapter = new DepartmentAccessor { OdbcConn = Conn })
                 {
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.DEPARTMENTDataTable Output = Ds.DEPARTMENT;
-                    Int32 ret = Adapter.BB(Output);
+                    Adapter.FillDataTable(Output);
                     this._Departments = Output;
                 }
             }
@@ -119,11 +119,11 @@ namespace DataProviderSage
         {
             using (OdbcConnection Conn =new OdbcConnection(OdbcConnection))
             {
-                using (ZKB Adapter=new ZKB { OB=Conn })
+                using (NominalLedgerAccessor Adapter=new NominalLedgerAccessor { OdbcConn=Conn })
                 {
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.NOMINAL_LEDGERDataTable Output = Ds.NOMINAL_LEDGER;
-                    Adapter.BB(Output);
+                    Adapter.FillDataTable(Output);
                     this._NomCodes = Output;
                 }
             }
@@ -137,11 +137,11 @@ namespace DataProviderSage
         {
             using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
             {
-                using (VKB Adapter=new VKB { OB=Conn })
+                using (CurrencyAccessor Adapter=new CurrencyAccessor { OdbcConn=Conn })
                 {
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CURRENCYDataTable Output = Ds.CURRENCY;
-                    Int32 ret = Adapter.BB(Output);
+                    Adapter.FillDataTable(Output);
                     OdbcStage.CURRENCYDataTable CurrencyLocal = Output;
                     OdbcStage.SGB Loc = CurrencyLocal.FirstOrDefault(qW => qW.BB == 1);
                     return Loc == null ? "£" : Loc.J;
