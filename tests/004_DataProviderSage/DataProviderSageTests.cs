@@ -31,10 +31,10 @@ namespace Tests.DataProviderSageTests
             Assert.Equal("Sales", loader.Categories.Single().TITLE);
             Assert.Equal(new[] { "Main", "Second" }, loader.ChartList.Select(chart => chart.NAME));
             Assert.Equal("4999", loader.Categories1.Single().CATHIGH);
-            Assert.Equal("Head office", loader.Departments.Single().BGB_Text11);
+            Assert.Equal("Head office", loader.Departments.Single().Text11);
             Assert.Equal(3, loader.Departments.Single()["AcctNo"]);
             var account = loader.NomCodes.Single();
-            Assert.Equal(("4000", "Sales", 1), (account.O, account.J, account.T));
+            Assert.Equal(("4000", "Sales", 1), (account.NominalCode, account.Name, account.AccountType));
             Assert.Equal("EUR", loader.SystemCurrencySymbol());
         }
 

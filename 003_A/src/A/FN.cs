@@ -3,7 +3,7 @@ using DataPipe;
 using DataProviderSage.OdbcStage;
 
 namespace A {
-    public class FN : KN<PURCHASE_LEDGERDataTable, ZGB>
+    public class FN : KN<PURCHASE_LEDGERDataTable, PURCHASE_LEDGERRow>
     {
         private readonly JN _clientImporter;
 

@@ -13,7 +13,7 @@ namespace A
     /// changed name is written onto the stored one, and an unchanged one is ignored. Changes are
     /// queued on the table; nothing is saved here.
     /// </summary>
-    public class JN : SBB<PurchaseClient, ZGB>
+    public class JN : SBB<PurchaseClient, PURCHASE_LEDGERRow>
     {
         public JN(Import currentImport, Table<PurchaseClient> databaseObjects)
             : base(currentImport, databaseObjects)
@@ -27,7 +27,7 @@ namespace A
             currentAnalysisCodeWorklist = new Dictionary<string, WI>();
         }
 
-        protected override WI Evaluate(ZGB row)
+        protected override WI Evaluate(PURCHASE_LEDGERRow row)
         {
             PurchaseClient purchase;
             if (!salesClientsKeyDictionary.TryGetValue(row.JournalReference, out purchase))
@@ -45,10 +45,10 @@ namespace A
         /// <summary>
         /// As in ZBB, inserted and updated count rows, ignored counts distinct references.
         /// </summary>
-        public override BH CheckWorkList(TypedTableBase<ZGB> rows)
+        public override BH CheckWorkList(TypedTableBase<PURCHASE_LEDGERRow> rows)
         {
             int numberInserted = 0, numberUpdated = 0;
-            foreach (ZGB row in rows)
+            foreach (PURCHASE_LEDGERRow row in rows)
             {
                 WI res = Evaluate(row);
                 if (res == WI.MightNeedInserting)

@@ -3,7 +3,7 @@ using DataPipe;
 using DataProviderSage.OdbcStage;
 
 namespace A {
-    public class LN : KN<SALES_LEDGERDataTable, NWB> {
+    public class LN : KN<SALES_LEDGERDataTable, SALES_LEDGERRow> {
         private ZBB _clientImporter;
 
         public LN(CoreDataModel dataModel, Import import, SALES_LEDGERDataTable sourceTable) : base(dataModel, import, sourceTable) {

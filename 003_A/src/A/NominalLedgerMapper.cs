@@ -13,12 +13,12 @@ public class NominalLedgerMapper
 	public static Dictionary<string, NominalLedgerInfo> ToLedgerInfoMap(NOMINAL_LEDGERDataTable table)
 	{
 		Dictionary<string, NominalLedgerInfo> dictionary = new Dictionary<string, NominalLedgerInfo>(table.Count);
-		foreach (DWB item in table)
+		foreach (NOMINAL_LEDGERRow item in table)
 		{
 			NominalLedgerInfo info = new NominalLedgerInfo();
-			info.AccountType = item.T;
-			info.NominalCode = item.O;
-			info.Name = item.J;
+			info.AccountType = item.AccountType;
+			info.NominalCode = item.NominalCode;
+			info.Name = item.Name;
 			dictionary.Add(info.NominalCode, info);
 		}
 		return dictionary;
@@ -30,9 +30,9 @@ public class NominalLedgerMapper
 	public static Dictionary<string, string> ToNameMap(NOMINAL_LEDGERDataTable table)
 	{
 		Dictionary<string, string> dictionary = new Dictionary<string, string>(table.Count);
-		foreach (DWB item in table)
+		foreach (NOMINAL_LEDGERRow item in table)
 		{
-			dictionary.Add(item.O, item.J);
+			dictionary.Add(item.NominalCode, item.Name);
 		}
 		return dictionary;
 	}

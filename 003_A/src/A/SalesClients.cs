@@ -11,14 +11,14 @@ using DataPipe;
 
 namespace A
 {
-    public partial class ZBB : SBB<SalesClient, NWB>
+    public partial class ZBB : SBB<SalesClient, SALES_LEDGERRow>
     {
         public ZBB(Import currentImport, Table<SalesClient> databaseObjects)
             : base(currentImport, databaseObjects)
         {
         }
 
-        protected override WI Evaluate(NWB row)
+        protected override WI Evaluate(SALES_LEDGERRow row)
         {
             string sageid = row.JournalReference;
             string sageName = row.SalesClientName;
@@ -65,10 +65,10 @@ namespace A
             currentAnalysisCodeWorklist = new Dictionary<string, WI>();
         }
 
-        public override BH CheckWorkList(TypedTableBase<NWB> rows)
+        public override BH CheckWorkList(TypedTableBase<SALES_LEDGERRow> rows)
         {
             int numberInserted = 0, numberUpdated = 0;
-            foreach (NWB row in rows)
+            foreach (SALES_LEDGERRow row in rows)
             {
                 WI res = Evaluate(row);
 
@@ -90,7 +90,7 @@ namespace A
             return workListIgnore;
         }
 
-        private int ManageProcessedWorkItem(WI res, NWB row, int numberUpdated, ref int numberInserted)
+        private int ManageProcessedWorkItem(WI res, SALES_LEDGERRow row, int numberUpdated, ref int numberInserted)
         {
             switch (res)
             {
@@ -121,7 +121,7 @@ namespace A
             return numberUpdated;
         }
 
-        private void ManageRowsToAddToDatabase(NWB row, ref int numberChanged)
+        private void ManageRowsToAddToDatabase(SALES_LEDGERRow row, ref int numberChanged)
         {
             SalesClient salesClient = new SalesClient
                                 {

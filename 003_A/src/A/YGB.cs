@@ -16,10 +16,10 @@ namespace A
             var table = new NOMINAL_LEDGERDataTable();
             foreach (Row row in rows)
             {
-                var ledger = (DWB)table.NewRow();
-                ledger.O = StringCaster.Cast(row["nominal_code"]);
-                ledger.J = StringCaster.Cast(row["narrative"]);
-                ledger.T = Convert.ToInt32(string.IsNullOrEmpty(row["account_type"]?.ToString()) ? 1 : row["account_type"]);
+                var ledger = (NOMINAL_LEDGERRow)table.NewRow();
+                ledger.NominalCode = StringCaster.Cast(row["nominal_code"]);
+                ledger.Name = StringCaster.Cast(row["narrative"]);
+                ledger.AccountType = Convert.ToInt32(string.IsNullOrEmpty(row["account_type"]?.ToString()) ? 1 : row["account_type"]);
                 table.Rows.Add(ledger);
             }
             return table;

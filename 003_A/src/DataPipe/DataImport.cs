@@ -18,7 +18,7 @@ namespace DataPipe
 	{
 		private IEnumerable<NominalLedger> _processed;
 		private IEnumerable<NominalLedger> _nominal;
-		private IEnumerable<DWB> _nominalTransactions;
+		private IEnumerable<NOMINAL_LEDGERRow> _nominalTransactions;
 		private JoinNominlaTransactionToAccountCodes _joinOperation;
 	    private readonly List<NominalLedger> _newLedgers = new List<NominalLedger>();
 	    private readonly List<Row> _dw = new List<Row>();
@@ -28,7 +28,7 @@ namespace DataPipe
 
 		private readonly int _clientid;
 
-		public DataImport(CoreDataModel entities, IEnumerable<NominalLedger> nominal, IEnumerable<DWB> nominaltransactions, int clientid)
+		public DataImport(CoreDataModel entities, IEnumerable<NominalLedger> nominal, IEnumerable<NOMINAL_LEDGERRow> nominaltransactions, int clientid)
 		{
 			_nominal = nominal;
 			_nominalTransactions = nominaltransactions;
@@ -117,9 +117,9 @@ namespace DataPipe
 
 		public class SageTransactionOperation : AbstractOperation
 		{
-			private IEnumerable<DWB> _nominalTransaction;
+			private IEnumerable<NOMINAL_LEDGERRow> _nominalTransaction;
 
-			public SageTransactionOperation(IEnumerable<DWB> nominalTransaction)
+			public SageTransactionOperation(IEnumerable<NOMINAL_LEDGERRow> nominalTransaction)
 			{
 				_nominalTransaction = nominalTransaction;
 			}

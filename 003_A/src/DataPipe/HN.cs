@@ -99,13 +99,13 @@ public class HN
     }
 
     /// <summary>
-    /// The "as" cast yields null for any row that is not a BGB, so the list can hold nulls.
+    /// The "as" cast yields null for any row that is not a DEPARTMENTRow, so the list can hold nulls.
     /// </summary>
-    private List<BGB> ToDepartmentRows(DataView view)
+    private List<DEPARTMENTRow> ToDepartmentRows(DataView view)
     {
         var rows = from DataRowView rowView
                     in view
-                select rowView.Row as BGB;
+                select rowView.Row as DEPARTMENTRow;
 
         return rows.ToList();
     }

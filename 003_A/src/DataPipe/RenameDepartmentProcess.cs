@@ -11,7 +11,7 @@ namespace DataPipe {
     internal class RenameDepartmentProcess : EtlProcess {
         private IEnumerable<Department> _processed;
         private IEnumerable<Department> _oldGroups;
-        private IEnumerable<BGB> _sageGroups;
+        private IEnumerable<DEPARTMENTRow> _sageGroups;
 
         private readonly List<Department> _processedGroups = new List<Department>();
         private readonly List<Row>        _notProccessed   = new List<Row>();
@@ -23,7 +23,7 @@ namespace DataPipe {
 
 
         public RenameDepartmentProcess(CoreDataModel             db, IEnumerable<Department> oldGroups,
-                                       IEnumerable<BGB> sageGroups, int toClientId) {
+                                       IEnumerable<DEPARTMENTRow> sageGroups, int toClientId) {
             _oldGroups  = oldGroups;
             _sageGroups = sageGroups;
             _db         = db;
@@ -103,16 +103,16 @@ namespace DataPipe {
         public class
             PrimaryJoinAsLeftOfOperation : AbstractOperation
         {
-            private readonly IEnumerable<BGB> _sourceSql;
+            private readonly IEnumerable<DEPARTMENTRow> _sourceSql;
 
-            public PrimaryJoinAsLeftOfOperation(IEnumerable<BGB> source) {
+            public PrimaryJoinAsLeftOfOperation(IEnumerable<DEPARTMENTRow> source) {
                 _sourceSql = source;
             }
 
             public override IEnumerable<Row> Execute(IEnumerable<Row> rows) {
-                // Groups with a null or empty BGB_Text11 are dropped here, so they never join and
+                // Groups with a null or empty Text11 are dropped here, so they never join and
                 // never show up in NotJoinedRight.
-                foreach (var item in _sourceSql.Where(x => !string.IsNullOrEmpty(x.BGB_Text11))) {
+                foreach (var item in _sourceSql.Where(x => !string.IsNullOrEmpty(x.Text11))) {
                     yield return new Row {["SageId"] = Convert.ToInt32(item["SageId"]),
                                           ["AcctNo"] = item["AcctNo"],
                                           ["Text11"] = item["Text11"],

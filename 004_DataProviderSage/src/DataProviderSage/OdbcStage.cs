@@ -102,68 +102,68 @@ namespace DataProviderSage.OdbcStage
         public string NAME { get => this.Field<string>("NAME"); set => this.SetField("NAME", value); }
     }
 
-    public class NOMINAL_LEDGERDataTable : StageTable<DWB>
+    public class NOMINAL_LEDGERDataTable : StageTable<NOMINAL_LEDGERRow>
     {
-        public NOMINAL_LEDGERDataTable() : base("NOMINAL_LEDGER", b => new DWB(b), ("Id", typeof(int)), ("Nominal Code", typeof(string)), ("Name", typeof(string)), ("Type", typeof(int)), ("Transaction Ref", typeof(string))) { }
+        public NOMINAL_LEDGERDataTable() : base("NOMINAL_LEDGER", b => new NOMINAL_LEDGERRow(b), ("Id", typeof(int)), ("Nominal Code", typeof(string)), ("Name", typeof(string)), ("Type", typeof(int)), ("Transaction Ref", typeof(string))) { }
     }
 
     /// <summary>
-    /// A nominal ledger account: O is its code, J its name and T its account type.
+    /// A nominal ledger account: its code, name and account type.
     /// </summary>
-    public class DWB : DataRow
+    public class NOMINAL_LEDGERRow : DataRow
     {
-        internal DWB(DataRowBuilder builder) : base(builder) { }
-        public string O { get => this.Field<string>("Nominal Code"); set => this.SetField("Nominal Code", value); }
-        public string J { get => this.Field<string>("Name"); set => this.SetField("Name", value); }
-        public int T { get => this.Field<int>("Type"); set => this.SetField("Type", value); }
+        internal NOMINAL_LEDGERRow(DataRowBuilder builder) : base(builder) { }
+        public string NominalCode { get => this.Field<string>("Nominal Code"); set => this.SetField("Nominal Code", value); }
+        public string Name { get => this.Field<string>("Name"); set => this.SetField("Name", value); }
+        public int AccountType { get => this.Field<int>("Type"); set => this.SetField("Type", value); }
     }
 
-    public class DEPARTMENTDataTable : StageTable<BGB>
+    public class DEPARTMENTDataTable : StageTable<DEPARTMENTRow>
     {
-        public DEPARTMENTDataTable() : base("DEPARTMENT", b => new BGB(b), ("SageId", typeof(int)), ("AcctNo", typeof(int)), ("Text11", typeof(string)), ("SageGroup", typeof(string)), ("GroupName", typeof(string)), ("Status", typeof(int))) { }
+        public DEPARTMENTDataTable() : base("DEPARTMENT", b => new DEPARTMENTRow(b), ("SageId", typeof(int)), ("AcctNo", typeof(int)), ("Text11", typeof(string)), ("SageGroup", typeof(string)), ("GroupName", typeof(string)), ("Status", typeof(int))) { }
     }
 
-    public class BGB : DataRow
+    public class DEPARTMENTRow : DataRow
     {
-        internal BGB(DataRowBuilder builder) : base(builder) { }
-        public string BGB_Text11 { get => this.Field<string>("Text11"); set => this.SetField("Text11", value); }
+        internal DEPARTMENTRow(DataRowBuilder builder) : base(builder) { }
+        public string Text11 { get => this.Field<string>("Text11"); set => this.SetField("Text11", value); }
     }
 
-    public class CURRENCYDataTable : StageTable<SGB>
+    public class CURRENCYDataTable : StageTable<CURRENCYRow>
     {
-        public CURRENCYDataTable() : base("CURRENCY", b => new SGB(b), ("BASE_FLAG", typeof(int)), ("SYMBOL", typeof(string))) { }
+        public CURRENCYDataTable() : base("CURRENCY", b => new CURRENCYRow(b), ("BASE_FLAG", typeof(int)), ("SYMBOL", typeof(string))) { }
     }
 
     /// <summary>
-    /// A currency: BB is 1 for the base currency, J its symbol.
+    /// A currency: BaseFlag is 1 for the base currency.
     /// </summary>
-    public class SGB : DataRow
+    public class CURRENCYRow : DataRow
     {
-        internal SGB(DataRowBuilder builder) : base(builder) { }
-        public int BB { get => this.Field<int>("BASE_FLAG"); set => this.SetField("BASE_FLAG", value); }
-        public string J { get => this.Field<string>("SYMBOL"); set => this.SetField("SYMBOL", value); }
+        internal CURRENCYRow(DataRowBuilder builder) : base(builder) { }
+        public int BaseFlag { get => this.Field<int>("BASE_FLAG"); set => this.SetField("BASE_FLAG", value); }
+        public string Symbol { get => this.Field<string>("SYMBOL"); set => this.SetField("SYMBOL", value); }
     }
 
-    public class SALES_LEDGERDataTable : StageTable<NWB>
+    public class SALES_LEDGERDataTable : StageTable<SALES_LEDGERRow>
     {
-        public SALES_LEDGERDataTable() : base("SALES_LEDGER", b => new NWB(b), ("ACCOUNT_REF", typeof(string)), ("NAME", typeof(string))) { }
+        public SALES_LEDGERDataTable() : base("SALES_LEDGER", b => new SALES_LEDGERRow(b), ("ACCOUNT_REF", typeof(string)), ("NAME", typeof(string))) { }
     }
 
-    public class NWB : DataRow
+    public class SALES_LEDGERRow : DataRow
     {
-        internal NWB(DataRowBuilder builder) : base(builder) { }
+        internal SALES_LEDGERRow(DataRowBuilder builder) : base(builder) { }
         public string JournalReference { get => this.Field<string>("ACCOUNT_REF"); set => this.SetField("ACCOUNT_REF", value); }
         public string SalesClientName { get => this.Field<string>("NAME"); set => this.SetField("NAME", value); }
     }
 
-    public class PURCHASE_LEDGERDataTable : StageTable<ZGB>
+    public class PURCHASE_LEDGERDataTable : StageTable<PURCHASE_LEDGERRow>
     {
-        public PURCHASE_LEDGERDataTable() : base("PURCHASE_LEDGER", b => new ZGB(b), ("ACCOUNT_REF", typeof(string)), ("NAME", typeof(string))) { }
+        public PURCHASE_LEDGERDataTable() : base("PURCHASE_LEDGER", b => new PURCHASE_LEDGERRow(b), ("ACCOUNT_REF", typeof(string)), ("NAME", typeof(string))) { }
     }
 
-    public class ZGB : DataRow
+    public class PURCHASE_LEDGERRow : DataRow
     {
-        internal ZGB(DataRowBuilder builder) : base(builder) { }
+        internal PURCHASE_LEDGERRow(DataRowBuilder builder) : base(builder) { }
         public string JournalReference { get => this.Field<string>("ACCOUNT_REF"); set => this.SetField("ACCOUNT_REF", value); }
         public string PurchaseClientName { get => this.Field<string>("NAME"); set => this.SetField("NAME", value); }
     }

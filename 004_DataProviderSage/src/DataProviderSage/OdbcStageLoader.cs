@@ -130,7 +130,7 @@ namespace DataProviderSage
         }
 
         /// <summary>
-        /// Reads the currency table on every call; nothing is cached. The first row whose BB equals
+        /// Reads the currency table on every call; nothing is cached. The first row whose BaseFlag equals
         /// 1 supplies the symbol. If no row matches, "£" is returned.
         /// </summary>
         public String SystemCurrencySymbol()
@@ -142,9 +142,8 @@ namespace DataProviderSage
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CURRENCYDataTable Output = Ds.CURRENCY;
                     Adapter.FillDataTable(Output);
-                    OdbcStage.CURRENCYDataTable CurrencyLocal = Output;
-                    OdbcStage.SGB Loc = CurrencyLocal.FirstOrDefault(qW => qW.BB == 1);
-                    return Loc == null ? "£" : Loc.J;
+                    OdbcStage.CURRENCYRow Loc = Output.FirstOrDefault(qW => qW.BaseFlag == 1);
+                    return Loc == null ? "£" : Loc.Symbol;
                 }
             }
         }
