@@ -313,7 +313,7 @@ namespace DataAccessDB
 					this._Category.Entity = value;
 					if ((value != null))
 					{
-						this._CategoryId = (int)value.Id;
+						this._CategoryId = value.Id;
 						value.ChartNominalCodes.Add(this);
 					}
 					else
@@ -350,7 +350,7 @@ namespace DataAccessDB
 					this._Chart.Entity = value;
 					if ((value != null))
 					{
-						this._ChartId = (Nullable<int>)value.Id;
+						this._ChartId = value.Id;
 						value.ChartNominalCodes.Add(this);
 					}
 					else
@@ -386,7 +386,7 @@ namespace DataAccessDB
 					this._Import.Entity = value;
 					if ((value != null))
 					{
-						this._ImportId = (int)value.Id;
+						this._ImportId = value.Id;
 						value.ChartCategoryTitles.Add(this);
 					}
 					else

@@ -216,7 +216,7 @@ namespace DataAccessDB
 				// The second test makes even a first assignment to the current value, including
 				// null, go through. That marks the ref as assigned, which then locks the raw
 				// IntervalId setter.
-				if (((object)(previousValue) != (object)(value)) 
+				if ((previousValue != value) 
 							|| (this._ComputedDataInterval.HasLoadedOrAssignedValue == false))
 				{
 					this.SendPropertyChanging("ComputedDataInterval");
@@ -527,7 +527,7 @@ namespace DataAccessDB
 			set
 			{
 				DataAccessDB.ComputedDataStorage previousValue = this._ComputedDataStorage.Entity;
-				if (((object)(previousValue) != (object)(value)) 
+				if ((previousValue != value) 
 							|| (this._ComputedDataStorage.HasLoadedOrAssignedValue == false))
 				{
 					this.SendPropertyChanging("ComputedDataStorage");
@@ -566,7 +566,7 @@ namespace DataAccessDB
 			set
 			{
 				DataAccessDB.ComputedDataIntervalExchangeRate previousValue = this._ComputedDataIntervalExchangeRate.Entity;
-				if (((object)(previousValue) != (object)(value)) 
+				if ((previousValue != value) 
 							|| (this._ComputedDataIntervalExchangeRate.HasLoadedOrAssignedValue == false))
 				{
 					this.SendPropertyChanging("ComputedDataIntervalExchangeRate");
@@ -798,7 +798,7 @@ namespace DataAccessDB
 			set
 			{
 				DataAccessDB.CashflowChart previousValue = this._CashflowChart.Entity;
-				if (((object)(previousValue) != (object)(value)) 
+				if ((previousValue != value) 
 							|| (this._CashflowChart.HasLoadedOrAssignedValue == false))
 				{
 					this.SendPropertyChanging("CashflowChart");

@@ -259,7 +259,7 @@ namespace SpreadsheetGear
 
         /// <summary>Each cell of every area, row by row.</summary>
         public IEnumerator GetEnumerator() =>
-            areas.SelectMany(a => Enumerable.Range(a.R1, a.R2 - a.R1 + 1).SelectMany(r => Enumerable.Range(a.C1, a.C2 - a.C1 + 1).Select(c => (IRange)Single(r, c))))
+            areas.SelectMany(a => Enumerable.Range(a.R1, a.R2 - a.R1 + 1).SelectMany(r => Enumerable.Range(a.C1, a.C2 - a.C1 + 1).Select(c => Single(r, c))))
                 .GetEnumerator();
 
         IRange Single(int row, int column) => new Range(sheet, new Area(row, column, row, column));

@@ -12,7 +12,7 @@ namespace A {
     }
 
     public static object CheckNullableDate(DateTime value) {
-      return value == DateTime.MinValue ? (object)DBNull.Value : value;
+      return value == DateTime.MinValue ? DBNull.Value : value;
     }
   }
 }
