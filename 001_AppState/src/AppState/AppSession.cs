@@ -53,8 +53,7 @@ namespace AppState
         {
             get
             {
-                bool flag = AppSession.dataModel == null;
-                if (flag)
+                if (AppSession.dataModel == null)
                 {
                     AppSession.dataModel = new CoreDataModel();
                 }
@@ -66,8 +65,7 @@ namespace AppState
         /// </summary>
         public void ResetDataModel()
         {
-            bool flag = AppSession.dataModel != null;
-            if (flag)
+            if (AppSession.dataModel != null)
             {
                 AppSession.dataModel.Dispose();
                 AppSession.dataModel = null;
@@ -88,8 +86,7 @@ namespace AppState
         {
             get
             {
-                bool flag = this.settings == null;
-                if (flag)
+                if (this.settings == null)
                 {
                     this.settings = new SettingsStore();
                 }
@@ -160,8 +157,7 @@ namespace AppState
         /// </summary>
         public void ReloadCurrentClient()
         {
-            bool flag = this.CurrentClient != null;
-            if (flag)
+            if (this.CurrentClient != null)
             {
                 this.CurrentClient = this.DataModel.Clients.Single((Client c) => c.Id == this.CurrentClient.Id);
                 this.primarySession = new ClientSession(this.DataModel, this.CurrentClient);
@@ -195,9 +191,8 @@ namespace AppState
         public DateTime GetLastImportPeriodEnd()
         {
             Import import = this.CurrentClient.Imports.OrderBy((Import c) => c.Id).LastOrDefault((Import x) => x.TransactionsDeleted == 0);
-            bool flag = import != null;
             DateTime result;
-            if (flag)
+            if (import != null)
             {
                 result = import.ImportPeriodEnd.Date;
             }
@@ -221,19 +216,15 @@ namespace AppState
         /// </summary>
         public DataSourceCache GetDataSource(CoreDataModel model)
         {
-            bool flag = this.dataSourceCache != null;
-            DataSourceCache result;
-            if (flag)
+            if (this.dataSourceCache != null)
             {
                 if (this.dataSourceCache.BelongsTo(model))
                 {
-                    result = this.dataSourceCache;
-                    return result;
+                    return this.dataSourceCache;
                 }
             }
             this.dataSourceCache = new DataSourceCache(model);
-            result = this.dataSourceCache;
-            return result;
+            return this.dataSourceCache;
         }
         public void ResetDataSource()
         {
@@ -280,8 +271,7 @@ namespace AppState
         /// </summary>
         public static CoreDataModel CreateDataModel()
         {
-            bool flag = AppSession.Instance.IsDataModelReset != true;
-            if (flag)
+            if (AppSession.Instance.IsDataModelReset != true)
             {
                 AppSession.Instance.ResetDataModel();
             }

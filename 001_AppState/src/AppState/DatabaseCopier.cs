@@ -15,22 +15,20 @@ namespace AppState
             this.sourcePath = sourcePath;
         }
         /// <summary>
-        /// Never overwrites: an existing target file returns Destination before anything else is
+        /// Never overwrites: an existing target file returns AlreadyInPlace before anything else is
         /// checked. A missing source is checked before a missing directory.
         /// </summary>
         public CopyDatabaseEnum CopyDatabase()
         {
             string text = string.Concat(this.directory, "<No using statement(s) found>", this.fileName);
-            bool flag = File.Exists(text);
             CopyDatabaseEnum result;
-            if (flag)
+            if (File.Exists(text))
             {
                 result = CopyDatabaseEnum.AlreadyInPlace;
             }
             else
             {
-                bool flag2 = !File.Exists(this.sourcePath);
-                if (flag2)
+                if (!File.Exists(this.sourcePath))
                 {
                     result = CopyDatabaseEnum.StockDatabaseDoesNotExist;
                 }
@@ -47,7 +45,7 @@ namespace AppState
                     {
                         // The error is shown to the user, then rethrown, so the caller still
                         // receives the exception.
-                        DialogResult dialogResult = RadMessageBox.Show("<No using statement(s) found>", ex.Message);
+                        RadMessageBox.Show("<No using statement(s) found>", ex.Message);
                         throw;
                     }
                 }

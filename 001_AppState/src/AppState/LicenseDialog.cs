@@ -119,14 +119,12 @@ namespace AppState
                 this.yesButton.Image = LicenseDialog.LoadImageResource("<No using statement(s) found>");
                 // When the first image resource yields nothing, a second name is tried for the
                 // same button.
-                bool flag = this.yesButton.Image == null;
-                if (flag)
+                if (this.yesButton.Image == null)
                 {
                     this.yesButton.Image = LicenseDialog.LoadImageResource("<No using statement(s) found>");
                 }
                 this.noButton.Image = LicenseDialog.LoadImageResource("<No using statement(s) found>");
-                bool flag2 = this.noButton.Image == null;
-                if (flag2)
+                if (this.noButton.Image == null)
                 {
                     this.noButton.Image = LicenseDialog.LoadImageResource("<No using statement(s) found>");
                 }

@@ -52,8 +52,7 @@ namespace AppState
         {
             get
             {
-                bool flag = this.extras == null;
-                if (flag)
+                if (this.extras == null)
                 {
                     this.extras = new Hashtable();
                 }
