@@ -371,8 +371,7 @@ namespace AppState {
       internal ElementNode() {
       }
       public override string ToString() {
-         string r = this.Name;
-         return r;
+         return this.Name;
       }
       /// <summary>
       /// HasChildren does not create the list, while ChildNodes and AttributeMap create theirs on

@@ -77,7 +77,6 @@ namespace A {
     /// DBNull value, so those columns must never be NULL.
     /// </summary>
     public static LedgerHeader FromReader(OdbcDataReader reader) {
-      LedgerHeader header;
       var tranNumber = reader.GetInt32(0);
       var type = reader.GetString(1);
       var accountReference = reader.GetString(2);
@@ -98,8 +97,7 @@ namespace A {
       var deletedFlag = reader.GetInt16(13);
       var recordCreateDate = NullableHelper.ReadNullableDate(reader, 14);
       var recordModifyDate = NullableHelper.ReadNullableDate(reader, 15);
-      header = new LedgerHeader(tranNumber, type, accountReference, details, invoiceReference, invoiceReferenceNumeric, dueDate, grossAmount, exchangeReference, netAmount, taxAmount, date, headerNumber, deletedFlag, recordCreateDate, recordModifyDate);
-      return header;
+      return new LedgerHeader(tranNumber, type, accountReference, details, invoiceReference, invoiceReferenceNumeric, dueDate, grossAmount, exchangeReference, netAmount, taxAmount, date, headerNumber, deletedFlag, recordCreateDate, recordModifyDate);
     }
   }
 }

@@ -53,7 +53,6 @@ namespace A {
     /// GetInt16 throw on NULL.
     /// </summary>
     public static NominalTransaction FromReader(OdbcDataReader reader) {
-      NominalTransaction transaction;
       var tranNumber = reader.GetInt32(0);
       var type = reader.GetString(1);
       var nominalCode = reader.GetString(2);
@@ -64,8 +63,7 @@ namespace A {
       System.DateTime recordCreateDate = NullableHelper.ReadNullableDate(reader, 7);
       System.DateTime recordModifyDate = NullableHelper.ReadNullableDate(reader, 8);
       var deptNumber = reader.GetInt16(9);
-      transaction = new NominalTransaction(tranNumber, type, nominalCode, date, details, amount, deletedFlag, recordCreateDate, recordModifyDate, deptNumber);
-      return transaction;
+      return new NominalTransaction(tranNumber, type, nominalCode, date, details, amount, deletedFlag, recordCreateDate, recordModifyDate, deptNumber);
     }
 
     /// <summary>

@@ -100,7 +100,6 @@ namespace A {
     }
 
     public static TransactionDetail FromReader(OdbcDataReader reader) {
-      TransactionDetail detail;
       var tranNumber = reader.GetInt32(0);
       var type = reader.GetString(1);
       // GetDateTime throws if T_DATE is NULL.
@@ -118,8 +117,7 @@ namespace A {
       var modifiedDate = NullableHelper.ReadNullableDate(reader, 12);
       var headerNumber = reader.GetInt32(13);
       var splitNumber = reader.GetInt32(14);
-      detail = new TransactionDetail(tranNumber, type, date, nominalCode, details, grossAmount, netAmount, taxAmount, invoiceReference, exchangeReference, deletedFlag, createdDate, modifiedDate, headerNumber, splitNumber);
-      return detail;
+      return new TransactionDetail(tranNumber, type, date, nominalCode, details, grossAmount, netAmount, taxAmount, invoiceReference, exchangeReference, deletedFlag, createdDate, modifiedDate, headerNumber, splitNumber);
     }
   }
 }

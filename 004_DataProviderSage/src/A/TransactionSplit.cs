@@ -53,7 +53,6 @@ namespace A {
     /// Ordinals follow the select column order; NULL in a string, integer or amount column throws.
     /// </summary>
     public static TransactionSplit FromReader(OdbcDataReader reader) {
-      TransactionSplit split;
       var type = reader.GetString(0);
       var usageNumber = reader.GetInt32(1);
       var splitNumber = reader.GetInt32(2);
@@ -65,8 +64,7 @@ namespace A {
       var deletedFlag = reader.GetInt16(8);
       var createdDate = NullableHelper.ReadNullableDate(reader, 9);
       var modifiedDate = NullableHelper.ReadNullableDate(reader, 10);
-      split = new TransactionSplit(type, usageNumber, splitNumber, splitCrossRef, reference, details, date, amount, deletedFlag, createdDate, modifiedDate);
-      return split;
+      return new TransactionSplit(type, usageNumber, splitNumber, splitCrossRef, reference, details, date, amount, deletedFlag, createdDate, modifiedDate);
     }
   }
 }
