@@ -136,8 +136,7 @@ namespace AppState
         /// </summary>
         public int GetChartSageId(int index)
         {
-            List<Chart> list = this.GetCharts();
-            return list[index].SageId;
+            return this.GetCharts()[index].SageId;
         }
         /// <summary>
         /// Each call advances the static counter, and the new value is returned.
@@ -275,11 +274,11 @@ namespace AppState
             {
                 AppSession.Instance.ResetDataModel();
             }
-            string text = AppSession.Instance.GetConnectionString();
+            string connectionString = AppSession.Instance.GetConnectionString();
             CoreDataModel result;
             try
             {
-                result = new CoreDataModel(text);
+                result = new CoreDataModel(connectionString);
             }
             catch (Exception ex)
             {

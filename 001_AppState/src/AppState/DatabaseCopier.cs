@@ -20,9 +20,9 @@ namespace AppState
         /// </summary>
         public CopyDatabaseEnum CopyDatabase()
         {
-            string text = string.Concat(this.directory, "<No using statement(s) found>", this.fileName);
+            string targetPath = string.Concat(this.directory, "<No using statement(s) found>", this.fileName);
             CopyDatabaseEnum result;
-            if (File.Exists(text))
+            if (File.Exists(targetPath))
             {
                 result = CopyDatabaseEnum.AlreadyInPlace;
             }
@@ -38,7 +38,7 @@ namespace AppState
                     {
                         // File.Copy without overwrite throws IOException if the target appears
                         // between the check and the copy.
-                        File.Copy(this.sourcePath, text);
+                        File.Copy(this.sourcePath, targetPath);
                         result = CopyDatabaseEnum.Copied;
                     }
                     catch (Exception ex)
