@@ -14,7 +14,7 @@ namespace Tests.DataProviderSageTests
         [Fact]
         public void RefreshFillsTheStageFromThePackagesTables()
         {
-            var loader = new BWB(TestDatabase.Package(
+            var loader = new OdbcStageLoader(TestDatabase.Package(
                 "INSERT INTO CAT_TITLE VALUES (1, 2, 'Sales')",
                 "INSERT INTO CATEGORY VALUES (1, 2, 'Turnover', '4000', '4999')",
                 "INSERT INTO CHART_LIST VALUES (1, 'Main'), (2, 'Second')",
@@ -31,17 +31,17 @@ namespace Tests.DataProviderSageTests
             Assert.Equal("Sales", loader.Categories.Single().TITLE);
             Assert.Equal(new[] { "Main", "Second" }, loader.ChartList.Select(chart => chart.NAME));
             Assert.Equal("4999", loader.Categories1.Single().CATHIGH);
-            Assert.Equal("Head office", loader.Departments.Single().BGB_Text11);
+            Assert.Equal("Head office", loader.Departments.Single().Text11);
             Assert.Equal(3, loader.Departments.Single()["AcctNo"]);
             var account = loader.NomCodes.Single();
-            Assert.Equal(("4000", "Sales", 1), (account.O, account.J, account.T));
+            Assert.Equal(("4000", "Sales", 1), (account.NominalCode, account.Name, account.AccountType));
             Assert.Equal("EUR", loader.SystemCurrencySymbol());
         }
 
         [Fact]
         public void WithoutABaseCurrencyTheSymbolIsPound()
         {
-            Assert.Equal("£", new BWB(TestDatabase.Package("INSERT INTO CURRENCY VALUES (0, 'USD')")).SystemCurrencySymbol());
+            Assert.Equal("£", new OdbcStageLoader(TestDatabase.Package("INSERT INTO CURRENCY VALUES (0, 'USD')")).SystemCurrencySymbol());
         }
 
         [Fact]
@@ -66,7 +66,7 @@ namespace Tests.DataProviderSageTests
             using (var reader = new CsvReader.CsvReader(new StreamReader(file), true))
             {
                 Assert.True(reader.ReadNextRecord());
-                Assert.Equal("Rent, May", YJB.LoadFromCsvReader(reader).Details);
+                Assert.Equal("Rent, May", SageUkNominalTransaction.LoadFromCsvReader(reader).Details);
                 var error = Assert.Throws<MalformedCsvException>(() => reader.ReadNextRecord());
                 Assert.Contains("line 3", error.Message);
             }

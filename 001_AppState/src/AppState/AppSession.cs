@@ -53,8 +53,7 @@ namespace AppState
         {
             get
             {
-                bool flag = AppSession.dataModel == null;
-                if (flag)
+                if (AppSession.dataModel == null)
                 {
                     AppSession.dataModel = new CoreDataModel();
                 }
@@ -66,8 +65,7 @@ namespace AppState
         /// </summary>
         public void ResetDataModel()
         {
-            bool flag = AppSession.dataModel != null;
-            if (flag)
+            if (AppSession.dataModel != null)
             {
                 AppSession.dataModel.Dispose();
                 AppSession.dataModel = null;
@@ -88,8 +86,7 @@ namespace AppState
         {
             get
             {
-                bool flag = this.settings == null;
-                if (flag)
+                if (this.settings == null)
                 {
                     this.settings = new SettingsStore();
                 }
@@ -131,7 +128,7 @@ namespace AppState
         }
         public List<ClientSubscription> GetSubscriptions()
         {
-            return ClientSubscription.XB(this.CurrentClient, true);
+            return ClientSubscription.GetSubscriptions(this.CurrentClient, true);
         }
         /// <summary>
         /// index counts only non-archived charts, so an index past that count throws
@@ -139,8 +136,7 @@ namespace AppState
         /// </summary>
         public int GetChartSageId(int index)
         {
-            List<Chart> list = this.GetCharts();
-            return list[index].SageId;
+            return this.GetCharts()[index].SageId;
         }
         /// <summary>
         /// Each call advances the static counter, and the new value is returned.
@@ -160,8 +156,7 @@ namespace AppState
         /// </summary>
         public void ReloadCurrentClient()
         {
-            bool flag = this.CurrentClient != null;
-            if (flag)
+            if (this.CurrentClient != null)
             {
                 this.CurrentClient = this.DataModel.Clients.Single((Client c) => c.Id == this.CurrentClient.Id);
                 this.primarySession = new ClientSession(this.DataModel, this.CurrentClient);
@@ -195,9 +190,8 @@ namespace AppState
         public DateTime GetLastImportPeriodEnd()
         {
             Import import = this.CurrentClient.Imports.OrderBy((Import c) => c.Id).LastOrDefault((Import x) => x.TransactionsDeleted == 0);
-            bool flag = import != null;
             DateTime result;
-            if (flag)
+            if (import != null)
             {
                 result = import.ImportPeriodEnd.Date;
             }
@@ -216,25 +210,20 @@ namespace AppState
             AppSession.timeoutSetting.SetTimeout(value);
         }
         /// <summary>
-        /// The cached instance is reused only when its WW check passes for this model. Otherwise it
+        /// The cached instance is reused only when its BelongsTo check passes for this model. Otherwise it
         /// is replaced.
         /// </summary>
         public DataSourceCache GetDataSource(CoreDataModel model)
         {
-            bool flag = this.dataSourceCache != null;
-            DataSourceCache result;
-            if (flag)
+            if (this.dataSourceCache != null)
             {
-                bool flag2 = this.dataSourceCache.WW(model);
-                if (flag2)
+                if (this.dataSourceCache.BelongsTo(model))
                 {
-                    result = this.dataSourceCache;
-                    return result;
+                    return this.dataSourceCache;
                 }
             }
             this.dataSourceCache = new DataSourceCache(model);
-            result = this.dataSourceCache;
-            return result;
+            return this.dataSourceCache;
         }
         public void ResetDataSource()
         {
@@ -281,16 +270,15 @@ namespace AppState
         /// </summary>
         public static CoreDataModel CreateDataModel()
         {
-            bool flag = AppSession.Instance.IsDataModelReset != true;
-            if (flag)
+            if (AppSession.Instance.IsDataModelReset != true)
             {
                 AppSession.Instance.ResetDataModel();
             }
-            string text = AppSession.Instance.GetConnectionString();
+            string connectionString = AppSession.Instance.GetConnectionString();
             CoreDataModel result;
             try
             {
-                result = new CoreDataModel(text);
+                result = new CoreDataModel(connectionString);
             }
             catch (Exception ex)
             {

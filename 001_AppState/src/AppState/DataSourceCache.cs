@@ -16,14 +16,14 @@ namespace AppState
         /// <summary>
         /// True when this cache belongs to the given model.
         /// </summary>
-        public bool WW(CoreDataModel model)
+        public bool BelongsTo(CoreDataModel model)
         {
             return this.model == model;
         }
         /// <summary>
         /// The transaction type with this code, or null when the model has none.
         /// </summary>
-        public TransactionType GW(string code)
+        public TransactionType GetTransactionType(string code)
         {
             TransactionType transactionType;
             if (!this.transactionTypes.TryGetValue(code, out transactionType))

@@ -15,22 +15,20 @@ namespace AppState
             this.sourcePath = sourcePath;
         }
         /// <summary>
-        /// Never overwrites: an existing target file returns Destination before anything else is
+        /// Never overwrites: an existing target file returns AlreadyInPlace before anything else is
         /// checked. A missing source is checked before a missing directory.
         /// </summary>
         public CopyDatabaseEnum CopyDatabase()
         {
-            string text = string.Concat(this.directory, "<No using statement(s) found>", this.fileName);
-            bool flag = File.Exists(text);
+            string targetPath = string.Concat(this.directory, "<No using statement(s) found>", this.fileName);
             CopyDatabaseEnum result;
-            if (flag)
+            if (File.Exists(targetPath))
             {
                 result = CopyDatabaseEnum.AlreadyInPlace;
             }
             else
             {
-                bool flag2 = !File.Exists(this.sourcePath);
-                if (flag2)
+                if (!File.Exists(this.sourcePath))
                 {
                     result = CopyDatabaseEnum.StockDatabaseDoesNotExist;
                 }
@@ -40,14 +38,14 @@ namespace AppState
                     {
                         // File.Copy without overwrite throws IOException if the target appears
                         // between the check and the copy.
-                        File.Copy(this.sourcePath, text);
+                        File.Copy(this.sourcePath, targetPath);
                         result = CopyDatabaseEnum.Copied;
                     }
                     catch (Exception ex)
                     {
                         // The error is shown to the user, then rethrown, so the caller still
                         // receives the exception.
-                        DialogResult dialogResult = RadMessageBox.Show("<No using statement(s) found>", ex.Message);
+                        RadMessageBox.Show("<No using statement(s) found>", ex.Message);
                         throw;
                     }
                 }

@@ -3,7 +3,7 @@ using DataPipe;
 using DataProviderSage.OdbcStage;
 
 namespace A {
-    public class PurchaseClientSync : ClientSync<PURCHASE_LEDGERDataTable, ZGB>
+    public class PurchaseClientSync : ClientSync<PURCHASE_LEDGERDataTable, PURCHASE_LEDGERRow>
     {
         private readonly PurchaseClientImporter _clientImporter;
 

@@ -3,7 +3,7 @@ using DataPipe;
 using DataProviderSage.OdbcStage;
 
 namespace A {
-    public class SalesClientSync : ClientSync<SALES_LEDGERDataTable, NWB> {
+    public class SalesClientSync : ClientSync<SALES_LEDGERDataTable, SALES_LEDGERRow> {
         private SalesClientImporter _clientImporter;
 
         public SalesClientSync(CoreDataModel dataModel, Import import, SALES_LEDGERDataTable sourceTable) : base(dataModel, import, sourceTable) {

@@ -11,14 +11,14 @@ using DataPipe;
 
 namespace A
 {
-    public partial class SalesClientImporter : ClientImporter<SalesClient, NWB>
+    public partial class SalesClientImporter : ClientImporter<SalesClient, SALES_LEDGERRow>
     {
         public SalesClientImporter(Import currentImport, Table<SalesClient> databaseObjects)
             : base(currentImport, databaseObjects)
         {
         }
 
-        protected override ProcessResult Evaluate(NWB row)
+        protected override ProcessResult Evaluate(SALES_LEDGERRow row)
         {
             string sageid = row.JournalReference;
             string sageName = row.SalesClientName;
@@ -65,10 +65,10 @@ namespace A
             currentAnalysisCodeWorklist = new Dictionary<string, ProcessResult>();
         }
 
-        public override ImportStepCounts CheckWorkList(TypedTableBase<NWB> rows)
+        public override ImportStepCounts CheckWorkList(TypedTableBase<SALES_LEDGERRow> rows)
         {
             int numberInserted = 0, numberUpdated = 0;
-            foreach (NWB row in rows)
+            foreach (SALES_LEDGERRow row in rows)
             {
                 ProcessResult res = Evaluate(row);
 
@@ -90,7 +90,7 @@ namespace A
             return workListIgnore;
         }
 
-        private int ManageProcessedWorkItem(ProcessResult res, NWB row, int numberUpdated, ref int numberInserted)
+        private int ManageProcessedWorkItem(ProcessResult res, SALES_LEDGERRow row, int numberUpdated, ref int numberInserted)
         {
             switch (res)
             {
@@ -121,7 +121,7 @@ namespace A
             return numberUpdated;
         }
 
-        private void ManageRowsToAddToDatabase(NWB row, ref int numberChanged)
+        private void ManageRowsToAddToDatabase(SALES_LEDGERRow row, ref int numberChanged)
         {
             SalesClient salesClient = new SalesClient
                                 {

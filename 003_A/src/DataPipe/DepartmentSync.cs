@@ -15,12 +15,12 @@ using Rhino.Etl.Core;
 /// </summary>
 public class DepartmentSync
 {
-    private readonly BWB dataLoader;
+    private readonly OdbcStageLoader dataLoader;
     private readonly CoreDataModel   databaseContext;
     private readonly int clientId;
     private readonly Import currentImport;
 
-    public DepartmentSync(BWB dataLoader, CoreDataModel databaseContext, int clientId, Import currentImport)
+    public DepartmentSync(OdbcStageLoader dataLoader, CoreDataModel databaseContext, int clientId, Import currentImport)
     {
         this.dataLoader          = dataLoader;
         this.databaseContext            = databaseContext;
@@ -28,7 +28,7 @@ public class DepartmentSync
         this.currentImport           = currentImport;
     }
 
-    public BWB           DataLoader
+    public OdbcStageLoader           DataLoader
     {
         get
         {
@@ -99,13 +99,13 @@ public class DepartmentSync
     }
 
     /// <summary>
-    /// The "as" cast yields null for any row that is not a BGB, so the list can hold nulls.
+    /// The "as" cast yields null for any row that is not a DEPARTMENTRow, so the list can hold nulls.
     /// </summary>
-    private List<BGB> ToDepartmentRows(DataView view)
+    private List<DEPARTMENTRow> ToDepartmentRows(DataView view)
     {
         var rows = from DataRowView rowView
                     in view
-                select rowView.Row as BGB;
+                select rowView.Row as DEPARTMENTRow;
 
         return rows.ToList();
     }

@@ -77,7 +77,6 @@ namespace A {
     /// DBNull value, so those columns must never be NULL.
     /// </summary>
     public static LedgerHeader FromReader(OdbcDataReader reader) {
-      LedgerHeader header;
       var tranNumber = reader.GetInt32(0);
       var type = reader.GetString(1);
       var accountReference = reader.GetString(2);
@@ -86,7 +85,7 @@ namespace A {
       // ORDER_REF is read as an Int32 into the numeric invoice reference, so a non-numeric value
       // makes the read throw.
       var invoiceReferenceNumeric = reader.GetInt32(5);
-      var dueDate = KOC.Z(reader, 6);
+      var dueDate = NullableHelper.ReadNullableDate(reader, 6);
       var grossAmount = reader.GetDouble(7);
       var exchangeReference = reader.GetString(8);
       var netAmount = reader.GetDouble(9);
@@ -96,10 +95,9 @@ namespace A {
       var date = reader.GetDate(11);
       var headerNumber = reader.GetInt32(12);
       var deletedFlag = reader.GetInt16(13);
-      var recordCreateDate = KOC.Z(reader, 14);
-      var recordModifyDate = KOC.Z(reader, 15);
-      header = new LedgerHeader(tranNumber, type, accountReference, details, invoiceReference, invoiceReferenceNumeric, dueDate, grossAmount, exchangeReference, netAmount, taxAmount, date, headerNumber, deletedFlag, recordCreateDate, recordModifyDate);
-      return header;
+      var recordCreateDate = NullableHelper.ReadNullableDate(reader, 14);
+      var recordModifyDate = NullableHelper.ReadNullableDate(reader, 15);
+      return new LedgerHeader(tranNumber, type, accountReference, details, invoiceReference, invoiceReferenceNumeric, dueDate, grossAmount, exchangeReference, netAmount, taxAmount, date, headerNumber, deletedFlag, recordCreateDate, recordModifyDate);
     }
   }
 }

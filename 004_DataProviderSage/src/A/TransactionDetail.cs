@@ -100,7 +100,6 @@ namespace A {
     }
 
     public static TransactionDetail FromReader(OdbcDataReader reader) {
-      TransactionDetail detail;
       var tranNumber = reader.GetInt32(0);
       var type = reader.GetString(1);
       // GetDateTime throws if T_DATE is NULL.
@@ -114,12 +113,11 @@ namespace A {
       var invoiceReference = reader.GetString(8);
       var exchangeReference = reader.GetString(9);
       var deletedFlag = reader.GetInt16(10);
-      var createdDate = KOC.Z(reader, 11);
-      var modifiedDate = KOC.Z(reader, 12);
+      var createdDate = NullableHelper.ReadNullableDate(reader, 11);
+      var modifiedDate = NullableHelper.ReadNullableDate(reader, 12);
       var headerNumber = reader.GetInt32(13);
       var splitNumber = reader.GetInt32(14);
-      detail = new TransactionDetail(tranNumber, type, date, nominalCode, details, grossAmount, netAmount, taxAmount, invoiceReference, exchangeReference, deletedFlag, createdDate, modifiedDate, headerNumber, splitNumber);
-      return detail;
+      return new TransactionDetail(tranNumber, type, date, nominalCode, details, grossAmount, netAmount, taxAmount, invoiceReference, exchangeReference, deletedFlag, createdDate, modifiedDate, headerNumber, splitNumber);
     }
   }
 }
