@@ -2,15 +2,15 @@ namespace A {
 	using System;
 	using System.Windows.Forms;
 
-	public class HTZ {
+	public class IntervalParameterPrompt {
 		private readonly Form owner;
 		private Int32 clientId;
 
-		public HTZ() {
+		public IntervalParameterPrompt() {
 			this.owner = AYZ.Z;
 		}
 
-		public HTZ(Form owner) {
+		public IntervalParameterPrompt(Form owner) {
 			this.owner = owner;
 		}
 
@@ -24,14 +24,13 @@ namespace A {
 			}
 		}
 
-		public Boolean J(PTZ intervalParameterBo) {
+		public Boolean EnquireParameters(IntervalParameterBo intervalParameterBo) {
 			// Each flag is true when its looked-up value is nonzero.
-			return this.J(intervalParameterBo, 0 != NEZ.T(7344), 0 != NEZ.T(7348), 0 != NEZ.T(7352), NEZ.T(7356) != 0);
+			return this.EnquireParameters(intervalParameterBo, 0 != NEZ.T(7344), 0 != NEZ.T(7348), 0 != NEZ.T(7352), NEZ.T(7356) != 0);
 		}
 
-		public Boolean J(PTZ intervalParameterBo, Boolean allParameters, Boolean printSetting = false, Boolean save = false, Boolean preview = false) {
-			UTZ dialog = new UTZ { IntervalParameterBo = intervalParameterBo, Owner = this.owner };
-			UTZ form = dialog;
+		public Boolean EnquireParameters(IntervalParameterBo intervalParameterBo, Boolean allParameters, Boolean printSetting = false, Boolean save = false, Boolean preview = false) {
+			IntervalParameterDialog form = new IntervalParameterDialog { IntervalParameterBo = intervalParameterBo, Owner = this.owner };
 			if (!allParameters) {
 				form.YB();
 			}
