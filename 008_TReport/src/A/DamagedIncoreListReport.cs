@@ -1,8 +1,8 @@
 namespace A
 {
-    public partial class MEZ : Telerik.Reporting.Report
+    public partial class DamagedIncoreListReport : Telerik.Reporting.Report
     {
-        public MEZ()
+        public DamagedIncoreListReport()
         {
             InitializeComponent();
             // NeedDataSource is raised only while DataSource is null, so with this assignment the
@@ -511,7 +511,7 @@ namespace A
             group4.Groupings.Add(new Telerik.Reporting.Grouping("=Fields.MaTT"));
             group4.Name = "grtrau";
             // 
-            // MEZ
+            // DamagedIncoreListReport
             // 
             this.Groups.AddRange(new Telerik.Reporting.Group[] {
             group1,
