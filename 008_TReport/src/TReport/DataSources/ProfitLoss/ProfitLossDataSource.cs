@@ -28,12 +28,12 @@ namespace TReport.DataSources.ProfitLoss
         /// Builds two GetValues results and pairs them by category. The second result becomes the
         /// year-to-date column, so MonetaryValueYearToDate carries previous-period figures here.
         /// </summary>
-        public ProfitLossRowCollection GetRowsWithPreviousYear(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        public ProfitLossRowCollection GetRowsWithPreviousYear(ChartValueBo settings, DataAccessDB.Client client, bool isStatement, bool isHideJournals)
         {
-            var builder = new ChartValueGetter(this.dataModel, client, settings);
-            var current = builder.GetValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            var getter = new ChartValueGetter(this.dataModel, client, settings);
+            var current = getter.GetValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, isStatement, isHideJournals);
             // Both ranges end at endDate. Only the start of the second range comes from TransitoryReportDbService.GetPreviousYearEnd.
-            var previous = builder.GetValues(new TransitoryReportDbService(this.dataModel, client).GetPreviousYearEnd(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, firstFlag, secondFlag);
+            var previous = getter.GetValues(new TransitoryReportDbService(this.dataModel, client).GetPreviousYearEnd(this.endDate), this.endDate, EL.SubTitleProfitAndLossAccountPreviousYear, isStatement, isHideJournals);
             return BuildRows(current, previous);
         }
         /// <summary>
@@ -109,10 +109,10 @@ namespace TReport.DataSources.ProfitLoss
         /// Returns the detail rows. The summary rows from BuildRows are used only to compute the
         /// totals for the closing lines.
         /// </summary>
-        public ValuesColumn GetRows(ChartValueBo settings, DataAccessDB.Client client, bool firstFlag, bool secondFlag)
+        public ValuesColumn GetRows(ChartValueBo settings, DataAccessDB.Client client, bool isStatement, bool isHideJournals)
         {
-            var builder = new ChartValueGetter(this.dataModel, client, settings);
-            var data = builder.GetPreValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, firstFlag, secondFlag);
+            var getter = new ChartValueGetter(this.dataModel, client, settings);
+            var data = getter.GetPreValues(this.startDate, this.endDate, EL.SubTitleProfitAndLossAccount, isStatement, isHideJournals);
             var details = BuildDetailRows(data);
             var rows = BuildRows(data);
             var periodTotal = RQZ.Z(rows.Where(_ => _.CategoryTitleCategory == NEZ.T(11620)).Sum(_ => _.MonetaryValue),
@@ -197,11 +197,11 @@ namespace TReport.DataSources.ProfitLoss
                 {
                     // SingleOrDefault throws if more than one line has this category. A null
                     // Balance counts as 0.
-                    var undefinedLine = results.SingleOrDefault(_ => _.SageCategoryId.GetValueOrDefault() == NEZ.T(11652));
+                    var incomeLine = results.SingleOrDefault(_ => _.SageCategoryId.GetValueOrDefault() == NEZ.T(11652));
                     decimal result = default;
                     PQZ.Z(ref result);
                     // Without a matching line, result keeps the value PQZ.Z left in it.
-                    if (undefinedLine != null) { result = UQZ.Z(decimal.MinusOne, undefinedLine.Balance.GetValueOrDefault()); }
+                    if (incomeLine != null) { result = UQZ.Z(decimal.MinusOne, incomeLine.Balance.GetValueOrDefault()); }
                     // Sum skips null balances, so lines without a balance do not change the total.
                     var otherTotal = results.Where(_ => (_.SageCategoryId.GetValueOrDefault() == NEZ.T(11656) ? 1 : 0) == NEZ.T(11660))
                         .Sum(_ => _.Balance).GetValueOrDefault();
