@@ -30,13 +30,13 @@ namespace A {
     /// </summary>
     public void LoadCategoryTitles() {
       using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
-        using (var adapter = new XOC()) {
-          adapter.AC = connection;
+        using (var adapter = new CategoryTitleAccessor()) {
+          adapter.OdbcConn = connection;
           // A fresh dataset per call, so tables from different loads do not share a dataset or
           // relations.
           var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(304) != 0 };
           var table = dataSet.CAT_TITLE;
-          adapter.CC(table);
+          adapter.FillDataTable(table);
           this.categoryTitles = table;
         }
       }
@@ -44,11 +44,11 @@ namespace A {
 
     public void LoadChartList() {
       using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
-        using (var adapter = new JOC()) {
-          adapter.AC = connection;
+        using (var adapter = new ChartListAccessor()) {
+          adapter.OdbcConn = connection;
           var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(308) != 0 };
           var table = dataSet.CHART_LIST;
-          adapter.CC(table);
+          adapter.FillDataTable(table);
           this.chartList = table;
         }
       }
@@ -56,11 +56,11 @@ namespace A {
 
     public void LoadCategories() {
       using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
-        using (var adapter = new QOC()) {
-          adapter.AC = connection;
+        using (var adapter = new CategoryAccessor()) {
+          adapter.OdbcConn = connection;
           var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(312) != 0 };
           var table = dataSet.CATEGORY;
-          adapter.CC(table);
+          adapter.FillDataTable(table);
           this.categories = table;
         }
       }
@@ -68,11 +68,11 @@ namespace A {
 
     public void LoadDepartments() {
       using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
-        using (var adapter = new ANC()) {
-          adapter.AC = connection;
+        using (var adapter = new DepartmentAccessor()) {
+          adapter.OdbcConn = connection;
           var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(316) != 0 };
           var table = dataSet.DEPARTMENT;
-          adapter.CC(table);
+          adapter.FillDataTable(table);
           this.departments = table;
         }
       }
@@ -80,11 +80,11 @@ namespace A {
 
     public void LoadNominalLedger() {
       using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
-        using (var adapter = new DOC()) {
-          adapter.AC = connection;
+        using (var adapter = new NominalLedgerAccessor()) {
+          adapter.OdbcConn = connection;
           var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(320) != 0 };
           var table = dataSet.NOMINAL_LEDGER;
-          adapter.CC(table);
+          adapter.FillDataTable(table);
           this.nominalLedger = table;
         }
       }
@@ -95,15 +95,15 @@ namespace A {
     /// </summary>
     public string GetCurrencyName() {
       using (var connection = new System.Data.Odbc.OdbcConnection(this.OdbcConnection)) {
-        using (var adapter = new ONC()) {
-          adapter.AC = connection;
+        using (var adapter = new CurrencyAccessor()) {
+          adapter.OdbcConn = connection;
           var dataSet = new DataProviderSage.OdbcStage() { EnforceConstraints = XNC.J(324) != 0 };
           var currencies = dataSet.CURRENCY;
-          adapter.CC(currencies);
+          adapter.FillDataTable(currencies);
           // Takes the first row whose field matches, with a fixed fallback name when none does,
           // including an empty table.
-          var currency = currencies.FirstOrDefault((DataProviderSage.OdbcStage.ROC row) => row.CC == XNC.J(1488));
-          return currency != null ? currency.T : FNC.T(1765);
+          var currency = currencies.FirstOrDefault((DataProviderSage.OdbcStage.CURRENCYRow row) => row.BaseFlag == XNC.J(1488));
+          return currency != null ? currency.Symbol : FNC.T(1765);
         }
       }
     }
