@@ -22,15 +22,15 @@ namespace Tests.DataProviderSageTests
                 "INSERT INTO DEPARTMENT VALUES (3, 3, 'Head office', 'G1', 'Main', 0)",
                 "INSERT INTO CURRENCY VALUES (0, 'USD'), (1, 'EUR')"));
 
-            loader.RefreshCategories();
+            loader.RefreshCategoryTitles();
             loader.RefreshChartList();
-            loader.RefreshCategories1();
+            loader.RefreshCategories();
             loader.RefreshDepartments();
             loader.RefreshNomCodes();
 
-            Assert.Equal("Sales", loader.Categories.Single().TITLE);
+            Assert.Equal("Sales", loader.CategoryTitles.Single().TITLE);
             Assert.Equal(new[] { "Main", "Second" }, loader.ChartList.Select(chart => chart.NAME));
-            Assert.Equal("4999", loader.Categories1.Single().CATHIGH);
+            Assert.Equal("4999", loader.Categories.Single().CATHIGH);
             Assert.Equal("Head office", loader.Departments.Single().Text11);
             Assert.Equal(3, loader.Departments.Single()["AcctNo"]);
             var account = loader.NomCodes.Single();

@@ -39,11 +39,11 @@ public class ChartImporter
         foreach (var chartRow in dataLoader.ChartList)
         {
             var chart = new Chart { SageId = chartRow.SERIAL, Name = chartRow.NAME, CreatedDate = DateTime.Now };
-            foreach (var titleRow in dataLoader.Categories.Where(title => title.CHARTID == chartRow.SERIAL))
+            foreach (var titleRow in dataLoader.CategoryTitles.Where(title => title.CHARTID == chartRow.SERIAL))
             {
                 var categoryTitle = new CategoryTitle { Category = titleRow.CATEGORY, Title = titleRow.TITLE };
                 chart.CategoryTitles.Add(categoryTitle);
-                foreach (var categoryRow in dataLoader.Categories1.Where(category => category.CHARTID == chartRow.SERIAL && category.CATEGORY == titleRow.CATEGORY))
+                foreach (var categoryRow in dataLoader.Categories.Where(category => category.CHARTID == chartRow.SERIAL && category.CATEGORY == titleRow.CATEGORY))
                 {
                     categoryTitle.Categories.Add(new Category { Name = categoryRow.MNEMONIC, Low = categoryRow.CATLOW, High = categoryRow.CATHIGH, CreatedDate = DateTime.Now });
                 }

@@ -210,9 +210,9 @@ public class ImportBatch
 
     private void LoadSageTables()
     {
-        dataLoader.RefreshCategories();
+        dataLoader.RefreshCategoryTitles();
         dataLoader.RefreshChartList();
-        dataLoader.RefreshCategories1();
+        dataLoader.RefreshCategories();
         dataLoader.RefreshDepartments();
         dataLoader.RefreshNomCodes();
     }

@@ -17,9 +17,9 @@ namespace DataPipe
 
         public CHART_LISTDataTable CHARTLIST => _ChartList;
 
-        public CAT_TITLEDataTable CAT_TITLE => _Categories;
+        public CAT_TITLEDataTable CAT_TITLE => _CategoryTitles;
 
-        public CATEGORYDataTable CATEGORY => _Categories1;
+        public CATEGORYDataTable CATEGORY => _Categories;
 
         /// <summary>
         /// CHARTID and NOMINAL_CODE: a row for each nominal code that a chart holds.
@@ -29,8 +29,8 @@ namespace DataPipe
         public void Load()
         {
             RefreshChartList();
+            RefreshCategoryTitles();
             RefreshCategories();
-            RefreshCategories1();
             CHARTDEFN.Clear();
             using (var adapter = new OdbcDataAdapter("SELECT CHARTID, NOMINAL_CODE FROM CHARTDEFN", OdbcConnection))
             {

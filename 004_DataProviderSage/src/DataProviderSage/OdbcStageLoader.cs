@@ -12,8 +12,8 @@ namespace DataProviderSage
     /// </summary>
     public class OdbcStageLoader 
     {
-        protected OdbcStage.CAT_TITLEDataTable _Categories;
-        protected OdbcStage.CATEGORYDataTable _Categories1;
+        protected OdbcStage.CAT_TITLEDataTable _CategoryTitles;
+        protected OdbcStage.CATEGORYDataTable _Categories;
         protected OdbcStage.CHART_LISTDataTable _ChartList;
         protected OdbcStage.NOMINAL_LEDGERDataTable _NomCodes;
         protected OdbcStage.DEPARTMENTDataTable _Departments;
@@ -30,14 +30,14 @@ namespace DataProviderSage
             get { return this._ChartList; }
         }
 
-        public DataProviderSage.OdbcStage.CAT_TITLEDataTable Categories
+        public DataProviderSage.OdbcStage.CAT_TITLEDataTable CategoryTitles
         {
-            get { return this._Categories; }
+            get { return this._CategoryTitles; }
         }
 
-        public DataProviderSage.OdbcStage.CATEGORYDataTable Categories1
+        public DataProviderSage.OdbcStage.CATEGORYDataTable Categories
         {
-            get { return this._Categories1; }
+            get { return this._Categories; }
         }
 
         public DataProviderSage.OdbcStage.NOMINAL_LEDGERDataTable NomCodes
@@ -55,7 +55,7 @@ namespace DataProviderSage
             this._OdbcConnection = OdbcConnection;
         }
 
-        public void RefreshCategories() 
+        public void RefreshCategoryTitles() 
         {
             // Each call opens its own connection from the stored string and disposes it, so
             // separate calls share no connection state.
@@ -68,7 +68,7 @@ namespace DataProviderSage
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CAT_TITLEDataTable Output = Ds.CAT_TITLE;
                     Adapter.FillDataTable(Output);
-                    this._Categories = Output;
+                    this._CategoryTitles = Output;
                 }
             }
         }
@@ -87,7 +87,7 @@ namespace DataProviderSage
             }
         }
 
-        public void RefreshCategories1()
+        public void RefreshCategories()
         {
             using (OdbcConnection Conn=new OdbcConnection(OdbcConnection))
             {
@@ -96,7 +96,7 @@ namespace DataProviderSage
                     OdbcStage.STAGINGDataSet Ds = new OdbcStage.STAGINGDataSet { EnforceConstraints = false };
                     OdbcStage.CATEGORYDataTable Output = Ds.CATEGORY;
                     Adapter.FillDataTable(Output);
-                    this._Categories1 = Output;
+                    this._Categories = Output;
                 }
             }
         }
