@@ -51,12 +51,12 @@ namespace A {
     /// Simple name with dots replaced: "My.Lib, Version=..." gives "My_Lib".
     /// </summary>
     private static string GetResourceName(Assembly assembly) {
-      string version = assembly.FullName;
-      int num = version.IndexOf(',');
-      if (num >= 0) {
-        version = version.Substring(0, num);
+      string name = assembly.FullName;
+      int firstComma = name.IndexOf(',');
+      if (firstComma >= 0) {
+        name = name.Substring(0, firstComma);
       }
-      return version.Replace(".", "_");
+      return name.Replace(".", "_");
     }
 
     private static Assembly OnResourceResolve(object sender, ResolveEventArgs e) {
