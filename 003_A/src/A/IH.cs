@@ -43,7 +43,7 @@ namespace A {
                     SalesClient salesClient;
                     // Rows whose client key is not in the dictionary are skipped without error and
                     // add nothing to the count.
-                    if (this.clients.TryGetValue(ZOB.Z(current[XZB.J(2000)]), out salesClient)) {
+                    if (this.clients.TryGetValue(StringCaster.Cast(current[XZB.J(2000)]), out salesClient)) {
                         SalesLedgerHeader salesLedgerHeader = this.CreateHeader(salesClient, current, transactionTypes);
                         // A later row with the same key overwrites the earlier entry in the map.
                         // Both headers are still added to their clients.
@@ -88,7 +88,7 @@ namespace A {
             salesLedgerHeader.TaxAmount = Convert.ToDecimal(row[XZB.J(2140)]);
             salesLedgerHeader.TransactionTypeId = (int)row[XZB.J(1652)];
             salesLedgerHeader.Date = (DateTime)row[XZB.J(1687)];
-            salesLedgerHeader.Details = ZOB.Z(row[XZB.J(2159)]);
+            salesLedgerHeader.Details = StringCaster.Cast(row[XZB.J(2159)]);
             salesLedgerHeader.Deleted = (int)row[XZB.J(1719)];
             salesLedgerHeader.CreatedDate = (DateTime?)row[XZB.J(2174)];
             salesLedgerHeader.ModifiedDate = (DateTime?)row[XZB.J(1734)];
@@ -102,16 +102,16 @@ namespace A {
             SalesLedgerHeader salesLedgerHeader = new SalesLedgerHeader() {
                 SalesClient = client,
                 Date = (DateTime)row[XZB.J(1820)],
-                Details = ZOB.Z(row[XZB.J(1829)]),
+                Details = StringCaster.Cast(row[XZB.J(1829)]),
                 DueDate = (DateTime?)row[XZB.J(2197)],
                 GrossAmount = Convert.ToDecimal(row[XZB.J(2214)]),
-                InvoiceReference = ZOB.Z(row[XZB.J(2239)]),
+                InvoiceReference = StringCaster.Cast(row[XZB.J(2239)]),
                 InvoiceReferenceNumeric = (int)row[XZB.J(2254)],
                 NetAmount = Convert.ToDecimal(row[XZB.J(2285)]),
-                PaidFlag = (YZB.Z(ZOB.Z(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1156) ? 1 : 0,
+                PaidFlag = (StringComparer.AreEqual(StringCaster.Cast(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1156) ? 1 : 0,
                 TaxAmount = Convert.ToDecimal(row[XZB.J(2328)]),
                 TransactionNumber = (int)row[XZB.J(1784)],
-                TransactionTypes = transactionTypes.GetTransactionType(ZOB.Z(row[XZB.J(1844)])),
+                TransactionTypes = transactionTypes.GetTransactionType(StringCaster.Cast(row[XZB.J(1844)])),
                 CreatedDate = (DateTime?)row[XZB.J(1903)],
                 Deleted = (int)(short)row[XZB.J(1878)],
                 ModifiedDate = (DateTime?)row[XZB.J(1940)],

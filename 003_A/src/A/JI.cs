@@ -55,7 +55,7 @@ namespace A {
             SalesLedgerUsage salesLedgerUsage = OB.SalesLedgerUsages.Single(u =>
                 u.Id == (int)row[XZB.J(1634)]);
             salesLedgerUsage.Amount = Convert.ToDecimal(row[XZB.J(1639)]);
-            salesLedgerUsage.Details = ZOB.Z(row[XZB.J(2159)]);
+            salesLedgerUsage.Details = StringCaster.Cast(row[XZB.J(2159)]);
             salesLedgerUsage.CreatedDate = (DateTime?)row[XZB.J(2174)];
             salesLedgerUsage.ModifiedDate = (DateTime?)row[XZB.J(1734)];
             // Convert accepts any numeric type for the flag, unlike the direct casts above.

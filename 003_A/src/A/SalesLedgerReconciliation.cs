@@ -265,7 +265,7 @@ namespace A
                 ledger[XZB.J(2159)] = entry[XZB.J(1829)];
                 // This writes the boolean from the same conversion IsMatch tests. The stored value
                 // is therefore a bool, not the 1 or 0 form compared against the integer.
-                ledger[XZB.J(2349)] = YZB.Z(ZOB.Z(entry[XZB.J(2306)]), XZB.J(2325));
+                ledger[XZB.J(2349)] = StringComparer.AreEqual(StringCaster.Cast(entry[XZB.J(2306)]), XZB.J(2325));
                 // The same row instance is both returned from MergeRows and kept here, so later
                 // changes to the row show up in both places.
                 this.MatchedRows.Add(ledger);
@@ -296,7 +296,7 @@ namespace A
                                 // The ledger stores the flag as an integer, while the entry side
                                 // is turned into a boolean here. True counts as 1 and false as 0,
                                 // so a ledger flag of 2 never matches.
-                                return Convert.ToInt32(ledger[XZB.J(2349)]) == (YZB.Z(ZOB.Z(entry[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0);
+                                return Convert.ToInt32(ledger[XZB.J(2349)]) == (StringComparer.AreEqual(StringCaster.Cast(entry[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0);
                             }
                         }
                     }

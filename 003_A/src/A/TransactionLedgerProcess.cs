@@ -163,17 +163,17 @@ namespace A
             {
                 transactionRow[XZB.J(1639)] = Convert.ToDecimal(ledgerRow[XZB.J(1807)]);
                 // Reverse lookup from the ledger's type text to a type id. First() throws
-                // InvalidOperationException when no entry passes the YZB.Z check. If several
+                // InvalidOperationException when no entry passes the StringComparer.AreEqual check. If several
                 // entries pass, Dictionary enumeration order decides which id is taken, and that
                 // order is not guaranteed.
                 transactionRow[XZB.J(1652)] = transactionTypes.Where(pair =>
-                    YZB.Z(pair.Value, ZOB.Z(ledgerRow[XZB.J(1844)]))).Select(pair =>
+                    StringComparer.AreEqual(pair.Value, StringCaster.Cast(ledgerRow[XZB.J(1844)]))).Select(pair =>
                         pair.Key).First();
 
                 // Unboxing cast: a null or non-DateTime ledger date throws here. Convert.ToInt32
                 // below turns null into 0 instead.
                 transactionRow[XZB.J(1687)] = (DateTime)ledgerRow[XZB.J(1820)];
-                transactionRow[XZB.J(1696)] = ZOB.Z(ledgerRow[XZB.J(1829)]);
+                transactionRow[XZB.J(1696)] = StringCaster.Cast(ledgerRow[XZB.J(1829)]);
                 transactionRow[XZB.J(1719)] = Convert.ToInt32(ledgerRow[XZB.J(1878)]);
                 transactionRow[XZB.J(1759)] = Convert.ToInt32(ledgerRow[XZB.J(1977)]);
 
@@ -195,11 +195,11 @@ namespace A
                 // Every other path falls to the final return.
                 if (!HOB.Z(Convert.ToDecimal(transactionRow[XZB.J(1639)]), Convert.ToDecimal(ledgerRow[XZB.J(1807)])))
                 {
-                    if (!OSB.Z(transactionTypes[(int)transactionRow[XZB.J(1652)]], ZOB.Z(ledgerRow[XZB.J(1844)])))
+                    if (!OSB.Z(transactionTypes[(int)transactionRow[XZB.J(1652)]], StringCaster.Cast(ledgerRow[XZB.J(1844)])))
                     {
                         if (!IOB.Z((DateTime)transactionRow[XZB.J(1687)], (DateTime)ledgerRow[XZB.J(1820)]))
                         {
-                            if (!OSB.Z(ZOB.Z(transactionRow[XZB.J(1696)]), ZOB.Z(ledgerRow[XZB.J(1829)])))
+                            if (!OSB.Z(StringCaster.Cast(transactionRow[XZB.J(1696)]), StringCaster.Cast(ledgerRow[XZB.J(1829)])))
                             {
                                 if (Convert.ToInt32(transactionRow[XZB.J(1719)]) == Convert.ToInt32(ledgerRow[XZB.J(1878)]))
                                 {

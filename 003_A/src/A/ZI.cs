@@ -51,7 +51,7 @@ namespace A {
             // uses Convert instead.
             salesLedgerSplit.PaidFlag = (int)row[XZB.J(2349)];
             salesLedgerSplit.TaxAmount = Convert.ToDecimal(row[XZB.J(2140)]);
-            salesLedgerSplit.Details = ZOB.Z(row[XZB.J(2159)]);
+            salesLedgerSplit.Details = StringCaster.Cast(row[XZB.J(2159)]);
             salesLedgerSplit.CreatedDate = (DateTime?)row[XZB.J(2174)];
             salesLedgerSplit.ModifiedDate = (DateTime?)row[XZB.J(1734)];
             salesLedgerSplit.Deleted = Convert.ToInt32(row[XZB.J(1719)]);
