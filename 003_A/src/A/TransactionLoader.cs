@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AppState;
 using DataAccessDB;
 using Rhino.Etl.Core;
 using BeldeTro;
@@ -17,22 +18,22 @@ public class TransactionLoader : EntityLoader
 	public override int Insert(IEnumerable<Row> rows)
 	{
 		// One GA per call, shared by all rows.
-		GA transactionUtils = new GA(Context, CurrentImport, A.O.VB.SZ(Context));
-		int num = 0;
+		GA transactionUtils = new GA(Context, CurrentImport, AppSession.Instance.GetDataSource(Context));
+		int inserted = 0;
 		foreach (Row row in rows)
 		{
 			GC odbcTransaction = ToOdbcTransaction(row);
 			Transaction transaction = transactionUtils.ZW(odbcTransaction);
-			num++;
+			inserted++;
 			// Submitting every 1000 rows bounds the pending change set; the final submit flushes
 			// the remainder, and runs even when there are no rows.
-			if (num % 1000 == 0)
+			if (inserted % 1000 == 0)
 			{
 				Context.SubmitChanges();
 			}
 		}
 		Context.SubmitChanges();
-		return num;
+		return inserted;
 	}
 
 	public override int Update(IEnumerable<Row> rows)
@@ -44,13 +45,13 @@ public class TransactionLoader : EntityLoader
 		{
 			return 0;
 		}
-		int num = 0;
+		int updated = 0;
 		foreach (Row row in rows)
 		{
 			UpdateTransaction(row);
-			num++;
+			updated++;
 		}
-		return num;
+		return updated;
 	}
 
 	public override int Delete(IEnumerable<Row> rows)

@@ -6,26 +6,25 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace A {
-    public class JI : LH {
-        public JI(CoreDataModel Z, Import O)
-          : base(Z, O) {
+    public class SalesLedgerUsageLoader : EntityLoader {
+        public SalesLedgerUsageLoader(CoreDataModel context, Import import)
+          : base(context, import) {
         }
 
         /// <summary>
         /// Only the starting count from PZB.T is returned; the rows are never read.
         /// </summary>
-        public override int MB(IEnumerable<Row> Z) {
-            int count = PZB.T(1220);
-            return count;
+        public override int Insert(IEnumerable<Row> rows) {
+            return PZB.T(1220);
         }
 
         /// <summary>
         /// Applies each row to the usage with the same Id. Changes stay pending until the data
         /// context submits them.
         /// </summary>
-        public override int BB(IEnumerable<Row> Z) {
+        public override int Update(IEnumerable<Row> rows) {
             int count = PZB.T(1224);
-            using (IEnumerator<Row> enumerator = Z.GetEnumerator()) {
+            using (IEnumerator<Row> enumerator = rows.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     Row current = enumerator.Current;
                     UpdateUsage(current);
@@ -38,13 +37,13 @@ namespace A {
         /// <summary>
         /// Deletes are only queued here and run when the data context submits.
         /// </summary>
-        public override int ZB(IEnumerable<Row> Z) {
-            if (!Z.Any())
+        public override int Delete(IEnumerable<Row> rows) {
+            if (!rows.Any())
                 return PZB.T(1232);
             // ToList runs every lookup before anything is queued, so one missing Id throws and
             // queues none.
-            List<SalesLedgerUsage> list = Z.Select(FindUsage).ToList();
-            OB.SalesLedgerUsages.DeleteAllOnSubmit(list);
+            List<SalesLedgerUsage> list = rows.Select(FindUsage).ToList();
+            Context.SalesLedgerUsages.DeleteAllOnSubmit(list);
             return list.Count;
         }
 
@@ -52,7 +51,7 @@ namespace A {
         /// Single throws when no usage, or more than one, has the row's Id.
         /// </summary>
         private void UpdateUsage(Row row) {
-            SalesLedgerUsage salesLedgerUsage = OB.SalesLedgerUsages.Single(u =>
+            SalesLedgerUsage salesLedgerUsage = Context.SalesLedgerUsages.Single(u =>
                 u.Id == (int)row[XZB.J(1634)]);
             salesLedgerUsage.Amount = Convert.ToDecimal(row[XZB.J(1639)]);
             salesLedgerUsage.Details = StringCaster.Cast(row[XZB.J(2159)]);
@@ -63,7 +62,7 @@ namespace A {
         }
 
         private SalesLedgerUsage FindUsage(Row row) {
-            return OB.SalesLedgerUsages.Single(u =>
+            return Context.SalesLedgerUsages.Single(u =>
                 u.Id == (int)row[XZB.J(1634)]);
         }
     }

@@ -9,14 +9,14 @@ namespace A {
     /// <summary>
     /// Updates and deletes sales ledger splits. It has no insert step of its own.
     /// </summary>
-    public class ZI : LH {
-        public ZI(CoreDataModel Z, Import O)
-          : base(Z, O) {
+    public class SalesLedgerSplitLoader : EntityLoader {
+        public SalesLedgerSplitLoader(CoreDataModel context, Import import)
+          : base(context, import) {
         }
 
-        public override int BB(IEnumerable<Row> Z) {
+        public override int Update(IEnumerable<Row> rows) {
             int count = PZB.T(1176);
-            using (IEnumerator<Row> enumerator = Z.GetEnumerator()) {
+            using (IEnumerator<Row> enumerator = rows.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     Row current = enumerator.Current;
                     UpdateSplit(current);
@@ -29,13 +29,13 @@ namespace A {
         /// <summary>
         /// Deletes are queued and only run when the data context submits.
         /// </summary>
-        public override int ZB(IEnumerable<Row> Z) {
-            if (!Z.Any())
+        public override int Delete(IEnumerable<Row> rows) {
+            if (!rows.Any())
                 return PZB.T(1184);
             // Every lookup runs before anything is queued, so one unmatched Id throws and queues
             // none.
-            List<SalesLedgerSplit> list = Z.Select(FindSplit).ToList();
-            OB.SalesLedgerSplits.DeleteAllOnSubmit(list);
+            List<SalesLedgerSplit> list = rows.Select(FindSplit).ToList();
+            Context.SalesLedgerSplits.DeleteAllOnSubmit(list);
             return list.Count;
         }
 
@@ -43,7 +43,7 @@ namespace A {
         /// Single throws unless exactly one split has the row's Id.
         /// </summary>
         private void UpdateSplit(Row row) {
-            SalesLedgerSplit salesLedgerSplit = OB.SalesLedgerSplits.Single(s =>
+            SalesLedgerSplit salesLedgerSplit = Context.SalesLedgerSplits.Single(s =>
                 s.Id == (int)row[XZB.J(1634)]);
             salesLedgerSplit.GrossAmount = Convert.ToDecimal(row[XZB.J(2098)]);
             salesLedgerSplit.NetAmount = Convert.ToDecimal(row[XZB.J(2121)]);
@@ -58,7 +58,7 @@ namespace A {
         }
 
         private SalesLedgerSplit FindSplit(Row row) {
-            return OB.SalesLedgerSplits.Single(s =>
+            return Context.SalesLedgerSplits.Single(s =>
                 s.Id == (int)row[XZB.J(1634)]);
         }
     }

@@ -1,3 +1,4 @@
+using AppState;
 using DataAccessDB;
 using Devart.Data.Linq;
 using Rhino.Etl.Core;
@@ -10,20 +11,20 @@ namespace A {
     /// Inserts, updates and deletes sales ledger headers. New headers are attached only to clients
     /// found in the dictionary passed in.
     /// </summary>
-    public class IH : LH {
+    public class SalesLedgerHeaderLoader : EntityLoader {
         private readonly Dictionary<string, SalesClient> clients;
         private Dictionary<int, SalesLedgerHeader> headers;
 
-        public IH(CoreDataModel Z, Import O, Dictionary<string, SalesClient> J)
-          : base(Z, O) {
-            this.clients = J;
+        public SalesLedgerHeaderLoader(CoreDataModel context, Import import, Dictionary<string, SalesClient> clients)
+          : base(context, import) {
+            this.clients = clients;
         }
 
         /// <summary>
-        /// Null until MB runs. After that it maps each new header under a key read from its source
+        /// Null until Insert runs. After that it maps each new header under a key read from its source
         /// row.
         /// </summary>
-        public Dictionary<int, SalesLedgerHeader> KB {
+        public Dictionary<int, SalesLedgerHeader> NewHeaders {
             get {
                 return this.headers;
             }
@@ -33,11 +34,11 @@ namespace A {
         /// Builds a new map on every call, so the map from an earlier run is replaced rather than
         /// merged.
         /// </summary>
-        public override int MB(IEnumerable<Row> Z) {
-            VA transactionTypes = A.O.VB.SZ(OB);
+        public override int Insert(IEnumerable<Row> rows) {
+            DataSourceCache transactionTypes = AppSession.Instance.GetDataSource(Context);
             this.headers = new Dictionary<int, SalesLedgerHeader>();
             int count = PZB.T(1120);
-            using (IEnumerator<Row> enumerator = Z.GetEnumerator()) {
+            using (IEnumerator<Row> enumerator = rows.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     Row current = enumerator.Current;
                     SalesClient salesClient;
@@ -56,9 +57,9 @@ namespace A {
             return count;
         }
 
-        public override int BB(IEnumerable<Row> Z) {
+        public override int Update(IEnumerable<Row> rows) {
             int count = PZB.T(1128);
-            using (IEnumerator<Row> enumerator = Z.GetEnumerator()) {
+            using (IEnumerator<Row> enumerator = rows.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     Row current = enumerator.Current;
                     this.UpdateHeader(current);
@@ -68,11 +69,11 @@ namespace A {
             return count;
         }
 
-        public override int ZB(IEnumerable<Row> Z) {
-            if (!Z.Any())
+        public override int Delete(IEnumerable<Row> rows) {
+            if (!rows.Any())
                 return PZB.T(1136);
-            List<SalesLedgerHeader> list = Z.Select(this.FindHeader).ToList();
-            OB.SalesLedgerHeaders.DeleteAllOnSubmit(list);
+            List<SalesLedgerHeader> list = rows.Select(this.FindHeader).ToList();
+            Context.SalesLedgerHeaders.DeleteAllOnSubmit(list);
             return list.Count;
         }
 
@@ -81,7 +82,7 @@ namespace A {
         /// value is null or boxed as another type.
         /// </summary>
         private void UpdateHeader(Row row) {
-            SalesLedgerHeader salesLedgerHeader = OB.SalesLedgerHeaders.Single(h =>
+            SalesLedgerHeader salesLedgerHeader = Context.SalesLedgerHeaders.Single(h =>
                 h.Id == (int)row[XZB.J(1634)]);
             salesLedgerHeader.GrossAmount = Convert.ToDecimal(row[XZB.J(2098)]);
             salesLedgerHeader.NetAmount = Convert.ToDecimal(row[XZB.J(2121)]);
@@ -98,7 +99,7 @@ namespace A {
         /// The new header is tied to this import and uses the given transaction type lookup. The
         /// Deleted cast only works when the value is boxed as a short.
         /// </summary>
-        private SalesLedgerHeader CreateHeader(SalesClient client, Row row, VA transactionTypes) {
+        private SalesLedgerHeader CreateHeader(SalesClient client, Row row, DataSourceCache transactionTypes) {
             SalesLedgerHeader salesLedgerHeader = new SalesLedgerHeader() {
                 SalesClient = client,
                 Date = (DateTime)row[XZB.J(1820)],
@@ -115,13 +116,13 @@ namespace A {
                 CreatedDate = (DateTime?)row[XZB.J(1903)],
                 Deleted = (int)(short)row[XZB.J(1878)],
                 ModifiedDate = (DateTime?)row[XZB.J(1940)],
-                Import = this.JB
+                Import = this.CurrentImport
             };
             return salesLedgerHeader;
         }
 
         private SalesLedgerHeader FindHeader(Row row) {
-            return OB.SalesLedgerHeaders.Single(h =>
+            return Context.SalesLedgerHeaders.Single(h =>
                 h.Id == (int)row[XZB.J(1634)]);
         }
     }
