@@ -16,13 +16,13 @@ public partial class SageTransactionSynchronizer
 	/// Keyed by transaction number; the true argument lets the same key hold several entries, since
 	/// one number can appear under more than one account code.
 	/// </summary>
-	private MultiDictionary<int, JH> transactionMap = new MultiDictionary<int, JH>(true);
+	private MultiDictionary<int, SageTransactionMember> transactionMap = new MultiDictionary<int, SageTransactionMember>(true);
 
 	private OdbcStageLoader loader;
 
 	private CoreDataModel databaseContext;
 
-	private GA boTransactionUtils;
+	private TransactionUtils boTransactionUtils;
 
 	public OdbcStageLoader Loader
 	{
@@ -36,7 +36,7 @@ public partial class SageTransactionSynchronizer
 		}
 	}
 
-	public MultiDictionary<int, JH> TransactionMap
+	public MultiDictionary<int, SageTransactionMember> TransactionMap
 	{
 		get
 		{
@@ -60,7 +60,7 @@ public partial class SageTransactionSynchronizer
 		}
 	}
 
-	protected GA BoTransactionUtils
+	protected TransactionUtils BoTransactionUtils
 	{
 		get
 		{
@@ -76,15 +76,15 @@ public partial class SageTransactionSynchronizer
 	/// Every entry starts flagged ProcessResult.Unmatched; entries still carrying that flag after matching are the
 	/// ones ApplyChanges deletes.
 	/// </summary>
-	public MultiDictionary<int, JH> BuildTransactionMap(IEnumerable<Transaction> transactions)
+	public MultiDictionary<int, SageTransactionMember> BuildTransactionMap(IEnumerable<Transaction> transactions)
 	{
-		MultiDictionary<int, JH> result = new MultiDictionary<int, JH>(true);
+		MultiDictionary<int, SageTransactionMember> result = new MultiDictionary<int, SageTransactionMember>(true);
 		foreach (Transaction transaction in transactions)
 		{
-			JH jH = new JH();
-			jH.ProcessResultFlag = ProcessResult.Unmatched;
-			jH.SageTransaction = transaction;
-			result.Add(transaction.TransactionNumber, jH);
+			SageTransactionMember member = new SageTransactionMember();
+			member.ProcessResultFlag = ProcessResult.Unmatched;
+			member.SageTransaction = transaction;
+			result.Add(transaction.TransactionNumber, member);
 		}
 		return result;
 	}
@@ -93,25 +93,25 @@ public partial class SageTransactionSynchronizer
 	/// Incoming rows whose number has no stored entry are flagged ProcessResult.OB. For the rest, each stored
 	/// entry with the same account code is flagged ProcessResult.Unchanged or ProcessResult.B from the GB comparison.
 	/// </summary>
-	public void MatchTransactions(IEnumerable<OH> odbcMembers, MultiDictionary<int, JH> map)
+	public void MatchTransactions(IEnumerable<SageOdbcMember> odbcMembers, MultiDictionary<int, SageTransactionMember> map)
 	{
-		foreach (OH odbcMember in odbcMembers)
+		foreach (SageOdbcMember odbcMember in odbcMembers)
 		{
-			int transactionNumber = odbcMember.SageOdbcTransaction.WB;
+			int transactionNumber = odbcMember.SageOdbcTransaction.TranNumber;
 			// A MultiDictionary indexer returns an empty collection for an unknown key rather than
 			// throwing, so the count test is the only miss check needed.
-			ICollection<JH> collection = map[transactionNumber];
+			ICollection<SageTransactionMember> collection = map[transactionNumber];
 			if (collection.Count == 0)
 			{
 				odbcMember.ProcessResultFlag = ProcessResult.OB;
 				continue;
 			}
-			List<JH> list = collection.Where((JH candidate) => candidate.SageTransaction.NominalCode == odbcMember.SageOdbcTransaction.XB).ToList();
+			List<SageTransactionMember> list = collection.Where((SageTransactionMember candidate) => candidate.SageTransaction.NominalCode == odbcMember.SageOdbcTransaction.NominalCode).ToList();
 			for (int i = 0; i < list.Count(); i++)
 			{
-				bool flag = GB(odbcMember, list[i]);
+				bool unchanged = GB(odbcMember, list[i]);
 				// Every matched entry, ProcessResult.Unchanged or ProcessResult.B, gets a link back to the incoming row.
-				list[i].ProcessResultFlag = ((!flag) ? ProcessResult.B : ProcessResult.Unchanged);
+				list[i].ProcessResultFlag = ((!unchanged) ? ProcessResult.B : ProcessResult.Unchanged);
 				list[i].SageOdbcMemberSynchronizeTo = odbcMember;
 				// With several candidates, the incoming row keeps the flag of the last one
 				// compared. With no candidate sharing the code, its flag is left unchanged.
@@ -124,9 +124,9 @@ public partial class SageTransactionSynchronizer
 	/// Must run after MatchTransactions: it reads the flags that matching set. Deletions and
 	/// updates are only queued on the context; nothing is submitted here.
 	/// </summary>
-	public void ApplyChanges(IEnumerable<OH> odbcMembers, MultiDictionary<int, JH> map)
+	public void ApplyChanges(IEnumerable<SageOdbcMember> odbcMembers, MultiDictionary<int, SageTransactionMember> map)
 	{
-		foreach (JH value in map.Values)
+		foreach (SageTransactionMember value in map.Values)
 		{
 			if (value.ProcessResultFlag == ProcessResult.Unmatched)
 			{
@@ -144,21 +144,21 @@ public partial class SageTransactionSynchronizer
 		CreateTransactions(odbcMembers, BoTransactionUtils);
 	}
 
-	private void CreateTransactions(IEnumerable<OH> odbcMembers, GA transactionUtils)
+	private void CreateTransactions(IEnumerable<SageOdbcMember> odbcMembers, TransactionUtils transactionUtils)
 	{
 		// Only incoming rows flagged ProcessResult.TB are created; the out value is discarded.
-		IEnumerable<OH> enumerable = odbcMembers.Where((OH member) => member.ProcessResultFlag == ProcessResult.TB);
-		foreach (OH item in enumerable)
+		IEnumerable<SageOdbcMember> enumerable = odbcMembers.Where((SageOdbcMember member) => member.ProcessResultFlag == ProcessResult.TB);
+		foreach (SageOdbcMember item in enumerable)
 		{
 			transactionUtils.OW(item.SageOdbcTransaction, out var _);
 		}
 	}
 
-	private void UpdateTransaction(JH member)
+	private void UpdateTransaction(SageTransactionMember member)
 	{
-		GC sageOdbcTransaction = member.SageOdbcMemberSynchronizeTo.SageOdbcTransaction;
-		member.SageTransaction.Amount = sageOdbcTransaction.VB;
-		member.SageTransaction.Date = sageOdbcTransaction.GB;
-		member.SageTransaction.Description = sageOdbcTransaction.PB;
+		SageOdbcTransaction sageOdbcTransaction = member.SageOdbcMemberSynchronizeTo.SageOdbcTransaction;
+		member.SageTransaction.Amount = sageOdbcTransaction.Amount;
+		member.SageTransaction.Date = sageOdbcTransaction.Date;
+		member.SageTransaction.Description = sageOdbcTransaction.Details;
 	}
 }

@@ -17,12 +17,12 @@ public class TransactionLoader : EntityLoader
 
 	public override int Insert(IEnumerable<Row> rows)
 	{
-		// One GA per call, shared by all rows.
-		GA transactionUtils = new GA(Context, CurrentImport, AppSession.Instance.GetDataSource(Context));
+		// One TransactionUtils per call, shared by all rows.
+		TransactionUtils transactionUtils = new TransactionUtils(Context, CurrentImport, AppSession.Instance.GetDataSource(Context));
 		int inserted = 0;
 		foreach (Row row in rows)
 		{
-			GC odbcTransaction = ToOdbcTransaction(row);
+			SageOdbcTransaction odbcTransaction = ToOdbcTransaction(row);
 			Transaction transaction = transactionUtils.ZW(odbcTransaction);
 			inserted++;
 			// Submitting every 1000 rows bounds the pending change set; the final submit flushes
@@ -81,20 +81,20 @@ public class TransactionLoader : EntityLoader
 		transaction.DepartmentId = (int)row[XZB.J(1759)];
 	}
 
-	private GC ToOdbcTransaction(Row row)
+	private SageOdbcTransaction ToOdbcTransaction(Row row)
 	{
-		// GC is a value type; fields are set on a local copy that is then returned.
-		GC result = default(GC);
-		result.WB = (int)row[XZB.J(1784)];
-		result.VB = Convert.ToDecimal(row[XZB.J(1807)]);
-		result.GB = (DateTime)row[XZB.J(1820)];
-		result.PB = Convert.ToString(row[XZB.J(1829)]);
-		result.KB = Convert.ToString(row[XZB.J(1844)]);
-		result.XB = Convert.ToString(row[XZB.J(1853)]);
-		result.UB = Convert.ToInt32(row[XZB.J(1878)]);
-		result.RB = (DateTime?)row[XZB.J(1903)];
-		result.LB = (DateTime?)row[XZB.J(1940)];
-		result.AB = Convert.ToInt32(row[XZB.J(1977)]);
+		// SageOdbcTransaction is a value type; fields are set on a local copy that is then returned.
+		SageOdbcTransaction result = default(SageOdbcTransaction);
+		result.TranNumber = (int)row[XZB.J(1784)];
+		result.Amount = Convert.ToDecimal(row[XZB.J(1807)]);
+		result.Date = (DateTime)row[XZB.J(1820)];
+		result.Details = Convert.ToString(row[XZB.J(1829)]);
+		result.Type = Convert.ToString(row[XZB.J(1844)]);
+		result.NominalCode = Convert.ToString(row[XZB.J(1853)]);
+		result.DeletedFlag = Convert.ToInt32(row[XZB.J(1878)]);
+		result.RecordCreateDate = (DateTime?)row[XZB.J(1903)];
+		result.RecordModifyDate = (DateTime?)row[XZB.J(1940)];
+		result.DeptNumber = Convert.ToInt32(row[XZB.J(1977)]);
 		return result;
 	}
 

@@ -3,16 +3,16 @@ namespace DataPipe;
 /// <summary>
 /// Pairs a source ledger record with the outcome flag of processing it; both start unset.
 /// </summary>
-public class OH
+public class SageOdbcMember
 {
-    private GC sageOdbcTransaction;
+    private SageOdbcTransaction sageOdbcTransaction;
     private ProcessResult processResultFlag;
 
-    public OH()
+    public SageOdbcMember()
     {
     }
 
-    public GC SageOdbcTransaction
+    public SageOdbcTransaction SageOdbcTransaction
     {
         get
         {

@@ -6,13 +6,13 @@ using DataAccessDB;
 /// Pairs a database transaction with its processing flag and the source record it is synchronised
 /// to; all three start unset and null.
 /// </summary>
-public class JH
+public class SageTransactionMember
 {
     private Transaction sageTransaction;
     private ProcessResult          processResultFlag;
-    private OH          synchronizeTo;
+    private SageOdbcMember          synchronizeTo;
 
-    public JH()
+    public SageTransactionMember()
     {
     }
 
@@ -40,7 +40,7 @@ public class JH
         }
     }
 
-    public OH SageOdbcMemberSynchronizeTo
+    public SageOdbcMember SageOdbcMemberSynchronizeTo
     {
         get
         {
