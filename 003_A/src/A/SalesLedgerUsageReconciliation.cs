@@ -20,11 +20,11 @@ namespace A
     /// sales ledger lines already held in our SQL Database
     /// lines which have been read from sage
     /// </summary>
-    public class BBB : EtlProcess
+    public class SalesLedgerUsageReconciliation : EtlProcess
     {
         private readonly IEnumerable<SalesLedgerUsage> SLHeaders = null;
         private readonly IEnumerable<SageUkTransactionSplit> SLLines = null;
-        private IMB processingJoin;
+        private SalesLedgerUsageJoin processingJoin;
 
         /// <summary>
         /// Filled only in PostProcessing, so these lists stay empty until the process has run;
@@ -37,7 +37,7 @@ namespace A
         /// <summary>
         /// Constructor for Left JOIN lines - should be from SalesLedgerUsage
         /// </summary>
-        public BBB(IEnumerable<SalesLedgerUsage> left, IEnumerable<SageUkTransactionSplit> right)
+        public SalesLedgerUsageReconciliation(IEnumerable<SalesLedgerUsage> left, IEnumerable<SageUkTransactionSplit> right)
         {
             this.SLHeaders = left;
             this.SLLines = right;
@@ -79,18 +79,18 @@ namespace A
         protected override void Initialize()
         {
             // Initialise join of sales ledger lines (left) with sage lines (right)
-            processingJoin = new IMB();
+            processingJoin = new SalesLedgerUsageJoin();
             // The database lines are the left input and the sage lines the right; which rows count
             // as left or right orphans depends on this order.
             JoinOperation leftJoinedLines = processingJoin
-                .Left(new HMB(SLHeaders))
-                .Right(new DMB(SLLines));
+                .Left(new SalesLedgerUsageSource(SLHeaders))
+                .Right(new SageTransactionSplitSource(SLLines));
       
             // add to pipeline
             Register(leftJoinedLines);
 
             // Registered after the join, so it receives the merged rows the join yields.
-            Register(new JMB.OMB());
+            Register(new SalesLedgerHeaderReconciliation.Load());
         }
 
         /// <summary>
@@ -115,13 +115,13 @@ namespace A
         /// Join sales ledger lines with Sage sales ledger lines on the transaction number
         /// and update the matched sales ledger lines from Sage where they differ
         /// </summary>
-        public class IMB : JoinOperation
+        public class SalesLedgerUsageJoin : JoinOperation
         {
             private readonly List<Row> leftOrphans = new List<Row>();
             private readonly List<Row> rightOrphans = new List<Row>();
             private readonly List<Row> innerJoins = new List<Row>();
 
-            public IMB()
+            public SalesLedgerUsageJoin()
             {
             }
 
@@ -157,7 +157,7 @@ namespace A
             protected override void SetupJoinConditions()
             {
                 // Rows pair when the database TransactionNumber equals the sage HeaderKey, so
-                // every DMB row must carry a HeaderKey value.
+                // every SageTransactionSplitSource row must carry a HeaderKey value.
                 InnerJoin
                    .Left("TransactionNumber")
                    .Right("HeaderKey");
@@ -226,11 +226,11 @@ namespace A
         /// <summary>
         /// Map the SalesLedgerUsages to rows
         /// </summary>
-        public class HMB : Rhino.Etl.Core.Operations.AbstractOperation
+        public class SalesLedgerUsageSource : Rhino.Etl.Core.Operations.AbstractOperation
         {
            IEnumerable<SalesLedgerUsage> salesLedgerUsages = null;
 
-           public HMB(IEnumerable<SalesLedgerUsage> salesLedgerUsages)
+           public SalesLedgerUsageSource(IEnumerable<SalesLedgerUsage> salesLedgerUsages)
             {
                 this.salesLedgerUsages = salesLedgerUsages;
             }
@@ -257,7 +257,7 @@ namespace A
            }
         }
 
-        public class MBB : AbstractOperation
+        public class PassThroughOperation : AbstractOperation
         {
             public override IEnumerable<Row> Execute(IEnumerable<Row> rows)
             {
@@ -268,11 +268,11 @@ namespace A
         /// <summary>
         /// Map the sage sales ledger lines to rows
         /// </summary>
-        public class DMB : Rhino.Etl.Core.Operations.AbstractOperation
+        public class SageTransactionSplitSource : Rhino.Etl.Core.Operations.AbstractOperation
         {
             IEnumerable<SageUkTransactionSplit> sageSageLedgerLines = null;
 
-            public DMB(IEnumerable<SageUkTransactionSplit> sageSalesledgerLine)
+            public SageTransactionSplitSource(IEnumerable<SageUkTransactionSplit> sageSalesledgerLine)
             {
                 this.sageSageLedgerLines = sageSalesledgerLine; 
             }

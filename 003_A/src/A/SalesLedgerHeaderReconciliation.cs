@@ -9,24 +9,24 @@ namespace A
     using System.Collections.Generic;
     using System.Linq;
 
-    public class JMB : EtlProcess
+    public class SalesLedgerHeaderReconciliation : EtlProcess
     {
         private readonly List<Row> Unmatched = new List<Row>();
         private readonly List<Row> Errors= new List<Row>();
 
-        public JMB(IEnumerable<SalesLedgerHeader> headers, IEnumerable<HWB> posted)
+        public SalesLedgerHeaderReconciliation(IEnumerable<SalesLedgerHeader> headers, IEnumerable<HWB> posted)
         {
             this.Headers = headers;
             this.Posted = posted;
         }
-        public List<Row> SB
+        public List<Row> UnmatchedRows
         {
             get
             {
                 return Unmatched;
             }
         }
-        public List<Row> OB
+        public List<Row> ErrorRows
         {
             get
             {
@@ -63,12 +63,12 @@ namespace A
         protected override void PostProcessing()
         {
             // The Reconciler is created in Initialize, so these lists are filled only once the
-            // process has run. Until then SB, OB and JB are empty.
+            // process has run. Until then UnmatchedRows, ErrorRows and UpdatedRows are empty.
             Unmatched.AddRange(Reconciler.LeftOrphans);
             Errors.AddRange(Reconciler.RightOrphans);
             Updated.AddRange(Reconciler.UpdatedRows);
         }
-        public List<Row> JB
+        public List<Row> UpdatedRows
         {
             get
             {
