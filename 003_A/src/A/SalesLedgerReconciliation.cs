@@ -8,7 +8,7 @@ namespace A
     using Rhino.Etl.Core;
     using Rhino.Etl.Core.Operations;
 
-    public class SalesLedgerReconciliation : EtlProcess, YN<SalesLedgerSplit, IWB>
+    public class SalesLedgerReconciliation : EtlProcess, IJoinSources<SalesLedgerSplit, IWB>
     {
         private readonly IEnumerable<SalesLedgerSplit> leftSource;
 

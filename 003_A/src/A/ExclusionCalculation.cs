@@ -9,14 +9,14 @@ namespace A {
   /// <summary>
   /// 対象外計算
   /// </summary>
-  public class OBC : EtlProcess, NQ<SalesLedgerSplit, JIC> {
+  public class ExclusionCalculation : EtlProcess, IJoinSources<SalesLedgerSplit, JIC> {
     /// <summary>計上データ</summary>
     private readonly IEnumerable<SalesLedgerSplit> leftSource;
     /// <summary>JIC データ</summary>
     private readonly IEnumerable<JIC> rightSource;
 
     /// <summary>Join 操作クラス</summary>
-    private ABC joinOperation;
+    private ExclusionJoin joinOperation;
 
     /// <summary>出力列</summary>
     private readonly List<Row> outputRows = new List<Row>();
@@ -32,7 +32,7 @@ namespace A {
     /// </summary>
     /// <param name="leftSource">計上 データ</param>
     /// <param name="rightSource">JIC データ</param>
-    public OBC(IEnumerable<SalesLedgerSplit> leftSource, IEnumerable<JIC> rightSource) {
+    public ExclusionCalculation(IEnumerable<SalesLedgerSplit> leftSource, IEnumerable<JIC> rightSource) {
       this.leftSource = leftSource;
       this.rightSource = rightSource;
     }
@@ -40,17 +40,17 @@ namespace A {
     /// <summary>
     /// 出力結果
     /// </summary>
-    public List<Row> RC => this.outputRows;
+    public List<Row> OutputRows => this.outputRows;
 
     /// <summary>
     /// 監査用データ
     /// </summary>
-    public List<Row> HC => this.auditRows;
+    public List<Row> AuditRows => this.auditRows;
 
     /// <summary>
     /// 除外データ
     /// </summary>
-    public List<Row> AC => this.excludedRows;
+    public List<Row> ExcludedRows => this.excludedRows;
 
     /// <summary>
     /// Left データ
@@ -63,14 +63,14 @@ namespace A {
     public IEnumerable<JIC> RightSource => this.rightSource;
 
     protected override void Initialize() {
-      this.joinOperation = new ABC();
+      this.joinOperation = new ExclusionJoin();
       var join = this.joinOperation
-        .Left(new HBC(this.LeftSource))
+        .Left(new SalesLedgerSplitSource(this.LeftSource))
         .Right(new CBC(this.RightSource));
-      // The join must come first. IBC returns its input unchanged, and the results are collected
-      // through ABC's lists.
+      // The join must come first. PassThroughOperation returns its input unchanged, and the results are collected
+      // through ExclusionJoin's lists.
       this.Register(join);
-      this.Register(new IBC());
+      this.Register(new PassThroughOperation());
     }
 
     /// <summary>
@@ -78,9 +78,9 @@ namespace A {
     /// finishes. Each run appends to the existing contents.
     /// </summary>
     protected override void PostProcessing() {
-      this.outputRows.AddRange(this.joinOperation.J);
-      this.auditRows.AddRange(this.joinOperation.BC);
-      this.AC.AddRange(this.joinOperation.CC);
+      this.outputRows.AddRange(this.joinOperation.OutputRows);
+      this.auditRows.AddRange(this.joinOperation.AuditRows);
+      this.ExcludedRows.AddRange(this.joinOperation.ExcludedRows);
     }
 
     /// <summary>
@@ -126,17 +126,17 @@ namespace A {
     /// <summary>
     /// 計上データの変換操作
     /// </summary>
-    public class HBC : AbstractOperation {
+    public class SalesLedgerSplitSource : AbstractOperation {
       private IEnumerable<SalesLedgerSplit> source;
 
-      public HBC(IEnumerable<SalesLedgerSplit> source) {
+      public SalesLedgerSplitSource(IEnumerable<SalesLedgerSplit> source) {
         this.source = source;
       }
 
       public override IEnumerable<Row> Execute(IEnumerable<Row> rows) {
         foreach (var item in this.source) {
           // Row.FromObject turns the object's properties into columns, so property names must
-          // equal the keys used in ABC, such as TSECTNO, REFAMT and DLRFLG.
+          // equal the keys used in ExclusionJoin, such as TSECTNO, REFAMT and DLRFLG.
           yield return Row.FromObject(item);
         }
       }
@@ -145,7 +145,7 @@ namespace A {
     /// <summary>
     /// Join 内の結合条件ロジック
     /// </summary>
-    public class ABC : JoinOperation {
+    public class ExclusionJoin : JoinOperation {
       /// <summary>出力列</summary>
       private readonly List<Row> outputRows = new List<Row>();
 
@@ -158,17 +158,17 @@ namespace A {
       /// <summary>
       /// 出力列
       /// </summary>
-      public List<Row> J => this.outputRows;
+      public List<Row> OutputRows => this.outputRows;
 
       /// <summary>
       /// 監査用データ
       /// </summary>
-      public List<Row> BC => this.auditRows;
+      public List<Row> AuditRows => this.auditRows;
 
       /// <summary>
       /// 除外データ
       /// </summary>
-      public List<Row> CC => this.excludedRows;
+      public List<Row> ExcludedRows => this.excludedRows;
 
       /// <summary>
       /// This key only pairs the candidates. IsMatch applies the full rule to each pair.
@@ -203,8 +203,8 @@ namespace A {
         // DLRFLG is stored as a bool here, while IsMatch reads it as an integer. A TUUSUU of "
         // null " gives false.
         left["DLRFLG"] = right["TUUSUU"].ToString().Trim().ToUpper() != "NULL";
-        // Matched rows are also added to CC, which PostProcessing copies into the excluded set.
-        this.CC.Add(left);
+        // Matched rows are also added to ExcludedRows, which PostProcessing copies into the excluded set.
+        this.ExcludedRows.Add(left);
       }
 
       /// <summary>
@@ -254,8 +254,8 @@ namespace A {
       }
     }
 
-    public class IBC : AbstractOperation {
-      public IBC() {
+    public class PassThroughOperation : AbstractOperation {
+      public PassThroughOperation() {
       }
 
       public override IEnumerable<Row> Execute(IEnumerable<Row> rows) {

@@ -6,9 +6,9 @@ namespace A
     using System.Diagnostics.CodeAnalysis;
 
     /// <summary>
-    /// Covariant: a YN of subclasses can stand in for a YN of base types.
+    /// Covariant: an IJoinSources of subclasses can stand in for an IJoinSources of base types.
     /// </summary>
-    public interface YN<out TLeft, out TRight> where TLeft : class where TRight : DataRow
+    public interface IJoinSources<out TLeft, out TRight> where TLeft : class where TRight : DataRow
     {
         IEnumerable<TLeft> LeftSource { get; }
         IEnumerable<TRight> RightSource { get; }
