@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.Odbc;
 using DataAccessDB;
 using DataPipe.DataPump;
+using DataPipe.RhinoEtl.PrePosIt;
 
 using Devart.Data.SQLite;
 
@@ -74,7 +75,7 @@ namespace A
         /// RecordToIdJournals (journal), keyed by HeaderNumber, and the split pass uses those maps
         /// to find each split's parent id.
         /// </summary>
-        public override PBB Execute(Action<int, object> aShowProgressHandler)
+        public override InsertReturn Execute(Action<int, object> aShowProgressHandler)
         {
             // This clears the client's earlier ledger data before reading anything. The returned
             // count is the number of rows deleted, not the number of rows to import.
@@ -103,7 +104,7 @@ namespace A
 
                         var lCounter = 0;
 
-                        var lResult = new UBB();
+                        var lResult = new InsertReturnWithJournals();
 
                         // An empty export inserts nothing, and the allocations are written back
                         // unchanged.

@@ -3,21 +3,22 @@ using System.Data.Odbc;
 using Devart.Data.SQLite;
 using System.Data;
 using DataPipe.DataPump;
+using DataPipe.RhinoEtl.PrePosIt;
 using DataAccessDB;
 
 namespace A
 {
     /// <summary>
-    /// This is the split pass. It must run after LedgerHeaderPackage and use that pass's UBB,
+    /// This is the split pass. It must run after LedgerHeaderPackage and use that pass's InsertReturnWithJournals,
     /// because each split looks up its parent header id by HeaderNumber.
     /// </summary>
     public class LedgerPackage : XBB
     {
         private readonly String YearEndFilePath;
-        private readonly UBB HeaderResult;
+        private readonly InsertReturnWithJournals HeaderResult;
 
 
-        public LedgerPackage(SQLiteConnection aSqlDbConnection, Int32 aImportId, Int32 aClientId, String aYearEndFilePath, UBB aHeaderResult)
+        public LedgerPackage(SQLiteConnection aSqlDbConnection, Int32 aImportId, Int32 aClientId, String aYearEndFilePath, InsertReturnWithJournals aHeaderResult)
             : base(aSqlDbConnection, aImportId, aClientId)
         {
             YearEndFilePath = aYearEndFilePath;
@@ -29,7 +30,7 @@ namespace A
         /// The split ids come from the same allocation keys as the header tables. Because the
         /// header pass saved its allocations first, split ids continue after the last header id.
         /// </summary>
-        public override PBB Execute(Action<int, object> aShowProgressHandler)
+        public override InsertReturn Execute(Action<int, object> aShowProgressHandler)
         {
             var lDataConn = new OdbcConnection(YearEndFilePath);
             using (lDataConn)
@@ -54,7 +55,7 @@ namespace A
 
                         var lCounter = 0;
 
-                        var lResult = new UBB();
+                        var lResult = new InsertReturnWithJournals();
 
                         while (lDataReader.Read())
                         {
