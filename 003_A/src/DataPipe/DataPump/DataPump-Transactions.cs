@@ -376,8 +376,8 @@ LOAD_NOMINAL_CODE, IMPORT_ID, Details, Date, Amount, Deleted, Created, Modified,
 VALUES (@p0, @p1, @p2, @p3, @p4, @p5, 
         @p6, @p7, @p8, @p9, @p10, @p11, @p12)";
 
-            var U = new SQLiteParameter { DbType = DbType.Int32 };
-            var G = new SQLiteParameter { DbType = DbType.String };
+            var idParameter = new SQLiteParameter { DbType = DbType.Int32 };
+            var typeParameter = new SQLiteParameter { DbType = DbType.String };
             var P3 = new SQLiteParameter { DbType = DbType.Int32 };
             var P2 = new SQLiteParameter { DbType = DbType.String };
             var P4 = new SQLiteParameter { DbType = DbType.Int32 };
@@ -391,8 +391,8 @@ VALUES (@p0, @p1, @p2, @p3, @p4, @p5,
             var P13 = new SQLiteParameter { DbType = DbType.Int32 };
 
             command.Parameters.Clear();
-            command.Parameters.Add(U);
-            command.Parameters.Add(G);
+            command.Parameters.Add(idParameter);
+            command.Parameters.Add(typeParameter);
             var addedP3 = command.Parameters.Add(P3);
             var addedP2 = command.Parameters.Add(P2);
             var addedP4 = command.Parameters.Add(P4);
