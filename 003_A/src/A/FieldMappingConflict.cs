@@ -5,17 +5,17 @@ namespace A
 	/// </summary>
 	public struct FieldMappingConflict
 	{
-		public int Z;
+		public int DatabaseColumn;
 
-		public string O;
+		public string CurrentlyMappedField;
 
-		public int J;
+		public int AlreadyMappedField;
 
-		public FieldMappingConflict(int Z, string O, int J)
+		public FieldMappingConflict(int databaseColumn, string currentlyMappedField, int alreadyMappedField)
 		{
-			this.Z = Z;
-			this.O = O;
-			this.J = J;
+			DatabaseColumn = databaseColumn;
+			CurrentlyMappedField = currentlyMappedField;
+			AlreadyMappedField = alreadyMappedField;
 		}
 	}
 }

@@ -27,7 +27,7 @@ public class FieldMappingConflictException : Exception
     private string DescribeConflicts()
     {
         var builder          = new StringBuilder();
-        var stringBuilder = builder.AppendLine("The following conflicts were found:");
+        builder.AppendLine("The following conflicts were found:");
         // Counter begins at 4 and is compared against the number of ledger ids, not the number of
         // conflicts.
         var count            = 4;
@@ -36,7 +36,7 @@ public class FieldMappingConflictException : Exception
         {
             foreach (var conflict in conflicts[ledgerId])
             {
-                var line = builder.AppendLine($"     Field Ledger ID: {ledgerId}, database column: {conflict.Z}, field name  currently mapped : {conflict.O}, field name already mapped : {conflict.J}");
+                builder.AppendLine($"     Field Ledger ID: {ledgerId}, database column: {conflict.DatabaseColumn}, field name  currently mapped : {conflict.CurrentlyMappedField}, field name already mapped : {conflict.AlreadyMappedField}");
 
                 count += 1;
 
@@ -47,7 +47,7 @@ public class FieldMappingConflictException : Exception
                     continue;
                 }
 
-                stringBuilder = builder.AppendLine(Environment.NewLine);
+                builder.AppendLine(Environment.NewLine);
                 break;
             }
         }
