@@ -98,7 +98,7 @@ namespace Start
             CoreDataModel model = AppSession.Instance.DataModel;
             ImportBatch importBatch = new ImportBatch(clientId, 0, dataPath);
             Import batch = importBatch.FindOrCreateImport(model);
-            A.WN synced = importBatch.ImportMasterData(model);
+            A.ImportCounts synced = importBatch.ImportMasterData(model);
             importBatch.UpdateBaseCurrency(model);
             int inserted;
             using (SQLiteConnection connection = new SQLiteConnection(AppSession.Instance.GetConnectionString()))

@@ -31,9 +31,9 @@ public class ChartImporter
     /// <summary>
     /// J is the number of nominal codes mapped into the new charts.
     /// </summary>
-    public WN ImportCharts()
+    public ImportCounts ImportCharts()
     {
-        var result = new WN();
+        var result = new ImportCounts();
         var client = currentImport.Client;
         new ChartArchiver(client).Archive(dataLoader.ChartList.ToList());
         foreach (var chartRow in dataLoader.ChartList)

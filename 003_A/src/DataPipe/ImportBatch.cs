@@ -67,7 +67,7 @@ public class ImportBatch
     /// Loads the source tables, then runs both sources, the field mappings, the nominal ledgers and
     /// the departments against the same batch, and saves once at the end.
     /// </summary>
-    public WN ImportMasterData(CoreDataModel dataContext)
+    public ImportCounts ImportMasterData(CoreDataModel dataContext)
     {
         // The tables must be loaded before anything reads dataLoader.NomCodes or
         // dataLoader.Departments below.
@@ -83,7 +83,7 @@ public class ImportBatch
         var salesClientSync = new SalesClientSync(dataContext, currentImport, salesSource.SalesLedger);
         var salesResult   = salesClientSync.Sync();
 
-        var result = new WN
+        var result = new ImportCounts
         {
             SalesClientsAdded = salesResult.Inserted
         };

@@ -6,7 +6,7 @@ namespace A
     /// <summary>
     /// Value type: copies are independent, and every field starts at zero.
     /// </summary>
-    public struct WN
+    public struct ImportCounts
     {
         public int Z;
         public int SalesClientsAdded;
