@@ -23,13 +23,13 @@ namespace A
         public static string CombineWithAppDirectory(string first, string second)
         {
             string directoryName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            string[] array = StringArrayFactory.Create(PZB.T(1356));
-            array[PZB.T(1360)] = directoryName;
-            array[PZB.T(1364)] = XZB.J(2405);
-            array[PZB.T(1368)] = first;
-            array[PZB.T(1372)] = XZB.J(2418);
-            array[PZB.T(1376)] = second;
-            return StringConcatenator.Concat(array);
+            string[] pieces = StringArrayFactory.Create(PZB.T(1356));
+            pieces[PZB.T(1360)] = directoryName;
+            pieces[PZB.T(1364)] = XZB.J(2405);
+            pieces[PZB.T(1368)] = first;
+            pieces[PZB.T(1372)] = XZB.J(2418);
+            pieces[PZB.T(1376)] = second;
+            return StringConcatenator.Concat(pieces);
         }
 
         /// <summary>
@@ -211,9 +211,8 @@ namespace A
             {
                 throw new ArgumentNullException(XZB.J(2640), XZB.J(2653));
             }
-            bool flag = StringArrayLength.Get(fields) == PZB.T(1496);
             bool result;
-            if (flag)
+            if (StringArrayLength.Get(fields) == PZB.T(1496))
             {
                 string low = fields[PZB.T(1500)];
                 string high = fields[PZB.T(1504)];
@@ -237,15 +236,15 @@ namespace A
         /// </summary>
         public static List<SageUkNominalTransaction> ReadRecords(string path)
         {
-            List<SageUkNominalTransaction> list = new List<SageUkNominalTransaction>();
+            List<SageUkNominalTransaction> records = new List<SageUkNominalTransaction>();
             using (CsvReader.CsvReader csvReader = CsvImport.OpenReader(path))
             {
                 while (csvReader.ReadNextRecord())
                 {
-                    list.Add(SageUkNominalTransaction.LoadFromCsvReader(csvReader));
+                    records.Add(SageUkNominalTransaction.LoadFromCsvReader(csvReader));
                 }
             }
-            return list;
+            return records;
         }
 
         /// <summary>
@@ -254,15 +253,15 @@ namespace A
         /// </summary>
         public static List<Row> ReadRows(string path, CsvImport.RowFactory factory)
         {
-            List<Row> list = new List<Row>();
+            List<Row> rows = new List<Row>();
             using (CsvReader.CsvReader csvReader = CsvImport.OpenReader(path))
             {
                 while (csvReader.ReadNextRecord())
                 {
-                    list.Add(factory(csvReader));
+                    rows.Add(factory(csvReader));
                 }
             }
-            return list;
+            return rows;
         }
 
         public static Row CreateRow(CsvReader.CsvReader reader)
@@ -314,12 +313,12 @@ namespace A
             }
             // On failure, the actual headers are joined into the error message so the file can be
             // compared by hand.
-            string text = string.Join(XZB.J(3012), headers);
-            if (text.Contains((char)PZB.T(1604)))
+            string headerLine = string.Join(XZB.J(3012), headers);
+            if (headerLine.Contains((char)PZB.T(1604)))
             {
-                text = ThreeStringConcatenator.Concat(text, Environment.NewLine, XZB.J(3015));
+                headerLine = ThreeStringConcatenator.Concat(headerLine, Environment.NewLine, XZB.J(3015));
             }
-            throw new Exception(ThreeStringConcatenator.Concat(XZB.J(3092), text, XZB.J(3012)));
+            throw new Exception(ThreeStringConcatenator.Concat(XZB.J(3092), headerLine, XZB.J(3012)));
         }
 
         /// <summary>
@@ -328,9 +327,9 @@ namespace A
         /// </summary>
         public static string[] ReadFields(CsvReader.CsvReader reader)
         {
-            string[] array = StringArrayFactory.Create(PZB.T(1608));
-            reader.CopyCurrentRecordTo(array, PZB.T(1612));
-            return array;
+            string[] fields = StringArrayFactory.Create(PZB.T(1608));
+            reader.CopyCurrentRecordTo(fields, PZB.T(1612));
+            return fields;
         }
     }
 }
