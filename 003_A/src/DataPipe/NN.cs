@@ -4,15 +4,15 @@ using A;
 
 public class NN
 {
-    public int Z;
-    public ProcessResult O;
+    public int Value;
+    public ProcessResult ProcessResultFlag;
 
     /// <summary>
     /// New instances always start with the flag ProcessResult.Unmatched.
     /// </summary>
     public NN(int value)
     {
-        Z = value;
-        O   = ProcessResult.Unmatched;
+        Value = value;
+        ProcessResultFlag   = ProcessResult.Unmatched;
     }
 }
