@@ -35,10 +35,10 @@ namespace A
 		/// </summary>
 		public void Archive(string name)
 		{
-			List<Chart> list = (from c in CurrentClient.Charts
+			List<Chart> charts = (from c in CurrentClient.Charts
 				where !c.Archived && c.Name == name
 				select c).ToList();
-			foreach (Chart current in list)
+			foreach (Chart current in charts)
 			{
 				current.Archived = true;
 			}

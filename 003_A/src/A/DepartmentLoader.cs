@@ -39,11 +39,11 @@ internal class DepartmentLoader : EntityLoader
 		int clientId = CurrentImport.Client.Id;
 		// Loads this client's departments once, so each row is matched in memory instead of by a
 		// query per row.
-		List<Department> list = Context.Departments.Where((Department department) => department.ClientId == clientId).ToList();
+		List<Department> departments = Context.Departments.Where((Department department) => department.ClientId == clientId).ToList();
 		int updated = 0;
 		foreach (Row row in rows)
 		{
-			UpdateDepartment(list, row);
+			UpdateDepartment(departments, row);
 			updated++;
 		}
 		return updated;

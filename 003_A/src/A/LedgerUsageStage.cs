@@ -57,10 +57,10 @@ namespace A
                                     var result = new InsertReturnWithJournals();
                                     while (reader.Read())
                                     {
-                                        var v4Row = TransactionSplit.FromReader(reader);
+                                        var row = TransactionSplit.FromReader(reader);
                                         count++;
                                         int res;
-                                        switch (GetLedgerType(v4Row))
+                                        switch (GetLedgerType(row))
                                         {
                                             case LedgerType.SalesLedger:
                                                 dbSalesLedgerIndex += 1;
@@ -68,30 +68,30 @@ namespace A
                                                 // from the source split number. A split that was
                                                 // never imported into this ledger makes the lookup
                                                 // throw.
-                                                SetParameters(scommand, v4Row, dbSalesLedgerIndex, splitResult.RecordToId[v4Row.SplitNumber]);
+                                                SetParameters(scommand, row, dbSalesLedgerIndex, splitResult.RecordToId[row.SplitNumber]);
                                                 res = scommand.ExecuteNonQuery();
                                                 CheckInserted(res, LedgerType.SalesLedger);
                                                 result.Inserted += 1;
                                                 // Results are keyed by the usage number, not the
                                                 // split number.
-                                                result.RecordToId[v4Row.UsageNumber] = dbSalesLedgerIndex;
+                                                result.RecordToId[row.UsageNumber] = dbSalesLedgerIndex;
 
                                                 break;
                                             case LedgerType.PurchaseLedger:
                                                 dbPurchaseLedgerIndex += 1;
-                                                SetParameters(pcommand, v4Row, dbPurchaseLedgerIndex, splitResult.RecordToIdOther[v4Row.SplitNumber]);
+                                                SetParameters(pcommand, row, dbPurchaseLedgerIndex, splitResult.RecordToIdOther[row.SplitNumber]);
                                                 res = pcommand.ExecuteNonQuery();
                                                 CheckInserted(res, LedgerType.PurchaseLedger);
                                                 result.InsertedOther += 1;
-                                                result.RecordToIdOther[v4Row.UsageNumber] = dbPurchaseLedgerIndex;
+                                                result.RecordToIdOther[row.UsageNumber] = dbPurchaseLedgerIndex;
                                                 break;
                                             case LedgerType.JournalLedger:
                                                 dbJournalLedgerIndex += 1;
-                                                SetParameters(jcommand, v4Row, dbJournalLedgerIndex, splitResult.RecordToIdJournals[v4Row.SplitNumber]);
+                                                SetParameters(jcommand, row, dbJournalLedgerIndex, splitResult.RecordToIdJournals[row.SplitNumber]);
                                                 res = jcommand.ExecuteNonQuery();
                                                 CheckInserted(res, LedgerType.JournalLedger);
                                                 result.InsertedJournals += 1;
-                                                result.RecordToIdJournals[v4Row.UsageNumber] = dbJournalLedgerIndex;
+                                                result.RecordToIdJournals[row.UsageNumber] = dbJournalLedgerIndex;
                                                 break;
                                             default:
                                                 throw new ArgumentOutOfRangeException();

@@ -34,11 +34,11 @@ public class NominalLedgerLoader : EntityLoader
 	{
 		int clientId = CurrentImport.Client.Id;
 		// This client's ledgers are loaded once and matched in memory for each row.
-		List<NominalLedger> list = Context.NominalLedgers.Where((NominalLedger ledger) => ledger.ClientId == clientId).ToList();
+		List<NominalLedger> ledgers = Context.NominalLedgers.Where((NominalLedger ledger) => ledger.ClientId == clientId).ToList();
 		int updated = 0;
 		foreach (Row row in rows)
 		{
-			UpdateNominalLedger(list, row);
+			UpdateNominalLedger(ledgers, row);
 			updated++;
 		}
 		return updated;

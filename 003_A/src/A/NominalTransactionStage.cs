@@ -27,7 +27,7 @@ namespace A
         public override InsertReturn Post(Action<int, object> progress)
         {
             GetRowCount();
-            int v4RowCount = ResetAllocationCount();
+            ResetAllocationCount();
             var count = ImportCodes(progress);
             return new InsertReturn { Inserted = count };
         }

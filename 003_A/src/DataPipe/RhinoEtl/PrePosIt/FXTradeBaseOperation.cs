@@ -102,8 +102,7 @@ namespace DataPipe.RhinoEtl.PrePosIt
                 cCommand.Parameters.Add(clientIdParameter);
 
                 cCommand.Parameters[0].Value = ClientId;
-                int val = cCommand.ExecuteNonQuery();
-                return val;
+                return cCommand.ExecuteNonQuery();
             }
             finally
             {
