@@ -282,16 +282,16 @@ namespace A
             private bool IsMatch(Row ledger, Row entry)
             {
                 // Checks run in a fixed order and the first one that fails returns false. The
-                // integer field is compared first, then three decimal pairs, each through HOB.Z,
+                // integer field is compared first, then three decimal pairs, each through DecimalInequality.AreNotEqual,
                 // and last the flag. Convert.ToInt32 and Convert.ToDecimal throw on values they
                 // cannot convert, which stops the join.
                 if (Convert.ToInt32(ledger[XZB.J(1719)]) == Convert.ToInt32(entry[XZB.J(1878)]))
                 {
-                    if (!HOB.Z(Convert.ToDecimal(ledger[XZB.J(2098)]), Convert.ToDecimal(entry[XZB.J(2214)])))
+                    if (!DecimalInequality.AreNotEqual(Convert.ToDecimal(ledger[XZB.J(2098)]), Convert.ToDecimal(entry[XZB.J(2214)])))
                     {
-                        if (!HOB.Z(Convert.ToDecimal(ledger[XZB.J(2121)]), Convert.ToDecimal(entry[XZB.J(2285)])))
+                        if (!DecimalInequality.AreNotEqual(Convert.ToDecimal(ledger[XZB.J(2121)]), Convert.ToDecimal(entry[XZB.J(2285)])))
                         {
-                            if (!HOB.Z(Convert.ToDecimal(ledger[XZB.J(2140)]), Convert.ToDecimal(entry[XZB.J(2328)])))
+                            if (!DecimalInequality.AreNotEqual(Convert.ToDecimal(ledger[XZB.J(2140)]), Convert.ToDecimal(entry[XZB.J(2328)])))
                             {
                                 // The ledger stores the flag as an integer, while the entry side
                                 // is turned into a boolean here. True counts as 1 and false as 0,

@@ -193,13 +193,13 @@ namespace A
 
                 // Each field is compared only when the previous nested check lets it through.
                 // Every other path falls to the final return.
-                if (!HOB.Z(Convert.ToDecimal(transactionRow[XZB.J(1639)]), Convert.ToDecimal(ledgerRow[XZB.J(1807)])))
+                if (!DecimalInequality.AreNotEqual(Convert.ToDecimal(transactionRow[XZB.J(1639)]), Convert.ToDecimal(ledgerRow[XZB.J(1807)])))
                 {
-                    if (!OSB.Z(transactionTypes[(int)transactionRow[XZB.J(1652)]], StringCaster.Cast(ledgerRow[XZB.J(1844)])))
+                    if (!StringInequality.AreNotEqual(transactionTypes[(int)transactionRow[XZB.J(1652)]], StringCaster.Cast(ledgerRow[XZB.J(1844)])))
                     {
-                        if (!IOB.Z((DateTime)transactionRow[XZB.J(1687)], (DateTime)ledgerRow[XZB.J(1820)]))
+                        if (!DateTimeInequality.AreNotEqual((DateTime)transactionRow[XZB.J(1687)], (DateTime)ledgerRow[XZB.J(1820)]))
                         {
-                            if (!OSB.Z(StringCaster.Cast(transactionRow[XZB.J(1696)]), StringCaster.Cast(ledgerRow[XZB.J(1829)])))
+                            if (!StringInequality.AreNotEqual(StringCaster.Cast(transactionRow[XZB.J(1696)]), StringCaster.Cast(ledgerRow[XZB.J(1829)])))
                             {
                                 if (Convert.ToInt32(transactionRow[XZB.J(1719)]) == Convert.ToInt32(ledgerRow[XZB.J(1878)]))
                                 {
