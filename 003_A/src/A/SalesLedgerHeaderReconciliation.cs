@@ -55,7 +55,7 @@ namespace A
 
             var Join = Reconciler.Left(new Extract(Headers)).Right(new EPosted(Posted));
 
-            var mjoin = Register(Join);
+            Register(Join);
 
             Register(new Load());
 
@@ -127,10 +127,9 @@ namespace A
             /// </summary>
             public override IEnumerable<Row> Execute(IEnumerable<Row> rows)
             {
-                foreach (SalesLedgerHeader x in Headers)
+                foreach (SalesLedgerHeader header in Headers)
                 {
-                    var p = x;
-                    yield return Row.FromObject(p);
+                    yield return Row.FromObject(header);
                 }
             }
             
@@ -187,44 +186,44 @@ namespace A
                 }
                 return leftRow;
             }
-            private void SortRow(Row Z, Row O)
+            private void SortRow(Row header, Row posted)
             {
-                Z["NetTotal"] = O["NetTotal"];
-                Z["Total"] = O["Total"];
-                Z["VATAmount"] = O["VATAmount"];
-                Z["Balance"] = O["Balance"];
+                header["NetTotal"] = posted["NetTotal"];
+                header["Total"] = posted["Total"];
+                header["VATAmount"] = posted["VATAmount"];
+                header["Balance"] = posted["Balance"];
                 // Convert.ToInt32 returns 0 for null but throws on DBNull.Value.
-                Z["Number"] = Convert.ToInt32((O["Ex_OrderNumber"]));
-                Z["OrderNo"] = O["EC_SageOrderRef"];
-                Z["Reference"] = O["EC_ExtOrderguid"];
+                header["Number"] = Convert.ToInt32((posted["Ex_OrderNumber"]));
+                header["OrderNo"] = posted["EC_SageOrderRef"];
+                header["Reference"] = posted["EC_ExtOrderguid"];
                 // Contains returns a bool?, which Convert.ToInt32 turns into 1 or 0. So "A_B"
                 // gives true and "AB" gives false. A null EC_LocalCurrency value throws at
                 // ToString before the ?. is reached.
-                Z["Local"] = (Convert.ToInt32(O["EC_LocalCurrency"].ToString()?.Contains("_")) > 0);
-                Errors.Add(Z);
+                header["Local"] = (Convert.ToInt32(posted["EC_LocalCurrency"].ToString()?.Contains("_")) > 0);
+                Errors.Add(header);
             }
-            private bool RowsAreEqual(Row Z, Row O)
+            private bool RowsAreEqual(Row header, Row posted)
             {
-                if (!Convert.ToInt32((Z["Number"])).Equals(Convert.ToInt32((O["Ex_OrderNumber"]))))
+                if (!Convert.ToInt32((header["Number"])).Equals(Convert.ToInt32((posted["Ex_OrderNumber"]))))
                 {
                     return false;
                 }
                 // Decimal Equals compares value, not scale, so 10.0m and 10.00m are equal.
-                if (!Convert.ToDecimal((Z["NetTotal"])).Equals(Convert.ToDecimal((O["NetTotal"]))))
+                if (!Convert.ToDecimal((header["NetTotal"])).Equals(Convert.ToDecimal((posted["NetTotal"]))))
                 {
                     return false;
                 }
-                if (!Convert.ToDecimal((Z["Total"])).Equals(Convert.ToDecimal((O["Total"]))))
+                if (!Convert.ToDecimal((header["Total"])).Equals(Convert.ToDecimal((posted["Total"]))))
                 {
                     return false;
                 }
-                if (!Convert.ToDecimal((Z["VATAmount"])).Equals(Convert.ToDecimal((O["VATAmount"]))))
+                if (!Convert.ToDecimal((header["VATAmount"])).Equals(Convert.ToDecimal((posted["VATAmount"]))))
                 {
                     return false;
                 }
                 // Both sides are reduced to 1 or 0, so a stored bool Local compares directly with
                 // the underscore test used in SortRow.
-                if (!(Convert.ToInt32((Z["Local"])) == Convert.ToInt32((O["EC_LocalCurrency"].ToString()?.Contains("_")))))
+                if (!(Convert.ToInt32((header["Local"])) == Convert.ToInt32((posted["EC_LocalCurrency"].ToString()?.Contains("_")))))
                 {
                     return false;
                 }

@@ -35,7 +35,7 @@ namespace A
             JoinOperation join = joinOperation.Left(new TransactionRowsOperation(transactions)).Right(new LedgerEntryRowsOperation(ledgerEntries));
 
             Register(join);
-            EtlProcess etlProcess = Register(new PassThroughOperation());
+            Register(new PassThroughOperation());
         }
 
         protected override void PostProcessing()
