@@ -100,14 +100,14 @@ namespace A {
       /// <returns></returns>
       public override IEnumerable<Row> Execute(IEnumerable<Row> rows) {
         foreach (var item in this.source) {
-          // DLRFLG is set to null when QC() is true, whatever the stored value.
+          // DLRFLG is set to null when IsDLRFLGNull() is true, whatever the stored value.
           yield return new Row {
             { "BSECT", item[ "BSECT" ] }, 
             { "BSSCM", item[ "BSSCM" ] }, 
             { "TDATE", item[ "TDATE" ] }, 
             { "BNAME", item[ "BNAME" ] }, 
             { "MKDAT", item[ "MKDAT" ] }, 
-            { "DLRFLG", item.QC() ? null : item[ "DLRFLG" ] }, 
+            { "DLRFLG", item.IsDLRFLGNull() ? null : item[ "DLRFLG" ] }, 
             { "DTRMKB", item[ "DTRMKB" ] }, 
             { "REFAMT", item[ "REFAMT" ] }, 
             { "PRODKB", item[ "PRODKB" ] }, 

@@ -95,14 +95,14 @@ namespace A
                     row["EC_ExtOrderguid"] = hWB["EC_ExtOrderguid"];
                     // When the check is true the column is set to DBNull.Value, and the value from
                     // hWB is not copied.
-                    row["TransDate"] = ((!hWB.DB()) ? hWB["TransDate"] : DBNull.Value);
+                    row["TransDate"] = ((!hWB.IsTransDateNull()) ? hWB["TransDate"] : DBNull.Value);
                     row["CreatedBy"] = hWB["CreatedBy"];
-                    row["ModifiedBy"] = ((!hWB.MZ()) ? hWB["ModifiedBy"] : DBNull.Value);
+                    row["ModifiedBy"] = ((!hWB.IsModifiedByNull()) ? hWB["ModifiedBy"] : DBNull.Value);
                     row["NetTotal"] = hWB["NetTotal"];
                     row["EC_LocalCurrency"] = hWB["EC_LocalCurrency"];
                     row["Total"] = hWB["Total"];
                     row["VATAmount"] = hWB["VATAmount"];
-                    row["InvoicedFlag"] = ((!hWB.XZ()) ? hWB["InvoicedFlag"] : DBNull.Value);
+                    row["InvoicedFlag"] = ((!hWB.IsInvoicedFlagNull()) ? hWB["InvoicedFlag"] : DBNull.Value);
                     row["CreatedOn"] = hWB["CreatedOn"];
                     row["Ex_OrderNumber"] = hWB["Ex_OrderNumber"];
                     row["Balance"] = hWB["Balance"];
