@@ -85,28 +85,28 @@ namespace A
 
             public override IEnumerable<Row> Execute(IEnumerable<Row> rows)
             {
-                foreach (HWB hWB in IHPosted)
+                foreach (HWB posted in IHPosted)
                 {
                     var row = new Row();
 
-                    row["SalesOrderNo"] = hWB["SalesOrderNo"];
-                    row["Raised"] = hWB["Raised"];
-                    row["InvoicedOn"] = hWB["InvoicedOn"];
-                    row["EC_ExtOrderguid"] = hWB["EC_ExtOrderguid"];
+                    row["SalesOrderNo"] = posted["SalesOrderNo"];
+                    row["Raised"] = posted["Raised"];
+                    row["InvoicedOn"] = posted["InvoicedOn"];
+                    row["EC_ExtOrderguid"] = posted["EC_ExtOrderguid"];
                     // When the check is true the column is set to DBNull.Value, and the value from
-                    // hWB is not copied.
-                    row["TransDate"] = ((!hWB.IsTransDateNull()) ? hWB["TransDate"] : DBNull.Value);
-                    row["CreatedBy"] = hWB["CreatedBy"];
-                    row["ModifiedBy"] = ((!hWB.IsModifiedByNull()) ? hWB["ModifiedBy"] : DBNull.Value);
-                    row["NetTotal"] = hWB["NetTotal"];
-                    row["EC_LocalCurrency"] = hWB["EC_LocalCurrency"];
-                    row["Total"] = hWB["Total"];
-                    row["VATAmount"] = hWB["VATAmount"];
-                    row["InvoicedFlag"] = ((!hWB.IsInvoicedFlagNull()) ? hWB["InvoicedFlag"] : DBNull.Value);
-                    row["CreatedOn"] = hWB["CreatedOn"];
-                    row["Ex_OrderNumber"] = hWB["Ex_OrderNumber"];
-                    row["Balance"] = hWB["Balance"];
-                    row["EC_SageOrderRef"] = hWB["EC_SageOrderRef"];
+                    // posted is not copied.
+                    row["TransDate"] = ((!posted.IsTransDateNull()) ? posted["TransDate"] : DBNull.Value);
+                    row["CreatedBy"] = posted["CreatedBy"];
+                    row["ModifiedBy"] = ((!posted.IsModifiedByNull()) ? posted["ModifiedBy"] : DBNull.Value);
+                    row["NetTotal"] = posted["NetTotal"];
+                    row["EC_LocalCurrency"] = posted["EC_LocalCurrency"];
+                    row["Total"] = posted["Total"];
+                    row["VATAmount"] = posted["VATAmount"];
+                    row["InvoicedFlag"] = ((!posted.IsInvoicedFlagNull()) ? posted["InvoicedFlag"] : DBNull.Value);
+                    row["CreatedOn"] = posted["CreatedOn"];
+                    row["Ex_OrderNumber"] = posted["Ex_OrderNumber"];
+                    row["Balance"] = posted["Balance"];
+                    row["EC_SageOrderRef"] = posted["EC_SageOrderRef"];
 
                     yield return row;
                 }
