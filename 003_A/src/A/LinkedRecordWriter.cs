@@ -171,19 +171,19 @@ namespace A
                 // The old parent id is stored next to the new parent key.
                 command.Parameters[PZB.T(1932)].Value = (int)row[XZB.J(2071)];
                 command.Parameters[PZB.T(1936)].Value = Convert.ToInt32(row[XZB.J(1878)]);
-                DateTime? dateTime = (DateTime?)row[XZB.J(1903)];
-                if (dateTime != null)
+                DateTime? createdDate = (DateTime?)row[XZB.J(1903)];
+                if (createdDate != null)
                 {
-                    command.Parameters[PZB.T(1940)].Value = dateTime.Value;
+                    command.Parameters[PZB.T(1940)].Value = createdDate.Value;
                 }
                 else
                 {
                     command.Parameters[PZB.T(1944)].Value = DBNull.Value;
                 }
-                DateTime? dateTime2 = (DateTime?)row[XZB.J(1940)];
-                if (dateTime2 != null)
+                DateTime? modifiedDate = (DateTime?)row[XZB.J(1940)];
+                if (modifiedDate != null)
                 {
-                    command.Parameters[PZB.T(1948)].Value = dateTime2.Value;
+                    command.Parameters[PZB.T(1948)].Value = modifiedDate.Value;
                 }
                 else
                 {

@@ -170,10 +170,10 @@ namespace A
                 command.Parameters[PZB.T(1720)].Value = (DateTime)row[XZB.J(1820)];
                 command.Parameters[PZB.T(1724)].Value = StringCaster.Cast(row[XZB.J(1829)]);
                 // A missing optional date is stored as SQL NULL, not as a default DateTime.
-                DateTime? dateTime = (DateTime?)row[XZB.J(2197)];
-                if (dateTime != null)
+                DateTime? dueDate = (DateTime?)row[XZB.J(2197)];
+                if (dueDate != null)
                 {
-                    command.Parameters[PZB.T(1728)].Value = dateTime.Value;
+                    command.Parameters[PZB.T(1728)].Value = dueDate.Value;
                 }
                 else
                 {
@@ -190,19 +190,19 @@ namespace A
                 // with a value from the file.
                 command.Parameters[PZB.T(1768)].Value = this.contextId;
                 command.Parameters[PZB.T(1772)].Value = Convert.ToInt32(row[XZB.J(1878)]);
-                DateTime? dateTime2 = (DateTime?)row[XZB.J(1903)];
-                if (dateTime2 != null)
+                DateTime? createdDate = (DateTime?)row[XZB.J(1903)];
+                if (createdDate != null)
                 {
-                    command.Parameters[PZB.T(1776)].Value = dateTime2.Value;
+                    command.Parameters[PZB.T(1776)].Value = createdDate.Value;
                 }
                 else
                 {
                     command.Parameters[PZB.T(1780)].Value = DBNull.Value;
                 }
-                DateTime? dateTime3 = (DateTime?)row[XZB.J(1940)];
-                if (dateTime3 != null)
+                DateTime? modifiedDate = (DateTime?)row[XZB.J(1940)];
+                if (modifiedDate != null)
                 {
-                    command.Parameters[PZB.T(1784)].Value = dateTime3.Value;
+                    command.Parameters[PZB.T(1784)].Value = modifiedDate.Value;
                 }
                 else
                 {
