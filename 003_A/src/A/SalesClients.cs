@@ -142,22 +142,22 @@ namespace A
         }  
     }
 
-    public abstract class ClientImporter<T0, T1> 
-        where T0 : class 
-        where T1 : DataRow
+    public abstract class ClientImporter<TClient, TRow> 
+        where TClient : class 
+        where TRow : DataRow
     {
         private readonly Client currentClient;
         private readonly Import currentImport;
-        private readonly Table<T0> databaseObjects;
-        protected Dictionary<string, T0> salesClientsKeyDictionary;
+        private readonly Table<TClient> databaseObjects;
+        protected Dictionary<string, TClient> salesClientsKeyDictionary;
         protected Dictionary<string, ProcessResult> currentAnalysisCodeWorklist;
         abstract protected void CreateDictionary();
-        abstract protected ProcessResult Evaluate(T1 row);
+        abstract protected ProcessResult Evaluate(TRow row);
         public abstract void PrePipeline();
-        public abstract ImportStepCounts CheckWorkList(TypedTableBase<T1> rows);
+        public abstract ImportStepCounts CheckWorkList(TypedTableBase<TRow> rows);
         public abstract List<string> GetIgnoredAnalysisCodes();
 
-        protected ClientImporter(Import currentImport, Table<T0> databaseObjects)
+        protected ClientImporter(Import currentImport, Table<TClient> databaseObjects)
         {
             // currentImport must not be null; the client is read once here and kept for every
             // insert.
@@ -176,7 +176,7 @@ namespace A
             get { return currentImport; }
         }
 
-        protected Table<T0> DatabaseObjects
+        protected Table<TClient> DatabaseObjects
         {
             get { return databaseObjects; }
         }
