@@ -35,8 +35,8 @@ public class CsvImportValidator
             return;
         }
 
-        // Sorting by EntityType puts NL first only if it has the lowest enum value; the early
-        // return on errors depends on NL being checked before TB and JPD.
+        // Sorting by EntityType puts NominalLedger first only if it has the lowest enum value; the early
+        // return on errors depends on NominalLedger being checked before Chart and TransactionJournal.
         foreach (CsvImportFile file in files.OrderBy(static (CsvImportFile f) => f.EntityType))
         {
             bool hasErrors = false;
