@@ -8,7 +8,7 @@ namespace A
     using Rhino.Etl.Core;
     using Rhino.Etl.Core.Operations;
 
-    public class SalesLedgerReconciliation : EtlProcess, YN<SalesLedgerSplit, IWB>
+    public class SalesLedgerReconciliation : EtlProcess, IJoinSources<SalesLedgerSplit, IWB>
     {
         private readonly IEnumerable<SalesLedgerSplit> leftSource;
 
@@ -265,7 +265,7 @@ namespace A
                 ledger[XZB.J(2159)] = entry[XZB.J(1829)];
                 // This writes the boolean from the same conversion IsMatch tests. The stored value
                 // is therefore a bool, not the 1 or 0 form compared against the integer.
-                ledger[XZB.J(2349)] = YZB.Z(ZOB.Z(entry[XZB.J(2306)]), XZB.J(2325));
+                ledger[XZB.J(2349)] = StringComparer.AreEqual(StringCaster.Cast(entry[XZB.J(2306)]), XZB.J(2325));
                 // The same row instance is both returned from MergeRows and kept here, so later
                 // changes to the row show up in both places.
                 this.MatchedRows.Add(ledger);
@@ -282,21 +282,21 @@ namespace A
             private bool IsMatch(Row ledger, Row entry)
             {
                 // Checks run in a fixed order and the first one that fails returns false. The
-                // integer field is compared first, then three decimal pairs, each through HOB.Z,
+                // integer field is compared first, then three decimal pairs, each through DecimalInequality.AreNotEqual,
                 // and last the flag. Convert.ToInt32 and Convert.ToDecimal throw on values they
                 // cannot convert, which stops the join.
                 if (Convert.ToInt32(ledger[XZB.J(1719)]) == Convert.ToInt32(entry[XZB.J(1878)]))
                 {
-                    if (!HOB.Z(Convert.ToDecimal(ledger[XZB.J(2098)]), Convert.ToDecimal(entry[XZB.J(2214)])))
+                    if (!DecimalInequality.AreNotEqual(Convert.ToDecimal(ledger[XZB.J(2098)]), Convert.ToDecimal(entry[XZB.J(2214)])))
                     {
-                        if (!HOB.Z(Convert.ToDecimal(ledger[XZB.J(2121)]), Convert.ToDecimal(entry[XZB.J(2285)])))
+                        if (!DecimalInequality.AreNotEqual(Convert.ToDecimal(ledger[XZB.J(2121)]), Convert.ToDecimal(entry[XZB.J(2285)])))
                         {
-                            if (!HOB.Z(Convert.ToDecimal(ledger[XZB.J(2140)]), Convert.ToDecimal(entry[XZB.J(2328)])))
+                            if (!DecimalInequality.AreNotEqual(Convert.ToDecimal(ledger[XZB.J(2140)]), Convert.ToDecimal(entry[XZB.J(2328)])))
                             {
                                 // The ledger stores the flag as an integer, while the entry side
                                 // is turned into a boolean here. True counts as 1 and false as 0,
                                 // so a ledger flag of 2 never matches.
-                                return Convert.ToInt32(ledger[XZB.J(2349)]) == (YZB.Z(ZOB.Z(entry[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0);
+                                return Convert.ToInt32(ledger[XZB.J(2349)]) == (StringComparer.AreEqual(StringCaster.Cast(entry[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0);
                             }
                         }
                     }

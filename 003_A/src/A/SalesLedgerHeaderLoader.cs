@@ -1,3 +1,4 @@
+using AppState;
 using DataAccessDB;
 using Devart.Data.Linq;
 using Rhino.Etl.Core;
@@ -10,20 +11,20 @@ namespace A {
     /// Inserts, updates and deletes sales ledger headers. New headers are attached only to clients
     /// found in the dictionary passed in.
     /// </summary>
-    public class IH : LH {
+    public class SalesLedgerHeaderLoader : EntityLoader {
         private readonly Dictionary<string, SalesClient> clients;
         private Dictionary<int, SalesLedgerHeader> headers;
 
-        public IH(CoreDataModel Z, Import O, Dictionary<string, SalesClient> J)
-          : base(Z, O) {
-            this.clients = J;
+        public SalesLedgerHeaderLoader(CoreDataModel context, Import import, Dictionary<string, SalesClient> clients)
+          : base(context, import) {
+            this.clients = clients;
         }
 
         /// <summary>
-        /// Null until MB runs. After that it maps each new header under a key read from its source
+        /// Null until Insert runs. After that it maps each new header under a key read from its source
         /// row.
         /// </summary>
-        public Dictionary<int, SalesLedgerHeader> KB {
+        public Dictionary<int, SalesLedgerHeader> NewHeaders {
             get {
                 return this.headers;
             }
@@ -33,17 +34,17 @@ namespace A {
         /// Builds a new map on every call, so the map from an earlier run is replaced rather than
         /// merged.
         /// </summary>
-        public override int MB(IEnumerable<Row> Z) {
-            VA transactionTypes = A.O.VB.SZ(OB);
+        public override int Insert(IEnumerable<Row> rows) {
+            DataSourceCache transactionTypes = AppSession.Instance.GetDataSource(Context);
             this.headers = new Dictionary<int, SalesLedgerHeader>();
             int count = PZB.T(1120);
-            using (IEnumerator<Row> enumerator = Z.GetEnumerator()) {
+            using (IEnumerator<Row> enumerator = rows.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     Row current = enumerator.Current;
                     SalesClient salesClient;
                     // Rows whose client key is not in the dictionary are skipped without error and
                     // add nothing to the count.
-                    if (this.clients.TryGetValue(ZOB.Z(current[XZB.J(2000)]), out salesClient)) {
+                    if (this.clients.TryGetValue(StringCaster.Cast(current[XZB.J(2000)]), out salesClient)) {
                         SalesLedgerHeader salesLedgerHeader = this.CreateHeader(salesClient, current, transactionTypes);
                         // A later row with the same key overwrites the earlier entry in the map.
                         // Both headers are still added to their clients.
@@ -56,9 +57,9 @@ namespace A {
             return count;
         }
 
-        public override int BB(IEnumerable<Row> Z) {
+        public override int Update(IEnumerable<Row> rows) {
             int count = PZB.T(1128);
-            using (IEnumerator<Row> enumerator = Z.GetEnumerator()) {
+            using (IEnumerator<Row> enumerator = rows.GetEnumerator()) {
                 while (enumerator.MoveNext()) {
                     Row current = enumerator.Current;
                     this.UpdateHeader(current);
@@ -68,11 +69,11 @@ namespace A {
             return count;
         }
 
-        public override int ZB(IEnumerable<Row> Z) {
-            if (!Z.Any())
+        public override int Delete(IEnumerable<Row> rows) {
+            if (!rows.Any())
                 return PZB.T(1136);
-            List<SalesLedgerHeader> list = Z.Select(this.FindHeader).ToList();
-            OB.SalesLedgerHeaders.DeleteAllOnSubmit(list);
+            List<SalesLedgerHeader> list = rows.Select(this.FindHeader).ToList();
+            Context.SalesLedgerHeaders.DeleteAllOnSubmit(list);
             return list.Count;
         }
 
@@ -81,14 +82,14 @@ namespace A {
         /// value is null or boxed as another type.
         /// </summary>
         private void UpdateHeader(Row row) {
-            SalesLedgerHeader salesLedgerHeader = OB.SalesLedgerHeaders.Single(h =>
+            SalesLedgerHeader salesLedgerHeader = Context.SalesLedgerHeaders.Single(h =>
                 h.Id == (int)row[XZB.J(1634)]);
             salesLedgerHeader.GrossAmount = Convert.ToDecimal(row[XZB.J(2098)]);
             salesLedgerHeader.NetAmount = Convert.ToDecimal(row[XZB.J(2121)]);
             salesLedgerHeader.TaxAmount = Convert.ToDecimal(row[XZB.J(2140)]);
             salesLedgerHeader.TransactionTypeId = (int)row[XZB.J(1652)];
             salesLedgerHeader.Date = (DateTime)row[XZB.J(1687)];
-            salesLedgerHeader.Details = ZOB.Z(row[XZB.J(2159)]);
+            salesLedgerHeader.Details = StringCaster.Cast(row[XZB.J(2159)]);
             salesLedgerHeader.Deleted = (int)row[XZB.J(1719)];
             salesLedgerHeader.CreatedDate = (DateTime?)row[XZB.J(2174)];
             salesLedgerHeader.ModifiedDate = (DateTime?)row[XZB.J(1734)];
@@ -98,30 +99,30 @@ namespace A {
         /// The new header is tied to this import and uses the given transaction type lookup. The
         /// Deleted cast only works when the value is boxed as a short.
         /// </summary>
-        private SalesLedgerHeader CreateHeader(SalesClient client, Row row, VA transactionTypes) {
+        private SalesLedgerHeader CreateHeader(SalesClient client, Row row, DataSourceCache transactionTypes) {
             SalesLedgerHeader salesLedgerHeader = new SalesLedgerHeader() {
                 SalesClient = client,
                 Date = (DateTime)row[XZB.J(1820)],
-                Details = ZOB.Z(row[XZB.J(1829)]),
+                Details = StringCaster.Cast(row[XZB.J(1829)]),
                 DueDate = (DateTime?)row[XZB.J(2197)],
                 GrossAmount = Convert.ToDecimal(row[XZB.J(2214)]),
-                InvoiceReference = ZOB.Z(row[XZB.J(2239)]),
+                InvoiceReference = StringCaster.Cast(row[XZB.J(2239)]),
                 InvoiceReferenceNumeric = (int)row[XZB.J(2254)],
                 NetAmount = Convert.ToDecimal(row[XZB.J(2285)]),
-                PaidFlag = (YZB.Z(ZOB.Z(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1156) ? 1 : 0,
+                PaidFlag = (StringComparer.AreEqual(StringCaster.Cast(row[XZB.J(2306)]), XZB.J(2325)) ? 1 : 0) > PZB.T(1156) ? 1 : 0,
                 TaxAmount = Convert.ToDecimal(row[XZB.J(2328)]),
                 TransactionNumber = (int)row[XZB.J(1784)],
-                TransactionTypes = transactionTypes.GetTransactionType(ZOB.Z(row[XZB.J(1844)])),
+                TransactionTypes = transactionTypes.GetTransactionType(StringCaster.Cast(row[XZB.J(1844)])),
                 CreatedDate = (DateTime?)row[XZB.J(1903)],
                 Deleted = (int)(short)row[XZB.J(1878)],
                 ModifiedDate = (DateTime?)row[XZB.J(1940)],
-                Import = this.JB
+                Import = this.CurrentImport
             };
             return salesLedgerHeader;
         }
 
         private SalesLedgerHeader FindHeader(Row row) {
-            return OB.SalesLedgerHeaders.Single(h =>
+            return Context.SalesLedgerHeaders.Single(h =>
                 h.Id == (int)row[XZB.J(1634)]);
         }
     }

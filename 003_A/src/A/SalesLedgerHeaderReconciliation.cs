@@ -9,24 +9,24 @@ namespace A
     using System.Collections.Generic;
     using System.Linq;
 
-    public class JMB : EtlProcess
+    public class SalesLedgerHeaderReconciliation : EtlProcess
     {
         private readonly List<Row> Unmatched = new List<Row>();
         private readonly List<Row> Errors= new List<Row>();
 
-        public JMB(IEnumerable<SalesLedgerHeader> headers, IEnumerable<HWB> posted)
+        public SalesLedgerHeaderReconciliation(IEnumerable<SalesLedgerHeader> headers, IEnumerable<HWB> posted)
         {
             this.Headers = headers;
             this.Posted = posted;
         }
-        public List<Row> SB
+        public List<Row> UnmatchedRows
         {
             get
             {
                 return Unmatched;
             }
         }
-        public List<Row> OB
+        public List<Row> ErrorRows
         {
             get
             {
@@ -55,7 +55,7 @@ namespace A
 
             var Join = Reconciler.Left(new Extract(Headers)).Right(new EPosted(Posted));
 
-            var mjoin = Register(Join);
+            Register(Join);
 
             Register(new Load());
 
@@ -63,12 +63,12 @@ namespace A
         protected override void PostProcessing()
         {
             // The Reconciler is created in Initialize, so these lists are filled only once the
-            // process has run. Until then SB, OB and JB are empty.
+            // process has run. Until then UnmatchedRows, ErrorRows and UpdatedRows are empty.
             Unmatched.AddRange(Reconciler.LeftOrphans);
             Errors.AddRange(Reconciler.RightOrphans);
             Updated.AddRange(Reconciler.UpdatedRows);
         }
-        public List<Row> JB
+        public List<Row> UpdatedRows
         {
             get
             {
@@ -85,28 +85,28 @@ namespace A
 
             public override IEnumerable<Row> Execute(IEnumerable<Row> rows)
             {
-                foreach (HWB hWB in IHPosted)
+                foreach (HWB posted in IHPosted)
                 {
                     var row = new Row();
 
-                    row["SalesOrderNo"] = hWB["SalesOrderNo"];
-                    row["Raised"] = hWB["Raised"];
-                    row["InvoicedOn"] = hWB["InvoicedOn"];
-                    row["EC_ExtOrderguid"] = hWB["EC_ExtOrderguid"];
+                    row["SalesOrderNo"] = posted["SalesOrderNo"];
+                    row["Raised"] = posted["Raised"];
+                    row["InvoicedOn"] = posted["InvoicedOn"];
+                    row["EC_ExtOrderguid"] = posted["EC_ExtOrderguid"];
                     // When the check is true the column is set to DBNull.Value, and the value from
-                    // hWB is not copied.
-                    row["TransDate"] = ((!hWB.DB()) ? hWB["TransDate"] : DBNull.Value);
-                    row["CreatedBy"] = hWB["CreatedBy"];
-                    row["ModifiedBy"] = ((!hWB.MZ()) ? hWB["ModifiedBy"] : DBNull.Value);
-                    row["NetTotal"] = hWB["NetTotal"];
-                    row["EC_LocalCurrency"] = hWB["EC_LocalCurrency"];
-                    row["Total"] = hWB["Total"];
-                    row["VATAmount"] = hWB["VATAmount"];
-                    row["InvoicedFlag"] = ((!hWB.XZ()) ? hWB["InvoicedFlag"] : DBNull.Value);
-                    row["CreatedOn"] = hWB["CreatedOn"];
-                    row["Ex_OrderNumber"] = hWB["Ex_OrderNumber"];
-                    row["Balance"] = hWB["Balance"];
-                    row["EC_SageOrderRef"] = hWB["EC_SageOrderRef"];
+                    // posted is not copied.
+                    row["TransDate"] = ((!posted.IsTransDateNull()) ? posted["TransDate"] : DBNull.Value);
+                    row["CreatedBy"] = posted["CreatedBy"];
+                    row["ModifiedBy"] = ((!posted.IsModifiedByNull()) ? posted["ModifiedBy"] : DBNull.Value);
+                    row["NetTotal"] = posted["NetTotal"];
+                    row["EC_LocalCurrency"] = posted["EC_LocalCurrency"];
+                    row["Total"] = posted["Total"];
+                    row["VATAmount"] = posted["VATAmount"];
+                    row["InvoicedFlag"] = ((!posted.IsInvoicedFlagNull()) ? posted["InvoicedFlag"] : DBNull.Value);
+                    row["CreatedOn"] = posted["CreatedOn"];
+                    row["Ex_OrderNumber"] = posted["Ex_OrderNumber"];
+                    row["Balance"] = posted["Balance"];
+                    row["EC_SageOrderRef"] = posted["EC_SageOrderRef"];
 
                     yield return row;
                 }
@@ -127,10 +127,9 @@ namespace A
             /// </summary>
             public override IEnumerable<Row> Execute(IEnumerable<Row> rows)
             {
-                foreach (SalesLedgerHeader x in Headers)
+                foreach (SalesLedgerHeader header in Headers)
                 {
-                    var p = x;
-                    yield return Row.FromObject(p);
+                    yield return Row.FromObject(header);
                 }
             }
             
@@ -187,44 +186,44 @@ namespace A
                 }
                 return leftRow;
             }
-            private void SortRow(Row Z, Row O)
+            private void SortRow(Row header, Row posted)
             {
-                Z["NetTotal"] = O["NetTotal"];
-                Z["Total"] = O["Total"];
-                Z["VATAmount"] = O["VATAmount"];
-                Z["Balance"] = O["Balance"];
+                header["NetTotal"] = posted["NetTotal"];
+                header["Total"] = posted["Total"];
+                header["VATAmount"] = posted["VATAmount"];
+                header["Balance"] = posted["Balance"];
                 // Convert.ToInt32 returns 0 for null but throws on DBNull.Value.
-                Z["Number"] = Convert.ToInt32((O["Ex_OrderNumber"]));
-                Z["OrderNo"] = O["EC_SageOrderRef"];
-                Z["Reference"] = O["EC_ExtOrderguid"];
+                header["Number"] = Convert.ToInt32((posted["Ex_OrderNumber"]));
+                header["OrderNo"] = posted["EC_SageOrderRef"];
+                header["Reference"] = posted["EC_ExtOrderguid"];
                 // Contains returns a bool?, which Convert.ToInt32 turns into 1 or 0. So "A_B"
                 // gives true and "AB" gives false. A null EC_LocalCurrency value throws at
                 // ToString before the ?. is reached.
-                Z["Local"] = (Convert.ToInt32(O["EC_LocalCurrency"].ToString()?.Contains("_")) > 0);
-                Errors.Add(Z);
+                header["Local"] = (Convert.ToInt32(posted["EC_LocalCurrency"].ToString()?.Contains("_")) > 0);
+                Errors.Add(header);
             }
-            private bool RowsAreEqual(Row Z, Row O)
+            private bool RowsAreEqual(Row header, Row posted)
             {
-                if (!Convert.ToInt32((Z["Number"])).Equals(Convert.ToInt32((O["Ex_OrderNumber"]))))
+                if (!Convert.ToInt32((header["Number"])).Equals(Convert.ToInt32((posted["Ex_OrderNumber"]))))
                 {
                     return false;
                 }
                 // Decimal Equals compares value, not scale, so 10.0m and 10.00m are equal.
-                if (!Convert.ToDecimal((Z["NetTotal"])).Equals(Convert.ToDecimal((O["NetTotal"]))))
+                if (!Convert.ToDecimal((header["NetTotal"])).Equals(Convert.ToDecimal((posted["NetTotal"]))))
                 {
                     return false;
                 }
-                if (!Convert.ToDecimal((Z["Total"])).Equals(Convert.ToDecimal((O["Total"]))))
+                if (!Convert.ToDecimal((header["Total"])).Equals(Convert.ToDecimal((posted["Total"]))))
                 {
                     return false;
                 }
-                if (!Convert.ToDecimal((Z["VATAmount"])).Equals(Convert.ToDecimal((O["VATAmount"]))))
+                if (!Convert.ToDecimal((header["VATAmount"])).Equals(Convert.ToDecimal((posted["VATAmount"]))))
                 {
                     return false;
                 }
                 // Both sides are reduced to 1 or 0, so a stored bool Local compares directly with
                 // the underscore test used in SortRow.
-                if (!(Convert.ToInt32((Z["Local"])) == Convert.ToInt32((O["EC_LocalCurrency"].ToString()?.Contains("_")))))
+                if (!(Convert.ToInt32((header["Local"])) == Convert.ToInt32((posted["EC_LocalCurrency"].ToString()?.Contains("_")))))
                 {
                     return false;
                 }
