@@ -148,7 +148,7 @@ namespace A
                 computedData = QV.O(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(500)),
                    new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(504))
                    .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(ResourceNumbers.GetDouble(508)),
-                    (EL)ResourceNumbers.GetInt32(516), BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
+                    (PeriodicityEnum)ResourceNumbers.GetInt32(516), BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
             }
 
             // The computed data is saved on its own here so that its database Id is set before the

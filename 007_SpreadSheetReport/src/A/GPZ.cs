@@ -15,7 +15,7 @@ namespace A
 
 		private readonly DateTime dateTo;
 
-		private readonly EL interval;
+		private readonly PeriodicityEnum interval;
 
 		private readonly JF ledgerSettings;
 
@@ -54,7 +54,7 @@ namespace A
 		/// <summary>
 		/// The flag is passed through unchanged to the ledger run.
 		/// </summary>
-		public GPZ(CoreDataModel dbContext, int clientId, JF ledgerSettings, DateTime dateFrom, DateTime dateTo, EL interval, VL ledgerOptions, bool flag, bool useUnposted) : base(dbContext)
+		public GPZ(CoreDataModel dbContext, int clientId, JF ledgerSettings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, bool flag, bool useUnposted) : base(dbContext)
 		{
 			this.ClientId = clientId;
 			this.ledgerSettings = ledgerSettings;

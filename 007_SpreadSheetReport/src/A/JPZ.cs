@@ -15,7 +15,7 @@ namespace A
 		/// interval.
 		/// </summary>
 		public static Tuple<System.Collections.Generic.List<TU>, MPZ.DXZ> Z(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom,
-			DateTime dateTo, EL interval, VL ledgerOptions, bool useUnposted)
+			DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, bool useUnposted)
 		{
 			ChartValueGetter getter = new ChartValueGetter(dbContext, client, settings);
 

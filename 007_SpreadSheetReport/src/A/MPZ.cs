@@ -28,7 +28,7 @@ namespace A
 
 			public readonly ChartValueBo T;
 
-			public readonly EL MB;
+			public readonly PeriodicityEnum MB;
 
 			private readonly bool useUnposted;
 
@@ -40,7 +40,7 @@ namespace A
 				}
 			}
 
-			public DXZ(string company, DateRange period, Dictionary<BX, string> bookTypes, ChartValueBo settings, EL interval, bool useUnposted)
+			public DXZ(string company, DateRange period, Dictionary<BX, string> bookTypes, ChartValueBo settings, PeriodicityEnum interval, bool useUnposted)
 			{
 				this.Z = company;
 				this.O = period;
@@ -67,7 +67,7 @@ namespace A
 		private readonly DateTime dateTo;
 
 
-		private readonly EL interval;
+		private readonly PeriodicityEnum interval;
 
 
 		private readonly List<decimal> previousYearValues;
@@ -77,7 +77,7 @@ namespace A
 
 
 		private readonly bool useUnposted;
-		public MPZ(ChartValues categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
+		public MPZ(ChartValues categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, bool useUnposted)
 		{
 			this.categoryData = categoryData;
 			this.client = client;

@@ -18,7 +18,7 @@ namespace A
 		private DateTime dateTo;
 
 
-		private readonly EL interval;
+		private readonly PeriodicityEnum interval;
 
 
 		private ChartValueBo settings;
@@ -62,7 +62,7 @@ namespace A
 		}
 
 
-		public QXZ(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom, DateTime dateTo, EL interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
+		public QXZ(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
 		{
 			this.client = client;
 			this.settings = settings;

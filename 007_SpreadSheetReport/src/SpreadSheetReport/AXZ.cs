@@ -19,7 +19,7 @@ namespace SpreadSheetReport
         private readonly int clientId;
         private DateTime dateFrom;
         private DateTime dateTo;
-        private EL intervalType;
+        private PeriodicityEnum intervalType;
 
         public AXZ(CoreDataModel dbContext, int clientId)
             : base(dbContext)
@@ -39,7 +39,7 @@ namespace SpreadSheetReport
         /// Must be called before ZO, because ZO rejects a date left at DateTime.MinValue and
         /// requires dateTo to be later than dateFrom.
         /// </summary>
-        public void CG(DateTime dateFrom, DateTime dateTo, EL intervalType)
+        public void CG(DateTime dateFrom, DateTime dateTo, PeriodicityEnum intervalType)
         {
             this.dateFrom = dateFrom;
             this.dateTo = dateTo;
