@@ -7,7 +7,7 @@ using Devart.Data.Linq;
 using CuttingEdge.Conditions;
 
 namespace A
-{   public class JXZ    {
+{   public class BudgetForecastBlo    {
         /// <summary>
         /// Immutable settings for one forecast run: the financial year, the budget, the month
         /// ordinate where budget figures take over from actuals, and whether unposted adjusting
@@ -18,7 +18,7 @@ namespace A
         private readonly int overlapFromMonthOrdinate;
         private readonly bool includeUnpostedAdjustingJournal;
 
-        public JXZ(FinancialYear financialYear, Budget budget, int overlapFromMonthOrdinate, bool includeUnpostedAdjustingJournal)
+        public BudgetForecastBlo(FinancialYear financialYear, Budget budget, int overlapFromMonthOrdinate, bool includeUnpostedAdjustingJournal)
         {
             this.financialYear = financialYear;
             this.budget = budget;
@@ -63,14 +63,14 @@ namespace A
     /// Builds one BudgetForecastDocument with its data series, intervals and storages, and saves
     /// them through the shared DbContext.
     /// </summary>
-    public class GXZ : ZPZ
+    public class BudgetForecastReportBlo : ZPZ
     {        
         private readonly Client client;
         private BudgetForecastDocument document;        
-        private readonly JXZ budgetForecastBlo; 
+        private readonly BudgetForecastBlo budgetForecastBlo; 
                     
                    
-        public GXZ(JXZ budgetForecastBlo, CoreDataModel dbContext, Client client)
+        public BudgetForecastReportBlo(BudgetForecastBlo budgetForecastBlo, CoreDataModel dbContext, Client client)
             : base(dbContext){
                 this.budgetForecastBlo = budgetForecastBlo;
                 this.client = client;
@@ -96,7 +96,7 @@ namespace A
             }
         }
 
-        private JXZ BudgetForecastBlo
+        private BudgetForecastBlo BudgetForecastBlo
         {
             get
             {
