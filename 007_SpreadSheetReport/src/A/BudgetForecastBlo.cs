@@ -63,7 +63,7 @@ namespace A
     /// Builds one BudgetForecastDocument with its data series, intervals and storages, and saves
     /// them through the shared DbContext.
     /// </summary>
-    public class BudgetForecastReportBlo : ZPZ
+    public class BudgetForecastReportBlo : ReportBlo
     {        
         private readonly Client client;
         private BudgetForecastDocument document;        
@@ -109,7 +109,7 @@ namespace A
         /// the document refers to it, then the document, series, intervals and storages are saved
         /// in a single second submit.
         /// </summary>
-        public override int ZO()
+        public override int InvokeStoredProc()
         {
             ChartValueBo reportChart = new ChartValueBo(BudgetForecastBlo.Budget.ReportChart);
             ComputedData computedData = CreateComputedData(reportChart);
@@ -160,7 +160,7 @@ namespace A
         }
 
         /// <summary>
-        /// Adds the document to the context without submitting it; ZO submits it together with its
+        /// Adds the document to the context without submitting it; InvokeStoredProc submits it together with its
         /// data series.
         /// </summary>
         private BudgetForecastDocument CreateBudgetForecastDocument(ComputedData computedData) 

@@ -7,7 +7,7 @@ namespace A
 	/// Saves a management accounts document for a client, combining ledger, debtor and creditor
 	/// results.
 	/// </summary>
-	public class GPZ: ZPZ
+	public class GPZ: ReportBlo
 	{
 		private int clientId;
 
@@ -70,7 +70,7 @@ namespace A
 		/// The three runs must each finish before their QG results are read. Debtor and creditor
 		/// analysis use only the end date.
 		/// </summary>
-		public override int ZO()
+		public override int InvokeStoredProc()
 		{
 			UPZ iterator = new UPZ(this.DbContext, this.ClientId, this.ledgerSettings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.flag, this.useUnposted);
 			int num = iterator.ZO();

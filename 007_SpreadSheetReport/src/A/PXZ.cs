@@ -4,7 +4,7 @@ using System.Linq;
 using DataAccessDB;
 using Devart.Data.Linq;
 namespace A {
-	public class PXZ : ZPZ {
+	public class PXZ : ReportBlo {
 		private readonly int cashflowDocumentId;
 		public PXZ(CoreDataModel dbContext, int documentId) : base(dbContext) {
 			cashflowDocumentId=documentId;
@@ -14,7 +14,7 @@ namespace A {
 		/// pre-intervals, then one interval per regular computed interval. Returns the new series
 		/// id, which is only set after SubmitChanges.
 		/// </summary>
-		public override int ZO() {
+		public override int InvokeStoredProc() {
 			CashflowDocument document=base.DbContext.CashflowDocuments.Single(d => d.Id==cashflowDocumentId);
 			// Every chart code must have a ledger here, or the indexer below throws
 			// KeyNotFoundException.

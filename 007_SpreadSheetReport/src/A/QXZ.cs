@@ -8,7 +8,7 @@ namespace A
 	/// Saves a departmental accounts document for one client. It runs the ledger calculation first
 	/// and stores that result in the database.
 	/// </summary>
-	public class QXZ : ZPZ
+	public class QXZ : ReportBlo
 	{
 		private readonly Client client;
 
@@ -80,7 +80,7 @@ namespace A
 		/// Returns the new document's Id, not the ledger run's result. The Id is only known after
 		/// SubmitChanges.
 		/// </summary>
-		public override int ZO()
+		public override int InvokeStoredProc()
 		{
 			LPZ LPZVar = new LPZ(base.DbContext, this.Client, this.settings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.useUnposted)
 			{

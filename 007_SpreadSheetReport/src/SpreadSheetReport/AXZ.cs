@@ -11,10 +11,10 @@ using A;
 namespace SpreadSheetReport
 {
     /// <summary>
-    /// Creates one cash-flow document per ZO call for a single client, using the period and
+    /// Creates one cash-flow document per InvokeStoredProc call for a single client, using the period and
     /// interval type set by CG.
     /// </summary>
-    public class AXZ : ZPZ
+    public class AXZ : ReportBlo
     {
         private readonly int clientId;
         private DateTime dateFrom;
@@ -36,7 +36,7 @@ namespace SpreadSheetReport
         }
 
         /// <summary>
-        /// Must be called before ZO, because ZO rejects a date left at DateTime.MinValue and
+        /// Must be called before InvokeStoredProc, because InvokeStoredProc rejects a date left at DateTime.MinValue and
         /// requires dateTo to be later than dateFrom.
         /// </summary>
         public void CG(DateTime dateFrom, DateTime dateTo, PeriodicityEnum intervalType)
@@ -46,7 +46,7 @@ namespace SpreadSheetReport
             this.intervalType = intervalType;
         }
 
-        public override int ZO()
+        public override int InvokeStoredProc()
         {
             Condition.Requires(dateFrom).IsNotEqualTo(DateTime.MinValue);
             Condition.Requires(dateTo).IsNotEqualTo(DateTime.MinValue).IsGreaterThan(dateFrom);
@@ -146,7 +146,7 @@ namespace SpreadSheetReport
             dataContext.SubmitChanges();
 
             PXZ pxz = new PXZ(base.DbContext, cashflowDocument.Id);
-            int result = pxz.ZO();
+            int result = pxz.InvokeStoredProc();
 
             return cashflowDocument.Id;
         }

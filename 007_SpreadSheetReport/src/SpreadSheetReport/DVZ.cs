@@ -7,7 +7,7 @@ using A;
 
 namespace SpreadSheetReport
 {
-	public class DVZ : ZPZ
+	public class DVZ : ReportBlo
 	{
 		private BudgetAccountsDocument budgetDocument;
 		private readonly Client client;
@@ -30,7 +30,7 @@ namespace SpreadSheetReport
 		/// Creates the budget report. Extracting the budget summary and computing the year to date totals 
 		/// </summary>
 		/// <returns>Id of the budget accounts document</returns>
-		public override int ZO()
+		public override int InvokeStoredProc()
 		{
 			BudgetInterval budgetInterval = DbContext.BudgetIntervals.Single(BudgetInterval => BudgetInterval.Id == IntervalId);
 
@@ -40,7 +40,7 @@ namespace SpreadSheetReport
 			var enabledDepartmentIds = budget.BudgetDepartments.Where(budgetDepartment => budgetDepartment.Included).Select(budgetDepartment => budgetDepartment.Department.SageId).ToArray();
 			var firstInterval = budgetInterval.BudgetFinancialYear
 											.BudgetIntervals
-											.Single(BudgetInterval => BudgetInterval.Ordinate == ZPZ.FirstMonth)
+											.Single(BudgetInterval => BudgetInterval.Ordinate == ReportBlo.FirstMonth)
 											.DateFrom
 											;
 
@@ -88,7 +88,7 @@ namespace SpreadSheetReport
 			// Ordinate FirstMonth gives the annual budget totals, while line 79 stops at the
 			// selected interval and gives year-to-date totals. These later feed BudgetYear and
 			// BudgetYearToDate in that order.
-			var yearlySummationByInterval = DbContext.BudgetSummarizationForFinancialYear(budgetInterval.BudgetFinancialYearId, ZPZ.FirstMonth).ToList();
+			var yearlySummationByInterval = DbContext.BudgetSummarizationForFinancialYear(budgetInterval.BudgetFinancialYearId, ReportBlo.FirstMonth).ToList();
 
 
 			if (budget.BudgetType == BudgetType.Financials)

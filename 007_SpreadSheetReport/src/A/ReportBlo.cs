@@ -5,12 +5,12 @@ namespace A
 	/// <summary>
 	/// Base for generators that save a document and return its database Id.
 	/// </summary>
-	public abstract class ZPZ : EA
+	public abstract class ReportBlo : EA
 	{
-		protected ZPZ(CoreDataModel dbContext) : base(dbContext)
+		protected ReportBlo(CoreDataModel dbContext) : base(dbContext)
 		{
 		}
 
-		public abstract int ZO();
+		public abstract int InvokeStoredProc();
 	}
 }
