@@ -13,7 +13,7 @@ namespace SpreadSheetReport
         private readonly string description;
         private readonly int cashflowActivityId;
         /// <summary>
-        /// This stays null until it is set after construction. AXZ always sets it in the object
+        /// This stays null until it is set after construction. CashflowReportBlo always sets it in the object
         /// initializer.
         /// </summary>
         private List<string> nominalCodes;

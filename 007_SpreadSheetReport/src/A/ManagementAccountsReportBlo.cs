@@ -7,7 +7,7 @@ namespace A
 	/// Saves a management accounts document for a client, combining ledger, debtor and creditor
 	/// results.
 	/// </summary>
-	public class GPZ: ReportBlo
+	public class ManagementAccountsReportBlo: ReportBlo
 	{
 		private int clientId;
 
@@ -54,7 +54,7 @@ namespace A
 		/// <summary>
 		/// The flag is passed through unchanged to the ledger run.
 		/// </summary>
-		public GPZ(CoreDataModel dbContext, int clientId, JF ledgerSettings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, bool flag, bool useUnposted) : base(dbContext)
+		public ManagementAccountsReportBlo(CoreDataModel dbContext, int clientId, JF ledgerSettings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, bool flag, bool useUnposted) : base(dbContext)
 		{
 			this.ClientId = clientId;
 			this.ledgerSettings = ledgerSettings;

@@ -8,7 +8,7 @@ namespace A
 	/// Saves a departmental accounts document for one client. It runs the ledger calculation first
 	/// and stores that result in the database.
 	/// </summary>
-	public class QXZ : ReportBlo
+	public class DepartmentalAccountsReportBlo : ReportBlo
 	{
 		private readonly Client client;
 
@@ -62,7 +62,7 @@ namespace A
 		}
 
 
-		public QXZ(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
+		public DepartmentalAccountsReportBlo(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
 		{
 			this.client = client;
 			this.settings = settings;

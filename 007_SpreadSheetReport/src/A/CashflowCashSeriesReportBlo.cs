@@ -4,9 +4,9 @@ using System.Linq;
 using DataAccessDB;
 using Devart.Data.Linq;
 namespace A {
-	public class PXZ : ReportBlo {
+	public class CashflowCashSeriesReportBlo : ReportBlo {
 		private readonly int cashflowDocumentId;
-		public PXZ(CoreDataModel dbContext, int documentId) : base(dbContext) {
+		public CashflowCashSeriesReportBlo(CoreDataModel dbContext, int documentId) : base(dbContext) {
 			cashflowDocumentId=documentId;
 		}
 		/// <summary>

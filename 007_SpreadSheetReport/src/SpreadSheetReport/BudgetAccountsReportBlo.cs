@@ -7,14 +7,14 @@ using A;
 
 namespace SpreadSheetReport
 {
-	public class DVZ : ReportBlo
+	public class BudgetAccountsReportBlo : ReportBlo
 	{
 		private BudgetAccountsDocument budgetDocument;
 		private readonly Client client;
 		private readonly int intervalId;
 		private readonly bool includeUnpostedAdjustingJournal;
 
-		public DVZ(CoreDataModel dbContext, Client client, int intervalId, bool includeUnpostedAdjustingJournal) : base(dbContext)
+		public BudgetAccountsReportBlo(CoreDataModel dbContext, Client client, int intervalId, bool includeUnpostedAdjustingJournal) : base(dbContext)
 		{
 			this.client = client;
 			this.intervalId = intervalId;
@@ -24,7 +24,7 @@ namespace SpreadSheetReport
 		public Client Client { get { return client; } }
 		public int IntervalId { get { return intervalId; } }
 		public bool IncludeUnpostedAdjustingJournal { get { return includeUnpostedAdjustingJournal; } }
-		public BudgetAccountsDocument EW { get { return budgetDocument; } }
+		public BudgetAccountsDocument Document { get { return budgetDocument; } }
 
 		/// <summary>
 		/// Creates the budget report. Extracting the budget summary and computing the year to date totals 

@@ -12,16 +12,16 @@ namespace SpreadSheetReport
 {
     /// <summary>
     /// Creates one cash-flow document per InvokeStoredProc call for a single client, using the period and
-    /// interval type set by CG.
+    /// interval type set by SetPeriod.
     /// </summary>
-    public class AXZ : ReportBlo
+    public class CashflowReportBlo : ReportBlo
     {
         private readonly int clientId;
         private DateTime dateFrom;
         private DateTime dateTo;
         private PeriodicityEnum intervalType;
 
-        public AXZ(CoreDataModel dbContext, int clientId)
+        public CashflowReportBlo(CoreDataModel dbContext, int clientId)
             : base(dbContext)
         {
             this.clientId = clientId;
@@ -39,7 +39,7 @@ namespace SpreadSheetReport
         /// Must be called before InvokeStoredProc, because InvokeStoredProc rejects a date left at DateTime.MinValue and
         /// requires dateTo to be later than dateFrom.
         /// </summary>
-        public void CG(DateTime dateFrom, DateTime dateTo, PeriodicityEnum intervalType)
+        public void SetPeriod(DateTime dateFrom, DateTime dateTo, PeriodicityEnum intervalType)
         {
             this.dateFrom = dateFrom;
             this.dateTo = dateTo;
@@ -145,8 +145,8 @@ namespace SpreadSheetReport
             // together. The document Id is only valid after this.
             dataContext.SubmitChanges();
 
-            PXZ pxz = new PXZ(base.DbContext, cashflowDocument.Id);
-            int result = pxz.InvokeStoredProc();
+            CashflowCashSeriesReportBlo cashSeriesBlo = new CashflowCashSeriesReportBlo(base.DbContext, cashflowDocument.Id);
+            cashSeriesBlo.InvokeStoredProc();
 
             return cashflowDocument.Id;
         }
