@@ -88,7 +88,7 @@ namespace A
 			};
 			// The run must finish before EG is read, because EG carries the computed data it
 			// produced.
-			int id = LPZVar.ZO();
+			LPZVar.ZO();
 
 			ComputedData computedData = LPZVar.EG;
 			DepartmentalAccountsDocument departmentalAccountsDocument = new DepartmentalAccountsDocument();

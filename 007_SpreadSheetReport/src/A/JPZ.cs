@@ -21,7 +21,7 @@ namespace A
 
 			var pu = getter.GetValues(dateFrom, dateTo, interval, ledgerOptions.EndYearLedgerFilter, useUnposted);
             UPZ upz = new UPZ(dbContext, client.Id, settings.OB(), dateFrom, dateTo, interval, ledgerOptions, true, useUnposted);
-			var num = upz.ZO();
+			upz.ZO();
 			ProfitLossSheetData wRZ = new ProfitLossSheetData(upz.EG);
 			MPZ mpz = new MPZ(pu, wRZ, client, settings, wRZ.BZ, dateFrom, dateTo, interval, useUnposted);
 			return mpz.JB();

@@ -73,11 +73,11 @@ namespace A
 		public override int InvokeStoredProc()
 		{
 			UPZ iterator = new UPZ(this.DbContext, this.ClientId, this.ledgerSettings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.flag, this.useUnposted);
-			int num = iterator.ZO();
+			iterator.ZO();
 			FPZ debtorAnalysisQueryIterator = new FPZ(this.DbContext, this.ClientId, this.dateTo);
-			int num2 = debtorAnalysisQueryIterator.ZO();
+			debtorAnalysisQueryIterator.ZO();
 			RPZ creditorAnalysisQueryIterator = new RPZ(this.DbContext, this.ClientId, this.dateTo);
-			int num3 = creditorAnalysisQueryIterator.ZO();
+			creditorAnalysisQueryIterator.ZO();
 			ManagementAccountsDocument managementAccountsDocument = new ManagementAccountsDocument();
 			managementAccountsDocument.ClientId = this.ClientId;
 			managementAccountsDocument.ComputedData = iterator.QG;
