@@ -14,21 +14,21 @@ namespace A
 	/// <summary>
 	/// Fills the income and expenditure template and shows it in the workbook view.
 	/// </summary>
-	public class WPZ : VRZ
+	public class IncomeExpenditureSheet : VRZ
 	{
 		private List<TU> rows;
 
-		private readonly MPZ.DXZ reportInfo;
+		private readonly IncomeExpenditureRowBuilder.ReportInfo reportInfo;
 
 		private readonly string intervalText;
 
 		private readonly AppState.ClientSummary clientInfo;
 
-		public WPZ(List<TU> rows, MPZ.DXZ reportInfo, System.ValueTuple<CoreDataModel, Client> context) : base("Income and expenditure")
+		public IncomeExpenditureSheet(List<TU> rows, IncomeExpenditureRowBuilder.ReportInfo reportInfo, System.ValueTuple<CoreDataModel, Client> context) : base("Income and expenditure")
 		{
 			this.rows = rows;
 			this.reportInfo = reportInfo;
-			this.intervalText = reportInfo.MB.ToString();
+			this.intervalText = reportInfo.Interval.ToString();
 			this.clientInfo = AppState.ClientSummary.GetSummary(context.Item1, context.Item2.Id);
 		}
 
@@ -44,19 +44,19 @@ namespace A
 						flexCelReport.SetValue("Country", this.intervalText);
 						// Every BX key used here must be present in the book type labels, or the
 						// indexer throws.
-						flexCelReport.SetValue("Company", this.reportInfo.J[BX.Company]);
-						flexCelReport.SetValue("IncomeAccu", this.reportInfo.J[BX.IncomeAccu]);
-						flexCelReport.SetValue("ExpenditureAccu", this.reportInfo.J[BX.ExpenditureAccu]);
-						flexCelReport.SetValue("TotalAccu", this.reportInfo.J[BX.TotalAccu]);
-						flexCelReport.SetValue("LimitedFor", this.reportInfo.J[BX.LimitedFor]);
-						flexCelReport.SetValue("UnrestrictedOfficeDepartments", this.reportInfo.J[BX.UnrestrictedOfficeDepartments]);
-						flexCelReport.SetValue("UnrestrictedAdministrativeSupport", this.reportInfo.J[BX.UnrestrictedAdministrativeSupport]);
-						flexCelReport.SetValue("PermanentReserve", this.reportInfo.J[BX.PermanentReserve]);
-						flexCelReport.SetValue("ExcessOfIncomeOverExpenditure", this.reportInfo.J[BX.ExcessOfIncomeOverExpenditure]);
+						flexCelReport.SetValue("Company", this.reportInfo.BookTypes[BX.Company]);
+						flexCelReport.SetValue("IncomeAccu", this.reportInfo.BookTypes[BX.IncomeAccu]);
+						flexCelReport.SetValue("ExpenditureAccu", this.reportInfo.BookTypes[BX.ExpenditureAccu]);
+						flexCelReport.SetValue("TotalAccu", this.reportInfo.BookTypes[BX.TotalAccu]);
+						flexCelReport.SetValue("LimitedFor", this.reportInfo.BookTypes[BX.LimitedFor]);
+						flexCelReport.SetValue("UnrestrictedOfficeDepartments", this.reportInfo.BookTypes[BX.UnrestrictedOfficeDepartments]);
+						flexCelReport.SetValue("UnrestrictedAdministrativeSupport", this.reportInfo.BookTypes[BX.UnrestrictedAdministrativeSupport]);
+						flexCelReport.SetValue("PermanentReserve", this.reportInfo.BookTypes[BX.PermanentReserve]);
+						flexCelReport.SetValue("ExcessOfIncomeOverExpenditure", this.reportInfo.BookTypes[BX.ExcessOfIncomeOverExpenditure]);
 						flexCelReport.AddTable<TU>("STableValues", this.rows);
 						flexCelReport.SetValue("ChargityName", AppState.AppSession.Instance.GetLastImportPeriodEnd());
-						BalanceSheetReportValues npzvar = new BalanceSheetReportValues(this.clientInfo);
-						npzvar.SetValues(flexCelReport);
+						BalanceSheetReportValues reportValues = new BalanceSheetReportValues(this.clientInfo);
+						reportValues.SetValues(flexCelReport);
 						// The handler is attached before Run so it fires for every band generated.
 						flexCelReport.AfterGenerateSheetBand += this.XB;
 
@@ -96,9 +96,9 @@ namespace A
 				// moves the next row up.
 				if (this.clientInfo.IsConsolidated)
 				{
-					WPZ.DeleteSummaryRow(view);
-					WPZ.DeleteSummaryRow(view);
-					WPZ.DeleteSummaryRow(view);
+					IncomeExpenditureSheet.DeleteSummaryRow(view);
+					IncomeExpenditureSheet.DeleteSummaryRow(view);
+					IncomeExpenditureSheet.DeleteSummaryRow(view);
 
 					ShapesToDelete(view);
 				}
@@ -121,9 +121,7 @@ namespace A
 				IChart chart = shape.Chart;
 				if (chart != null)
 				{
-					string text = chart.ChartTitle.Text;
-
-					if (text.StartsWith("Management Accounts:"))
+					if (chart.ChartTitle.Text.StartsWith("Management Accounts:"))
 					{
 						shape.Delete();
 					}

@@ -12,23 +12,23 @@ namespace A
 	/// Builds one income and expenditure row per reported period from category balances, profit and
 	/// loss groups and the brought-forward ledgers.
 	/// </summary>
-	public class MPZ
+	public class IncomeExpenditureRowBuilder
 	{
 		/// <summary>
 		/// Report header data that goes with the rows: company, whole period, book type labels,
 		/// settings, interval and the unposted flag.
 		/// </summary>
-		public struct DXZ
+		public struct ReportInfo
 		{
-			public readonly string Z;
+			public readonly string Company;
 
-			public readonly DateRange O;
+			public readonly DateRange Period;
 
-			public readonly Dictionary<BX, string> J;
+			public readonly Dictionary<BX, string> BookTypes;
 
-			public readonly ChartValueBo T;
+			public readonly ChartValueBo Settings;
 
-			public readonly PeriodicityEnum MB;
+			public readonly PeriodicityEnum Interval;
 
 			private readonly bool useUnposted;
 
@@ -40,13 +40,13 @@ namespace A
 				}
 			}
 
-			public DXZ(string company, DateRange period, Dictionary<BX, string> bookTypes, ChartValueBo settings, PeriodicityEnum interval, bool useUnposted)
+			public ReportInfo(string company, DateRange period, Dictionary<BX, string> bookTypes, ChartValueBo settings, PeriodicityEnum interval, bool useUnposted)
 			{
-				this.Z = company;
-				this.O = period;
-				this.J = bookTypes;
-				this.T = settings;
-				this.MB = interval;
+				this.Company = company;
+				this.Period = period;
+				this.BookTypes = bookTypes;
+				this.Settings = settings;
+				this.Interval = interval;
 				this.useUnposted = useUnposted;
 			}
 		}
@@ -77,7 +77,7 @@ namespace A
 
 
 		private readonly bool useUnposted;
-		public MPZ(ChartValues categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, bool useUnposted)
+		public IncomeExpenditureRowBuilder(ChartValues categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, bool useUnposted)
 		{
 			this.categoryData = categoryData;
 			this.client = client;
@@ -92,7 +92,7 @@ namespace A
 			this.useUnposted = useUnposted;
 		}
 
-		public Tuple<List<TU>, DXZ> JB()
+		public Tuple<List<TU>, ReportInfo> BuildRows()
 		{
 			bool isConsolidated = client.IsConsolidatedClient();
 
@@ -151,7 +151,7 @@ namespace A
 				decimal otherItemsOfRevenueAndExpense = previousYearValues[i].RpD();
 				profitLossCategories.Add(new TU(source.ElementAt(i), firstColumn, secondColumn, thirdColumn, fourthColumn, currentYearBF, lastYearBF, monthlyBudget, totalDepartmentalCostOfSales, totalAdministrationExpenses, departmentalCosts, administrativeCosts, fundRaising, otherItemsOfRevenueAndExpense));
 			}
-			return new Tuple<List<TU>, DXZ>(profitLossCategories, new DXZ(client.Company, new DateRange(dateFrom, dateTo), GP.O(bookTypes), settings, interval, useUnposted));
+			return new Tuple<List<TU>, ReportInfo>(profitLossCategories, new ReportInfo(client.Company, new DateRange(dateFrom, dateTo), GP.O(bookTypes), settings, interval, useUnposted));
 		}
 
 		/// <summary>

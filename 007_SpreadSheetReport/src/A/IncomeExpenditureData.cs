@@ -5,7 +5,7 @@ using SpreadSheetReport.Sheets;
 namespace A
 {
 
-	public class JPZ
+	public class IncomeExpenditureData
 	{
 
 
@@ -14,17 +14,17 @@ namespace A
 		/// here, and the category data and the group data come from the same date range and
 		/// interval.
 		/// </summary>
-		public static Tuple<System.Collections.Generic.List<TU>, MPZ.DXZ> Z(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom,
+		public static Tuple<System.Collections.Generic.List<TU>, IncomeExpenditureRowBuilder.ReportInfo> Build(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom,
 			DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, bool useUnposted)
 		{
 			ChartValueGetter getter = new ChartValueGetter(dbContext, client, settings);
 
-			var pu = getter.GetValues(dateFrom, dateTo, interval, ledgerOptions.EndYearLedgerFilter, useUnposted);
+			var categoryData = getter.GetValues(dateFrom, dateTo, interval, ledgerOptions.EndYearLedgerFilter, useUnposted);
             UPZ upz = new UPZ(dbContext, client.Id, settings.OB(), dateFrom, dateTo, interval, ledgerOptions, true, useUnposted);
 			upz.ZO();
-			ProfitLossSheetData wRZ = new ProfitLossSheetData(upz.EG);
-			MPZ mpz = new MPZ(pu, wRZ, client, settings, wRZ.BZ, dateFrom, dateTo, interval, useUnposted);
-			return mpz.JB();
+			ProfitLossSheetData profitLossData = new ProfitLossSheetData(upz.EG);
+			IncomeExpenditureRowBuilder rowBuilder = new IncomeExpenditureRowBuilder(categoryData, profitLossData, client, settings, profitLossData.BZ, dateFrom, dateTo, interval, useUnposted);
+			return rowBuilder.BuildRows();
 		}
 	}
 }
