@@ -13,7 +13,7 @@ namespace A
 	/// </summary>
 	public class BPZ
 	{
-		private readonly List<List<GX>> categoriesList;
+		private readonly List<List<BeanCategoryTotal>> categoriesList;
 		public BPZ(ChartValues categoryData)
 		{
 			this.categoriesList = categoryData.CategoriesList;
@@ -31,12 +31,12 @@ namespace A
 				IWorksheet worksheet = activeWorkbook.Worksheets[0];
 				IRange cells = worksheet.Cells;
 				var teamIndex = 1;
-				foreach (List<GX> list in this.categoriesList)
+				foreach (List<BeanCategoryTotal> list in this.categoriesList)
 				{
 					// Rows start at 1 again for each team, so every team's groups line up on the
 					// same rows.
 					var groupIndex = 1;
-					foreach (GX current in list)
+					foreach (BeanCategoryTotal current in list)
 					{
                         // Only the first team is written with labels. Its three columns (code,
                         // name, balance) begin at column 1.
@@ -74,7 +74,7 @@ namespace A
 		/// Nodes are written in YB order, followed by the group total on the next row. row is left
 		/// on the row after the total.
 		/// </summary>
-		private void WriteGroup(GX group, IRange cells, ref int row, ref int column, bool withLabels = false)
+		private void WriteGroup(BeanCategoryTotal group, IRange cells, ref int row, ref int column, bool withLabels = false)
 		{
 			IOrderedEnumerable<MX> orderedEnumerable = group.CB().ToList().OrderBy((MX node) => node.YB);
 			List<MX> nodeDetailsList = new List<MX>(orderedEnumerable);

@@ -185,7 +185,7 @@ namespace A
 			if (periodIndex == 0)
 			{
 				// SingleOrDefault throws if more than one group has KB 1.
-				GX singleOrDefault = profitLossData.ZZ.SingleOrDefault((GX group) => group.KB == 1);
+				BeanCategoryTotal singleOrDefault = profitLossData.ZZ.SingleOrDefault((BeanCategoryTotal group) => group.KB == 1);
 				if (singleOrDefault != null)
 				{
 					foreach (var item in categories)

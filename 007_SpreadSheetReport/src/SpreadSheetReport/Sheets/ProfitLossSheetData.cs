@@ -33,7 +33,7 @@ namespace SpreadSheetReport.Sheets
 
 		private ProfitLossLinePreviousYear previousYear;
 
-		public List<GX> CategoriesBeforePeriodList;
+		public List<BeanCategoryTotal> CategoriesBeforePeriodList;
 
 		/// <summary>
 		/// Groups are always returned in this fixed order, and entries may be null when
@@ -56,7 +56,7 @@ namespace SpreadSheetReport.Sheets
 
 		public ProfitLossLinePreviousYear BZ => previousYear;
 
-		public List<GX> ZZ => CategoriesBeforePeriodList;
+		public List<BeanCategoryTotal> ZZ => CategoriesBeforePeriodList;
 
 		public ProfitLossSheetData(ComputedData computedData)
 		{
