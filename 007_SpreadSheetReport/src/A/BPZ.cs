@@ -76,9 +76,9 @@ namespace A
 		/// </summary>
 		private void WriteGroup(BeanCategoryTotal group, IRange cells, ref int row, ref int column, bool withLabels = false)
 		{
-			IOrderedEnumerable<MX> orderedEnumerable = group.CB().ToList().OrderBy((MX node) => node.YB);
-			List<MX> nodeDetailsList = new List<MX>(orderedEnumerable);
-			foreach (MX current in nodeDetailsList)
+			IOrderedEnumerable<ChartValueLine> orderedEnumerable = group.GetLines().ToList().OrderBy((ChartValueLine node) => node.YB);
+			List<ChartValueLine> nodeDetailsList = new List<ChartValueLine>(orderedEnumerable);
+			foreach (ChartValueLine current in nodeDetailsList)
 			{
 				if (withLabels)
 				{

@@ -190,10 +190,10 @@ namespace A
 				{
 					foreach (var item in categories)
 					{
-                        List<MX> list = singleOrDefault.CB().Where((MX node) => node.Name == item.CategoryName).ToList();
+                        List<ChartValueLine> list = singleOrDefault.GetLines().Where((ChartValueLine node) => node.Name == item.CategoryName).ToList();
 						if (list.Any())
 						{
-							previousBalance = previousBalance.DOy(list.Sum((MX node) => node.CumulativeBalance.GetValueOrDefault()));
+							previousBalance = previousBalance.DOy(list.Sum((ChartValueLine node) => node.CumulativeBalance.GetValueOrDefault()));
 						}
 					}
 				}

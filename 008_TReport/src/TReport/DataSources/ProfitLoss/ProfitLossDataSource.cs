@@ -48,17 +48,17 @@ namespace TReport.DataSources.ProfitLoss
                 for (var column = NEZ.T(712); column <= NEZ.T(720); column += NEZ.T(716))
                 {
                     var group = data.GetInterval(interval, column);
-                    rows.AddRange(group.CB().Select(_ => new ProfitLossRow
+                    rows.AddRange(group.GetLines().Select(_ => new ProfitLossRow
                     {
                         CategoryName = _.Name,
-                        CategoryTitleCategory = _.RB,
-                        CategoryTitleTitle = _.CB, 
-                        GrossNetFlag = (_.RB > NEZ.T(11560) ? 1 : 0) == NEZ.T(11564) ? 1 : 0, 
-                        IncomeFlag = _.RB > NEZ.T(11568) && _.RB <= NEZ.T(11572) ? NEZ.T(11580) : NEZ.T(11576), 
-                        MonetaryValue = _.RB == NEZ.T(11584) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
-                        NominalCode = _.DB, 
+                        CategoryTitleCategory = _.SageCategoryId,
+                        CategoryTitleTitle = _.Title, 
+                        GrossNetFlag = (_.SageCategoryId > NEZ.T(11560) ? 1 : 0) == NEZ.T(11564) ? 1 : 0, 
+                        IncomeFlag = _.SageCategoryId > NEZ.T(11568) && _.SageCategoryId <= NEZ.T(11572) ? NEZ.T(11580) : NEZ.T(11576), 
+                        MonetaryValue = _.SageCategoryId == NEZ.T(11584) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
+                        NominalCode = _.SageNominalId, 
                         MonetaryValueYearToDate = 
-                            _.RB == NEZ.T(11588) ? BalanceSheetValueFactory.GetBasSignGeneric(_.CumulativeBalance.GetValueOrDefault()) : _.CumulativeBalance.GetValueOrDefault()
+                            _.SageCategoryId == NEZ.T(11588) ? BalanceSheetValueFactory.GetBasSignGeneric(_.CumulativeBalance.GetValueOrDefault()) : _.CumulativeBalance.GetValueOrDefault()
                     }));
                 }
             }
@@ -66,7 +66,7 @@ namespace TReport.DataSources.ProfitLoss
         }
         /// <summary>
         /// Builds current rows and fills MonetaryValueYearToDate from the previous data, matched on
-        /// LB/CategoryId. A row with no matching previous line keeps 0.
+        /// BalanceLineId/CategoryId. A row with no matching previous line keeps 0.
         /// </summary>
         private static ProfitLossRowCollection BuildRows(ChartValues data, ChartValues previousData)
         {
@@ -77,28 +77,28 @@ namespace TReport.DataSources.ProfitLoss
                 {
                     var group = data.GetInterval(interval, column);
                     // The previous group is materialised once, so the lookups below do not
-                    // enumerate GetInterval/CB again for every row.
-                    var previousLines = previousData.GetInterval(interval, column).CB().ToList(); // Query the previous year data
+                    // enumerate GetInterval/GetLines again for every row.
+                    var previousLines = previousData.GetInterval(interval, column).GetLines().ToList(); // Query the previous year data
                     var groupStart = rows.Count();
-                    rows.AddRange(group.CB().Select(_ => new ProfitLossRow
+                    rows.AddRange(group.GetLines().Select(_ => new ProfitLossRow
                     {
                         CategoryName = _.Name, 
-                        CategoryTitleCategory = _.RB, 
-                        CategoryTitleTitle = _.CB, 
-                        GrossNetFlag = (_.RB > NEZ.T(11592) ? 1 : 0) == NEZ.T(11596) ? 1 : 0, 
-                        IncomeFlag = _.RB > NEZ.T(11600) && _.RB <= NEZ.T(11604) ? NEZ.T(11612) : NEZ.T(11608), 
-                        MonetaryValue = _.RB == NEZ.T(11616) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
-                        NominalCode = _.DB, 
+                        CategoryTitleCategory = _.SageCategoryId, 
+                        CategoryTitleTitle = _.Title, 
+                        GrossNetFlag = (_.SageCategoryId > NEZ.T(11592) ? 1 : 0) == NEZ.T(11596) ? 1 : 0, 
+                        IncomeFlag = _.SageCategoryId > NEZ.T(11600) && _.SageCategoryId <= NEZ.T(11604) ? NEZ.T(11612) : NEZ.T(11608), 
+                        MonetaryValue = _.SageCategoryId == NEZ.T(11616) ? BalanceSheetValueFactory.GetBasSignGeneric(_.Balance) : _.Balance, 
+                        NominalCode = _.SageNominalId, 
                         MonetaryValueYearToDate = 0, 
-                        CategoryId = _.LB
+                        CategoryId = _.BalanceLineId
                     }));
                     // The loop goes over only the rows added for this group.
                     foreach (var row in rows.Skip(groupStart))
                     {
                         // SingleOrDefault throws InvalidOperationException if two previous lines
-                        // in the group share the same LB.
-                        var previousLine = previousLines.SingleOrDefault(_ => _.LB == row.CategoryId);
-                        if (previousLine != null) { row.MonetaryValueYearToDate = previousLine.RB == NEZ.T(736) ? BalanceSheetValueFactory.GetBasSignGeneric(previousLine.Balance) : previousLine.Balance; }
+                        // in the group share the same BalanceLineId.
+                        var previousLine = previousLines.SingleOrDefault(_ => _.BalanceLineId == row.CategoryId);
+                        if (previousLine != null) { row.MonetaryValueYearToDate = previousLine.SageCategoryId == NEZ.T(736) ? BalanceSheetValueFactory.GetBasSignGeneric(previousLine.Balance) : previousLine.Balance; }
                     }
                 }
             }
@@ -167,14 +167,14 @@ namespace TReport.DataSources.ProfitLoss
                 for (var column = NEZ.T(764); column <= NEZ.T(772); column += NEZ.T(768))
                 {
                     var group = data.GetInterval(interval, column);
-                    details.AddRange(group.CB().Select(_ => new NominalValue
+                    details.AddRange(group.GetLines().Select(_ => new NominalValue
                     {
                         CategoryName = _.Name,
-                        CategoryTitleSageCategoryId = _.RB,
-                        CategoryTitleTitle = _.CB, 
-                        MonetaryValue = _.RB < NEZ.T(11644) ? _.Balance : BalanceSheetValueFactory.GetBasSignGeneric(_.Balance),
-                        NominalCode = _.DB,
-                        MonetaryValueYearToDate = _.RB < NEZ.T(11648) 
+                        CategoryTitleSageCategoryId = _.SageCategoryId,
+                        CategoryTitleTitle = _.Title, 
+                        MonetaryValue = _.SageCategoryId < NEZ.T(11644) ? _.Balance : BalanceSheetValueFactory.GetBasSignGeneric(_.Balance),
+                        NominalCode = _.SageNominalId,
+                        MonetaryValueYearToDate = _.SageCategoryId < NEZ.T(11648) 
                             ? _.CumulativeBalance.GetValueOrDefault() : BalanceSheetValueFactory.GetBasSignGeneric(_.CumulativeBalance.GetValueOrDefault())
                     })); 
                 }
