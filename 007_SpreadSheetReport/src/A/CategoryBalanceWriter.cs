@@ -11,15 +11,15 @@ namespace A
 	/// Writes category balances into the first worksheet. The first team gets labels and the later
 	/// teams get balances only, one column each.
 	/// </summary>
-	public class BPZ
+	public class CategoryBalanceWriter
 	{
 		private readonly List<List<BeanCategoryTotal>> categoriesList;
-		public BPZ(ChartValues categoryData)
+		public CategoryBalanceWriter(ChartValues categoryData)
 		{
 			this.categoriesList = categoryData.CategoriesList;
 		}
 
-		public void O(WorkbookView view)
+		public void Write(WorkbookView view)
 		{
 			// The workbook set is locked and updates are suspended while writing. The finally
 			// block releases both in reverse order, even if writing fails.
