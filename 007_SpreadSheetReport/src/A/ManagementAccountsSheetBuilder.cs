@@ -13,14 +13,14 @@ using SpreadSheetReport;
 
 namespace A;
 
-public partial class LRZ {
+public partial class ManagementAccountsSheetBuilder {
     private CoreDataModel dbContext;
     private SheetBandRegistry sheetBands = new();
     private readonly ManagementAccountsDocument document;
     private Client client;
     private Dictionary<int, BandOrganizer> liveTables;
 
-    public LRZ(CoreDataModel dbContext, ManagementAccountsDocument document, Client client) {
+    public ManagementAccountsSheetBuilder(CoreDataModel dbContext, ManagementAccountsDocument document, Client client) {
         DbContext = dbContext;
         this.document = document;
         Client = client;
@@ -40,7 +40,7 @@ public partial class LRZ {
     /// The workbook set stays locked for the whole build, and every merge locks it again inside.
     /// The lock is released in the finally block even if a report fails part way.
     /// </summary>
-    public void BB(WorkbookView view) {
+    public void BuildSheets(WorkbookView view) {
         view.ActiveWorkbookSet.GetLock();
 
         try {
@@ -307,7 +307,7 @@ public partial class LRZ {
         }
     }
 
-    public Dictionary<ISheet, BandOrganizer> AB() {
+    public Dictionary<ISheet, BandOrganizer> GetOrganizers() {
         return this.sheetBands.Organizers;
     }
 
@@ -316,5 +316,5 @@ public partial class LRZ {
         set => liveTables = value;
     }
 
-    public SheetBandRegistry CB => this.sheetBands;
+    public SheetBandRegistry SheetBands => this.sheetBands;
 }
