@@ -66,7 +66,7 @@ namespace SpreadSheetReport.Sheets
 				where x.Id == computedData.ClientId
 				select x).Single();
 			var composer = new BalanceSheetComposer(computedData);
-			ChartValues profitLossLine = composer.GB();
+			ChartValues profitLossLine = composer.Create();
 			// The previous-year line is captured before YB and NB run on the profit-and-loss line,
 			// so it reads the values as they were first composed.
 			previousYear = new ProfitLossLinePreviousYear(profitLossLine);
