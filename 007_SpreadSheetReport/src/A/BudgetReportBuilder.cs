@@ -91,7 +91,7 @@ namespace A
 			//	Append "total" sheet.
 			UUZ uuzTotal		= null;
 			byte[] bytesTotal	= null;
-			KXZ sliceTotal		= oxz.BuildDepartment();
+			BudgetForecastDataBlo sliceTotal		= oxz.BuildDepartment();
 		
 			// With no total slice the method returns before the total sheet is added, though
 			// earlier sheets stay in the workbook.

@@ -22,9 +22,9 @@ namespace SpreadSheetReport
         public CoreDataModel DbContext => _coreDataModel;
 
 
-        public Dictionary<int, KXZ> BuildBranch()
+        public Dictionary<int, BudgetForecastDataBlo> BuildBranch()
         {
-            var retVal = new Dictionary<int, KXZ>();
+            var retVal = new Dictionary<int, BudgetForecastDataBlo>();
 
             // Actuals and the stored chart are loaded once and filtered in memory per branch, so
             // one query serves every entity.
@@ -59,7 +59,7 @@ namespace SpreadSheetReport
 
                     // A second branch analysis with the same first department overwrites the
                     // earlier entry rather than failing.
-                    retVal[departmentId] = new KXZ(lines, departmentId, name,
+                    retVal[departmentId] = new BudgetForecastDataBlo(lines, departmentId, name,
                         reportCategoryTitles,
                         new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
                         new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
@@ -69,9 +69,9 @@ namespace SpreadSheetReport
                 return retVal;
         }
 
-        public Dictionary<string, KXZ> BuildArea()
+        public Dictionary<string, BudgetForecastDataBlo> BuildArea()
         {
-            var retVal = new Dictionary<string, KXZ>();
+            var retVal = new Dictionary<string, BudgetForecastDataBlo>();
 
             var entities = _budgetAccountsDocument.BudgetAnalyses.Where(x => x.ReportingEntity == (int)ReportingEntityType.Area).ToList();
 
@@ -101,7 +101,7 @@ namespace SpreadSheetReport
 
                 // Area results are keyed by the analysis Id as a string, so two areas never
                 // collide even when they share an entity.
-                retVal[entityBudget.Id.ToString()] = new KXZ(lines, entityBudget.EntityId.GetValueOrDefault(), entityBudget.EntityName,
+                retVal[entityBudget.Id.ToString()] = new BudgetForecastDataBlo(lines, entityBudget.EntityId.GetValueOrDefault(), entityBudget.EntityName,
                     reportCategoryTitles,
                     new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
                     new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
@@ -112,7 +112,7 @@ namespace SpreadSheetReport
         }
 
 
-        public KXZ BuildDepartment()
+        public BudgetForecastDataBlo BuildDepartment()
         {
             
             // SingleOrDefault throws if more than one department-level analysis exists in the
@@ -152,7 +152,7 @@ namespace SpreadSheetReport
 
 
                 return
-                    new KXZ(lines1, branch.EntityId.GetValueOrDefault(), AppState.AppSession.Instance.CurrentClient.Company,
+                    new BudgetForecastDataBlo(lines1, branch.EntityId.GetValueOrDefault(), AppState.AppSession.Instance.CurrentClient.Company,
                         reportCategoryTitles,
                         new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
                         new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
@@ -167,7 +167,7 @@ namespace SpreadSheetReport
 
             // The company name is taken from the current client configuration rather than the
             // analysis, and the department list is empty.
-            return new KXZ(lines, branch.EntityId.GetValueOrDefault(),  AppState.AppSession.Instance.CurrentClient.Company, reportCategoryTitles,
+            return new BudgetForecastDataBlo(lines, branch.EntityId.GetValueOrDefault(),  AppState.AppSession.Instance.CurrentClient.Company, reportCategoryTitles,
                 new DateRange(_budgetAccountsDocument.ComputedData(DbContext).DateFrom, _budgetAccountsDocument.ComputedData(DbContext).DateTo),
                 new DateRange(_budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateFrom, _budgetAccountsDocument.ComputedDataYearToDate(DbContext).DateTo),
                 ReportingEntityType.BudgetAnalysis, Array.Empty<int>());

@@ -9,7 +9,7 @@ namespace A
     /// Holds one reporting entity's profit-and-loss budget lines, split into four groups, with the
     /// table name for each group and the interval settings.
     /// </summary>
-    public class KXZ
+    public class BudgetForecastDataBlo
     {        
         private readonly List<ProfitLossBudgetLine> budgetLinesSales;
         private readonly List<ProfitLossBudgetLine> budgetLinesPurchase;
@@ -30,7 +30,7 @@ namespace A
         /// This constructor takes lines that are already grouped. It sets no table names,
         /// intervals, reporting entity type or department ids, so those stay null or default.
         /// </summary>
-        public KXZ(List<ProfitLossBudgetLine> budgetLinesSales, List<ProfitLossBudgetLine> budgetLinesPurchase, List<ProfitLossBudgetLine> budgetLinesOtherItems, List<ProfitLossBudgetLine> budgetLinesOverheads, int entityId, string entityName )
+        public BudgetForecastDataBlo(List<ProfitLossBudgetLine> budgetLinesSales, List<ProfitLossBudgetLine> budgetLinesPurchase, List<ProfitLossBudgetLine> budgetLinesOtherItems, List<ProfitLossBudgetLine> budgetLinesOverheads, int entityId, string entityName )
         {
             this.budgetLinesSales = budgetLinesSales;
             this.budgetLinesPurchase = budgetLinesPurchase;
@@ -44,7 +44,7 @@ namespace A
         /// Each line goes into a group only if its CategoryTitleCategory equals that group's ResourceNumbers
         /// value. A line that matches none of the four values is dropped.
         /// </summary>
-        public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName,  Dictionary<int, string> tableNameMapping, DateRange interval, DateRange intervalToDate, ReportingEntityType reportingEntityType)
+        public BudgetForecastDataBlo(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName,  Dictionary<int, string> tableNameMapping, DateRange interval, DateRange intervalToDate, ReportingEntityType reportingEntityType)
         {
             this.budgetLinesSales = (
                 from x in profitLossBudgetLines
@@ -83,7 +83,7 @@ namespace A
         /// Same as the constructor above, except it also keeps the department ids. It compares
         /// categories against its own set of ResourceNumbers values.
         /// </summary>
-        public KXZ(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName, Dictionary<int, string> tableNameMapping, DateRange interval, DateRange intervalToDate, ReportingEntityType reportingEntityType, int[] departmentIds)
+        public BudgetForecastDataBlo(List<ProfitLossBudgetLine> profitLossBudgetLines, int entityId, string entityName, Dictionary<int, string> tableNameMapping, DateRange interval, DateRange intervalToDate, ReportingEntityType reportingEntityType, int[] departmentIds)
         {
             this.budgetLinesSales = (
                 from x in profitLossBudgetLines
