@@ -41,7 +41,7 @@ namespace A
 		{
 			bandTracker		= new SheetBandRegistry();
 			filterTracker	= new ReportSheetRegistry();
-			BudgetAnalysisReportBuilder oxz			= new BudgetAnalysisReportBuilder(DbContext, this.document);
+			BudgetAnalysisReportBuilder analysisBuilder			= new BudgetAnalysisReportBuilder(DbContext, this.document);
 
 			//	1) Departmental summary (if divisions are enabled).
 			//	2) Divisional summaries (one for each division - if (entity type == division) && (divisions enabled).
@@ -53,7 +53,7 @@ namespace A
 			// gets the total sheet alone.
 			if ((int)this.document.Budget.BudgetType == ResourceNumbers.GetInt32(380))
 			{
-				var slices = oxz.BuildBranch();
+				var slices = analysisBuilder.BuildBranch();
 
 				//	Append department reports.
 				foreach (int slice in slices.Keys.OrderBy(i => i))
@@ -66,14 +66,14 @@ namespace A
 					// active, so the tracker entries attach to the sheet just added.
 					bandTracker.AddSheet(WorkbookView.ActiveSheet, uuz.BandOrganizer);
 
-					SheetReportingInfo pfz			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(388), slice);
-					filterTracker.AddSheet(WorkbookView.ActiveSheet, pfz);
+					SheetReportingInfo sheetInfo			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(388), slice);
+					filterTracker.AddSheet(WorkbookView.ActiveSheet, sheetInfo);
 				}
 
 				//	Append division summaries.
 				if (enableDivisions)
 				{
-					var divisionSlices	= oxz.BuildArea();
+					var divisionSlices	= analysisBuilder.BuildArea();
 					foreach (string key in divisionSlices.Keys.OrderBy(i => i))
 					{
 						UUZ uuz			= new UUZ(DbContext, this.document.ClientId);
@@ -82,8 +82,8 @@ namespace A
 
 						bandTracker.AddSheet(WorkbookView.ActiveSheet, uuz.BandOrganizer);
 
-						SheetReportingInfo pfz			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(396), divisionSlices[key].DepartmentIds , divisionSlices[key].EntityName);
-						filterTracker.AddSheet(WorkbookView.ActiveSheet, pfz);
+						SheetReportingInfo sheetInfo			= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(396), divisionSlices[key].DepartmentIds , divisionSlices[key].EntityName);
+						filterTracker.AddSheet(WorkbookView.ActiveSheet, sheetInfo);
 					}
 				}
 			}
@@ -91,7 +91,7 @@ namespace A
 			//	Append "total" sheet.
 			UUZ uuzTotal		= null;
 			byte[] bytesTotal	= null;
-			BudgetForecastDataBlo sliceTotal		= oxz.BuildDepartment();
+			BudgetForecastDataBlo sliceTotal		= analysisBuilder.BuildDepartment();
 		
 			// With no total slice the method returns before the total sheet is added, though
 			// earlier sheets stay in the workbook.
@@ -105,8 +105,8 @@ namespace A
 
 			bandTracker.AddSheet(WorkbookView.ActiveSheet, uuzTotal.BandOrganizer);
 
-			SheetReportingInfo pfzTotal		= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(404));
-			filterTracker.AddSheet(WorkbookView.ActiveSheet, pfzTotal);
+			SheetReportingInfo totalSheetInfo		= new SheetReportingInfo((ReportingEntityType)ResourceNumbers.GetInt32(404));
+			filterTracker.AddSheet(WorkbookView.ActiveSheet, totalSheetInfo);
 
 			return null;
 		}
