@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace A
 {
-    public class OER : VWR
+    public class BudgetAccountsReportBlo : ReportBlo
     {
         private DataAccessDB.BudgetAccountsDocument accountsDocument;
 
@@ -12,7 +12,7 @@ namespace A
 
         private readonly int intervalId;
 
-        public OER(DataAccessDB.CoreDataModel dbContext, DataAccessDB.Client client, int intervalId) : base(dbContext)
+        public BudgetAccountsReportBlo(DataAccessDB.CoreDataModel dbContext, DataAccessDB.Client client, int intervalId) : base(dbContext)
         {
             this.client = client;
             this.intervalId = intervalId;
@@ -34,7 +34,7 @@ namespace A
             }
         }
 
-        public DataAccessDB.BudgetAccountsDocument ZO
+        public DataAccessDB.BudgetAccountsDocument Document
         {
             get
             {
@@ -42,13 +42,13 @@ namespace A
             }
         }
 
-        public override int JH()
+        public override int InvokeStoredProc()
         {
             DataAccessDB.BudgetInterval interval = default(DataAccessDB.BudgetInterval);
             DataAccessDB.Budget budget = default(DataAccessDB.Budget);
             int[] costCentreId = default(int[]);
             DateTime startYearOrdinate = default(DateTime);
-            BY reportChart = default(BY);
+            ChartValueBo reportChart = default(ChartValueBo);
             DataAccessDB.ComputedData computedData = default(DataAccessDB.ComputedData);
             DataAccessDB.ComputedData computedDataYearToDate = default(DataAccessDB.ComputedData);
             List<DataAccessDB.BudgetSumResultSet> budgetSumOfMonthlyAccounts = default(List<DataAccessDB.BudgetSumResultSet>);
@@ -65,7 +65,7 @@ namespace A
             // The year to date starts at the date of the interval with ordinate 0 in the same
             // financial year. Single throws unless exactly one such interval exists.
             startYearOrdinate = interval.BudgetFinancialYear.BudgetIntervals.Single((DataAccessDB.BudgetInterval bi) => bi.Ordinate == 0).DateFrom;
-            reportChart = new BY(budget.ReportChart);
+            reportChart = new ChartValueBo(budget.ReportChart);
 
             // A global budget computes actuals without a cost-centre filter. Any other type
             // restricts them to the included departments' Sage ids.
@@ -74,9 +74,9 @@ namespace A
                 computedData = MW.Z(this.DbContext, this.Client, reportChart, interval.DateFrom, interval.DateTo);
                 // Each series is relabelled as global with an empty entity name, for the interval
                 // data and the year-to-date data alike.
-                OER.SetGlobalReportingEntity(computedData);
+                BudgetAccountsReportBlo.SetGlobalReportingEntity(computedData);
                 computedDataYearToDate = MW.Z(this.DbContext, this.Client, reportChart, startYearOrdinate, interval.DateTo);
-                OER.SetGlobalReportingEntity(computedDataYearToDate);
+                BudgetAccountsReportBlo.SetGlobalReportingEntity(computedDataYearToDate);
             }
             else
             {
