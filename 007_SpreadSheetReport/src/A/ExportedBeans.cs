@@ -41,7 +41,7 @@ namespace A
     public interface IIntervalBeanBuilder<TBean> where TBean : class
     {
         List<TBean> BuildBeans(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom);
-        List<NL> GetIntervals(int columnLeft, int columnRight, int ordinate);
+        List<DateRange> GetIntervals(int columnLeft, int columnRight, int ordinate);
     }
 
     public class IntervalBuilderRegistry
@@ -61,7 +61,7 @@ namespace A
         public void Register(string tableName, LinesOfRow builder)
         {
             var key = IntervalsKey(tableName);
-            beanTypes[key] = typeof(NL);
+            beanTypes[key] = typeof(DateRange);
             builders[key] = builder;
         }
 
@@ -86,7 +86,7 @@ namespace A
             throw new Exception(SPR.T(5238));
         }
 
-        public List<NL> BuildIntervals(LiveDataTable table, int columnLeft, int columnRight, int ordinate = 0)
+        public List<DateRange> BuildIntervals(LiveDataTable table, int columnLeft, int columnRight, int ordinate = 0)
         {
             var key = IntervalsKey(table.TableName);
             if (builders[key] is LinesOfRow builder)
@@ -94,7 +94,7 @@ namespace A
             throw new Exception(SPR.T(5238));
         }
 
-        public delegate List<NL> LinesOfRow(int columnLeft, int columnRight, int ordinate);
+        public delegate List<DateRange> LinesOfRow(int columnLeft, int columnRight, int ordinate);
 
         public delegate List<TBean> TableBuilder<TBean>(
             LiveDataTable table, int columnLeft, int rowTop,
@@ -121,7 +121,7 @@ namespace A
             return beans;
         }
 
-        public List<NL> GetIntervals(int columnLeft, int columnRight, int ordinate)
+        public List<DateRange> GetIntervals(int columnLeft, int columnRight, int ordinate)
         {
             throw new NotSupportedException();
         }
@@ -161,9 +161,9 @@ namespace A
                 return new List<IVR>();
             // The selected columns collapse into one interval, running from the start of the first
             // period to the end of the last.
-            var start = Intervals[range.Item1].O;
-            var end = Intervals[range.Item2].Z;
-            var interval = new NL(start, end);
+            var start = Intervals[range.Item1].DateFrom;
+            var end = Intervals[range.Item2].DateTo;
+            var interval = new DateRange(start, end);
 
             var top = rowTop - table.Top; var bottom = rowBottom - table.Top;
             var beans = Categories.GetRange(top, bottom - top + 1)
@@ -189,9 +189,9 @@ namespace A
         {
             if (!TryGetBudgetedRange(columnLeft, columnRight, out var range))
                 return new List<IVR>();
-            var start = Intervals[range.Item1].O;
-            var end = Intervals[range.Item2].Z;
-            var interval = new NL(start, end);
+            var start = Intervals[range.Item1].DateFrom;
+            var end = Intervals[range.Item2].DateTo;
+            var interval = new DateRange(start, end);
 
             var top = rowTop - table.Top; var bottom = rowBottom - table.Top;
             var beans = Categories.GetRange(top, bottom - top + 1)
@@ -307,8 +307,8 @@ namespace A
 
     public class IntervalBuilder : IIntervalBeanBuilder<OVR>
     {
-        private List<NL> intervals;
-        public List<NL> Intervals
+        private List<DateRange> intervals;
+        public List<DateRange> Intervals
         {
             get => intervals;
             set => intervals = value;
@@ -350,9 +350,9 @@ namespace A
             // without throwing.
             if (first < 0 || last < 0)
                 return new List<OVR>();
-            var start = Intervals[first].O;
-            var end = Intervals[last].Z;
-            var interval = new NL(start, end);
+            var start = Intervals[first].DateFrom;
+            var end = Intervals[last].DateTo;
+            var interval = new DateRange(start, end);
             var top = rowTop - table.Top;
             var bottom = rowBottom - table.Top;
 
@@ -370,14 +370,14 @@ namespace A
             return (first, last);
         }
 
-        public virtual List<NL> GetIntervals(int columnLeft, int columnRight, int ordinate)
+        public virtual List<DateRange> GetIntervals(int columnLeft, int columnRight, int ordinate)
         {
             var range = GetIntervalRange(columnLeft, columnRight);
             var first = range.Item1;
             var last = range.Item2;
             if (first < 0 || last < 0)
-                return new List<NL>();
-            var result = new List<NL>();
+                return new List<DateRange>();
+            var result = new List<DateRange>();
             // Only every second interval is taken. For example, indexes 0..4 give 0, 2 and 4. The
             // ordinate argument is not used here.
             for (var index = first; index <= last; index += 2)
