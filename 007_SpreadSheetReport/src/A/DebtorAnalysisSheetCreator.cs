@@ -30,12 +30,12 @@ namespace A
 			CreateDebtorData createDebtorData = new CreateDebtorData(this.debtorAnalysis, this.DbContext);
 			IDebtorsTable debtorsTable = createDebtorData.CreateDataBean();
 			IDebtorsTable debtorsTable2 = createDebtorData.MandateTopTenAndOthers(debtorsTable);
-			DebtorsCalculationService hrzvar = new DebtorsCalculationService();
-            hrzvar.LoadDebtors(debtorsTable);
-            context.CurrentHandlers.Register<NRZ>(debtorsTable.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar.VB));
-            DebtorsCalculationService hrzvar2 = new DebtorsCalculationService();
-            hrzvar2.LoadDebtors(debtorsTable2);
-            context.CurrentHandlers.Register<NRZ>(debtorsTable2.TableName, new CalculationService.TableCalculation<NRZ>(hrzvar2.VB));
+			DebtorsCalculationService debtorsService = new DebtorsCalculationService();
+            debtorsService.LoadDebtors(debtorsTable);
+            context.CurrentHandlers.Register<NRZ>(debtorsTable.TableName, new CalculationService.TableCalculation<NRZ>(debtorsService.BuildBeans));
+            DebtorsCalculationService topTenService = new DebtorsCalculationService();
+            topTenService.LoadDebtors(debtorsTable2);
+            context.CurrentHandlers.Register<NRZ>(debtorsTable2.TableName, new CalculationService.TableCalculation<NRZ>(topTenService.BuildBeans));
 			RRZ rrz = new RRZ(IPZ.DebtorAnalysis);
 			// The report date is the analysis end date in the current culture's short date format.
 			byte[] result = rrz.WB(debtorsTable, debtorsTable2, this.debtorAnalysis.DateTo.ToShortDateString());

@@ -199,8 +199,8 @@ public partial class ManagementAccountsSheetBuilder {
             CategoryCalculationService drillData = profitLossGroup.JB();
             drillData.Intervals = intervals;
 
-            this.sheetBands.CurrentHandlers.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.VB);
-            this.sheetBands.CurrentHandlers.Register(profitLossGroup.PhysicalTableName, drillData.XB);
+            this.sheetBands.CurrentHandlers.Register<DRZ>(profitLossGroup.PhysicalTableName, drillData.BuildBeans);
+            this.sheetBands.CurrentHandlers.Register(profitLossGroup.PhysicalTableName, drillData.GetIntervals);
         }
     }
 

@@ -35,7 +35,7 @@ namespace SpreadSheetReport {
             }
         }
 
-        public new List<YRZ> VB(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
+        public new List<YRZ> BuildBeans(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
             List<YRZ> lines = this.GetActualLines(table, columnLeft, rowTop, columnRight, rowBottom);
             lines.AddRange(this.GetBudgetedLines(table, columnLeft, rowTop, columnRight, rowBottom));
             return lines;
@@ -141,7 +141,7 @@ namespace SpreadSheetReport {
         }
 
         /// <summary>
-        /// Must be called before VB, since a budget month of 0 leaves every column to the budgeted
+        /// Must be called before BuildBeans, since a budget month of 0 leaves every column to the budgeted
         /// part.
         /// </summary>
         public void SetBudget(int ordinateMonth, int budgetId) {

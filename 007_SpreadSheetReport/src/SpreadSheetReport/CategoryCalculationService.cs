@@ -56,7 +56,7 @@ namespace SpreadSheetReport {
             }
         }
 
-        public virtual List<DRZ> VB(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
+        public virtual List<DRZ> BuildBeans(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
             (int first, int last) = GetIntervalRange(columnLeft, columnRight);
 
             // A negative index means the range starts before the interval columns, so it yields no
@@ -86,7 +86,7 @@ namespace SpreadSheetReport {
         /// <summary>
         /// Returns each covered interval separately; the ordinate argument is not used here.
         /// </summary>
-        public virtual List<DateRange> XB(int columnLeft, int columnRight, int ordinate) {
+        public virtual List<DateRange> GetIntervals(int columnLeft, int columnRight, int ordinate) {
             (int first, int last) = GetIntervalRange(columnLeft, columnRight);
 
             if (first < 0 || last < 0) {

@@ -42,7 +42,7 @@ namespace SpreadSheetReport
             // names must differ.
             processor.LoadDebtors(table5);
 
-            CalculationService.TableCalculation<NRZ> h = processor.VB;
+            CalculationService.TableCalculation<NRZ> h = processor.BuildBeans;
             // The handlers go into the sheet context's current handler set. SheetBandRegistry.AddSheet later binds
             // that set to a sheet.
             sheetContext.CurrentHandlers.Register<NRZ>(table5.TableName, h);
@@ -50,7 +50,7 @@ namespace SpreadSheetReport
             DebtorsCalculationService processor2 = new DebtorsCalculationService();
 
             processor2.LoadDebtors(table);
-            CalculationService.TableCalculation<NRZ> h2 = processor2.VB;
+            CalculationService.TableCalculation<NRZ> h2 = processor2.BuildBeans;
             sheetContext.CurrentHandlers.Register<NRZ>(table.TableName, h2);
 
             RRZ renderer = new RRZ(IPZ.J);

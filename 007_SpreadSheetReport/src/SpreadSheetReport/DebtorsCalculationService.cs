@@ -19,7 +19,7 @@ namespace SpreadSheetReport
             this.clientIds = debtorsTable.BeanData.Select(line => line.SalesClientId).ToList();
         }
 
-        public virtual List<NRZ> VB(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
+        public virtual List<NRZ> BuildBeans(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
             var firstRow = rowTop - table.Top;
             var lastRow = rowBottom - table.Top;
 

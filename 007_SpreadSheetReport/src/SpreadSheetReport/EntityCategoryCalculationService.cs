@@ -41,8 +41,8 @@ namespace SpreadSheetReport {
             this.DepartmentIds = departmentIds;
         }
 
-        public override List<DRZ> VB(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
-            List<DRZ> unitOrReportStructure = base.VB(table, columnLeft, rowTop, columnRight, rowBottom);
+        public override List<DRZ> BuildBeans(LiveDataTable table, int columnLeft, int rowTop, int columnRight, int rowBottom) {
+            List<DRZ> unitOrReportStructure = base.BuildBeans(table, columnLeft, rowTop, columnRight, rowBottom);
             // Only non-department entities get the DepartmentIds array; department lines rely on
             // the single DepartmentId set by the base class.
             if (this.ReportingEntity != DataAccessDB.ReportingEntityType.Department) {

@@ -218,7 +218,7 @@ namespace SpreadSheetReport.Sheets
                 SpreadSheetReport.CategoryCalculationService tableSource = group.JB();
                 tableSource.SetDepartment(departmentId);
                 tableSource.Intervals = intervals;
-                this.liveTables.CurrentHandlers.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
+                this.liveTables.CurrentHandlers.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.BuildBeans));
 
             }
         }
@@ -235,7 +235,7 @@ namespace SpreadSheetReport.Sheets
                 EntityCategoryCalculationService tableSource = group.LB();
                 tableSource.SetReportingEntity(reportingEntity, departmentIds);
                 tableSource.Intervals = intervals;
-                this.liveTables.CurrentHandlers.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.VB));
+                this.liveTables.CurrentHandlers.Register<DRZ>(group.PhysicalTableName, new CalculationService.TableCalculation<DRZ>(tableSource.BuildBeans));
             }
         }
     }
