@@ -131,21 +131,21 @@ namespace A
                         .IsGreaterThan(ResourceNumbers.GetInt32(476));
             ComputedData computedData;
 
-            // The budget type picks which QV method computes actuals; only the first branch passes
+            // The budget type picks which ComputedDataRetriever method computes actuals; only the first branch passes
             // the budget itself.
             if ((int)BudgetForecastBlo.Budget.BudgetType == ResourceNumbers.GetInt32(480))
             {
                 // The actuals period starts at the financial year's starting month and runs
                 // forward OverlapFromMonthOrdinate months, with a millisecond adjustment applied
                 // to that end point.
-                computedData = QV.Z(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(484)),
+                computedData = ComputedDataRetriever.RetrieveCumulativeComputedData(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(484)),
                      new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(488))
                      .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(ResourceNumbers.GetDouble(492)), 
                     BudgetForecastBlo.Budget, BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
             }
             else
             {
-                computedData = QV.O(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(500)),
+                computedData = ComputedDataRetriever.RetrieveComputedData(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(500)),
                    new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(504))
                    .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(ResourceNumbers.GetDouble(508)),
                     (PeriodicityEnum)ResourceNumbers.GetInt32(516), BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
