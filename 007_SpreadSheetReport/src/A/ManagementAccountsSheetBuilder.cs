@@ -159,7 +159,7 @@ public partial class ManagementAccountsSheetBuilder {
         IEnumerable<ProfitLossGroup> profitLossGroups = groups.Where(KB);
 
         foreach (ProfitLossGroup profitLossGroup in profitLossGroups) {
-            ProfitLossGroupSummaryDrillData pLGroupDrillData = profitLossGroup.RB();
+            ProfitLossGroupSummaryDrillData pLGroupDrillData = profitLossGroup.DrillSummaryData();
 
             pLGroupDrillData.Intervals = intervals;
             pLGroupDrillData.IntervalsPreviousYear = previousIntervals;
@@ -223,7 +223,7 @@ public partial class ManagementAccountsSheetBuilder {
 
         IEnumerable<ProfitLossGroup> profitLossGroups = groups.Where(XB);
         foreach (ProfitLossGroup profitLossGroup in profitLossGroups) {
-            ProfitLossGroupAvPDrillData drillData = profitLossGroup.UB();
+            ProfitLossGroupAvPDrillData drillData = profitLossGroup.DrillAvPData();
 
             drillData.Intervals = intervals;
             drillData.IntervalsPreviousYear = previousIntervals;

@@ -65,7 +65,7 @@ namespace SpreadSheetReport.Beans
                         .OrderBy(y => y.DateFrom)
                         .ToList();
 
-                var pline = data.XB();
+                var pline = data.CreateTableRow();
                 pline.Category
                     = new BeanCategory(id, item.Name,
                         categoryMapItems.Select(x => x.O).ToArray(),

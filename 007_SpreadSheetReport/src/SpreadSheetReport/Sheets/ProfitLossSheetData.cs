@@ -73,28 +73,28 @@ namespace SpreadSheetReport.Sheets
 			profitLossLine.YB();
 			profitLossLine.NB();
 			var createProfitLossGroup = new CreateProfitLossGroup(coreDataModel, profitLossLine, computedData);
-			firstGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2168));
-			secondGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2172));
-			thirdGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2176));
-			fourthGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2180));
-			closingGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2184));
+			firstGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2168));
+			secondGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2172));
+			thirdGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2176));
+			fourthGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2180));
+			closingGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2184));
 			// The closing group gets the P&L account and the previous-year adjustment lines.
 			// Consolidated clients that need FX conversion also get a third line.
 			if (closingGroup != null)
 			{
-				closingGroup.PB(previousYear.PandLAccount);
-				closingGroup.PB(previousYear.PreviousYearAdjustment);
+				closingGroup.AddTableRow(previousYear.PandLAccount);
+				closingGroup.AddTableRow(previousYear.PreviousYearAdjustment);
 				if (client.IsConsolidatedClient())
 				{
 					if (coreDataModel.ConsolidatedClientNeedsFxConversion(computedData.ClientId))
 					{
-						closingGroup.PB(previousYear.BB());
+						closingGroup.AddTableRow(previousYear.GetCurePeriodDiff());
 					}
 				}
 			}
 			// Also fills the intervals through the out parameter; MZ returns them and the
 			// department and entity tables use them.
-			dateHeaders = new CreateDateHeader(computedData).RB(ResourceNumbers.GetInt32(2188), out intervals);
+			dateHeaders = new CreateDateHeader(computedData).MakeHeader(ResourceNumbers.GetInt32(2188), out intervals);
 			CategoriesBeforePeriodList = profitLossLine.CategoriesBeforePeriodList;
 		}
 	}
