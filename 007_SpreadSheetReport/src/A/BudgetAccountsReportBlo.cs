@@ -156,7 +156,7 @@ namespace A
         /// Categories with no rows for those cost centres get no key, and an empty cost-centre list
         /// yields an empty dictionary.
         /// </summary>
-        private static Dictionary<int, NER> SumBudgetByCategory(List<DataAccessDB.BudgetSumResultSet> sums, int[] costCentres)
+        private static Dictionary<int, BudgetCategoryAmount> SumBudgetByCategory(List<DataAccessDB.BudgetSumResultSet> sums, int[] costCentres)
         {
             IEnumerable<DataAccessDB.BudgetSumResultSet> ieb = sums.Where((DataAccessDB.BudgetSumResultSet x) => costCentres.Contains(x.SageDepartmentId));
             Func<DataAccessDB.BudgetSumResultSet, int> keySelector;
@@ -172,15 +172,15 @@ namespace A
                 return new LNR<System.Linq.IGrouping<int, DataAccessDB.BudgetSumResultSet>, decimal>(g, g.Sum(selector));
             }).Select(delegate (LNR<System.Linq.IGrouping<int, DataAccessDB.BudgetSumResultSet>, decimal> x)
             {
-                return new NER
+                return new BudgetCategoryAmount
                 {
                     ReportCategoryId = x.g.Key,
                     BudgetedAmount = x.total
                 };
-            }).ToDictionary(delegate (NER x)
+            }).ToDictionary(delegate (BudgetCategoryAmount x)
             {
                 return x.ReportCategoryId;
-            }, delegate (NER x)
+            }, delegate (BudgetCategoryAmount x)
             {
                 return x;
             });
@@ -293,8 +293,8 @@ namespace A
                     {
                         return x;
                     });
-                    Dictionary<int, NER> dictionary2 = SumBudgetByCategory(yearToDateSums, costCentres);
-                    Dictionary<int, NER> dictionary3 = SumBudgetByCategory(fullYearSums, costCentres);
+                    Dictionary<int, BudgetCategoryAmount> dictionary2 = SumBudgetByCategory(yearToDateSums, costCentres);
+                    Dictionary<int, BudgetCategoryAmount> dictionary3 = SumBudgetByCategory(fullYearSums, costCentres);
                     // Each interval category is looked up in the two yearly sums. A category that
                     // has interval rows but no yearly rows for these cost centres throws
                     // KeyNotFoundException.
@@ -374,8 +374,8 @@ namespace A
             {
                 return x;
             });
-            Dictionary<int, NER> dictionary2 = SumBudgetByCategory(yearToDateSums, costCentres);
-            Dictionary<int, NER> dictionary3 = SumBudgetByCategory(fullYearSums, costCentres);
+            Dictionary<int, BudgetCategoryAmount> dictionary2 = SumBudgetByCategory(yearToDateSums, costCentres);
+            Dictionary<int, BudgetCategoryAmount> dictionary3 = SumBudgetByCategory(fullYearSums, costCentres);
             // The same lookup rule applies here: every interval category must also be present in
             // both yearly sums.
             using (Dictionary<int, MNR<int, int, string, decimal>>.KeyCollection.Enumerator enumerator = dictionary.Keys.GetEnumerator())

@@ -132,7 +132,7 @@ namespace SpreadSheetReport
 		/// (cat 5, dept 1, 100) and (cat 5, dept 2, 50) give cat 5 → 150. Departments outside the
 		/// list are ignored, and an empty list gives an empty dictionary.
 		/// </summary>
-		private static Dictionary<int, NVZ> CreateBudgetTotalForDepartments(List<BudgetSumResultSet> summationInterval, int[] enabledDepartmentIds)
+		private static Dictionary<int, BudgetCategoryAmount> CreateBudgetTotalForDepartments(List<BudgetSumResultSet> summationInterval, int[] enabledDepartmentIds)
 		{
 			return summationInterval.Where(x => enabledDepartmentIds.Contains(x.SageDepartmentId))
 								.GroupBy(x => x.ReportCategoryId)
@@ -141,7 +141,7 @@ namespace SpreadSheetReport
 									g = x,
 									total = x.Sum(y => y.BudgetedAmount)
 								})
-								.Select(x => new NVZ()
+								.Select(x => new BudgetCategoryAmount()
 								{
 									ReportCategoryId = x.g.Key,
 									BudgetedAmount = x.total
