@@ -158,12 +158,12 @@ namespace A
         /// </summary>
         private static Dictionary<int, BudgetCategoryAmount> SumBudgetByCategory(List<DataAccessDB.BudgetSumResultSet> sums, int[] costCentres)
         {
-            IEnumerable<DataAccessDB.BudgetSumResultSet> ieb = sums.Where((DataAccessDB.BudgetSumResultSet x) => costCentres.Contains(x.SageDepartmentId));
+            IEnumerable<DataAccessDB.BudgetSumResultSet> centreSums = sums.Where((DataAccessDB.BudgetSumResultSet x) => costCentres.Contains(x.SageDepartmentId));
             Func<DataAccessDB.BudgetSumResultSet, int> keySelector;
 
             keySelector = (DataAccessDB.BudgetSumResultSet x) => x.ReportCategoryId;
 
-            return ieb.GroupBy(keySelector).Select(delegate (System.Linq.IGrouping<int, DataAccessDB.BudgetSumResultSet> g)
+            return centreSums.GroupBy(keySelector).Select(delegate (System.Linq.IGrouping<int, DataAccessDB.BudgetSumResultSet> g)
             {
                 Func<DataAccessDB.BudgetSumResultSet, decimal> selector;
 
@@ -214,23 +214,23 @@ namespace A
                 this.accountsDocument.BudgetAnalyses.Add(budgetAnalysis);
                 // ToDictionary throws if a department has two rows for the same report category in
                 // any of the three sum lists.
-                Dictionary<int, DataAccessDB.BudgetSumResultSet> dictionary = intervalSums.Where((DataAccessDB.BudgetSumResultSet x) => x.SageDepartmentId == sageId).ToDictionary((DataAccessDB.BudgetSumResultSet x) => x.ReportCategoryId, (DataAccessDB.BudgetSumResultSet x) => x);
-                Dictionary<int, DataAccessDB.BudgetSumResultSet> dictionary2 = yearToDateSums.Where((DataAccessDB.BudgetSumResultSet x) => x.SageDepartmentId == sageId).ToDictionary((DataAccessDB.BudgetSumResultSet x) => x.ReportCategoryId, (DataAccessDB.BudgetSumResultSet x) => x);
-                Dictionary<int, DataAccessDB.BudgetSumResultSet> dictionary3 = fullYearSums.Where((DataAccessDB.BudgetSumResultSet x) => x.SageDepartmentId == sageId).ToDictionary((DataAccessDB.BudgetSumResultSet x) => x.ReportCategoryId, (DataAccessDB.BudgetSumResultSet x) => x);
+                Dictionary<int, DataAccessDB.BudgetSumResultSet> intervalByCategory = intervalSums.Where((DataAccessDB.BudgetSumResultSet x) => x.SageDepartmentId == sageId).ToDictionary((DataAccessDB.BudgetSumResultSet x) => x.ReportCategoryId, (DataAccessDB.BudgetSumResultSet x) => x);
+                Dictionary<int, DataAccessDB.BudgetSumResultSet> yearToDateByCategory = yearToDateSums.Where((DataAccessDB.BudgetSumResultSet x) => x.SageDepartmentId == sageId).ToDictionary((DataAccessDB.BudgetSumResultSet x) => x.ReportCategoryId, (DataAccessDB.BudgetSumResultSet x) => x);
+                Dictionary<int, DataAccessDB.BudgetSumResultSet> fullYearByCategory = fullYearSums.Where((DataAccessDB.BudgetSumResultSet x) => x.SageDepartmentId == sageId).ToDictionary((DataAccessDB.BudgetSumResultSet x) => x.ReportCategoryId, (DataAccessDB.BudgetSumResultSet x) => x);
                 // Rows follow the interval sums' categories. A category present there but missing
                 // from either other list for this department throws KeyNotFoundException on the
                 // lookups below.
-                foreach (int key in dictionary.Keys)
+                foreach (int key in intervalByCategory.Keys)
                 {
                     DataAccessDB.BudgetAnalysisDataStorage item = new DataAccessDB.BudgetAnalysisDataStorage
                     {
                         BudgetAnalysis = budgetAnalysis,
-                        Budget = dictionary[key].BudgetedAmount,
-                        ReportCategoryId = dictionary[key].ReportCategoryId,
-                        ReportCategoryName = dictionary[key].CategoryName,
-                        ReportCategoryTitleCategory = dictionary[key].CategoryMain,
-                        BudgetYear = dictionary3[key].BudgetedAmount,
-                        BudgetYearToDate = dictionary2[key].BudgetedAmount
+                        Budget = intervalByCategory[key].BudgetedAmount,
+                        ReportCategoryId = intervalByCategory[key].ReportCategoryId,
+                        ReportCategoryName = intervalByCategory[key].CategoryName,
+                        ReportCategoryTitleCategory = intervalByCategory[key].CategoryMain,
+                        BudgetYear = fullYearByCategory[key].BudgetedAmount,
+                        BudgetYearToDate = yearToDateByCategory[key].BudgetedAmount
                     };
                     budgetAnalysis.BudgetAnalysisDataStorages.Add(item);
                 }
@@ -274,7 +274,7 @@ namespace A
                     // The group key also holds CategoryMain and CategoryName. If one category id
                     // comes with two different names or titles, it forms two groups, and
                     // ToDictionary then throws on the duplicate id.
-                    Dictionary<int, MNR<int, int, string, decimal>> dictionary = intervalSums.Where((DataAccessDB.BudgetSumResultSet x) => costCentres.Contains(x.SageDepartmentId)).GroupBy(delegate (DataAccessDB.BudgetSumResultSet x)
+                    Dictionary<int, MNR<int, int, string, decimal>> intervalByCategory = intervalSums.Where((DataAccessDB.BudgetSumResultSet x) => costCentres.Contains(x.SageDepartmentId)).GroupBy(delegate (DataAccessDB.BudgetSumResultSet x)
                     {
                         return new KNR<int, int, string>(x.ReportCategoryId, x.CategoryMain, x.CategoryName);
                     }).Select(delegate (System.Linq.IGrouping<KNR<int, int, string>, DataAccessDB.BudgetSumResultSet> g)
@@ -293,12 +293,12 @@ namespace A
                     {
                         return x;
                     });
-                    Dictionary<int, BudgetCategoryAmount> dictionary2 = SumBudgetByCategory(yearToDateSums, costCentres);
-                    Dictionary<int, BudgetCategoryAmount> dictionary3 = SumBudgetByCategory(fullYearSums, costCentres);
+                    Dictionary<int, BudgetCategoryAmount> yearToDateByCategory = SumBudgetByCategory(yearToDateSums, costCentres);
+                    Dictionary<int, BudgetCategoryAmount> fullYearByCategory = SumBudgetByCategory(fullYearSums, costCentres);
                     // Each interval category is looked up in the two yearly sums. A category that
                     // has interval rows but no yearly rows for these cost centres throws
                     // KeyNotFoundException.
-                    using (Dictionary<int, MNR<int, int, string, decimal>>.KeyCollection.Enumerator enumerator2 = dictionary.Keys.GetEnumerator())
+                    using (Dictionary<int, MNR<int, int, string, decimal>>.KeyCollection.Enumerator enumerator2 = intervalByCategory.Keys.GetEnumerator())
                     {
                         while (enumerator2.MoveNext())
                         {
@@ -307,12 +307,12 @@ namespace A
                             item = new DataAccessDB.BudgetAnalysisDataStorage
                             {
                                 BudgetAnalysis = budgetAnalysis,
-                                Budget = dictionary[key].BudgetedAmount,
-                                ReportCategoryId = dictionary[key].ReportCategoryId,
-                                ReportCategoryName = dictionary[key].CategoryName,
-                                ReportCategoryTitleCategory = dictionary[key].CategoryMain,
-                                BudgetYear = dictionary3[key].BudgetedAmount,
-                                BudgetYearToDate = dictionary2[key].BudgetedAmount
+                                Budget = intervalByCategory[key].BudgetedAmount,
+                                ReportCategoryId = intervalByCategory[key].ReportCategoryId,
+                                ReportCategoryName = intervalByCategory[key].CategoryName,
+                                ReportCategoryTitleCategory = intervalByCategory[key].CategoryMain,
+                                BudgetYear = fullYearByCategory[key].BudgetedAmount,
+                                BudgetYearToDate = yearToDateByCategory[key].BudgetedAmount
                             };
 
                             budgetAnalysis.BudgetAnalysisDataStorages.Add(item);
@@ -355,7 +355,7 @@ namespace A
             // The grouping and summing follow the same rules as in the division analysis: one
             // entry per category id, and a mismatched name or title for one id throws on the
             // duplicate key.
-            Dictionary<int, MNR<int, int, string, decimal>> dictionary = intervalSums.Where((DataAccessDB.BudgetSumResultSet x) => costCentres.Contains(x.SageDepartmentId)).GroupBy(delegate (DataAccessDB.BudgetSumResultSet x)
+            Dictionary<int, MNR<int, int, string, decimal>> intervalByCategory = intervalSums.Where((DataAccessDB.BudgetSumResultSet x) => costCentres.Contains(x.SageDepartmentId)).GroupBy(delegate (DataAccessDB.BudgetSumResultSet x)
             {
                 return new KNR<int, int, string>(x.ReportCategoryId, x.CategoryMain, x.CategoryName);
             }).Select(delegate (System.Linq.IGrouping<KNR<int, int, string>, DataAccessDB.BudgetSumResultSet> g)
@@ -374,11 +374,11 @@ namespace A
             {
                 return x;
             });
-            Dictionary<int, BudgetCategoryAmount> dictionary2 = SumBudgetByCategory(yearToDateSums, costCentres);
-            Dictionary<int, BudgetCategoryAmount> dictionary3 = SumBudgetByCategory(fullYearSums, costCentres);
+            Dictionary<int, BudgetCategoryAmount> yearToDateByCategory = SumBudgetByCategory(yearToDateSums, costCentres);
+            Dictionary<int, BudgetCategoryAmount> fullYearByCategory = SumBudgetByCategory(fullYearSums, costCentres);
             // The same lookup rule applies here: every interval category must also be present in
             // both yearly sums.
-            using (Dictionary<int, MNR<int, int, string, decimal>>.KeyCollection.Enumerator enumerator = dictionary.Keys.GetEnumerator())
+            using (Dictionary<int, MNR<int, int, string, decimal>>.KeyCollection.Enumerator enumerator = intervalByCategory.Keys.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -387,12 +387,12 @@ namespace A
                     item2 = new DataAccessDB.BudgetAnalysisDataStorage
                     {
                         BudgetAnalysis = budgetAnalysis,
-                        Budget = dictionary[key].BudgetedAmount,
-                        ReportCategoryId = dictionary[key].ReportCategoryId,
-                        ReportCategoryName = dictionary[key].CategoryName,
-                        ReportCategoryTitleCategory = dictionary[key].CategoryMain,
-                        BudgetYear = dictionary3[key].BudgetedAmount,
-                        BudgetYearToDate = dictionary2[key].BudgetedAmount
+                        Budget = intervalByCategory[key].BudgetedAmount,
+                        ReportCategoryId = intervalByCategory[key].ReportCategoryId,
+                        ReportCategoryName = intervalByCategory[key].CategoryName,
+                        ReportCategoryTitleCategory = intervalByCategory[key].CategoryMain,
+                        BudgetYear = fullYearByCategory[key].BudgetedAmount,
+                        BudgetYearToDate = yearToDateByCategory[key].BudgetedAmount
                     };
                     budgetAnalysis.BudgetAnalysisDataStorages.Add(item2);
                 }
@@ -408,10 +408,10 @@ namespace A
         {
             IEnumerable<DataAccessDB.ReportChartAccountsResultSet> accounts;
             accounts = this.DbContext.ReportChartAccounts(reportChartId);
-            Dictionary<int, List<DataAccessDB.ReportChartAccountsResultSet>> dictionary;
+            Dictionary<int, List<DataAccessDB.ReportChartAccountsResultSet>> accountsByCategory;
             // Grouping by CategoryId keeps each category unique, so each gets one
             // BudgetAnalysisReportCategory even when it has many accounts.
-            dictionary = accounts.GroupBy(delegate (DataAccessDB.ReportChartAccountsResultSet x)
+            accountsByCategory = accounts.GroupBy(delegate (DataAccessDB.ReportChartAccountsResultSet x)
             {
                 return x.CategoryId;
             }).ToDictionary(delegate (System.Linq.IGrouping<int, DataAccessDB.ReportChartAccountsResultSet> x)
@@ -421,7 +421,7 @@ namespace A
             {
                 return x.ToList<DataAccessDB.ReportChartAccountsResultSet>();
             });
-            using (Dictionary<int, List<DataAccessDB.ReportChartAccountsResultSet>>.KeyCollection.Enumerator enumerator = dictionary.Keys.GetEnumerator())
+            using (Dictionary<int, List<DataAccessDB.ReportChartAccountsResultSet>>.KeyCollection.Enumerator enumerator = accountsByCategory.Keys.GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {
@@ -432,7 +432,7 @@ namespace A
                         BudgetAccountsDocument = document
                     };
                     document.BudgetAnalysisReportCategories.Add(item);
-                    using (List<DataAccessDB.ReportChartAccountsResultSet>.Enumerator enumerator2 = dictionary[key].GetEnumerator())
+                    using (List<DataAccessDB.ReportChartAccountsResultSet>.Enumerator enumerator2 = accountsByCategory[key].GetEnumerator())
                     {
                         while (enumerator2.MoveNext())
                         {
