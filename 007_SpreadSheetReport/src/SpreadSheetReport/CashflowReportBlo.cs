@@ -58,9 +58,9 @@ namespace SpreadSheetReport
             // The source chart is matched by Sage id and client, and archived charts are skipped.
             // More or fewer than one match throws.
             Chart chartSource = base.DbContext.Charts.Single(c => (c.SageId == chart.ChartSageId) && (c.Archived == false) && (c.ClientId == this.ClientId));
-            ChartValueBo sf = new ChartValueBo(chartSource);
+            ChartValueBo settings = new ChartValueBo(chartSource);
             SA sa = new SA(base.DbContext);
-            ComputedData data = sa.BJ(client, sf, dateFrom, this.dateTo, intervalType, new VL(ResourceNumbers.GetInt32(668) != 0), ResourceNumbers.GetInt32(672) != 0, ResourceNumbers.GetInt32(676) != 0);
+            ComputedData data = sa.BJ(client, settings, dateFrom, this.dateTo, intervalType, new VL(ResourceNumbers.GetInt32(668) != 0), ResourceNumbers.GetInt32(672) != 0, ResourceNumbers.GetInt32(676) != 0);
             base.DbContext.ComputedDatas.InsertOnSubmit(data);
             DataContext dataContext = base.DbContext;
             // This first submit is needed so that data.Id is assigned before the document and PRZ
