@@ -82,15 +82,15 @@ namespace A
 		/// </summary>
 		public override int InvokeStoredProc()
 		{
-			LPZ LPZVar = new LPZ(base.DbContext, this.Client, this.settings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.useUnposted)
+			LPZ departmentalRun = new LPZ(base.DbContext, this.Client, this.settings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.useUnposted)
 			{
 				Departments = this.departments, IsBudgetOrgStructure = this.isBudgetOrgStructure, BudgetId = this.budgetId
 			};
 			// The run must finish before EG is read, because EG carries the computed data it
 			// produced.
-			LPZVar.ZO();
+			departmentalRun.ZO();
 
-			ComputedData computedData = LPZVar.EG;
+			ComputedData computedData = departmentalRun.EG;
 			DepartmentalAccountsDocument departmentalAccountsDocument = new DepartmentalAccountsDocument();
 			departmentalAccountsDocument.Client = Client;
 			departmentalAccountsDocument.ComputedData = computedData;
