@@ -33,28 +33,26 @@ namespace SpreadSheetReport
         public override byte[] CreateSheet(SheetBandRegistry sheetContext, out BandOrganizer bandOrganizer)
         {
             CreateCreditorData creditorData = new CreateCreditorData(this.creditorAnalysis, this.DbContext);
-            IDebtorsTable table5 = creditorData.GetData();
+            IDebtorsTable creditorsTable = creditorData.GetData();
             // The second table is derived from the first, so GetData must run before CreateTopFifteen.
-            IDebtorsTable table = creditorData.CreateTopFifteen(table5);
+            IDebtorsTable topFifteenTable = creditorData.CreateTopFifteen(creditorsTable);
 
             DebtorsCalculationService processor = new DebtorsCalculationService();
             // Each table has its own DebtorsCalculationService. Handlers are registered under the table name, so the two
             // names must differ.
-            processor.LoadDebtors(table5);
+            processor.LoadDebtors(creditorsTable);
 
-            CalculationService.TableCalculation<NRZ> h = processor.BuildBeans;
             // The handlers go into the sheet context's current handler set. SheetBandRegistry.AddSheet later binds
             // that set to a sheet.
-            sheetContext.CurrentHandlers.Register<NRZ>(table5.TableName, h);
+            sheetContext.CurrentHandlers.Register<NRZ>(creditorsTable.TableName, processor.BuildBeans);
 
             DebtorsCalculationService processor2 = new DebtorsCalculationService();
 
-            processor2.LoadDebtors(table);
-            CalculationService.TableCalculation<NRZ> h2 = processor2.BuildBeans;
-            sheetContext.CurrentHandlers.Register<NRZ>(table.TableName, h2);
+            processor2.LoadDebtors(topFifteenTable);
+            sheetContext.CurrentHandlers.Register<NRZ>(topFifteenTable.TableName, processor2.BuildBeans);
 
             RRZ renderer = new RRZ(IPZ.J);
-            byte[] ReturnValue = renderer.WB(table5, table, this.creditorAnalysis.DateTo.ToShortDateString());
+            byte[] ReturnValue = renderer.WB(creditorsTable, topFifteenTable, this.creditorAnalysis.DateTo.ToShortDateString());
             // The band organizer is only available after WB has rendered.
             bandOrganizer = renderer.BandOrganizer;
             return ReturnValue;
