@@ -29,16 +29,16 @@ namespace A
 		{
 			CreateDebtorData createDebtorData = new CreateDebtorData(this.debtorAnalysis, this.DbContext);
 			IDebtorsTable debtorsTable = createDebtorData.CreateDataBean();
-			IDebtorsTable debtorsTable2 = createDebtorData.MandateTopTenAndOthers(debtorsTable);
+			IDebtorsTable topTenTable = createDebtorData.MandateTopTenAndOthers(debtorsTable);
 			DebtorsCalculationService debtorsService = new DebtorsCalculationService();
             debtorsService.LoadDebtors(debtorsTable);
             context.CurrentHandlers.Register<NRZ>(debtorsTable.TableName, new CalculationService.TableCalculation<NRZ>(debtorsService.BuildBeans));
             DebtorsCalculationService topTenService = new DebtorsCalculationService();
-            topTenService.LoadDebtors(debtorsTable2);
-            context.CurrentHandlers.Register<NRZ>(debtorsTable2.TableName, new CalculationService.TableCalculation<NRZ>(topTenService.BuildBeans));
+            topTenService.LoadDebtors(topTenTable);
+            context.CurrentHandlers.Register<NRZ>(topTenTable.TableName, new CalculationService.TableCalculation<NRZ>(topTenService.BuildBeans));
 			RRZ rrz = new RRZ(IPZ.DebtorAnalysis);
 			// The report date is the analysis end date in the current culture's short date format.
-			byte[] result = rrz.WB(debtorsTable, debtorsTable2, this.debtorAnalysis.DateTo.ToShortDateString());
+			byte[] result = rrz.WB(debtorsTable, topTenTable, this.debtorAnalysis.DateTo.ToShortDateString());
 			bandOrganizer = rrz.BandOrganizer;
 			return result;
 		}
