@@ -102,12 +102,12 @@ namespace A
 			// keep that order and length.
 			List<DateRange> source = QL.J(dateFrom, dateTo, interval);
 			HX bookTypes = settings.KB();
-            var item = profitLossGroupList[0];
+            var firstGroup = profitLossGroupList[0];
             // Only categories whose name starts with "[no subtype" feed the average balance used
             // for the monthly budget.
-            List<IBeanData<decimal?>> list = item == null
+            List<IBeanData<decimal?>> noSubtypeCategories = firstGroup == null
 				? new List<IBeanData<decimal?>>()
-				: item.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName.StartsWith("[no subtype")).Select((IBeanData<decimal?> data) => data).ToList();
+				: firstGroup.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName.StartsWith("[no subtype")).Select((IBeanData<decimal?> data) => data).ToList();
 
 			var tuple = LoadBroughtForwardAccounts();
 			SL BsBalanceAccountAccounts = tuple.Item1;
@@ -137,17 +137,17 @@ namespace A
 					// makes an end of 23:59:59.999 count the whole last day.
 					monthlyBudget = secondColumn == decimal.Zero
                         ? decimal.Zero
-						: decimal.Divide(decimal.Multiply(Convert.ToDecimal((period.DateTo.AddMilliseconds(1.0) - period.DateFrom).Days), GetAverageBalance(list, i)), secondColumn);
+						: decimal.Divide(decimal.Multiply(Convert.ToDecimal((period.DateTo.AddMilliseconds(1.0) - period.DateFrom).Days), GetAverageBalance(noSubtypeCategories, i)), secondColumn);
 				}
 				// A null group contributes zero rather than failing.
-				decimal totalDepartmentalCostOfSales = profitLossGroupList[3]?.CB(i) ?? decimal.Zero;
-				decimal totalAdministrationExpenses = profitLossGroupList[4]?.CB(i) ?? decimal.Zero;
-				var profitLossGroup = profitLossGroupList[5];
-				decimal departmentalCosts = profitLossGroup == null ? decimal.Zero : profitLossGroup.CB(i).RpD();
-				var profitLossGroup2 = profitLossGroupList[6];
-				decimal administrativeCosts = profitLossGroup2 == null ? decimal.Zero : profitLossGroup2.CB(i).RpD();
-				var profitLossGroup3 = profitLossGroupList[7];
-				decimal fundRaising = profitLossGroup3 == null ? decimal.Zero : profitLossGroup3.CB(i).RpD();
+				decimal totalDepartmentalCostOfSales = profitLossGroupList[3]?.ColumnTotal(i) ?? decimal.Zero;
+				decimal totalAdministrationExpenses = profitLossGroupList[4]?.ColumnTotal(i) ?? decimal.Zero;
+				var departmentalCostsGroup = profitLossGroupList[5];
+				decimal departmentalCosts = departmentalCostsGroup == null ? decimal.Zero : departmentalCostsGroup.ColumnTotal(i).RpD();
+				var administrativeCostsGroup = profitLossGroupList[6];
+				decimal administrativeCosts = administrativeCostsGroup == null ? decimal.Zero : administrativeCostsGroup.ColumnTotal(i).RpD();
+				var fundRaisingGroup = profitLossGroupList[7];
+				decimal fundRaising = fundRaisingGroup == null ? decimal.Zero : fundRaisingGroup.ColumnTotal(i).RpD();
 				decimal otherItemsOfRevenueAndExpense = previousYearValues[i].RpD();
 				profitLossCategories.Add(new TU(source.ElementAt(i), firstColumn, secondColumn, thirdColumn, fourthColumn, currentYearBF, lastYearBF, monthlyBudget, totalDepartmentalCostOfSales, totalAdministrationExpenses, departmentalCosts, administrativeCosts, fundRaising, otherItemsOfRevenueAndExpense));
 			}
@@ -161,11 +161,11 @@ namespace A
 		private System.ValueTuple<SL, RF> LoadBroughtForwardAccounts()
 		{
 			var valueTuple = AppState.AppSession.Instance.LoadClientAndModel();
-			SL sL = new SL(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
-			sL.BB();
+			SL balanceAccounts = new SL(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
+			balanceAccounts.BB();
 			RF pandLAccountAccounts = new RF(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
 			pandLAccountAccounts.BB();
-			return new System.ValueTuple<SL, RF>(sL, pandLAccountAccounts);
+			return new System.ValueTuple<SL, RF>(balanceAccounts, pandLAccountAccounts);
 		}
 
 		/// <summary>
