@@ -220,7 +220,7 @@ namespace A
 				List<IBeanData<decimal?>> list = group.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName == item.CategoryName).ToList();
 				if (list.Any())
 				{
-					result = result.DOy(list.Sum((IBeanData<decimal?> data) => data.MB(periodIndex).GetValueOrDefault()));
+					result = result.DOy(list.Sum((IBeanData<decimal?> data) => data.GetValue(periodIndex).GetValueOrDefault()));
 				}
 			}
 			return result;
