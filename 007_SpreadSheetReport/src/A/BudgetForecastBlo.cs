@@ -7,7 +7,7 @@ using Devart.Data.Linq;
 using CuttingEdge.Conditions;
 
 namespace A
-{   public class JXZ    {
+{   public class BudgetForecastBlo    {
         /// <summary>
         /// Immutable settings for one forecast run: the financial year, the budget, the month
         /// ordinate where budget figures take over from actuals, and whether unposted adjusting
@@ -18,7 +18,7 @@ namespace A
         private readonly int overlapFromMonthOrdinate;
         private readonly bool includeUnpostedAdjustingJournal;
 
-        public JXZ(FinancialYear financialYear, Budget budget, int overlapFromMonthOrdinate, bool includeUnpostedAdjustingJournal)
+        public BudgetForecastBlo(FinancialYear financialYear, Budget budget, int overlapFromMonthOrdinate, bool includeUnpostedAdjustingJournal)
         {
             this.financialYear = financialYear;
             this.budget = budget;
@@ -63,14 +63,14 @@ namespace A
     /// Builds one BudgetForecastDocument with its data series, intervals and storages, and saves
     /// them through the shared DbContext.
     /// </summary>
-    public class GXZ : ZPZ
+    public class BudgetForecastReportBlo : ReportBlo
     {        
         private readonly Client client;
         private BudgetForecastDocument document;        
-        private readonly JXZ budgetForecastBlo; 
+        private readonly BudgetForecastBlo budgetForecastBlo; 
                     
                    
-        public GXZ(JXZ budgetForecastBlo, CoreDataModel dbContext, Client client)
+        public BudgetForecastReportBlo(BudgetForecastBlo budgetForecastBlo, CoreDataModel dbContext, Client client)
             : base(dbContext){
                 this.budgetForecastBlo = budgetForecastBlo;
                 this.client = client;
@@ -96,7 +96,7 @@ namespace A
             }
         }
 
-        private JXZ BudgetForecastBlo
+        private BudgetForecastBlo BudgetForecastBlo
         {
             get
             {
@@ -109,7 +109,7 @@ namespace A
         /// the document refers to it, then the document, series, intervals and storages are saved
         /// in a single second submit.
         /// </summary>
-        public override int ZO()
+        public override int InvokeStoredProc()
         {
             ChartValueBo reportChart = new ChartValueBo(BudgetForecastBlo.Budget.ReportChart);
             ComputedData computedData = CreateComputedData(reportChart);
@@ -131,24 +131,24 @@ namespace A
                         .IsGreaterThan(ResourceNumbers.GetInt32(476));
             ComputedData computedData;
 
-            // The budget type picks which QV method computes actuals; only the first branch passes
+            // The budget type picks which ComputedDataRetriever method computes actuals; only the first branch passes
             // the budget itself.
             if ((int)BudgetForecastBlo.Budget.BudgetType == ResourceNumbers.GetInt32(480))
             {
                 // The actuals period starts at the financial year's starting month and runs
                 // forward OverlapFromMonthOrdinate months, with a millisecond adjustment applied
                 // to that end point.
-                computedData = QV.Z(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(484)),
+                computedData = ComputedDataRetriever.RetrieveCumulativeComputedData(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(484)),
                      new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(488))
                      .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(ResourceNumbers.GetDouble(492)), 
                     BudgetForecastBlo.Budget, BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
             }
             else
             {
-                computedData = QV.O(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(500)),
+                computedData = ComputedDataRetriever.RetrieveComputedData(DbContext, Client, reportChart, new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(500)),
                    new DateTime(BudgetForecastBlo.FinancialYear.Year, BudgetForecastBlo.FinancialYear.StartingMonth, ResourceNumbers.GetInt32(504))
                    .AddMonths(BudgetForecastBlo.OverlapFromMonthOrdinate).AddMilliseconds(ResourceNumbers.GetDouble(508)),
-                    (EL)ResourceNumbers.GetInt32(516), BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
+                    (PeriodicityEnum)ResourceNumbers.GetInt32(516), BudgetForecastBlo.IncludeUnpostedAdjustingJournal);
             }
 
             // The computed data is saved on its own here so that its database Id is set before the
@@ -160,7 +160,7 @@ namespace A
         }
 
         /// <summary>
-        /// Adds the document to the context without submitting it; ZO submits it together with its
+        /// Adds the document to the context without submitting it; InvokeStoredProc submits it together with its
         /// data series.
         /// </summary>
         private BudgetForecastDocument CreateBudgetForecastDocument(ComputedData computedData) 

@@ -33,7 +33,7 @@ namespace SpreadSheetReport.Sheets
 
 		private ProfitLossLinePreviousYear previousYear;
 
-		public List<GX> CategoriesBeforePeriodList;
+		public List<BeanCategoryTotal> CategoriesBeforePeriodList;
 
 		/// <summary>
 		/// Groups are always returned in this fixed order, and entries may be null when
@@ -56,7 +56,7 @@ namespace SpreadSheetReport.Sheets
 
 		public ProfitLossLinePreviousYear BZ => previousYear;
 
-		public List<GX> ZZ => CategoriesBeforePeriodList;
+		public List<BeanCategoryTotal> ZZ => CategoriesBeforePeriodList;
 
 		public ProfitLossSheetData(ComputedData computedData)
 		{
@@ -66,35 +66,35 @@ namespace SpreadSheetReport.Sheets
 				where x.Id == computedData.ClientId
 				select x).Single();
 			var composer = new BalanceSheetComposer(computedData);
-			ChartValues profitLossLine = composer.GB();
+			ChartValues profitLossLine = composer.Create();
 			// The previous-year line is captured before YB and NB run on the profit-and-loss line,
 			// so it reads the values as they were first composed.
 			previousYear = new ProfitLossLinePreviousYear(profitLossLine);
 			profitLossLine.YB();
 			profitLossLine.NB();
 			var createProfitLossGroup = new CreateProfitLossGroup(coreDataModel, profitLossLine, computedData);
-			firstGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2168));
-			secondGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2172));
-			thirdGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2176));
-			fourthGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2180));
-			closingGroup = createProfitLossGroup.LB(ResourceNumbers.GetInt32(2184));
+			firstGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2168));
+			secondGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2172));
+			thirdGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2176));
+			fourthGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2180));
+			closingGroup = createProfitLossGroup.CreateAccount(ResourceNumbers.GetInt32(2184));
 			// The closing group gets the P&L account and the previous-year adjustment lines.
 			// Consolidated clients that need FX conversion also get a third line.
 			if (closingGroup != null)
 			{
-				closingGroup.PB(previousYear.PandLAccount);
-				closingGroup.PB(previousYear.PreviousYearAdjustment);
+				closingGroup.AddTableRow(previousYear.PandLAccount);
+				closingGroup.AddTableRow(previousYear.PreviousYearAdjustment);
 				if (client.IsConsolidatedClient())
 				{
 					if (coreDataModel.ConsolidatedClientNeedsFxConversion(computedData.ClientId))
 					{
-						closingGroup.PB(previousYear.BB());
+						closingGroup.AddTableRow(previousYear.GetCurePeriodDiff());
 					}
 				}
 			}
 			// Also fills the intervals through the out parameter; MZ returns them and the
 			// department and entity tables use them.
-			dateHeaders = new CreateDateHeader(computedData).RB(ResourceNumbers.GetInt32(2188), out intervals);
+			dateHeaders = new CreateDateHeader(computedData).MakeHeader(ResourceNumbers.GetInt32(2188), out intervals);
 			CategoriesBeforePeriodList = profitLossLine.CategoriesBeforePeriodList;
 		}
 	}

@@ -12,23 +12,23 @@ namespace A
 	/// Builds one income and expenditure row per reported period from category balances, profit and
 	/// loss groups and the brought-forward ledgers.
 	/// </summary>
-	public class MPZ
+	public class IncomeExpenditureRowBuilder
 	{
 		/// <summary>
 		/// Report header data that goes with the rows: company, whole period, book type labels,
 		/// settings, interval and the unposted flag.
 		/// </summary>
-		public struct DXZ
+		public struct ReportInfo
 		{
-			public readonly string Z;
+			public readonly string Company;
 
-			public readonly DateRange O;
+			public readonly DateRange Period;
 
-			public readonly Dictionary<BX, string> J;
+			public readonly Dictionary<BX, string> BookTypes;
 
-			public readonly ChartValueBo T;
+			public readonly ChartValueBo Settings;
 
-			public readonly EL MB;
+			public readonly PeriodicityEnum Interval;
 
 			private readonly bool useUnposted;
 
@@ -40,13 +40,13 @@ namespace A
 				}
 			}
 
-			public DXZ(string company, DateRange period, Dictionary<BX, string> bookTypes, ChartValueBo settings, EL interval, bool useUnposted)
+			public ReportInfo(string company, DateRange period, Dictionary<BX, string> bookTypes, ChartValueBo settings, PeriodicityEnum interval, bool useUnposted)
 			{
-				this.Z = company;
-				this.O = period;
-				this.J = bookTypes;
-				this.T = settings;
-				this.MB = interval;
+				this.Company = company;
+				this.Period = period;
+				this.BookTypes = bookTypes;
+				this.Settings = settings;
+				this.Interval = interval;
 				this.useUnposted = useUnposted;
 			}
 		}
@@ -67,7 +67,7 @@ namespace A
 		private readonly DateTime dateTo;
 
 
-		private readonly EL interval;
+		private readonly PeriodicityEnum interval;
 
 
 		private readonly List<decimal> previousYearValues;
@@ -77,7 +77,7 @@ namespace A
 
 
 		private readonly bool useUnposted;
-		public MPZ(ChartValues categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, EL interval, bool useUnposted)
+		public IncomeExpenditureRowBuilder(ChartValues categoryData, ProfitLossSheetData profitLossData, Client client, ChartValueBo settings, ProfitLossLinePreviousYear previousYear, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, bool useUnposted)
 		{
 			this.categoryData = categoryData;
 			this.client = client;
@@ -92,7 +92,7 @@ namespace A
 			this.useUnposted = useUnposted;
 		}
 
-		public Tuple<List<TU>, DXZ> JB()
+		public Tuple<List<TU>, ReportInfo> BuildRows()
 		{
 			bool isConsolidated = client.IsConsolidatedClient();
 
@@ -102,12 +102,12 @@ namespace A
 			// keep that order and length.
 			List<DateRange> source = QL.J(dateFrom, dateTo, interval);
 			HX bookTypes = settings.KB();
-            var item = profitLossGroupList[0];
+            var firstGroup = profitLossGroupList[0];
             // Only categories whose name starts with "[no subtype" feed the average balance used
             // for the monthly budget.
-            List<IBeanData<decimal?>> list = item == null
+            List<IBeanData<decimal?>> noSubtypeCategories = firstGroup == null
 				? new List<IBeanData<decimal?>>()
-				: item.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName.StartsWith("[no subtype")).Select((IBeanData<decimal?> data) => data).ToList();
+				: firstGroup.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName.StartsWith("[no subtype")).Select((IBeanData<decimal?> data) => data).ToList();
 
 			var tuple = LoadBroughtForwardAccounts();
 			SL BsBalanceAccountAccounts = tuple.Item1;
@@ -137,21 +137,21 @@ namespace A
 					// makes an end of 23:59:59.999 count the whole last day.
 					monthlyBudget = secondColumn == decimal.Zero
                         ? decimal.Zero
-						: decimal.Divide(decimal.Multiply(Convert.ToDecimal((period.DateTo.AddMilliseconds(1.0) - period.DateFrom).Days), GetAverageBalance(list, i)), secondColumn);
+						: decimal.Divide(decimal.Multiply(Convert.ToDecimal((period.DateTo.AddMilliseconds(1.0) - period.DateFrom).Days), GetAverageBalance(noSubtypeCategories, i)), secondColumn);
 				}
 				// A null group contributes zero rather than failing.
-				decimal totalDepartmentalCostOfSales = profitLossGroupList[3]?.CB(i) ?? decimal.Zero;
-				decimal totalAdministrationExpenses = profitLossGroupList[4]?.CB(i) ?? decimal.Zero;
-				var profitLossGroup = profitLossGroupList[5];
-				decimal departmentalCosts = profitLossGroup == null ? decimal.Zero : profitLossGroup.CB(i).RpD();
-				var profitLossGroup2 = profitLossGroupList[6];
-				decimal administrativeCosts = profitLossGroup2 == null ? decimal.Zero : profitLossGroup2.CB(i).RpD();
-				var profitLossGroup3 = profitLossGroupList[7];
-				decimal fundRaising = profitLossGroup3 == null ? decimal.Zero : profitLossGroup3.CB(i).RpD();
+				decimal totalDepartmentalCostOfSales = profitLossGroupList[3]?.ColumnTotal(i) ?? decimal.Zero;
+				decimal totalAdministrationExpenses = profitLossGroupList[4]?.ColumnTotal(i) ?? decimal.Zero;
+				var departmentalCostsGroup = profitLossGroupList[5];
+				decimal departmentalCosts = departmentalCostsGroup == null ? decimal.Zero : departmentalCostsGroup.ColumnTotal(i).RpD();
+				var administrativeCostsGroup = profitLossGroupList[6];
+				decimal administrativeCosts = administrativeCostsGroup == null ? decimal.Zero : administrativeCostsGroup.ColumnTotal(i).RpD();
+				var fundRaisingGroup = profitLossGroupList[7];
+				decimal fundRaising = fundRaisingGroup == null ? decimal.Zero : fundRaisingGroup.ColumnTotal(i).RpD();
 				decimal otherItemsOfRevenueAndExpense = previousYearValues[i].RpD();
 				profitLossCategories.Add(new TU(source.ElementAt(i), firstColumn, secondColumn, thirdColumn, fourthColumn, currentYearBF, lastYearBF, monthlyBudget, totalDepartmentalCostOfSales, totalAdministrationExpenses, departmentalCosts, administrativeCosts, fundRaising, otherItemsOfRevenueAndExpense));
 			}
-			return new Tuple<List<TU>, DXZ>(profitLossCategories, new DXZ(client.Company, new DateRange(dateFrom, dateTo), GP.O(bookTypes), settings, interval, useUnposted));
+			return new Tuple<List<TU>, ReportInfo>(profitLossCategories, new ReportInfo(client.Company, new DateRange(dateFrom, dateTo), GP.O(bookTypes), settings, interval, useUnposted));
 		}
 
 		/// <summary>
@@ -161,11 +161,11 @@ namespace A
 		private System.ValueTuple<SL, RF> LoadBroughtForwardAccounts()
 		{
 			var valueTuple = AppState.AppSession.Instance.LoadClientAndModel();
-			SL sL = new SL(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
-			sL.BB();
+			SL balanceAccounts = new SL(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
+			balanceAccounts.BB();
 			RF pandLAccountAccounts = new RF(valueTuple.Item1, valueTuple.Item2.Id, dateFrom, dateTo);
 			pandLAccountAccounts.BB();
-			return new System.ValueTuple<SL, RF>(sL, pandLAccountAccounts);
+			return new System.ValueTuple<SL, RF>(balanceAccounts, pandLAccountAccounts);
 		}
 
 		/// <summary>
@@ -185,15 +185,15 @@ namespace A
 			if (periodIndex == 0)
 			{
 				// SingleOrDefault throws if more than one group has KB 1.
-				GX singleOrDefault = profitLossData.ZZ.SingleOrDefault((GX group) => group.KB == 1);
+				BeanCategoryTotal singleOrDefault = profitLossData.ZZ.SingleOrDefault((BeanCategoryTotal group) => group.KB == 1);
 				if (singleOrDefault != null)
 				{
 					foreach (var item in categories)
 					{
-                        List<MX> list = singleOrDefault.CB().Where((MX node) => node.Name == item.CategoryName).ToList();
+                        List<ChartValueLine> list = singleOrDefault.GetLines().Where((ChartValueLine node) => node.Name == item.CategoryName).ToList();
 						if (list.Any())
 						{
-							previousBalance = previousBalance.DOy(list.Sum((MX node) => node.CumulativeBalance.GetValueOrDefault()));
+							previousBalance = previousBalance.DOy(list.Sum((ChartValueLine node) => node.CumulativeBalance.GetValueOrDefault()));
 						}
 					}
 				}
@@ -220,7 +220,7 @@ namespace A
 				List<IBeanData<decimal?>> list = group.BeanData.Where((IBeanData<decimal?> data) => data.CategoryName == item.CategoryName).ToList();
 				if (list.Any())
 				{
-					result = result.DOy(list.Sum((IBeanData<decimal?> data) => data.MB(periodIndex).GetValueOrDefault()));
+					result = result.DOy(list.Sum((IBeanData<decimal?> data) => data.GetValue(periodIndex).GetValueOrDefault()));
 				}
 			}
 			return result;

@@ -11,17 +11,17 @@ using A;
 namespace SpreadSheetReport
 {
     /// <summary>
-    /// Creates one cash-flow document per ZO call for a single client, using the period and
-    /// interval type set by CG.
+    /// Creates one cash-flow document per InvokeStoredProc call for a single client, using the period and
+    /// interval type set by SetPeriod.
     /// </summary>
-    public class AXZ : ZPZ
+    public class CashflowReportBlo : ReportBlo
     {
         private readonly int clientId;
         private DateTime dateFrom;
         private DateTime dateTo;
-        private EL intervalType;
+        private PeriodicityEnum intervalType;
 
-        public AXZ(CoreDataModel dbContext, int clientId)
+        public CashflowReportBlo(CoreDataModel dbContext, int clientId)
             : base(dbContext)
         {
             this.clientId = clientId;
@@ -36,17 +36,17 @@ namespace SpreadSheetReport
         }
 
         /// <summary>
-        /// Must be called before ZO, because ZO rejects a date left at DateTime.MinValue and
+        /// Must be called before InvokeStoredProc, because InvokeStoredProc rejects a date left at DateTime.MinValue and
         /// requires dateTo to be later than dateFrom.
         /// </summary>
-        public void CG(DateTime dateFrom, DateTime dateTo, EL intervalType)
+        public void SetPeriod(DateTime dateFrom, DateTime dateTo, PeriodicityEnum intervalType)
         {
             this.dateFrom = dateFrom;
             this.dateTo = dateTo;
             this.intervalType = intervalType;
         }
 
-        public override int ZO()
+        public override int InvokeStoredProc()
         {
             Condition.Requires(dateFrom).IsNotEqualTo(DateTime.MinValue);
             Condition.Requires(dateTo).IsNotEqualTo(DateTime.MinValue).IsGreaterThan(dateFrom);
@@ -58,9 +58,9 @@ namespace SpreadSheetReport
             // The source chart is matched by Sage id and client, and archived charts are skipped.
             // More or fewer than one match throws.
             Chart chartSource = base.DbContext.Charts.Single(c => (c.SageId == chart.ChartSageId) && (c.Archived == false) && (c.ClientId == this.ClientId));
-            ChartValueBo sf = new ChartValueBo(chartSource);
+            ChartValueBo settings = new ChartValueBo(chartSource);
             SA sa = new SA(base.DbContext);
-            ComputedData data = sa.BJ(client, sf, dateFrom, this.dateTo, intervalType, new VL(ResourceNumbers.GetInt32(668) != 0), ResourceNumbers.GetInt32(672) != 0, ResourceNumbers.GetInt32(676) != 0);
+            ComputedData data = sa.BJ(client, settings, dateFrom, this.dateTo, intervalType, new VL(ResourceNumbers.GetInt32(668) != 0), ResourceNumbers.GetInt32(672) != 0, ResourceNumbers.GetInt32(676) != 0);
             base.DbContext.ComputedDatas.InsertOnSubmit(data);
             DataContext dataContext = base.DbContext;
             // This first submit is needed so that data.Id is assigned before the document and PRZ
@@ -145,8 +145,8 @@ namespace SpreadSheetReport
             // together. The document Id is only valid after this.
             dataContext.SubmitChanges();
 
-            PXZ pxz = new PXZ(base.DbContext, cashflowDocument.Id);
-            int result = pxz.ZO();
+            CashflowCashSeriesReportBlo cashSeriesBlo = new CashflowCashSeriesReportBlo(base.DbContext, cashflowDocument.Id);
+            cashSeriesBlo.InvokeStoredProc();
 
             return cashflowDocument.Id;
         }

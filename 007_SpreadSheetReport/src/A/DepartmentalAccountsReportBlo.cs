@@ -8,7 +8,7 @@ namespace A
 	/// Saves a departmental accounts document for one client. It runs the ledger calculation first
 	/// and stores that result in the database.
 	/// </summary>
-	public class QXZ : ZPZ
+	public class DepartmentalAccountsReportBlo : ReportBlo
 	{
 		private readonly Client client;
 
@@ -18,7 +18,7 @@ namespace A
 		private DateTime dateTo;
 
 
-		private readonly EL interval;
+		private readonly PeriodicityEnum interval;
 
 
 		private ChartValueBo settings;
@@ -62,7 +62,7 @@ namespace A
 		}
 
 
-		public QXZ(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom, DateTime dateTo, EL interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
+		public DepartmentalAccountsReportBlo(CoreDataModel dbContext, Client client, ChartValueBo settings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, int[] departments, bool isBudgetOrgStructure, int budgetId, bool useUnposted) : base(dbContext)
 		{
 			this.client = client;
 			this.settings = settings;
@@ -80,17 +80,17 @@ namespace A
 		/// Returns the new document's Id, not the ledger run's result. The Id is only known after
 		/// SubmitChanges.
 		/// </summary>
-		public override int ZO()
+		public override int InvokeStoredProc()
 		{
-			LPZ LPZVar = new LPZ(base.DbContext, this.Client, this.settings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.useUnposted)
+			LPZ departmentalRun = new LPZ(base.DbContext, this.Client, this.settings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.useUnposted)
 			{
 				Departments = this.departments, IsBudgetOrgStructure = this.isBudgetOrgStructure, BudgetId = this.budgetId
 			};
 			// The run must finish before EG is read, because EG carries the computed data it
 			// produced.
-			int id = LPZVar.ZO();
+			departmentalRun.ZO();
 
-			ComputedData computedData = LPZVar.EG;
+			ComputedData computedData = departmentalRun.EG;
 			DepartmentalAccountsDocument departmentalAccountsDocument = new DepartmentalAccountsDocument();
 			departmentalAccountsDocument.Client = Client;
 			departmentalAccountsDocument.ComputedData = computedData;

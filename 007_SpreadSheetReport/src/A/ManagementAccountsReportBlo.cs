@@ -7,7 +7,7 @@ namespace A
 	/// Saves a management accounts document for a client, combining ledger, debtor and creditor
 	/// results.
 	/// </summary>
-	public class GPZ: ZPZ
+	public class ManagementAccountsReportBlo: ReportBlo
 	{
 		private int clientId;
 
@@ -15,7 +15,7 @@ namespace A
 
 		private readonly DateTime dateTo;
 
-		private readonly EL interval;
+		private readonly PeriodicityEnum interval;
 
 		private readonly JF ledgerSettings;
 
@@ -54,7 +54,7 @@ namespace A
 		/// <summary>
 		/// The flag is passed through unchanged to the ledger run.
 		/// </summary>
-		public GPZ(CoreDataModel dbContext, int clientId, JF ledgerSettings, DateTime dateFrom, DateTime dateTo, EL interval, VL ledgerOptions, bool flag, bool useUnposted) : base(dbContext)
+		public ManagementAccountsReportBlo(CoreDataModel dbContext, int clientId, JF ledgerSettings, DateTime dateFrom, DateTime dateTo, PeriodicityEnum interval, VL ledgerOptions, bool flag, bool useUnposted) : base(dbContext)
 		{
 			this.ClientId = clientId;
 			this.ledgerSettings = ledgerSettings;
@@ -70,14 +70,14 @@ namespace A
 		/// The three runs must each finish before their QG results are read. Debtor and creditor
 		/// analysis use only the end date.
 		/// </summary>
-		public override int ZO()
+		public override int InvokeStoredProc()
 		{
 			UPZ iterator = new UPZ(this.DbContext, this.ClientId, this.ledgerSettings, this.dateFrom, this.dateTo, this.interval, this.ledgerOptions, this.flag, this.useUnposted);
-			int num = iterator.ZO();
+			iterator.ZO();
 			FPZ debtorAnalysisQueryIterator = new FPZ(this.DbContext, this.ClientId, this.dateTo);
-			int num2 = debtorAnalysisQueryIterator.ZO();
+			debtorAnalysisQueryIterator.ZO();
 			RPZ creditorAnalysisQueryIterator = new RPZ(this.DbContext, this.ClientId, this.dateTo);
-			int num3 = creditorAnalysisQueryIterator.ZO();
+			creditorAnalysisQueryIterator.ZO();
 			ManagementAccountsDocument managementAccountsDocument = new ManagementAccountsDocument();
 			managementAccountsDocument.ClientId = this.ClientId;
 			managementAccountsDocument.ComputedData = iterator.QG;

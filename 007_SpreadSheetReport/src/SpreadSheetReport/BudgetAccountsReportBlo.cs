@@ -7,14 +7,14 @@ using A;
 
 namespace SpreadSheetReport
 {
-	public class DVZ : ZPZ
+	public class BudgetAccountsReportBlo : ReportBlo
 	{
 		private BudgetAccountsDocument budgetDocument;
 		private readonly Client client;
 		private readonly int intervalId;
 		private readonly bool includeUnpostedAdjustingJournal;
 
-		public DVZ(CoreDataModel dbContext, Client client, int intervalId, bool includeUnpostedAdjustingJournal) : base(dbContext)
+		public BudgetAccountsReportBlo(CoreDataModel dbContext, Client client, int intervalId, bool includeUnpostedAdjustingJournal) : base(dbContext)
 		{
 			this.client = client;
 			this.intervalId = intervalId;
@@ -24,13 +24,13 @@ namespace SpreadSheetReport
 		public Client Client { get { return client; } }
 		public int IntervalId { get { return intervalId; } }
 		public bool IncludeUnpostedAdjustingJournal { get { return includeUnpostedAdjustingJournal; } }
-		public BudgetAccountsDocument EW { get { return budgetDocument; } }
+		public BudgetAccountsDocument Document { get { return budgetDocument; } }
 
 		/// <summary>
 		/// Creates the budget report. Extracting the budget summary and computing the year to date totals 
 		/// </summary>
 		/// <returns>Id of the budget accounts document</returns>
-		public override int ZO()
+		public override int InvokeStoredProc()
 		{
 			BudgetInterval budgetInterval = DbContext.BudgetIntervals.Single(BudgetInterval => BudgetInterval.Id == IntervalId);
 
@@ -40,7 +40,7 @@ namespace SpreadSheetReport
 			var enabledDepartmentIds = budget.BudgetDepartments.Where(budgetDepartment => budgetDepartment.Included).Select(budgetDepartment => budgetDepartment.Department.SageId).ToArray();
 			var firstInterval = budgetInterval.BudgetFinancialYear
 											.BudgetIntervals
-											.Single(BudgetInterval => BudgetInterval.Ordinate == ZPZ.FirstMonth)
+											.Single(BudgetInterval => BudgetInterval.Ordinate == ReportBlo.FirstMonth)
 											.DateFrom
 											;
 
@@ -88,7 +88,7 @@ namespace SpreadSheetReport
 			// Ordinate FirstMonth gives the annual budget totals, while line 79 stops at the
 			// selected interval and gives year-to-date totals. These later feed BudgetYear and
 			// BudgetYearToDate in that order.
-			var yearlySummationByInterval = DbContext.BudgetSummarizationForFinancialYear(budgetInterval.BudgetFinancialYearId, ZPZ.FirstMonth).ToList();
+			var yearlySummationByInterval = DbContext.BudgetSummarizationForFinancialYear(budgetInterval.BudgetFinancialYearId, ReportBlo.FirstMonth).ToList();
 
 
 			if (budget.BudgetType == BudgetType.Financials)
@@ -132,7 +132,7 @@ namespace SpreadSheetReport
 		/// (cat 5, dept 1, 100) and (cat 5, dept 2, 50) give cat 5 → 150. Departments outside the
 		/// list are ignored, and an empty list gives an empty dictionary.
 		/// </summary>
-		private static Dictionary<int, NVZ> CreateBudgetTotalForDepartments(List<BudgetSumResultSet> summationInterval, int[] enabledDepartmentIds)
+		private static Dictionary<int, BudgetCategoryAmount> CreateBudgetTotalForDepartments(List<BudgetSumResultSet> summationInterval, int[] enabledDepartmentIds)
 		{
 			return summationInterval.Where(x => enabledDepartmentIds.Contains(x.SageDepartmentId))
 								.GroupBy(x => x.ReportCategoryId)
@@ -141,7 +141,7 @@ namespace SpreadSheetReport
 									g = x,
 									total = x.Sum(y => y.BudgetedAmount)
 								})
-								.Select(x => new NVZ()
+								.Select(x => new BudgetCategoryAmount()
 								{
 									ReportCategoryId = x.g.Key,
 									BudgetedAmount = x.total
