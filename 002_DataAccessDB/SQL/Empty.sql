@@ -860,7 +860,7 @@ CREATE TABLE voa_keygen (
     last_used_id INTEGER NOT NULL
 );
 
--- Tables that the import's stage CCC clears and resets before it imports the transactions (no mapped class).
+-- Tables that the import's stage NominalTransactionStage clears and resets before it imports the transactions (no mapped class).
 CREATE TABLE ExportCodes (ExportCode VARCHAR, NominalCode VARCHAR, Source INTEGER);
 CREATE TABLE NominalCodes (ExportCode VARCHAR, Source INTEGER);
 CREATE TABLE ImportAllocations (ImportId INTEGER, ClientId INTEGER, AllocationCount INTEGER);
