@@ -18,13 +18,13 @@ public partial class SageTransactionSynchronizer
 	/// </summary>
 	private MultiDictionary<int, SageTransactionMember> transactionMap = new MultiDictionary<int, SageTransactionMember>(true);
 
-	private OdbcStageLoader loader;
+	private DataProviderSage.OdbcStageLoader loader;
 
 	private CoreDataModel databaseContext;
 
 	private TransactionUtils boTransactionUtils;
 
-	public OdbcStageLoader Loader
+	public DataProviderSage.OdbcStageLoader Loader
 	{
 		get
 		{
