@@ -47,7 +47,7 @@ namespace SpreadSheetReport {
                 int first = range.Item1;
                 int last = range.Item2;
                 // Intervals are indexed by the range from TryGetActualRange; the result spans from
-                // the first interval's Z to the last interval's O.
+                // the first interval's DateFrom to the last interval's DateTo.
                 DateTime start = base.Intervals[first].DateFrom;
                 DateTime end = base.Intervals[last].DateTo;
                 DateRange interval = new DateRange(start, end);
