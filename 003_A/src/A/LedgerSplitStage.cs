@@ -134,9 +134,8 @@ namespace A
 
 
         /// <summary>
-        /// Values are set by position, so the order here must match the order in which
-        /// CreateInsertCommand adds its parameters, not the order of the named placeholders in the
-        /// SQL text.
+        /// Values are set by position, so the order here must match the order of the columns in
+        /// the SQL text of CreateInsertCommand, which adds its parameters in that order too.
         /// </summary>
         private void SetParameters(SQLiteCommand command, TransactionDetail row, int dbIndex, int headerId)
         {
@@ -307,6 +306,7 @@ namespace A
             result.Parameters.Add(importIdParameter);
             result.Parameters.Add(dateParameter);
             result.Parameters.Add(convertedTaxCodeParameter);
+            result.Parameters.Add(tranNumberParameter);
             result.Parameters.Add(convertedNominalCodeParameter);
             result.Parameters.Add(detailsParameter);
 
@@ -320,7 +320,6 @@ namespace A
             result.Parameters.Add(deletedFlagParameter);
             result.Parameters.Add(createDateParameter);
             result.Parameters.Add(modifyDateParameter);
-            result.Parameters.Add(tranNumberParameter);
             result.Parameters.Add(exportRefParameter);
             
             return result;
