@@ -238,23 +238,23 @@ namespace A
                 DbType = System.Data.DbType.Int32
             };
 
-            // Binding is positional. The order of these Add calls sets which value each index in
-            // SetParameters reaches.
+            // Binding is positional. The order of these Add calls follows the column list, so each
+            // index in SetParameters reaches a parameter typed for its column.
             result.Parameters.Clear();
             result.Parameters.Add(dbIndexParameter);
+            result.Parameters.Add(headerIdParameter);
             result.Parameters.Add(dateParameter);
-            result.Parameters.Add(convertedTaxCodeParameter);
+            result.Parameters.Add(grossAmountParameter);
             result.Parameters.Add(detailsParameter);
 
-            result.Parameters.Add(grossAmountParameter);
+            result.Parameters.Add(convertedTaxCodeParameter);
 
-            result.Parameters.Add(headerIdParameter);
-            result.Parameters.Add(deletedFlagParameter);
-            result.Parameters.Add(createDateParameter);
-            result.Parameters.Add(modifyDateParameter);
             result.Parameters.Add(exportCodeParameter);
             result.Parameters.Add(exportRefParameter);
             result.Parameters.Add(splitCrossRefParameter);
+            result.Parameters.Add(deletedFlagParameter);
+            result.Parameters.Add(createDateParameter);
+            result.Parameters.Add(modifyDateParameter);
             
             return result;
         }
