@@ -168,27 +168,27 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
             {
                 DbType = System.Data.DbType.String
             };
-            var detailsParameter = new SQLiteParameter
+            var dateParameter = new SQLiteParameter
             {
-                DbType = System.Data.DbType.String
+                DbType = System.Data.DbType.Date
             };
             var typeParameter = new SQLiteParameter
             {
-                DbType = System.Data.DbType.String
+                DbType = System.Data.DbType.Int64
             };
-            var exportRefNumberParameter = new SQLiteParameter
+            var tranNumberParameter = new SQLiteParameter
             {
                 DbType = System.Data.DbType.Int32
             };
-            var balanceCodeParameter = new SQLiteParameter
+            var amountParameter = new SQLiteParameter
             {
-                DbType = System.Data.DbType.String
+                DbType = System.Data.DbType.Decimal
             };
-            var transactionCodeParameter = new SQLiteParameter
+            var deletedFlagParameter = new SQLiteParameter
             {
-                DbType = System.Data.DbType.String
+                DbType = System.Data.DbType.Int32
             };
-            var lineNumberParameter = new SQLiteParameter
+            var departmentParameter = new SQLiteParameter
             {
                 DbType = System.Data.DbType.Int32
             };
@@ -203,21 +203,21 @@ NominalCode IN (SELECT ExportCode FROM NominalCodes WHERE Source=:Source))";
                 DbType = System.Data.DbType.Date
             };
 
-            // There are twelve unnamed parameters, bound in order. SetParameters assigns them by
-            // index 0 to 11.
+            // There are twelve unnamed parameters, bound in order and added in the order of the
+            // column list. SetParameters assigns them by index 0 to 11.
             result.Parameters.Clear();
             var dbIndexDataParameter = result.Parameters.Add(dbIndexParameter);
-            var importIdDataParameter = result.Parameters.Add(importIdParameter);
-            var nominalCodeDataParameter = result.Parameters.Add(nominalCodeParameter);
-            var descriptionDataParameter = result.Parameters.Add(descriptionParameter);
-            var detailsDataParameter = result.Parameters.Add(detailsParameter);
             var typeDataParameter = result.Parameters.Add(typeParameter);
-            var exportRefNumberDataParameter = result.Parameters.Add(exportRefNumberParameter);
-            var balanceCodeDataParameter = result.Parameters.Add(balanceCodeParameter);
-            var transactionCodeCodeDataParameter = result.Parameters.Add(transactionCodeParameter);
-            var lineNumberCodeDataParameter = result.Parameters.Add(lineNumberParameter);
+            var tranNumberDataParameter = result.Parameters.Add(tranNumberParameter);
+            var nominalCodeDataParameter = result.Parameters.Add(nominalCodeParameter);
+            var importIdDataParameter = result.Parameters.Add(importIdParameter);
+            var descriptionDataParameter = result.Parameters.Add(descriptionParameter);
+            var dateDataParameter = result.Parameters.Add(dateParameter);
+            var amountDataParameter = result.Parameters.Add(amountParameter);
+            var deletedFlagDataParameter = result.Parameters.Add(deletedFlagParameter);
             var createDateCodeDataParameter = result.Parameters.Add(createDateParameter);
             var modifyDateCodeDataParameter = result.Parameters.Add(modifyDateParameter);
+            var departmentDataParameter = result.Parameters.Add(departmentParameter);
 
 
             return result;
