@@ -193,16 +193,16 @@ namespace A {
       /// <param name="left">左列</param>
       /// <param name="right">右列</param>
       private void ApplyMatch(Row left, Row right) {
-        left["REFAMT"] = right["KEIUAM"];
-        left["PRODKB"] = right["SHINKB"];
-        left["CUSTNO"] = right["TKAICD"];
+        left["REFAMT"] = right["REFAMT"];
+        left["PRODKB"] = right["PRODKB"];
+        left["CUSTNO"] = right["CUSTNO"];
         left["TSECTNO"] = right["BSECT"];
-        left["DAIWKB"] = right["NAIYKB"];
-        left["DELIKB"] = right["NUKIKB"];
-        left["MKDAT"] = right["KEIDAY"];
-        // DLRFLG is stored as a bool here, while IsMatch reads it as an integer. A TUUSUU of "
-        // null " gives false.
-        left["DLRFLG"] = right["TUUSUU"].ToString().Trim().ToUpper() != "NULL";
+        left["DAIWKB"] = right["DAIWKB"];
+        left["DELIKB"] = right["DELIKB"];
+        left["MKDAT"] = right["MKDAT"];
+        // DLRFLG is stored as a bool here, while IsMatch reads it as an integer. A right DLRFLG
+        // that is null or reads " null " gives false.
+        left["DLRFLG"] = (right["DLRFLG"] ?? "NULL").ToString().Trim().ToUpper() != "NULL";
         // Matched rows are also added to ExcludedRows, which PostProcessing copies into the excluded set.
         this.ExcludedRows.Add(left);
       }
@@ -215,24 +215,25 @@ namespace A {
       /// <returns></returns>
       private bool IsMatch(Row left, Row right) {
         // Rows match only if the sections are equal as integers and amount, product and customer
-        // each differ by at most 0.51. For example, REFAMT 1000.00 and KEIUAM 1000.50 differ by
-        // 0.50 and match, while 1000.52 differs by 0.52 and does not. The DLRFLG check counts
-        // TUUSUU as 1 unless its trimmed text equals "NULL" in any case. A null TUUSUU makes
-        // ToString throw, and non-numeric values make the Convert calls throw.
+        // each differ by at most 0.51, the right values being the columns CBC sets. For example,
+        // left REFAMT 1000.00 and right REFAMT 1000.50 differ by 0.50 and match, while 1000.52
+        // differs by 0.52 and does not. The DLRFLG check counts the right DLRFLG as 1 unless it
+        // is null or its trimmed text equals "NULL" in any case. Non-numeric values make the
+        // Convert calls throw.
         return Convert.ToInt32(left["TSECTNO"]) == Convert.ToInt32(right["BSECT"])
           && System.Math.Abs(
                 Convert.ToDecimal(left["REFAMT"])
-                - Convert.ToDecimal(right["KEIUAM"])
+                - Convert.ToDecimal(right["REFAMT"])
                ) <= 0.51M
           && System.Math.Abs(
                 Convert.ToDecimal(left["PRODKB"])
-                - Convert.ToDecimal(right["SHINKB"])
+                - Convert.ToDecimal(right["PRODKB"])
                 ) <= 0.51M
           && System.Math.Abs(
                 Convert.ToDecimal(left["CUSTNO"])
-                - Convert.ToDecimal(right["TKAICD"])
+                - Convert.ToDecimal(right["CUSTNO"])
                 ) <= 0.51M
-          && Convert.ToInt32(left["DLRFLG"]) == ( right["TUUSUU"].ToString().Trim().ToUpper() != "NULL" ? 1 : 0 );
+          && Convert.ToInt32(left["DLRFLG"]) == ( (right["DLRFLG"] ?? "NULL").ToString().Trim().ToUpper() != "NULL" ? 1 : 0 );
       }
 
       /// <summary>
