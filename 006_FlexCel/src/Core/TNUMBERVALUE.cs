@@ -90,7 +90,7 @@ namespace FlexCel.Core
 			object GroupError = null;
 			object DecError = null;
 
-			if (FArgCount > 1)
+			if (FArgCount > 2)
 			{
 				if (!GetSeparatorArgument(FTokenList, wi, CalcState, CalcStack, out GroupSep, out GroupSeps, out GroupError))
 				{
@@ -103,7 +103,7 @@ namespace FlexCel.Core
 				GroupSep = CalcSep(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator);
 				DefaultGroupSep = true;
 			}
-			if (FArgCount > 2)
+			if (FArgCount > 1)
 			{
 				if (!GetSeparatorArgument(FTokenList, wi, CalcState, CalcStack, out DecSep, out DecimalSeps, out DecError))
 				{
