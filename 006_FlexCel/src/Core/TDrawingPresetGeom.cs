@@ -146,14 +146,14 @@ namespace FlexCel.Core
             ret.Add((TShapeType)270, @"flowChartInternalStorage");
             ret.Add((TShapeType)271, @"flowChartMagneticDisk");
             ret.Add((TShapeType)272, @"flowChartMagneticDrum");
-            ret.Add((TShapeType)273, @"flowChartManualInput");
-            // The numbers 274 and 280 have no entry. Those kinds therefore get no preset name when
-            // written, and are also absent from FromString.
+            ret.Add((TShapeType)273, @"flowChartMagneticTape");
+            ret.Add((TShapeType)274, @"flowChartManualInput");
             ret.Add((TShapeType)275, @"flowChartManualOperation");
             ret.Add((TShapeType)276, @"flowChartMerge");
             ret.Add((TShapeType)277, @"flowChartMultidocument");
-            ret.Add((TShapeType)278, @"flowChartOffpageConnector");
-            ret.Add((TShapeType)279, @"flowChartOnlineStorage");
+            ret.Add((TShapeType)278, @"flowChartOfflineStorage");
+            ret.Add((TShapeType)279, @"flowChartOffpageConnector");
+            ret.Add((TShapeType)280, @"flowChartOnlineStorage");
             ret.Add((TShapeType)281, @"flowChartOr");
             ret.Add((TShapeType)282, @"flowChartPredefinedProcess");
             ret.Add((TShapeType)283, @"flowChartPreparation");
