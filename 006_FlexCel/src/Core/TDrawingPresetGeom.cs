@@ -163,7 +163,7 @@ namespace FlexCel.Core
             ret.Add((TShapeType)287, @"flowChartSort");
             ret.Add((TShapeType)288, @"flowChartSummingJunction");
             ret.Add((TShapeType)289, @"flowChartTerminator");
-            ret.Add((TShapeType)290, @"folderCorner");
+            ret.Add((TShapeType)290, @"foldedCorner");
             ret.Add((TShapeType)291, @"frame");
             ret.Add((TShapeType)292, @"funnel");
             ret.Add((TShapeType)293, @"gear6");
