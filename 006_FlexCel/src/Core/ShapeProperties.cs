@@ -857,7 +857,7 @@ namespace FlexCel.Core
                 case TShapeType.CurvedConnector3:
                 case TShapeType.CurvedConnector4:
                 case TShapeType.CurvedConnector5:
-                    return TEscherConnectorType.BentConnector4;
+                    return TEscherConnectorType.CurvedConnector3;
 
                 default:
                     return TEscherConnectorType.Straight;
