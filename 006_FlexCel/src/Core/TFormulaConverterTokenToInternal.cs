@@ -456,8 +456,8 @@ namespace FlexCel.Core
 		}
 
 		/// <summary>
-		/// Changes the class of the nearest preceding cell reference to fit the requested mode,
-		/// then returns the position just before it so the next operand search starts there.
+		/// Changes the class of the operand that ends at p to fit the requested mode, then returns
+		/// the position just before that whole operand so the next operand search starts there.
 		/// </summary>
 		private static int SetRef(TParsedTokenListBuilder Tk, TFunctionCache FunctionCache, int p, TFmReturnType RefMode, bool IgnoreArray, bool ForcedArrayClass)
 		{
@@ -488,21 +488,25 @@ namespace FlexCel.Core
 					break;
 			}
 
-			return PrevP - 1;
+			TParsedTokenList Rp = Tk.ToParsedTokenList();
+			Rp.RestorePosition(p + 1);
+			Rp.FlushEx(); //Skips the whole operand, with its arguments, spaces and parentheses.
+			return Rp.SavePosition() - 1;
 
 		}
 
 
 		
 		/// <summary>
-		/// Only plain and 3D cell references are candidates. If none is found, parsing fails with
-		/// an exception, and the -1 returned after the throw is never used.
+		/// Returns the token that gives the operand ending at p its value, passing over spaces and
+		/// parentheses. If there is none, parsing fails with an exception, and the -1 returned
+		/// after the throw is never used.
 		/// </summary>
 		private static int PrevRef(TParsedTokenListBuilder Tk, int p)
 		{
 			for (int i = p; i >=0; i--)
 			{
-				if (Tk[i].GetId == Ptg.Ref || Tk[i].GetId == Ptg.Ref3d)
+				if (!(Tk[i] is TIgnoreInCalcToken))
 				{
 					return i;
 				}
