@@ -934,8 +934,9 @@ namespace FlexCel.XlsAdapter
 		private bool EvaluateUniqueValues(ExcelFile aXls, int aSheetIndex, int RowOffset, int ColOffset)
 		{
 			int XF = -1;
-			// This returns true for any non-null cell value.
-			return aXls.GetCellValue(aSheetIndex, RowOffset + 1, ColOffset + 1, ref XF) != null;
+			// A non-empty cell is unique unless Recalc listed it among the duplicates of the range.
+			if (aXls.GetCellValue(aSheetIndex, RowOffset + 1, ColOffset + 1, ref XF) == null) return false;
+			return !Duplicates.Contains(new TCellRowAndCol(RowOffset + 1, ColOffset + 1));
 		}
 
 		private bool EvaluateAboveAverage(ExcelFile aXls, int aSheetIndex, int RowOffset, int ColOffset)
