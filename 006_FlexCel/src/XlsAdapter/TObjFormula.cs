@@ -636,10 +636,12 @@ namespace FlexCel.XlsAdapter
         }
         /// <summary>
         /// Word 10 of Before gets the size of everything written after it. It assumes After is not
-        /// null and Before has at least 12 bytes.
+        /// null. The 4-byte Before of CreateBlank and CreateCamera has no word 10; it keeps the
+        /// length word set when it was made.
         /// </summary>
         protected override void CalcBefOffs(int pData)
         {
+            if (Before.Length < 12) return;
             int pAmendOffset = 12;
 
             if (FmlaAddress != null) pAmendOffset += FmlaAddress.TotalSize();
