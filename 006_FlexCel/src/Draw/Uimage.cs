@@ -87,9 +87,8 @@ namespace FlexCel.Draw
 			// would see no data.
 			BackingStream.Position = 0;
 			FImage = Image.FromStream(BackingStream);
-			// This instance never disposes the image itself. Disposing BackingStream in Dispose
-			// ends its use.
-			NeedsDispose = false;
+			// This instance made the image, so Dispose releases it before BackingStream.
+			NeedsDispose = true;
 		}
 		#endregion
 
