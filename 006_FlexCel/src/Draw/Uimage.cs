@@ -583,11 +583,11 @@ namespace FlexCel.Draw
 			double b = brightness/255.0;
 
 			
-			// Worked example: brightness 128 and contrast 100 give ca=1.0 and b≈0.502, so
-			// S≈-0.249, C≈383 and the offset c1≈383. GDI+ clamps channel results to 0..1, so this
-			// offset saturates every channel to white.
-			double S = 1.0/2 * (b - 1.0);
-			double C = 255 * (b + 1);
+			// Colour matrix channels run 0..1: contrast scales around mid-gray (S) and brightness
+			// moves the level (C). Brightness 128 and contrast 100 give c1≈0.004, nearly unchanged;
+			// up to contrast 100, brightness 0 gives black and 255 white.
+			double S = -1.0/2;
+			double C = 2 * b - 1.0/2;
 			double c1 = ca*S + C;
 
 			float[][] ptsArray = {new float[] {(float)ca, 0, 0, 0, 0}, // Red
