@@ -19,8 +19,9 @@ namespace SpreadSheetReport.Beans
         }
 
         /// <summary>
-        /// The index is parsed from the text after the first underscore. For example,
-        /// PriorInterval_2 maps to 7 and CurrentInterval_2 maps to 10.
+        /// The index is parsed from the text after the first underscore and mapped back the way
+        /// GetColumnName builds it. For example, CurrentInterval_2 maps to 7 and PriorInterval_2
+        /// maps to 8.
         /// </summary>
         public override int GetColumn(string columnName)
         {
@@ -34,10 +35,10 @@ namespace SpreadSheetReport.Beans
 
                 if (actual.Equals("CurrentInterval"))
                 {
-                    return 2 * intervalIndex + 1 + 2 + 3;
+                    return 2 * intervalIndex + 1 + 2;
                 }
 
-                return 2 * intervalIndex + 1 + 2;
+                return 2 * intervalIndex + 2 + 2;
             }
 
             return ProfitLossLine.GetColumnIndex(columnName);
