@@ -74,12 +74,8 @@ namespace FlexCel.Report
                         // Inserts MaxRow - CrossRefCount - 1 further copies below the template,
                         // because the template itself already holds the first record. Example: 5
                         // records, no cross-ref and a 2-row band insert 4 copies, 8 rows.
-                        Workbook.InsertAndCopyRange(CellRange, CellRange.Bottom + Band.CrossRefCount + 1, CellRange.Left, MaxRow - Band.CrossRefCount - 1,
+                        Workbook.InsertAndCopyRange(CellRange, CellRange.Bottom + Band.CrossRefCount * CellRange.RowCount + 1, CellRange.Left, MaxRow - Band.CrossRefCount - 1,
                             (TFlxInsertMode)Band.BandType, Rcm, null, 0, ObjectsInBand);//Do not count crossref in the recordcount
-                        // Under a cross-ref parent, CrossRefCount becomes the total rows the band
-                        // has grown by, so a later pass copies only what is still missing.
-                        // Example: 4 records over 3 rows gives 9.
-                        if (Band.ParentIsCrossRef) Band.CrossRefCount = (MaxRow - 1) * CellRange.RowCount;
 
                         // Only band types above Rows report row growth to their parent here. Plain
                         // row bands are accounted for elsewhere.
@@ -87,6 +83,10 @@ namespace FlexCel.Report
                         {
                             Band.AddTmpExpandedRows(((MaxRow - Band.CrossRefCount - 1) * CellRange.RowCount), CellRange.Left, CellRange.Right, ColOfs);
                         }
+                        // Under a cross-ref parent, CrossRefCount becomes the number of copies made
+                        // so far, so a later pass copies only what is still missing.
+                        // Example: 4 records give 3, whatever the rows of the band.
+                        if (Band.ParentIsCrossRef) Band.CrossRefCount = MaxRow - 1;
                     }
                 }
                 else //Columns
