@@ -28,13 +28,13 @@ namespace FlexCel.Report
             TableStates = new List<VirtualDataTableState>(aTables.Count);
             Columns = aColumns;
 
-            // Runs while TableStates is still empty, so CachedRowCount starts at 0 and is only
-            // brought up to date by MoveMasterRecord.
-            CacheRowCount();
             for (int i = 0; i < aTables.Count; i++)
             {
                 TableStates.Add(aTables[i].CreateState(sort, masterDetailLinks, splitLink));
             }
+            // Runs once the child states exist, so RowCount holds their total from the start;
+            // MoveMasterRecord brings it up to date when the master moves.
+            CacheRowCount();
 		}
 
 		#endregion
