@@ -26,18 +26,25 @@ namespace FlexCel.Report
 		{
 		    get
 		    {
-			    // Full column bands shift cells right, range and fixed bands shift down, and all
-			    // other bands use NoneRight.
+			    // Row bands shift down and column bands shift right: full bands whole rows or
+			    // columns, range bands only their cells, and fixed bands shift nothing. All other
+			    // bands use NoneRight.
 			    switch (BandType)
 			    {
 				    case TBandType.ColFull :
-					    return TFlxInsertMode.ShiftRight;
+					    return TFlxInsertMode.ShiftColRight;
+
+				    case TBandType.RowFull :
+					    return TFlxInsertMode.ShiftRowDown;
 
 				    case TBandType.RowRange:
+					    return TFlxInsertMode.ShiftRangeDown;
+
 				    case TBandType.ColRange:
-				    case TBandType.FixedCol:
+					    return TFlxInsertMode.ShiftRangeRight;
+
 				    case TBandType.FixedRow:
-					    return TFlxInsertMode.ShiftDown;
+					    return TFlxInsertMode.NoneDown;
 
 				    default:
 					    return TFlxInsertMode.NoneRight;
