@@ -37,18 +37,18 @@ namespace FlexCel.Report
 			}
 
 			IncludedReport.ActiveSheet = nr.SheetIndex;
-			// Shift-down modes copy the included range's rows; right-shift modes go through the
-			// else branch and copy its columns instead.
-			if (InsertMode == TFlxInsertMode.ShiftRangeDown || InsertMode == TFlxInsertMode.ShiftRowDown)
+			// Right-shift modes insert the included range's columns; shift-down modes go through
+			// the else branch and insert its rows instead.
+			if (InsertMode == TFlxInsertMode.ShiftRangeRight || InsertMode == TFlxInsertMode.ShiftColRight)
 			{
 				// Right is reduced by one so the structural insert covers every column but the
 				// last, while the later value copy covers the whole range. A one-column range
 				// (Left equal to Right) therefore inserts nothing here.
 				TXlsCellRange Range = new TXlsCellRange(nr.Top, nr.Left, nr.Bottom, nr.Right - 1);
-				if (InsertMode == TFlxInsertMode.ShiftRowDown)
+				if (InsertMode == TFlxInsertMode.ShiftColRight)
 				{
-					// ShiftRowDown copies whole rows, so the range spans every row and the target
-					// row is forced to 0 below.
+					// ShiftColRight copies whole columns, so the range spans every row and the
+					// target row is forced to 0 below.
 					Range.Top = 0;
 					Range.Bottom = FlxConsts.Max_Rows + 1;
 				}
@@ -58,7 +58,7 @@ namespace FlexCel.Report
 				else if (nr.Left < nr.Right)
 				{
 					int tgt = Top + Coords.RowOfs;
-					if (InsertMode == TFlxInsertMode.ShiftRowDown)  tgt = 0;
+					if (InsertMode == TFlxInsertMode.ShiftColRight)  tgt = 0;
 
 					Workbook.InsertAndCopyRange(Range, tgt, Left + Coords.ColOfs, 1, InsertMode, TRangeCopyMode.All);
 					
@@ -86,10 +86,10 @@ namespace FlexCel.Report
 			}
 			else
 			{
-				// Mirror of the shift-down case: Bottom is reduced by one, so a one-row range (Top
+				// Mirror of the shift-right case: Bottom is reduced by one, so a one-row range (Top
 				// equal to Bottom) inserts no rows.
 				TXlsCellRange Range = new TXlsCellRange(nr.Top, nr.Left, nr.Bottom - 1, nr.Right);
-				if (InsertMode == TFlxInsertMode.ShiftColRight)
+				if (InsertMode == TFlxInsertMode.ShiftRowDown)
 				{
 					Range.Left = 0;
 					Range.Right = FlxConsts.Max_Columns + 1;
@@ -100,7 +100,7 @@ namespace FlexCel.Report
 				else if (nr.Top < nr.Bottom)
 				{
 					int tgt = Left + Coords.ColOfs;
-					if (InsertMode == TFlxInsertMode.ShiftColRight)  tgt = 0;
+					if (InsertMode == TFlxInsertMode.ShiftRowDown)  tgt = 0;
 					Workbook.InsertAndCopyRange(Range, Top + Coords.RowOfs, tgt, 1, InsertMode, TRangeCopyMode.All);
 					
 					if (FInclude.MainBand != null)
