@@ -274,7 +274,7 @@ namespace FlexCel.Report
 				// A constant single-value range is resolved once in the constructor. Other
 				// expressions are kept in Range and evaluated again on every GetBounds, because
 				// their result can depend on the data.
-				if (range.Count != 1 || range[0].ValueType == TOneValueType.Error)
+				if (range.Count == 1 && range[0].ValueType == TSectionValueType.Const)
 				{
 					CalcBounds(range);
 				}
