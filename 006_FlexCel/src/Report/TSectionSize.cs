@@ -114,8 +114,8 @@ namespace FlexCel.Report
 		private static void GetAutoFitGrow(TRichString[] Params, out double MinHeight, out double MaxHeight, TOneCellValue[] ParamDyn, ExcelFile Workbook, TStackData Stack, TBand CurrentBand, FlexCelReport fr)
 		{
 			MinHeight = 0;
-			// The default max is effectively unbounded.
-			MaxHeight = 1e300;
+			// The default max is 0, which the autofit takes as no max.
+			MaxHeight = 0;
 			for (int i = 0; i < 4; i += 2)
 			{
 				double mh;
