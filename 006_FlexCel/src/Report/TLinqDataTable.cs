@@ -117,10 +117,10 @@ namespace FlexCel.Report
             if (dataType == null) return null;
 
 			// Builds the same generic table type over the element type of the detail collection
-			// and calls the constructor taking a table name, parent, data, original table and
-			// filters, with no data of its own, dataTable as the original table and no filters.
+			// and calls the constructor taking a table name, parent, data and filters, with no
+			// filters.
 			Type type = GetType().GetGenericTypeDefinition().MakeGenericType(dataType[0]);
-            return (VirtualDataTable)Activator.CreateInstance(type, dataTableName, this, null, dataTable, ArrayHelper.Empty<string>());
+            return (VirtualDataTable)Activator.CreateInstance(type, dataTableName, this, dataTable, ArrayHelper.Empty<string>());
         }
 
         /// <summary>
