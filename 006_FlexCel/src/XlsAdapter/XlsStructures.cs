@@ -149,10 +149,9 @@ namespace FlexCel.XlsAdapter
 
 				using (IEnumerator<int> ICL = ColorDic.GetEnumerator())
 			  {
-				  // Slots below 56 are never replaced. From 56 on, each unused slot takes the next
-				  // collected colour. Used slots keep theirs, and the loop stops when the colours
-				  // run out.
-				  for (int i = 56; i < ColorCount; i++)
+				  // Each unused slot takes the next collected colour. Used slots keep theirs, and
+				  // the loop stops when the colours run out.
+				  for (int i = 0; i < ColorCount; i++)
 				  {
 					  if (Used[i]) continue;
 					  if (!(ICL.MoveNext())) break;
