@@ -60,10 +60,10 @@ namespace FlexCel.XlsAdapter
 			ushort netNameFlags = (ushort)(NameFlags | ImageType | 0xE0000 | 0x200000 | 0x400000 | (Icon? 0x1000000: 0));
 			TExcelString ExternName = new TExcelString(TStrLenLength.Bit8, Name, null, false);
 
-			byte[] Data = new byte[4 + ExternName.TotalSize()];
-			// The flags word goes at offset 0 and the name at offset 2.
+			byte[] Data = new byte[8 + ExternName.TotalSize()];
+			// The flags word goes at offset 0 and the name at offset 6, where Name reads it.
 			BitOps.SetWord(Data, 0, (short)(netNameFlags));
-			ExternName.CopyToPtr(Data, 2);
+			ExternName.CopyToPtr(Data, 6);
 
 			return new TExternNameRecord(TBaseRecord.EXTERNNAME, Data, null);
 		}
@@ -76,9 +76,9 @@ namespace FlexCel.XlsAdapter
 			ushort netNameFlags = (ushort)(NameFlags | ImageType | 0xE0000 | 0x200000 | 0x400000);
 			TExcelString ExternName = new TExcelString(TStrLenLength.Bit8, Name, null, false);
 
-			byte[] Data = new byte[4 + ExternName.TotalSize()];
+			byte[] Data = new byte[8 + ExternName.TotalSize()];
 			BitOps.SetWord(Data, 0, (short)(netNameFlags));
-			ExternName.CopyToPtr(Data, 2);
+			ExternName.CopyToPtr(Data, 6);
 
 			return new TExternNameRecord(TBaseRecord.EXTERNNAME, Data, null);
 		}
@@ -114,8 +114,9 @@ namespace FlexCel.XlsAdapter
 			{
 				string s;
 				long L;
-				// The length byte sits at offset 2 and the text is read from offset 3 onward.
-				StrOps.GetSimpleString(false, Data, 3, false, NameLength, out s, out L);
+				// The name starts at offset 6 for every kind of record: its length byte, then the
+				// flag byte and the text.
+				StrOps.GetSimpleString(false, Data, 6, false, NameLength, out s, out L);
 				return s;
 			}
 		}
@@ -124,7 +125,7 @@ namespace FlexCel.XlsAdapter
 		{
 			get
 			{
-				return Data[2];
+				return Data[6];
 			}
 		}
 	}
