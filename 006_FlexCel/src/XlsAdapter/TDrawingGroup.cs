@@ -93,7 +93,7 @@ namespace FlexCel.XlsAdapter
 					}
 					else
 					{
-						if (PreviousRecord.Id == (int)Xlr.MSODRAWING) PreviousRecord = null;
+						if (PreviousRecord.Id != (int)Xlr.MSODRAWING) PreviousRecord = null;
 					}
 
 					if (PreviousRecord == null) XlsMessages.ThrowException(XlsErr.ErrInternalEmptyDgContainerStream);
