@@ -54,7 +54,7 @@ namespace FlexCel.XlsAdapter
 
 		internal static int StandardSize()
 		{
-			return 2;
+			return 6;
 		}
 	}
 
@@ -80,7 +80,7 @@ namespace FlexCel.XlsAdapter
 
 		internal static int StandardSize()
 		{
-			return 2;
+			return 6;
 		}
 	}
 
@@ -841,7 +841,7 @@ namespace FlexCel.XlsAdapter
 		public TPrintSizeRecord():base(){}
 
 		/// <summary>
-		/// A custom print size reports 6 bytes, but SaveRecord always writes a 2-byte body.
+		/// Both branches give the 6 bytes that SaveRecord writes: a 4-byte header and a 2-byte body.
 		/// </summary>
 		internal static int StandardSize(TChartPrintSize PrintSize)
 		{
