@@ -117,12 +117,12 @@ namespace FlexCel.XlsAdapter
                     // with datastoreItem, the caller still gets the fresh random Id and null
                     // Schemas.
                     if (r.LocalName != "datastoreItem") return;
-                    string id = r.GetAttribute("itemID", TOpenXmlNamespaces.CustomXmlNamespace);
+                    string id = r.GetAttribute("itemID", r.NamespaceURI);
                     if (id == null)
                     {
                         // Some property parts carry the identifier as "ID" instead of "itemID";
-                        // both are read from the custom XML namespace.
-                        id = r.GetAttribute("ID", TOpenXmlNamespaces.CustomXmlNamespace);
+                        // both are read from the custom XML namespace of datastoreItem.
+                        id = r.GetAttribute("ID", r.NamespaceURI);
                     }
 
                     if (id != null) Id = new Guid(id);
