@@ -12,9 +12,9 @@ namespace FlexCel.XlsAdapter
 		/// </summary>
 		private readonly Dictionary<string, TOfficeNamespace> MapStringToEnum = new Dictionary<string, TOfficeNamespace>();
 		/// <summary>
-		/// One slot per enum value up to MAX. Slots never passed to SetNamespace stay null.
+		/// One slot per enum value up to LastNamespace. Slots never passed to SetNamespace stay null.
 		/// </summary>
-		private readonly string[] MapEnumToString = new string[(int)TOfficeNamespace.MAX + 1];
+		private readonly string[] MapEnumToString = new string[(int)TOfficeNamespace.LastNamespace + 1];
 
 		/// <summary>
 		/// The maps start empty; only GetStrictOrTransitionalNamespace fills them, so an instance
