@@ -474,10 +474,10 @@ namespace FlexCel.XlsAdapter
 							col.TotalsRowFunction = TTableTotalsRowFunction.Average;
 							break;
 						case 2:
-							col.TotalsRowFunction = TTableTotalsRowFunction.Count;
+							col.TotalsRowFunction = TTableTotalsRowFunction.CountNums;
 							break;
 						case 3:
-							col.TotalsRowFunction = TTableTotalsRowFunction.CountNums;
+							col.TotalsRowFunction = TTableTotalsRowFunction.Count;
 							break;
 						case 4:
 							col.TotalsRowFunction = TTableTotalsRowFunction.Max;
