@@ -612,7 +612,7 @@ internal partial class TXlsxRecordWriter
 		if (xls.ProcessCameraObject(ref imgtype, null, bse.TmpImageLink))
 		{
 			HasData = true;
-			ContentType = TXlsxDrawingWriter.GetContentType(0);
+			ContentType = TXlsxDrawingWriter.GetContentType(imgtype);
 		}
 		else
 		{
