@@ -519,11 +519,11 @@ namespace FlexCel.XlsAdapter
 			DataStream.WriteAtt("baseType", "lpstr");
 			DataStream.WriteAtt("size", xls.SheetCountVisible);
 
-			// Sheet indexes are one-based. Only sheets marked xlSheetHidden are skipped; every
-			// other sheet is listed.
+			// Sheet indexes are one-based. Only visible sheets are listed; hidden and very hidden
+			// ones are skipped, as they are not in the size.
 			for (int i = 1; i <= xls.SheetCount; i++)
 			{
-				if (xls.GetSheetVisible(i) == TSheetVisible.xlSheetHidden) continue;
+				if (xls.GetSheetVisible(i) != TSheetVisible.Visible) continue;
 				DataStream.WriteStartElement("lpstr", "vt", false);
 				DataStream.WriteString(xls.GetSheetName(i), false);
 				DataStream.WriteEndElement();
