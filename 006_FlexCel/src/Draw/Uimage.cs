@@ -434,12 +434,12 @@ namespace FlexCel.Draw
 			int Width = checked((int)(Coords.Width * FlxConsts.DpiForImages / 1440));
 			int Height = checked((int)(Coords.Height * FlxConsts.DpiForImages / 1440));
 
-			// This only scales a dimension that is already at least 1. A truncated 0 stays 0 after
-			// multiplying by 50, and a negative value stays negative.
+			// A size that truncates below 1 pixel is raised to 1 before both are scaled by 50, so a
+			// tiny metafile gives a small bitmap and never a zero-size one, which would throw.
 			if (Width < 1 || Height < 1)
 			{
-				Width = checked(Width * 50);
-				Height = checked(Height * 50);
+				Width = checked(Math.Max(Width, 1) * 50);
+				Height = checked(Math.Max(Height, 1) * 50);
 			}
 
 			Bitmap bmp = GdipBitmapConstructor.CreateBitmap(Width, Height);
