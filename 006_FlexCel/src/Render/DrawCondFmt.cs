@@ -1069,9 +1069,9 @@ namespace FlexCel.Render
 			int space = 1;
 			
 			double height = r.Height/4.9;
-			// The vertical inset is a fixed 8 units regardless of zoom, so in small rectangles the
-			// computed box height can become negative.
-			int spacey = 8;
+			// The vertical inset is 1 unit, like the horizontal one, so a box keeps a positive
+			// height whenever r is more than 9.8 units high.
+			int spacey = 1;
 	
 			for (int i = 4; i >= 0; i--)
 			{
