@@ -481,10 +481,11 @@ namespace FlexCel.AddinFunctions
         /// A unit can take a prefix only if the text after its first character is a name in this
         /// list. Names shorter than 2 characters never count. A name such as "mm" has a remainder
         /// of "m", which is not listed, so it keeps its full name and then matches no table.
+        /// "hp" is horsepower itself, not hecto plus "p" (pascal), so it takes no prefix.
         /// </summary>
         private static bool CanHavePrefix(string s)
         {
-            if (s.Length < 2) return false;
+            if (s.Length < 2 || s == "hp") return false;
             // Only the text after the first character is checked here; the first character is
             // looked up later by GetPrefix.
             switch (s.Substring(1))
