@@ -328,20 +328,21 @@ namespace FlexCel.Draw
 			{
 				float Threshold = (.5F);
 				float GrayScale = 0.33F;
-				// The offset row adds 0.33*0.5 = 0.165 to each channel after it is scaled by 0.33.
-				// For example, white (1.0) maps to 0.33+0.165 = 0.495, and black maps to 0.165.
-				// Alpha passes through unchanged.
+				// Every output channel gets the same gray, 0.33 of each input channel, plus the
+				// offset 0.33*0.5 = 0.165; the threshold then turns each pixel black or white, so
+				// a gray above 0.5 (an input average above about 0.34) comes out white. Alpha
+				// passes through unchanged.
 				float ResAdjusted = (GrayScale * Threshold);
 
 				float[][] ptsArray = {
-										 new float[] {GrayScale,0, 0, 0, 0}, // Red
-										 new float[] {0, GrayScale, 0, 0, 0}, // Green
-										 new float[] {0, 0, GrayScale, 0, 0}, // Blue
+										 new float[] {GrayScale, GrayScale, GrayScale, 0, 0}, // Red
+										 new float[] {GrayScale, GrayScale, GrayScale, 0, 0}, // Green
+										 new float[] {GrayScale, GrayScale, GrayScale, 0, 0}, // Blue
 										 new float[] {0, 0, 0, 1.0F, 0}, // Alpha
 										 new float[] {ResAdjusted, ResAdjusted, ResAdjusted, 0, 1.0F}};
 
 				ColorMatrix clrMatrix = new ColorMatrix(ptsArray);
-				return ConvertImage(clrMatrix);
+				return ConvertImage(clrMatrix, Threshold);
 			}
 		}
 
@@ -364,12 +365,14 @@ namespace FlexCel.Draw
 			return ConvertImage(clrMatrix);
 		}
 
-		private TUIImage ConvertImage(ColorMatrix cm)
+		private TUIImage ConvertImage(ColorMatrix cm, float Threshold = -1)
 		{
 
 			using (ImageAttributes ia = new ImageAttributes())
 			{
 				ia.SetColorMatrix(cm);
+				// A threshold of 0 to 1 sets each channel to 0 or 1 after the matrix; -1 sets none.
+				if (Threshold >= 0) ia.SetThreshold(Threshold);
 
 				// The target is always 32bpp Argb so alpha survives the matrix. Its DPI is reset
 				// to the library-wide image DPI, not the source's.
