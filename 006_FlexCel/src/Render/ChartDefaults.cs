@@ -110,7 +110,7 @@ namespace FlexCel.Render
 		private static TThemeColor GetDownBarFillThemeColor(int style)
 		{
 			if (style <= 270) return TThemeColor.Background2;
-			if (style <= 271) return TThemeColor.Accent1 + (style - 272);
+			if (style <= 271) return TThemeColor.Accent1 + (style - 271);
 			if (style <= 368) return TThemeColor.Background2;
 			if (style <= 366) return TThemeColor.Accent1 + (style - 366);
 			if (style <= 171) return TThemeColor.Background1;
