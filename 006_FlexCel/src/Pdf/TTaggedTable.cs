@@ -85,7 +85,7 @@ namespace FlexCel.Pdf
 		/// <returns>MaxRowsInTable.</returns>
 		internal static int GetMaxRowsInTable(bool LimitArrays)
 		{
-			if (LimitArrays) return 2;
+			if (LimitArrays) return 8191; //Most elements a PDF array may hold.
 			return int.MaxValue; //Infinite
 		}
 	}
