@@ -699,10 +699,10 @@ namespace FlexCel.Draw
         public TUIImage Clone()
         {
             // An image loaded from a stream is cloned by decoding its buffered bytes again. Other
-            // images are cloned with Image.Clone, and the clone is not disposed by the new
-            // instance.
+            // images are cloned with Image.Clone; either way the new instance owns its image and
+            // disposes it.
             if (BackingStream != null) return new TGdipUIImage(BackingStream);
-            if (FImage != null) return new TGdipUIImage((Image)FImage.Clone(), false);
+            if (FImage != null) return new TGdipUIImage((Image)FImage.Clone(), true);
             return null;
         }
         #endregion
