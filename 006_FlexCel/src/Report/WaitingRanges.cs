@@ -123,14 +123,14 @@ namespace FlexCel.Report
 
 		private void CopyRowAndColFormat(ExcelFile Workbook, TWaitingCoords Coords, ExcelFile IncludedReport, TXlsCellRange range)
 		{
-			// Column formats are copied unless the range already spans every row under
-			// ShiftRangeDown, since the inserted cells then carry their formats.
-			if (!CopyColFormats && (InsertMode != TFlxInsertMode.ShiftRangeDown || range.Top > 0 || range.Bottom < FlxConsts.Max_Rows + 1))
+			// Column formats are copied when asked for, unless the range already spans every row
+			// under ShiftRangeDown, since the inserted cells then carry their formats.
+			if (CopyColFormats && (InsertMode != TFlxInsertMode.ShiftRangeDown || range.Top > 0 || range.Bottom < FlxConsts.Max_Rows + 1))
 			{
 				Workbook.CopyColFormats(IncludedReport, IncludedReport.ActiveSheet, range.Left, Left, range.ColCount);
 			}
 
-			if (!CopyRowFormats && (InsertMode != TFlxInsertMode.ShiftRangeRight || range.Left > 0 || range.Right < FlxConsts.Max_Columns + 1))
+			if (CopyRowFormats && (InsertMode != TFlxInsertMode.ShiftRangeRight || range.Left > 0 || range.Right < FlxConsts.Max_Columns + 1))
 			{
 				// Bottom is exclusive here, so the last row of the range gets no row format
 				// copied.
