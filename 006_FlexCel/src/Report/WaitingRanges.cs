@@ -132,9 +132,8 @@ namespace FlexCel.Report
 
 			if (CopyRowFormats && (InsertMode != TFlxInsertMode.ShiftRangeRight || range.Left > 0 || range.Right < FlxConsts.Max_Columns + 1))
 			{
-				// Bottom is exclusive here, so the last row of the range gets no row format
-				// copied.
-				for (int row = range.Top; row < range.Bottom; row ++)
+				// Bottom is inclusive, so the last row of the range gets its row format copied too.
+				for (int row = range.Top; row <= range.Bottom; row ++)
 				{
 					if (!IncludedReport.IsEmptyRow(row))
 					{
