@@ -127,7 +127,7 @@ namespace FlexCel.Report
 			// under ShiftRangeDown, since the inserted cells then carry their formats.
 			if (CopyColFormats && (InsertMode != TFlxInsertMode.ShiftRangeDown || range.Top > 0 || range.Bottom < FlxConsts.Max_Rows + 1))
 			{
-				Workbook.CopyColFormats(IncludedReport, IncludedReport.ActiveSheet, range.Left, Left, range.ColCount);
+				Workbook.CopyColFormats(IncludedReport, IncludedReport.ActiveSheet, range.Left, Left + Coords.ColOfs, range.ColCount);
 			}
 
 			if (CopyRowFormats && (InsertMode != TFlxInsertMode.ShiftRangeRight || range.Left > 0 || range.Right < FlxConsts.Max_Columns + 1))
