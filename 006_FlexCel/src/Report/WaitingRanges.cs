@@ -447,15 +447,15 @@ namespace FlexCel.Report
 				{
 					if (this.InsertMode == TFlxInsertMode.ShiftRowDown || this.InsertMode == TFlxInsertMode.NoneDown)
 					{
-						// 1048576 and 16384 are the sheet row and column limits; the band is told
-						// the remainder of the sheet has expanded.
-						Band.AddTmpExpandedRows(1048576 - rangeToInsert.RowCount, Left + Coords.ColOfs, Left + Coords.ColOfs + rangeToInsert.ColCount - 1, Coords.ColOfs);
-						Band.TmpPartialRows += 1048576 - rangeToInsert.RowCount;
+						// The deleted rows or columns are recorded as a negative expansion, so the
+						// band shrinks by what was removed.
+						Band.AddTmpExpandedRows(-rangeToInsert.RowCount, Left + Coords.ColOfs, Left + Coords.ColOfs + rangeToInsert.ColCount - 1, Coords.ColOfs);
+						Band.TmpPartialRows -= rangeToInsert.RowCount;
 					}
 					else if (this.InsertMode == TFlxInsertMode.ShiftColRight || this.InsertMode == TFlxInsertMode.NoneRight)
 					{
-						Band.AddTmpExpandedCols(16384 - rangeToInsert.ColCount, Top + Coords.RowOfs, Top + Coords.RowOfs + rangeToInsert.RowCount - 1, Coords.RowOfs);
-						Band.TmpPartialCols += 16384 - rangeToInsert.ColCount;
+						Band.AddTmpExpandedCols(-rangeToInsert.ColCount, Top + Coords.RowOfs, Top + Coords.RowOfs + rangeToInsert.RowCount - 1, Coords.RowOfs);
+						Band.TmpPartialCols -= rangeToInsert.ColCount;
 					}
 				}
 				
