@@ -823,8 +823,7 @@ namespace FlexCel.Report
 
 		internal TCopiedImageData(int aRecordPos)
 		{
-			// aRecordPos is not stored; RecordPos always starts at 0.
-			RecordPos = 0;
+			RecordPos = aRecordPos;
 			OrigObjects = new TExcelObjectList(true);
 		}
 
