@@ -123,18 +123,17 @@ namespace FlexCel.Report
 
 		private void CopyRowAndColFormat(ExcelFile Workbook, TWaitingCoords Coords, ExcelFile IncludedReport, TXlsCellRange range)
 		{
-			// Column formats are copied unless the range already spans every row under
-			// ShiftRangeDown, since the inserted cells then carry their formats.
-			if (!CopyColFormats && (InsertMode != TFlxInsertMode.ShiftRangeDown || range.Top > 0 || range.Bottom < FlxConsts.Max_Rows + 1))
+			// Column formats are copied when asked for, unless the range already spans every row
+			// under ShiftRangeDown, since the inserted cells then carry their formats.
+			if (CopyColFormats && (InsertMode != TFlxInsertMode.ShiftRangeDown || range.Top > 0 || range.Bottom < FlxConsts.Max_Rows + 1))
 			{
-				Workbook.CopyColFormats(IncludedReport, IncludedReport.ActiveSheet, range.Left, Left, range.ColCount);
+				Workbook.CopyColFormats(IncludedReport, IncludedReport.ActiveSheet, range.Left, Left + Coords.ColOfs, range.ColCount);
 			}
 
-			if (!CopyRowFormats && (InsertMode != TFlxInsertMode.ShiftRangeRight || range.Left > 0 || range.Right < FlxConsts.Max_Columns + 1))
+			if (CopyRowFormats && (InsertMode != TFlxInsertMode.ShiftRangeRight || range.Left > 0 || range.Right < FlxConsts.Max_Columns + 1))
 			{
-				// Bottom is exclusive here, so the last row of the range gets no row format
-				// copied.
-				for (int row = range.Top; row < range.Bottom; row ++)
+				// Bottom is inclusive, so the last row of the range gets its row format copied too.
+				for (int row = range.Top; row <= range.Bottom; row ++)
 				{
 					if (!IncludedReport.IsEmptyRow(row))
 					{
@@ -448,15 +447,15 @@ namespace FlexCel.Report
 				{
 					if (this.InsertMode == TFlxInsertMode.ShiftRowDown || this.InsertMode == TFlxInsertMode.NoneDown)
 					{
-						// 1048576 and 16384 are the sheet row and column limits; the band is told
-						// the remainder of the sheet has expanded.
-						Band.AddTmpExpandedRows(1048576 - rangeToInsert.RowCount, Left + Coords.ColOfs, Left + Coords.ColOfs + rangeToInsert.ColCount - 1, Coords.ColOfs);
-						Band.TmpPartialRows += 1048576 - rangeToInsert.RowCount;
+						// The deleted rows or columns are recorded as a negative expansion, so the
+						// band shrinks by what was removed.
+						Band.AddTmpExpandedRows(-rangeToInsert.RowCount, Left + Coords.ColOfs, Left + Coords.ColOfs + rangeToInsert.ColCount - 1, Coords.ColOfs);
+						Band.TmpPartialRows -= rangeToInsert.RowCount;
 					}
 					else if (this.InsertMode == TFlxInsertMode.ShiftColRight || this.InsertMode == TFlxInsertMode.NoneRight)
 					{
-						Band.AddTmpExpandedCols(16384 - rangeToInsert.ColCount, Top + Coords.RowOfs, Top + Coords.RowOfs + rangeToInsert.RowCount - 1, Coords.RowOfs);
-						Band.TmpPartialCols += 16384 - rangeToInsert.ColCount;
+						Band.AddTmpExpandedCols(-rangeToInsert.ColCount, Top + Coords.RowOfs, Top + Coords.RowOfs + rangeToInsert.RowCount - 1, Coords.RowOfs);
+						Band.TmpPartialCols -= rangeToInsert.ColCount;
 					}
 				}
 				
@@ -824,8 +823,7 @@ namespace FlexCel.Report
 
 		internal TCopiedImageData(int aRecordPos)
 		{
-			// aRecordPos is not stored; RecordPos always starts at 0.
-			RecordPos = 0;
+			RecordPos = aRecordPos;
 			OrigObjects = new TExcelObjectList(true);
 		}
 
