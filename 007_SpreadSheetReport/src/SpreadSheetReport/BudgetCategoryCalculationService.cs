@@ -101,9 +101,9 @@ namespace SpreadSheetReport {
             Condition.Requires<int>(columnLeft).IsGreaterOrEqual(0);
             Condition.Requires<int>(columnRight).IsGreaterOrEqual(0);
 
-            // Actual and budgeted ranges subtract different left offsets (5 here, 8 in
-            // TryGetBudgetedRange) but the same right offset of 2.
-            int first = columnLeft - 5 - 0;
+            // Actual and budgeted ranges map a column to the same interval, subtracting 2 on
+            // both sides.
+            int first = columnLeft - 2 - 0;
             int last = columnRight - 1 - 1;
             // A range starting at or past the budget month has no actual part; one ending past it
             // is clipped to BudgetOrdinateMonth - 1, e.g. month 6 with last 9 gives last 5.
@@ -123,7 +123,7 @@ namespace SpreadSheetReport {
             Condition.Requires<int>(columnLeft).IsGreaterOrEqual(0);
             Condition.Requires<int>(columnRight).IsGreaterOrEqual(0);
 
-            int first = columnLeft - 8 - 0;
+            int first = columnLeft - 2 - 0;
             int last = columnRight - 1 - 1;
 
             // A range ending before the budget month has no budgeted part; one starting earlier is
