@@ -35,7 +35,7 @@ namespace FlexCel.XlsAdapter
 			string customProperties, string extendedProperties)
 		{
 			TOpenXmlNamespaces o = new TOpenXmlNamespaces(aIsStrict);
-			SetNamespace(rootSpread + MainNamespaceDelta, ref o.MainNamespace, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.spreadsheetml1Main);
+			SetNamespace(rootSpread + MainNamespaceDelta, ref o.MainNamespace, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.MainNamespace);
 			SetNamespace(rootOffice + documentRelationshipTypeDelta, ref o.documentRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.documentRelationshipType);
 			SetNamespace(rootOffice + sharedStringsRelationshipTypeDelta, ref o.sharedStringsRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.sharedStringsRelationshipType);
 			SetNamespace(rootOffice + stylesRelationshipTypeDelta, ref o.stylesRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.stylesRelationshipType);
@@ -71,7 +71,7 @@ namespace FlexCel.XlsAdapter
 			SetNamespace(rootOffice + PivotTableRelationshipTypeDelta, ref o.PivotTableRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.PivotTableRelationshipType);
 			// Reuses MainNamespace, so it must follow the call that sets MainNamespace. This
 			// overwrites the map entry for that string: looking up the main namespace text returns
-			// TableNamespace, not spreadsheetml1Main. A conversion still yields the other
+			// TableNamespace, not MainNamespace. A conversion still yields the other
 			// variant's main namespace text, since both values are equal there too.
 			SetNamespace(o.MainNamespace, ref o.TableNamespace, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.TableNamespace);
 
