@@ -36,13 +36,13 @@ namespace FlexCel.XlsAdapter
 		{
 			TOpenXmlNamespaces o = new TOpenXmlNamespaces(aIsStrict);
 			SetNamespace(rootSpread + MainNamespaceDelta, ref o.MainNamespace, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.MainNamespace);
-			SetNamespace(rootOffice + documentRelationshipTypeDelta, ref o.documentRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.documentRelationshipType);
-			SetNamespace(rootOffice + sharedStringsRelationshipTypeDelta, ref o.sharedStringsRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.sharedStringsRelationshipType);
-			SetNamespace(rootOffice + stylesRelationshipTypeDelta, ref o.stylesRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.stylesRelationshipType);
-			SetNamespace(rootOffice + sheetMetadataRelationshipTypeDelta, ref o.sheetMetadataRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.sheetMetadataRelationshipType);
-			SetNamespace(rootOffice + externalRelationshipTypeDelta, ref o.externalRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.externalRelationshipType);
-			SetNamespace(rootOffice + imageRelationshipTypeDelta, ref o.imageRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.imageRelationshipType);
-			SetNamespace(rootOffice + themeRelationshipTypeDelta, ref o.themeRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.themeRelationshipType);
+			SetNamespace(rootOffice + documentRelationshipTypeDelta, ref o.documentRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.DocumentRelationshipType);
+			SetNamespace(rootOffice + sharedStringsRelationshipTypeDelta, ref o.sharedStringsRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.SharedStringsRelationshipType);
+			SetNamespace(rootOffice + stylesRelationshipTypeDelta, ref o.stylesRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.StylesRelationshipType);
+			SetNamespace(rootOffice + sheetMetadataRelationshipTypeDelta, ref o.sheetMetadataRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.SheetMetadataRelationshipType);
+			SetNamespace(rootOffice + externalRelationshipTypeDelta, ref o.externalRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.ExternalRelationshipType);
+			SetNamespace(rootOffice + imageRelationshipTypeDelta, ref o.imageRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.ImageRelationshipType);
+			SetNamespace(rootOffice + themeRelationshipTypeDelta, ref o.themeRelationshipType, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.ThemeRelationshipType);
 			SetNamespace(rootOffice + RelationshipNamespaceDelta, ref o.RelationshipNamespace, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.RelationshipNamespace);
 			SetNamespace(rootDrawing + DrawingNamespaceDelta, ref o.DrawingNamespace, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.DrawingNamespace);
 			SetNamespace(rootDrawing + SpreadsheetDrawingNamespaceDelta, ref o.SpreadsheetDrawingNamespace, o.MapStringToEnum, o.MapEnumToString, TOfficeNamespace.SpreadsheetDrawingNamespace);
